@@ -1,0 +1,31 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class Skeleton : MonoBehaviour
+{
+    private AnimalAnimator aa;
+    public GameObject bones;
+
+    // Use this for initialization
+    private void Start ()
+    {
+        aa = GetComponent<AnimalAnimator>();
+    }
+	
+    private void OnDisable()
+    {
+    	if (aa!=null && aa.animState == AnimalAnimator.AnimState.DIE)
+        {
+            var bone = GameObject.Instantiate(bones, transform.position, transform.rotation);
+            bone.SetActive (true);	
+            if (transform.name == "SkeletonTwo")
+            {
+                bone.transform.Find("Sword2").gameObject.SetActive (true);
+                bone.transform.Find("Sword1").gameObject.SetActive (false);
+                bone.transform.Find("Shield").gameObject.SetActive (false);
+            }
+            
+            GameObject.Destroy (bone, 3f);
+        }
+    }
+}

@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using UnityEngine;
+[XmlType("awards")]
+public class RouletteAwardsTemplate
+{
+	[XmlAttribute("type")]
+	public Currency type;
+
+	[XmlAttribute("cost_1")]
+	public int cost1;
+
+	[XmlAttribute("cost_10")]
+	public int cost10;
+
+	[XmlElement("add_item")]
+	public RouletteAwardsItems[] items = new RouletteAwardsItems[0];
+
+	[XmlElement("add_money")]
+	public RouletteAwardsMoney[] money = new RouletteAwardsMoney[0];
+
+	[XmlElement("daily")]
+	public RouletteAwardsDaily[] daily = new RouletteAwardsDaily[0];
+
+	public RouletteAwardsTemplate()
+	{
+	}
+
+    public RouletteAwards GetAwards(int count)
+	{
+		RouletteAwards rouletteAward = new RouletteAwards();
+		int weight = this.GetWeight();
+		for (int i = 0; i < count; i++)
+		{
+			int num = UnityEngine.Random.Range(1, weight);
+			if (num > 0 && this.money != null)
+			{
+				RouletteAwardsMoney[] rouletteAwardsMoneyArray = this.money;
+				int num1 = 0;
+				while (num1 < (int)rouletteAwardsMoneyArray.Length)
+				{
+					RouletteAwardsMoney rouletteAwardsMoney = rouletteAwardsMoneyArray[num1];
+					num = num - rouletteAwardsMoney.weight;
+					if (num > 0)
+					{
+						num1++;
+					}
+					else
+					{
+						rouletteAward.AddMoney(rouletteAwardsMoney.currency, rouletteAwardsMoney.amount);
+						break;
+					}
+				}
+			}
+			if (num > 0 && this.items != null)
+			{
+				RouletteAwardsItems[] rouletteAwardsItemsArray = this.items;
+				int num2 = 0;
+				while (num2 < (int)rouletteAwardsItemsArray.Length)
+				{
+					RouletteAwardsItems rouletteAwardsItem = rouletteAwardsItemsArray[num2];
+					num = num - rouletteAwardsItem.weight;
+					if (num > 0)
+					{
+						num2++;
+					}
+					else
+					{
+						rouletteAward.AddItem(rouletteAwardsItem.name, rouletteAwardsItem.amount);
+						break;
+					}
+				}
+			}
+		}
+		return rouletteAward;
+	}
+
+	public int GetDaylyCountMax()
+	{
+		if (this.daily == null || (int)this.daily.Length == 0)
+		{
+			return 0;
+		}
+		int num = 0;
+		RouletteAwardsDaily[] rouletteAwardsDailyArray = this.daily;
+		for (int i = 0; i < (int)rouletteAwardsDailyArray.Length; i++)
+		{
+			RouletteAwardsDaily rouletteAwardsDaily = rouletteAwardsDailyArray[i];
+			if (rouletteAwardsDaily.count > num)
+			{
+				num = rouletteAwardsDaily.count;
+			}
+		}
+		return num;
+	}
+
+	public int GetWeight()
+	{
+		int num = 0;
+		if (this.items != null)
+		{
+			RouletteAwardsItems[] rouletteAwardsItemsArray = this.items;
+			for (int i = 0; i < (int)rouletteAwardsItemsArray.Length; i++)
+			{
+				num = num + rouletteAwardsItemsArray[i].weight;
+			}
+		}
+		if (this.money != null)
+		{
+			RouletteAwardsMoney[] rouletteAwardsMoneyArray = this.money;
+			for (int j = 0; j < (int)rouletteAwardsMoneyArray.Length; j++)
+			{
+				num = num + rouletteAwardsMoneyArray[j].weight;
+			}
+		}
+		return num;
+	}
+}
+[XmlType("add_item")]
+public class RouletteAwardsItems
+{
+	[XmlAttribute("name")]
+	public string name;
+
+	[XmlAttribute("amount")]
+	public int amount;
+
+	[XmlAttribute("weight")]
+	public int weight;
+
+	[XmlAttribute("special")]
+	public bool special;
+
+	public RouletteAwardsItems()
+	{
+	}
+}
+[XmlType("add_money")]
+public class RouletteAwardsMoney
+{
+	[XmlAttribute("currency")]
+	public Currency currency;
+
+	[XmlAttribute("amount")]
+	public int amount;
+
+	[XmlAttribute("weight")]
+	public int weight;
+
+	[XmlAttribute("special")]
+	public bool special;
+
+	public RouletteAwardsMoney()
+	{
+	}
+}
+
+[XmlType("daily")]
+public class RouletteAwardsDaily
+{
+	[XmlAttribute("count")]
+	public int count;
+
+	[XmlElement("add_item")]
+	public ShopTemplateActionsItems[] add_item = new ShopTemplateActionsItems[0];
+
+	[XmlElement("add_money")]
+	public ShopTemplateActionsMoney[] add_money = new ShopTemplateActionsMoney[0];
+
+	public RouletteAwardsDaily()
+	{
+	}
+}
+
+public class RouletteAwards
+{
+	public List<ShopTemplateActionsItems> items;
+
+	public List<ShopTemplateActionsMoney> moneys;
+
+	public RouletteAwards()
+	{
+		this.items = new List<ShopTemplateActionsItems>();
+		this.moneys = new List<ShopTemplateActionsMoney>();
+	}
+
+	public void AddItem(string name, int amount)
+	{
+		ShopTemplateActionsItems shopTemplateActionsItem = this.items.Find((ShopTemplateActionsItems match) => {
+			return (match.name.CompareTo(name) == 0 ? true : false);
+		});
+		if (shopTemplateActionsItem == null)
+		{
+			this.items.Add(new ShopTemplateActionsItems(name, amount, false));
+		}
+		else
+		{
+			ShopTemplateActionsItems amount1 = shopTemplateActionsItem;
+			amount1.amount = amount1.amount + amount;
+		}
+	}
+
+	public void AddMoney(Currency currency, int amount)
+	{
+		ShopTemplateActionsMoney shopTemplateActionsMoney = this.moneys.Find((ShopTemplateActionsMoney match) => {
+			return (match.currency != currency ? false : true);
+		});
+		if (shopTemplateActionsMoney == null)
+		{
+			this.moneys.Add(new ShopTemplateActionsMoney("sample", currency, amount, false));
+		}
+		else
+		{
+			ShopTemplateActionsMoney amount1 = shopTemplateActionsMoney;
+			amount1.amount = amount1.amount + amount;
+		}
+	}
+
+	public void AddAward(RouletteAwards award)
+	{
+		foreach (ShopTemplateActionsItems item in award.items)
+		{
+			this.AddItem(item.name, item.amount);
+		}
+		foreach (ShopTemplateActionsMoney shopTemplateActionsMoney in award.moneys)
+		{
+			this.AddMoney(shopTemplateActionsMoney.currency, shopTemplateActionsMoney.amount);
+		}
+	}
+
+	public override string ToString()
+	{
+		string str = string.Empty;
+		foreach (ShopTemplateActionsItems item in this.items)
+		{
+			string str1 = str;
+			str = str1 + item.name + " - " + item.amount + "\n";
+		}
+		foreach (ShopTemplateActionsMoney shopTemplateActionsMoney in this.moneys)
+		{
+			string str2 = str;
+			str = str2 + shopTemplateActionsMoney.currency + " " + shopTemplateActionsMoney.amount + "\n";
+		}
+		return str;
+	}
+}

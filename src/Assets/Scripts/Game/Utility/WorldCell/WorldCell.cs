@@ -1,0 +1,150 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace BelnoFen.Game.Utility.WorldCell
+{
+    [System.Serializable]
+    public class WorldCell
+    {
+        public WorldCellInfo info;
+
+        public bool staticIsLoad;
+        public bool uniqueIsLoad;
+        public bool animalIsLoad;
+
+        public Transform parent;
+        public float curDist;
+
+        public List<GameObject> staticObjectChild = new List<GameObject>();
+        public List<UniqueObject> uniqueObjectChild = new List<UniqueObject>();
+        public List<UniqueObject> animalObjectChild = new List<UniqueObject>();
+
+        public IEnumerator LoadWorldStatic()
+        {
+            if (staticIsLoad)
+            {
+                DestroyPrefabStatic();
+            }
+            staticIsLoad = true;
+            foreach (var worldObj in info.staticObjectListTemplate)
+            {
+                var _obj = PullObjects.Get(worldObj.name);
+                if (_obj == null) 
+                    continue;
+
+                _obj.transform.position = worldObj.position;
+                _obj.transform.rotation = worldObj.rotation;
+                _obj.transform.localScale = worldObj.scale;
+                _obj.transform.parent = parent;
+                _obj.SetActive(true);
+
+                staticObjectChild.Add(_obj);
+            }
+            yield return null;
+        }
+
+        public IEnumerator LoadWorldUnique()
+        {
+            if (uniqueIsLoad)
+            {
+                DestroyPrefabUnique();
+            }
+            uniqueIsLoad = true;
+            foreach (var worldObj in info.uniqueObjectListTemplate)
+            {
+                var _obj = PullObjects.Get(worldObj.name);
+                if (_obj == null) 
+                    continue;
+
+                _obj.transform.position = worldObj.position;
+                _obj.transform.rotation = worldObj.rotation;
+                _obj.transform.localScale = worldObj.scale;
+                _obj.transform.parent = parent;
+
+                UniqueObject _uniqueObj = _obj.GetComponent<UniqueObject>();
+                _uniqueObj.uniqueId = worldObj.uniqueId;
+                _uniqueObj.Show();
+
+                uniqueObjectChild.Add(_uniqueObj);
+            }
+            WorldEvents.UpdateWorldCell(uniqueObjectChild, UniqueObjectType.Unique, true);
+
+            yield return null;
+        }
+
+        public IEnumerator LoadWorldAnimal()
+        {
+            if (animalIsLoad)
+            {
+                DestroyPrefabAnimal();
+            }
+            animalIsLoad = true;
+            foreach (var worldObj in info.animalObjectListTemplate)
+            {
+                var _obj = PullObjects.Get(worldObj.name);
+                if (_obj == null)
+                    continue;
+
+                _obj.transform.position = worldObj.position;
+                _obj.transform.rotation = worldObj.rotation;
+                _obj.transform.localScale = worldObj.scale;
+                _obj.transform.parent = parent;
+
+                AnimalComponentManager ac = _obj.GetComponent<AnimalComponentManager>();
+                ac.SetNPC();
+                UniqueObject _uniqueObj = _obj.GetComponent<UniqueObject>();
+                _uniqueObj.uniqueId = worldObj.uniqueId;
+                _uniqueObj.Show();
+
+                animalObjectChild.Add(_uniqueObj);
+            }
+            WorldEvents.UpdateWorldCell(animalObjectChild, UniqueObjectType.Animal, true);
+
+            yield return null;
+        }
+
+        public void DestroyPrefabStatic()
+        {
+            staticIsLoad = false;
+            int c = staticObjectChild.Count;
+            for (int i = c; i > 0; --i)
+            {
+                PullObjects.Return(staticObjectChild[i - 1]);
+                staticObjectChild.RemoveAt(i - 1);
+            }
+            staticObjectChild.Clear();
+        }
+
+        public void DestroyPrefabUnique()
+        {
+            uniqueIsLoad = false;
+            WorldEvents.UpdateWorldCell(uniqueObjectChild, UniqueObjectType.Unique, false);
+            int c = uniqueObjectChild.Count;
+            for (int i = c; i > 0; --i)
+            {
+                uniqueObjectChild[i - 1].Hide();
+                PullObjects.Return(uniqueObjectChild[i - 1].gameObject);
+                uniqueObjectChild.RemoveAt(i - 1);
+            }
+            uniqueObjectChild.Clear();
+        }
+
+        public void DestroyPrefabAnimal()
+        {
+            animalIsLoad = false;
+            WorldEvents.UpdateWorldCell(animalObjectChild, UniqueObjectType.Animal, false);
+            int c = animalObjectChild.Count;
+            for (int i = c; i > 0; --i)
+            {
+                if (animalObjectChild[i - 1] != null && animalObjectChild[i - 1].gameObject != null)
+                {
+
+                    PullObjects.Return(animalObjectChild[i - 1].gameObject, true);
+                }
+                animalObjectChild.RemoveAt(i - 1);
+            }
+            animalObjectChild.Clear();
+        }
+    }
+}

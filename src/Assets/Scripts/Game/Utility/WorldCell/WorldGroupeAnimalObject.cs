@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace BelnoFen.Game.Utility.WorldCell
+{
+    public class WorldGroupeAnimalObject : MonoBehaviour
+    {
+    }
+}

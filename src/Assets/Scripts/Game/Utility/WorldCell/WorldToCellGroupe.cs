@@ -1,0 +1,10 @@
+using UnityEngine;
+using Legacy = UnityEngine;
+
+
+namespace BelnoFen.Game.Utility.WorldCell
+{
+    public class WorldToCellGroupe : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class StatsCounter : MonoBehaviour
+{
+    const float WAIT_TIME = 1f;
+
+    public float FoodPerSec = -0.33f;
+    public float HungryPerSec = -1f;
+    public float OxygenPerSec = -1f;
+    public float OxygenHungryPerSec = -5f;
+
+    void Start()
+    {
+        InvokeRepeating(nameof(UpdateStats), WAIT_TIME, WAIT_TIME);
+    }
+
+    void UpdateStats()
+    {
+        if (MyPlayer.instance.inMenu) return;
+        if (!MyPlayer.instance.tutorial.tutorialQuest) return;
+
+        if (MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) <= 0)
+        {
+            MyPlayer.instance.AddHP(HungryPerSec * WAIT_TIME,true);
+        }
+        else
+        {
+            //Для туториала с едой
+            if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep < EnergyQuestTutorialStep.STEP4)
+            {
+                var foodValueSec = MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_FOOD);
+                if (foodValueSec > 0.25)
+                    MyPlayer.instance.AddFood(FoodPerSec * WAIT_TIME);
+            }
+            else {
+                MyPlayer.instance.AddFood(FoodPerSec * WAIT_TIME);
+            }
+        }
+
+
+
+        if (UserControlPerson.instance.m_Character.inWater)
+        {
+            if (MyPlayer.instance.stats.GetStatValue(StatEnum.OXYGEN) <= 0)
+            {
+                SceneController.instance.UnderwaterPanel.DoPulseBack();
+                MyPlayer.instance.AddHP(OxygenHungryPerSec * WAIT_TIME, true);
+            }
+            else
+                MyPlayer.instance.AddOxygen(OxygenPerSec * WAIT_TIME);
+        }
+    }
+}

@@ -1,0 +1,317 @@
+using Survival.Interface.Game.Tutorial;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Survival.Interface.Game
+{
+    public class PanelOption : MonoBehaviour
+    {
+        public Toggle[] toggleGroup;
+        public GameObject[] toggleTextGroup;
+        public GameObject[] panelGroup;
+        public GameObject CloseButton;
+
+        int hideCounter = 0;
+
+        public void Init()
+        {
+            Events.instance.AddListener<EventOpenCraftPlace>(OpenCraftPlaceListener);
+        }
+
+        private void OnDestroy()
+        {
+            Events.instance.RemoveListener<EventOpenCraftPlace>(OpenCraftPlaceListener);
+        }
+
+        public void Show()
+        {
+            gameObject.SetActive(true);
+        }
+
+        public void ShowGroup(OptionTabs tab)
+        {
+            Show();
+            ToogleActive((int)tab);
+            ToogleOnValueChanged();
+        }
+
+        public void Hide()
+        {
+            if (MyPlayer.instance.tutorial.isEnable)
+            {
+                if (MyPlayer.instance.tutorial.TutorialStep ==
+                    TutorialSteps.CloseInventory1)
+                {
+                    SceneTutorial.instance.tutorialController.NextStep();
+                    gameObject.SetActive(false);
+                }
+            }
+            else
+            {
+                if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep == EnergyQuestTutorialStep.Progress 
+                    || MyPlayer.instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress
+                    || MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.StartTask)
+                {
+                    SceneTutorial.instance.tutorialController.ResetStepValues();
+                    SceneTutorial.instance.tutorialController.GlowEffect(SceneController.instance.tutorialObject.btnInventory.transform, GlowTarget.InventoryButton);
+                    if (MyPlayer.instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress
+                        || MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.StartTask)
+                    {
+                        SceneTutorial.instance.tutorialController.GlowEffect(SceneController.instance.CraftButtonTransform, GlowTarget.InventoryMenu);
+                    }
+                }
+                if (MyPlayer.instance.tutorial.BonfireQuestTutorialStep ==
+                    BonfireQuestTutorialStep.CloseInventory)
+                {
+                    SceneTutorial.instance.tutorialController.NextStepBonFire();
+                }
+                if (MyPlayer.instance.tutorial.HuntQuestTutorialStep ==
+                    HuntQuestTutorialStep.CloseMenu)
+                {
+                    SceneTutorial.instance.tutorialController.NextStepHunt();
+                }
+                if (MyPlayer.instance.tutorial.DinoQuestTutorialStep ==
+                    DinoQuestTutorialStep.CloseMenu)
+                {
+                    SceneTutorial.instance.tutorialController.NextStepDino();
+                }
+                gameObject.SetActive(false);
+                hideCounter += 1;
+                if (hideCounter>=5)
+                {
+                    bool showResult = MyAppodeal.showInterstitial("Hide_Inventory");
+                    if (showResult)
+                    {
+                        hideCounter = 0;
+                    }
+                }
+                Resources.UnloadUnusedAssets();
+            }
+        }
+
+        public void HideForce()
+        {
+            gameObject.SetActive(false);
+        }
+
+        public void Close()
+        {
+            gameObject.SetActive(false);
+        }
+
+        private void OnEnable()
+        {
+            MApplication.pause = true;
+            MApplication.fullMenu = true;
+        }
+
+        private void OnDisable()
+        {
+            SceneOption.instance.panelCraft.ResetSelectType();
+            MApplication.pause = false;
+            MApplication.fullMenu = false;
+            Resources.UnloadUnusedAssets();
+            MenuSound.BagClose();
+        }
+        
+
+        // Use this for initialization
+        public void Start()
+        {
+            ToogleOnValueChanged();
+            if (MyPlayer.instance.tutorial.tutorialQuest)
+            {
+                toggleGroup[3].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+            }
+        }
+
+        void OpenCraftPlaceListener(EventOpenCraftPlace arg)
+        {
+            SceneOption.instance.panelCraft.SetCraftPlace(arg.type);
+            ShowGroup(OptionTabs.Craft);
+        }
+
+        public void ToogleOnValueChanged()
+        {
+            for (int i = 0; i < toggleGroup.Length; i++)
+            {
+                if (panelGroup[i] != null)
+                {
+                    panelGroup[i].SetActive(toggleGroup[i].isOn);
+                }
+                if (toggleTextGroup[i] != null)
+                {
+                    toggleTextGroup[i].SetActive(toggleGroup[i].isOn);
+                }
+                if (toggleGroup[i].isOn)
+                {
+                    toggleGroup[i].transform.SetAsLastSibling();
+                }
+
+            }
+
+            int num = 0;
+            for (int i = 0; i < toggleGroup.Length; i++)
+            {
+                if (toggleGroup[i].isOn)
+                {
+                    num = i;
+                    if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep == EnergyQuestTutorialStep.Progress && i != 1) // Инвентарь
+                    {
+                        SceneTutorial.instance.tutorialController.ResetStepValues();
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[1].transform, GlowTarget.TabOptionSlot);
+
+                    }
+                    else if (MyPlayer.instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress && i != 2) // Крафт
+                    {
+                        SceneTutorial.instance.tutorialController.ResetStepValues();
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[2].transform, GlowTarget.TabOptionSlot);
+                    }
+                    else if (MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.StartTask && i != 2) // Крафт
+                    {
+                        SceneTutorial.instance.tutorialController.ResetStepValues();
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[2].transform, GlowTarget.TabOptionSlot);
+                    }
+
+                    break;
+                }
+            }
+
+            switch ((OptionTabs)num)
+            {
+                case OptionTabs.Player:
+                    MenuSound.InventoryOpen();
+                    break;
+                case OptionTabs.Bag:
+                    MenuSound.InventoryOpen();
+                    break;
+                case OptionTabs.Craft:
+                    MenuSound.CraftOpen();
+                    break;
+                case OptionTabs.Task:
+                    MenuSound.QuestsOpen();
+                    break;
+                case OptionTabs.Shop:
+                    MenuSound.ShopOpen();
+                    break;
+                case OptionTabs.Map:
+                    MenuSound.MapOpen();
+                    break;
+                case OptionTabs.Settings:
+                    MenuSound.InventoryOpen();
+                    break;
+                case OptionTabs.Pet:
+                    MenuSound.PetShopOpen();
+                    break;
+            }
+        }
+
+        public void ToogleTaskClick()
+        {
+            if (!MyPlayer.instance.tutorial.tutorialQuest)
+            {
+                SceneTutorial.instance.tutorialController.NextStep();
+                toggleGroup[3].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+            }
+        }
+
+        public void ToogleCraftClick()
+        {
+            if (!MyPlayer.instance.tutorial.tutorialQuest)
+            {
+                SceneTutorial.instance.tutorialController.NextStep();
+                toggleGroup[2].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+            }
+        }
+
+        public void TooglePetClick()
+        {
+            if (!MyPlayer.instance.tutorial.tutorialQuest)
+            {
+                SceneTutorial.instance.tutorialController.NextStep();
+                toggleGroup[7].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+            }
+        }
+
+        public void ToogleInventoryClick()
+        {
+            if (!MyPlayer.instance.tutorial.tutorialQuest)
+            {
+                SceneTutorial.instance.tutorialController.NextStep();
+                toggleGroup[1].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+            }
+        }
+
+        public void ToogleCraftWeaponClick()
+        {
+            if (!MyPlayer.instance.tutorial.tutorialQuest &&
+                MyPlayer.instance.tutorial.TutorialStep == Tutorial.TutorialSteps.SwitchToWeaponCategiry)
+            {
+                SceneTutorial.instance.tutorialController.NextStep();
+            }
+        }
+
+        public void ToogleActive(int id)
+        {
+            for (int i = 0; i < toggleGroup.Length; i++)
+            {
+                toggleGroup[i].isOn = false;
+            }
+            toggleGroup[id].isOn = true;
+            toggleGroup[id].transform.SetAsLastSibling();
+        }
+
+        public void SetEnable(int id)
+        {
+            for (int i = 0; i < toggleGroup.Length; i++)
+            {
+                bool action = i == id;
+                toggleGroup[i].interactable = action;
+                var eventTrigger = toggleGroup[i].GetComponent<UnityEngine.EventSystems.EventTrigger>();
+                if (eventTrigger != null)
+                {
+                    eventTrigger.enabled = action;
+                }
+            }
+        }
+
+        public void SetEnable(bool enable)
+        {
+            for (int i = 0; i < toggleGroup.Length; i++)
+            {
+                bool action = enable;
+                toggleGroup[i].interactable = action;
+                var eventTrigger = toggleGroup[i].GetComponent<UnityEngine.EventSystems.EventTrigger>();
+                if (eventTrigger != null)
+                {
+                    eventTrigger.enabled = action;
+                }
+            }
+        }
+
+        public void BtnShowLeaderboardUI()
+        {
+            if (MyPlayer.instance.tutorial.tutorialQuest)
+            {
+                GPGSLogin.ShowLeaderboardUI();
+            }
+        }
+
+        public void BtnShowAchivmentUI()
+        {
+            if (MyPlayer.instance.tutorial.tutorialQuest)
+            {
+                GPGSLogin.ShowAchivmentUI();
+            }
+        }
+
+        public Transform GetToggleTransform(int id)
+        {
+            if (id < 0 || id >= toggleGroup.Length)
+            {
+                return null;
+            }
+            return toggleGroup[id].transform;
+        }
+    }
+}

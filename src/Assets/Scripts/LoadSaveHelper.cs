@@ -1,0 +1,100 @@
+using System.IO;
+using System.Threading;
+using System.Xml;
+using System.Xml.Serialization;
+using UnityEngine;
+
+namespace Survival
+{
+    public  class LoadSaveHelper
+    {
+        private static object _lock = new object();
+
+        public LoadSaveHelper()
+        {
+        }
+
+        private static void SaveData(XmlSerializer serializer, string path, object toSaveObj)
+        {
+            TextWriter streamWriter = new StreamWriter(path);
+            serializer.Serialize(streamWriter, toSaveObj);
+            streamWriter.Close();
+        }
+
+        private static void MoveTempSave(XmlSerializer serializer, string tempSavePath, string pathData, string pathOldData)
+        {
+            lock (_lock)
+            {
+                if (LoadSaveHelper.CheckData(tempSavePath, serializer))
+                {
+                    if (File.Exists(pathData))
+                    {
+                        File.Delete(pathOldData);
+                        File.Move(pathData, pathOldData);
+                    }
+
+                    File.Delete(pathData);
+                    File.Move(tempSavePath, pathData);
+                }
+                else
+                {
+                    File.Delete(tempSavePath);
+                    DoOnMainThread.AddAction(() => {
+                        WorldEvents.BigSystemMsg(Localization.GetText("#FileSaveErrorMessage"));}
+                    );
+                }
+            }
+        }
+
+        public static void SaveWithBackup<T>(string xmlRoot, T dataObj, string path) where T : class,new()
+        {
+            XmlSerializer serializer = new XmlSerializer(dataObj.GetType(), new XmlRootAttribute(xmlRoot));
+            string tempSavePath = string.Format("{0}/{1}Temp.xml", Application.persistentDataPath, path);
+            string pathOldData = string.Format("{0}/{1}Old.xml", Application.persistentDataPath, path);
+            path = string.Format("{0}/{1}.xml", Application.persistentDataPath, path);
+            
+            ThreadStart saveThread = () => { LoadSaveHelper.SaveData(serializer, tempSavePath, dataObj); };
+            saveThread += () => { LoadSaveHelper.MoveTempSave(serializer, tempSavePath, path, pathOldData); };
+
+            Thread th = new Thread(saveThread) { IsBackground = true };
+
+            th.Start();
+        }
+
+        private static bool CheckData(string path, XmlSerializer serializer)
+        {
+            bool success = false;
+            try
+            {
+                XmlReader xmlReader = XmlReader.Create(path);
+                serializer.Deserialize(xmlReader);
+                xmlReader.Close();
+                success = true;
+            }
+            catch 
+            {
+                success = false;
+            }
+
+            return success;
+        }
+
+        public static bool CheckCurrentAndOld(string path, out string actualPath, XmlSerializer serializer)
+        {
+            string oldSavePath = string.Format("{0}/{1}Old.xml", (object)Application.persistentDataPath, (object)path);
+            path = string.Format("{0}/{1}.xml", (object) Application.persistentDataPath, (object) path);
+            FileInfo fileInfo = new FileInfo(path);
+            actualPath = path;
+            if (!fileInfo.Exists || !CheckData(path, serializer))
+            {
+                fileInfo = new FileInfo(oldSavePath);
+                if (!fileInfo.Exists || !CheckData(oldSavePath, serializer))
+                {
+                    return false;
+                }
+                actualPath = oldSavePath;
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Survival.Interface.Game.Quests
+{
+    [Serializable]
+    public class QuestProgress
+    {
+        public int id;
+        public int progress;
+        public int full;
+        public bool completed;
+
+        public override string ToString()
+        {
+            return "id " + id + " progress " + progress + " full " + full + " completed " + completed;
+        }
+    }
+}

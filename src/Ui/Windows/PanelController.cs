@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PanelController : MonoBehaviour
+{
+	public void Show()
+	{
+		gameObject.SetActive(true);
+	}
+
+	public void Hide()
+	{
+		gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,3 @@
+public class GameDifficult {
+    public Difficult difficult;
+}
