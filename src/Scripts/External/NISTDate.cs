@@ -25,6 +25,7 @@ public class NISTDate : MonoBehaviour
 
 	public static DateTime GetNetworkTime()
 	{
+		var servers = Environment.GetEnvironmentVariable("SURVIVAL_NTP")?.Split(',') ?? NISTDate.servers;
 		for (int i = 0; i < servers.Length; i++)
 		{
 			var server = servers[i];

@@ -1,5 +1,4 @@
 using UnityEngine;
-using uPools;
 
 public class AnimalObject : UniqueObject
 {

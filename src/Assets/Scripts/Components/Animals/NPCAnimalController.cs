@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using BelnoFen.Utility;
 using UnityEngine;
-using uPools;
 
 public class NPCAnimalController : AnimalController
 {

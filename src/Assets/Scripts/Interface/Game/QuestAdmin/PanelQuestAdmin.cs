@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Parse;
-using DoozyUI;
 using Survival.Obritra;
 using Survival.Interface.Game.Tab;
 using UniRx;

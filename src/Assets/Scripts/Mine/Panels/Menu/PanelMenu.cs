@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Survival.Obritra;
 using Survival.Timer;
-using NORBENIA.GDPR;
+using GFM.GDPR;
 
 namespace Survival.Interface.Menu
 {

@@ -1,0 +1,21 @@
+// The scenes that the game loads, as the host registers them: the root objects each (unwritten)
+// Unity scene would hold, with the few values its inspector would set.
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		private static bool registered;
+
+		public static void Register()
+		{
+			if (registered)
+			{
+				return;
+			}
+			registered = true;
+			SceneManager.Register("Logo", () => { });
+		}
+	}
+}
