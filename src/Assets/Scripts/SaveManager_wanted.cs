@@ -1,6 +1,5 @@
 using System.IO;
 using BelnoFen.Game.Utility.WorldCell;
-using SurvivalClient.ClientData.Helpers;
 using UnityEngine;
 /// <summary>
 /// Сохранение загрузка игры

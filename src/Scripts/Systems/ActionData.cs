@@ -21,7 +21,9 @@ namespace Survival.Obritra
         
         // How many of this action need do
         [XmlAttribute("amount")] public float Amount = 1f;
-        [XmlAttribute("max_amount")] public float? MaxAmount;
+        [XmlIgnore] public float? MaxAmount;
+        [XmlAttribute("max_amount")] public float MaxAmountXml { get { return MaxAmount ?? 0; } set { MaxAmount = value; } }
+        public bool ShouldSerializeMaxAmountXml() { return MaxAmount.HasValue; }
         
         // Public value for all operation. How many is was complete
         [XmlAttribute("current_amount")]
@@ -37,11 +39,15 @@ namespace Survival.Obritra
         public string Text;
         
         //Value use by game flow
-        [XmlAttribute("weight")]
+        [XmlIgnore]
         public float? Weight;
+        [XmlAttribute("weight")] public float WeightXml { get { return Weight ?? 0; } set { Weight = value; } }
+        public bool ShouldSerializeWeightXml() { return Weight.HasValue; }
         
-        [XmlAttribute("currency_skip")]
+        [XmlIgnore]
         public Currency? CurrencySkip;
+        [XmlAttribute("currency_skip")] public Currency CurrencySkipXml { get { return CurrencySkip ?? 0; } set { CurrencySkip = value; } }
+        public bool ShouldSerializeCurrencySkipXml() { return CurrencySkip.HasValue; }
         [XmlAttribute("cost")]
         public float Cost;
         [XmlAttribute("switch")]
@@ -384,74 +390,75 @@ namespace Survival.Obritra
     [XmlInclude(typeof(ActionEntityWhereFromDailyReward))]
     [XmlInclude(typeof(ActionEntityWhereFromOffer))]
     [XmlInclude(typeof(ActionEntityWhereFromObritra))]
+    [XmlType(Namespace = "wherefrom")] // own XML namespace: What, WhereFrom and WhereWith share type names (dino, offer, ...)
     public abstract class ActionEntityWhereFrom
     {
         [XmlAttribute("name")]
         public string Name = string.Empty;
     }
 
-    [XmlType("dino")]
+    [XmlType("dino", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromDino : ActionEntityWhereFrom
     {
  
     }
     
 
-    [XmlType("rbase")]
+    [XmlType("rbase", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromResBase : ActionEntityWhereFrom
     {
 
     }
     
 
-    [XmlType("shop")]
+    [XmlType("shop", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromShop : ActionEntityWhereFrom
     {
 
     }
     
 
-    [XmlType("gold_gacha")]
+    [XmlType("gold_gacha", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromGoldGacha : ActionEntityWhereFrom
     {
 
     }
     
 
-    [XmlType("crystal_gacha")]
+    [XmlType("crystal_gacha", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromCrystalGacha : ActionEntityWhereFrom
     {
 
     }
     
 
-    [XmlType("craft")]
+    [XmlType("craft", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromCraft : ActionEntityWhereFrom
     {
 
     }
     
 
-    [XmlType("take")]
+    [XmlType("take", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromTake : ActionEntityWhereFrom
     {
 
     }
     
-    [XmlType("daily_reward")]
+    [XmlType("daily_reward", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromDailyReward : ActionEntityWhereFrom
     {
 
     }
 
-    [XmlType("offer")]
+    [XmlType("offer", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromOffer : ActionEntityWhereFrom
     {
 
     }
     
 
-    [XmlType("obritra")]
+    [XmlType("obritra", Namespace = "wherefrom")]
     public sealed class ActionEntityWhereFromObritra : ActionEntityWhereFrom
     {
 
@@ -461,13 +468,14 @@ namespace Survival.Obritra
     [XmlInclude(typeof(ActionEntityWhereWithInstrument))]
     [XmlInclude(typeof(ActionEntityWhereWithCurrency))]
     [XmlInclude(typeof(ActionEntityWhereWithDino))]
+    [XmlType(Namespace = "wherewith")]
     public abstract class ActionEntityWhereWith
     {
         [XmlAttribute("name")]
         public string Name = string.Empty;
     }
 
-    [XmlType("instrument")]
+    [XmlType("instrument", Namespace = "wherewith")]
     public sealed class ActionEntityWhereWithInstrument : ActionEntityWhereWith
     {
         [XmlAttribute("subtype")]
@@ -475,7 +483,7 @@ namespace Survival.Obritra
     }
     
 
-    [XmlType("currency")]
+    [XmlType("currency", Namespace = "wherewith")]
     public sealed class ActionEntityWhereWithCurrency : ActionEntityWhereWith
     {
         [XmlAttribute("subtype")]
@@ -483,7 +491,7 @@ namespace Survival.Obritra
     }
     
 
-    [XmlType("dino")]
+    [XmlType("dino", Namespace = "wherewith")]
     public sealed class ActionEntityWhereWithDino : ActionEntityWhereWith
     {
 

@@ -1,5 +1,4 @@
-// Stand-in for Unity's EventSystem. Not Unity: Tap and Drag are the host's pointer; they send the pointer events
-// to the handlers of an object (or its nearest parent holding them) in the order Unity's touch input sends them.
+// Stand-in for Unity's EventSystem; not Unity: Tap/Drag, the host's pointer, send pointer events in the order Unity's touch input does.
 using System;
 
 namespace UnityEngine.EventSystems

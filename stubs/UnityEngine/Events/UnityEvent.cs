@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEvent and UnityAction: listeners added in code are called on Invoke. Not Unity: AddPersistentListener
-// is how the host's scene entries wire an inspector-held target; like Unity's persistent calls, Instantiate copies it onto the clone.
+// Stand-in for Unity's UnityEvent/UnityAction; not Unity: AddPersistentListener wires an inspector target that Instantiate remaps.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

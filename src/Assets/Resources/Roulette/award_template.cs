@@ -117,7 +117,7 @@ public class RouletteAwardsTemplate
 		return num;
 	}
 }
-[XmlType("add_item")]
+[XmlType("roulette_add_item")]
 public class RouletteAwardsItems
 {
 	[XmlAttribute("name")]
@@ -136,7 +136,7 @@ public class RouletteAwardsItems
 	{
 	}
 }
-[XmlType("add_money")]
+[XmlType("roulette_add_money")]
 public class RouletteAwardsMoney
 {
 	[XmlAttribute("currency")]

@@ -15,8 +15,16 @@ public class PetRessurectionTimer
 [XmlType("pet_resurrection_timers_collection")]
 public class PetResurrectionTimersCollection
 {
-    [XmlArray("collection")]
+    [XmlIgnore]
     public List<PetRessurectionTimer>[] Timers;
+
+    // XmlSerializer takes no array of lists: each slot's list goes through a wrapper of the same XML shape
+    [XmlArray("collection")]
+    public PetRessurectionTimerSlot[] Collection
+    {
+        get { return Timers == null ? null : Array.ConvertAll(Timers, t => new PetRessurectionTimerSlot { Timers = t }); }
+        set { Timers = value == null ? null : Array.ConvertAll(value, s => s.Timers); }
+    }
 
     private static void NewTestCollections(string path)
     {
@@ -69,4 +77,11 @@ public class PetResurrectionTimersCollection
             file.Delete();
         }
     }
+}
+
+[XmlType("ArrayOfPet_ressurection_timer")]
+public class PetRessurectionTimerSlot
+{
+    [XmlElement("pet_ressurection_timer")]
+    public List<PetRessurectionTimer> Timers = new List<PetRessurectionTimer>();
 }

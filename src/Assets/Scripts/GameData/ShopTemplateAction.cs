@@ -6,8 +6,11 @@ public abstract class ShopTemplateAction
     public string name;
     [XmlAttribute("int_number")]
     public int IntervalNumber;
-    [XmlAttribute("weight")]
+    [XmlIgnore]
     public float? Weight;
+    [XmlAttribute("weight")]
+    public float WeightXml { get { return Weight ?? 0; } set { Weight = value; } }
+    public bool ShouldSerializeWeightXml() { return Weight.HasValue; }
 
     public bool Bonus;
 

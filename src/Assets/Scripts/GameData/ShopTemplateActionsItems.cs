@@ -5,8 +5,11 @@ public class ShopTemplateActionsItems : ShopTemplateAction
 {
     [XmlAttribute("amount")]
     public int amount = 1;
-    [XmlAttribute("in_stock")]
+    [XmlIgnore]
     public int? InStock;
+    [XmlAttribute("in_stock")]
+    public int InStockXml { get { return InStock ?? 0; } set { InStock = value; } }
+    public bool ShouldSerializeInStockXml() { return InStock.HasValue; }
 
     [System.NonSerialized]
     ItemTemplate _itemInfo;

@@ -7,8 +7,11 @@ public class ShopTemplateActionsMoney : ShopTemplateAction
     public Currency currency;
     [XmlAttribute("amount")]
     public int amount;
-    [XmlAttribute("in_stock")]
+    [XmlIgnore]
     public int? InStock;
+    [XmlAttribute("in_stock")]
+    public int InStockXml { get { return InStock ?? 0; } set { InStock = value; } }
+    public bool ShouldSerializeInStockXml() { return InStock.HasValue; }
 
     public ShopTemplateActionsMoney()
     {

@@ -5,8 +5,11 @@ public class ShopTemplateActionsPet : ShopTemplateAction
 {
     [XmlAttribute("color")]
     public NPCColorEnum color;
-    [XmlAttribute("in_stock")]
+    [XmlIgnore]
     public int? InStock;
+    [XmlAttribute("in_stock")]
+    public int InStockXml { get { return InStock ?? 0; } set { InStock = value; } }
+    public bool ShouldSerializeInStockXml() { return InStock.HasValue; }
 
     public ShopTemplateActionsPet()
     {

@@ -137,7 +137,7 @@ public class SlidersController : MonoBehaviour
     public void AddFoodButton()
     {
         if (!FoodAddButton.activeSelf) return;
-        if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep < EnergyQuestTutorialStep.STEP4) return;
+        if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep < Survival.Interface.Game.Tutorial.EnergyQuestTutorialStep.STEP4) return;
 
         var foodItem = MyPlayer.instance.items.GetItemWithStat(StatEnum.FOOD);
         if (foodItem != null)

@@ -26,7 +26,7 @@ public class StatsCounter : MonoBehaviour
         else
         {
             //Для туториала с едой
-            if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep < EnergyQuestTutorialStep.STEP4)
+            if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep < Survival.Interface.Game.Tutorial.EnergyQuestTutorialStep.STEP4)
             {
                 var foodValueSec = MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_FOOD);
                 if (foodValueSec > 0.25)

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using DarkTonic.MasterAudio;
-using TOD;
 using UnityEngine.Analytics;
 using Survival.Interface.Game;
 using Survival.Interface.Game.Shop;
@@ -266,7 +264,7 @@ public class MyPlayer {
     /// </summary>
     /// <param name="item"></param>
     public void UseItem(PlayerItemsTemplate item) {
-        for (int i = 0; i < item.itemInfo.actions.Count; i++) {
+        for (int i = 0; i < item.itemInfo.actions.Length; i++) {
             switch (item.itemInfo.actions[i].stat) {
                 case StatEnum.HP:
                     AddHP(item.itemInfo.actions[i].value);
@@ -310,7 +308,7 @@ public class MyPlayer {
     public void UseItemPet(PlayerItemsTemplate item) {
         PlayerSound.EatingDino();
 
-        for (int i = 0; i < item.itemInfo.actions.Count; i++) {
+        for (int i = 0; i < item.itemInfo.actions.Length; i++) {
             switch (item.itemInfo.actions[i].stat) {
                 case StatEnum.FOOD:
                     pet.AddHP(item.itemInfo.actions[i].value);

@@ -98,7 +98,7 @@ public class SaveController
             Debug.Log("CloudSave");
             DoOnMainThread.AddAction(() =>
             {
-                if (GPGSLogin.authenticated && BuildSettings.Market == Market.GooglePlay)
+                if (GPGSLogin.authenticated && BuildSettings.Market == TargetMarket.GOOGLE)
                 {
                     var cloudFileName = GetCloudFileName(selectSlot);
                     Debug.Log("cloudFileName: " + cloudFileName);
@@ -143,7 +143,7 @@ public class SaveController
     // Load from cloud
     public static void LoadFromCloud(int selectSlot, Action<SaveLoad> callbackData, Action<string> callbackURL)
     {
-        if (!GPGSLogin.authenticated || BuildSettings.Market != Market.GooglePlay)
+        if (!GPGSLogin.authenticated || BuildSettings.Market != TargetMarket.GOOGLE)
         {
             callbackData(null);
             callbackURL(null);
@@ -158,7 +158,7 @@ public class SaveController
     // Open dialog
     public static void SelectSlotToSave(Action<string> callbackFileName)
     {
-        if (!GPGSLogin.authenticated || BuildSettings.Market != Market.GooglePlay)
+        if (!GPGSLogin.authenticated || BuildSettings.Market != TargetMarket.GOOGLE)
         {
             callbackFileName(null);
             GPGSLogin.Login();
@@ -170,7 +170,7 @@ public class SaveController
 
     public static void SelectSlotToLoad(Action<string> callbackFileName)
     {
-        if (!GPGSLogin.authenticated || BuildSettings.Market != Market.GooglePlay)
+        if (!GPGSLogin.authenticated || BuildSettings.Market != TargetMarket.GOOGLE)
         {
             callbackFileName(null);
             GPGSLogin.Login();

@@ -158,7 +158,7 @@ namespace Survival.Interface.Game.Settings
 
         public void ToggleCloudUpdae()
         {
-            if (BuildSettings.Market == Market.GooglePlay)
+            if (BuildSettings.Market == TargetMarket.GOOGLE)
             {
                 panelCloud.SetActive(true);
                 var _fileName = SaveController.GetCloudFileName(SaveController.CurrentSlot);

@@ -7,7 +7,6 @@ using Survival.Obritra;
 using Survival.Interface;
 using Survival.Interface.Game.Inventory;
 using Survival.Interface.Game.Offer;
-using Survival.Interface.Game.Quest;
 using Survival.Interface.Game.Sales;
 using Survival.Interface.RewardedChest;
 using UniRx;

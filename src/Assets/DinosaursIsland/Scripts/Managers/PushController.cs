@@ -58,7 +58,7 @@ public class PushController : MonoBehaviour
 	    UTNotifications.Manager.Instance.CancelAllNotifications();
 	}
 
-	public static void ScheduleLocalNotification(int id,string title, string message, int seconds, int repeatDelaySecond)
+	public static void ScheduleLocalNotification(int id,string title, string message, int seconds, int repeatDelaySecond = 0)
 	{
         if (repeatDelaySecond>0)
 	        UTNotifications.Manager.Instance.ScheduleNotificationRepeating(seconds, repeatDelaySecond, title,

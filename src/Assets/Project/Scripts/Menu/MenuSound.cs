@@ -1,7 +1,6 @@
 using UnityEngine;
 using Survival.Interface.Game;
 using Survival.Interface;
-using Survival.Data;
 
 public class MenuSound : MonoBehaviour
 {

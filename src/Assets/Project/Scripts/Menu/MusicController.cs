@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Survival.Interface.Game;
 using Survival.Interface;
 using DG.Tweening;
-using Survival.Data;
 
 public class MusicController : MonoBehaviour
 {

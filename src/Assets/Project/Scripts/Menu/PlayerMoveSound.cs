@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Survival.Interface.Game;
 using Survival.Interface;
-using Survival.Data;
 
 public class PlayerMoveSound : MonoBehaviour
 {

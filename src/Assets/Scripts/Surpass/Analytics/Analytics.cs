@@ -1,13 +1,4 @@
 using System.Collections.Generic;
-using Http.GameAnalytics.Data.Dtos;
-using Http.GameAnalytics.Data.Dtos.Payload;
-using HttpService.GameAnalytics;
-using Survival.Obritra.ResourceMask;
-using Survival.Interface.Game.MyShop;
-using Survival.Work.Actions.Implementations;
-using Survival.Work.Actions.Implementations.Craft;
-using Survival.Work.Actions.Implementations.Interactions;
-using Survival.Work.Blueprints;
 using UnityEngine;
 
 public class Analytics
@@ -171,14 +162,14 @@ public class Analytics
 
     public static void SpinRoulette(Currency currency, int count)
     {
-        string label = (currency == Currency.Gold) ? "Gold" : "Crystal";
+        string label = (currency == Currency.GOLD) ? "Gold" : "Crystal";
         string amout = $"{count} times";
         LogEvent("Roulette", label, "Spin", amout);
     }
 
     public static void RouletteAwards(Currency currency, RouletteAwards crash)
     {
-        string label = (currency == Currency.Gold) ? "Gold" : "Crystal";
+        string label = (currency == Currency.GOLD) ? "Gold" : "Crystal";
 
         foreach (ShopTemplateActionsItems item in crash.items)
         {

@@ -1,13 +1,9 @@
-using InventoryAndCrafting.Main.Controls;
-using Survival.Interface.Common.Action;
 using Survival.Interface.Game.AfterResurrect;
 using Survival.Interface.Game.Building;
 using Survival.Interface.Game.Die;
 using Survival.Interface.Game.Inventory;
-using Survival.Interface.Game.Mail;
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game.PlayerChest;
-using Survival.Interface.Popup;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -595,7 +595,7 @@ namespace Survival.Obritra
 					{
 						sum += MyPlayer.instance.items.GetItemCountByTemplateId(item.Name);
 					}
-					else if (item.Subtype != ItemSubtype.None)
+					else if (item.Subtype != WeaponType.None)
 					{
 						sum += MyPlayer.instance.items.GetSubtypeCountByTemplateSubtype(item.Subtype);
 					}
@@ -617,7 +617,7 @@ namespace Survival.Obritra
 					{
 						sum += MyPlayer.instance.items.GetItemCountByTemplateId(item.Name);
 					}
-					else if (item.Subtype != ItemSubtype.None)
+					else if (item.Subtype != WeaponType.None)
 					{
 						sum += MyPlayer.instance.items.GetSubtypeCountByTemplateSubtype(item.Subtype);
 					}

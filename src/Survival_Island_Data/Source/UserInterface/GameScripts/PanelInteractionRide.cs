@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Survival.Weapon;
-using Survival.Spacecraft;
-using Common.Game;
 
 public class PanelInteractionRide : MonoBehaviour
 {

@@ -46,8 +46,11 @@ namespace Survival.Interface.Game.Offer
         public DateTime StartTime = new DateTime(2000, 1, 1);
         [XmlAttribute("actual_start_time")]
         public DateTime ActualStartTime;
-        [XmlAttribute("duration")]
+        [XmlIgnore]
         public float? Duration;
+        [XmlAttribute("duration")]
+        public float DurationXml { get { return Duration ?? 0; } set { Duration = value; } }
+        public bool ShouldSerializeDurationXml() { return Duration.HasValue; }
         [XmlAttribute("after_start")]
         public float AfterStart;
         [XmlAttribute("end_time")]

@@ -30,17 +30,23 @@ namespace Survival.Obritra
     [XmlType("repeats")]
     public class ObritraRepeatProperties
     {
-        [XmlAttribute("repeat")]
+        [XmlIgnore]
         public int? Repeats;
+        [XmlAttribute("repeat")] public int RepeatsXml { get { return Repeats ?? 0; } set { Repeats = value; } }
+        public bool ShouldSerializeRepeatsXml() { return Repeats.HasValue; }
 
-        [XmlAttribute("cost")]
+        [XmlIgnore]
         public float? Cost;
+        [XmlAttribute("cost")] public float CostXml { get { return Cost ?? 0; } set { Cost = value; } }
+        public bool ShouldSerializeCostXml() { return Cost.HasValue; }
 
         [XmlAttribute("ratio")]
         public float Ratio;
 
-        [XmlAttribute("count")]
+        [XmlIgnore]
         public int? Count;
+        [XmlAttribute("count")] public int CountXml { get { return Count ?? 0; } set { Count = value; } }
+        public bool ShouldSerializeCountXml() { return Count.HasValue; }
 
         [XmlAttribute("currency")]
         public Currency Currency;
@@ -52,8 +58,10 @@ namespace Survival.Obritra
         [XmlAttribute("timer")]
         public float Timer;
 
-        [XmlAttribute("cost")]
+        [XmlIgnore]
         public float? Cost;
+        [XmlAttribute("cost")] public float CostXml { get { return Cost ?? 0; } set { Cost = value; } }
+        public bool ShouldSerializeCostXml() { return Cost.HasValue; }
 
         [XmlAttribute("ratio")]
         public float Ratio;

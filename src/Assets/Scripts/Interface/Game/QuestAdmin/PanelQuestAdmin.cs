@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Parse;
 using Survival.Obritra;
-using Survival.Interface.Game.Tab;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Survival.Interface.Game.Impression;
 using Survival.Interface.Game;
 using System.IO;
 using System.Xml.Serialization;

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.IO;
 using UnityEngine;
-using Survival.Interface.Game.Impression;
 using Survival.Interface.Game;
 
 

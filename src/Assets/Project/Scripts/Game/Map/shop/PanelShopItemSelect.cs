@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Survival.Data;
 using Survival.Interface.Game.Sales;
 
 namespace Survival.Interface.Game.Shop

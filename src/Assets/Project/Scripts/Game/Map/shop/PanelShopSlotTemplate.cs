@@ -2,10 +2,7 @@ using System.Linq;
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using Survival.Data;
 using Survival.Interface.Game.Sales;
-using Survival.Interface.Game.SurvivalPass;
-using Survival.Interface.Game.DailyTasks;
 
 namespace Survival.Interface.Game.Shop
 {
@@ -56,7 +53,7 @@ namespace Survival.Interface.Game.Shop
 
 			// Оочень грязный код, но любое завязывание на энамах было еще хуже
 			Array.ForEach(bestPurchase, r => r.SetActive(false));
-			if (newTemplate.ribbon != ShopRibbonType.NONE) bestPurchase[(int)newTemplate.ribbon-1].SetActive(true);
+			if (newTemplate.ribbon != ShopRibbon.NONE) bestPurchase[(int)newTemplate.ribbon-1].SetActive(true);
 			switch (newTemplate.type)
 			{
 				case ShopItemType.GOLD:

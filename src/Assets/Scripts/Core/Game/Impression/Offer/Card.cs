@@ -10,8 +10,11 @@ namespace Survival.Interface.Game.Offer
         [XmlAttribute("interval")]
         public float IntervalDuration;
 
-        [XmlAttribute("quantity")]
+        [XmlIgnore]
         public int? Quantity;
+        [XmlAttribute("quantity")]
+        public int QuantityXml { get { return Quantity ?? 0; } set { Quantity = value; } }
+        public bool ShouldSerializeQuantityXml() { return Quantity.HasValue; }
 
         [XmlAttribute("card_start")]
         public DateTime CardStart;
@@ -20,12 +23,12 @@ namespace Survival.Interface.Game.Offer
         public List<int> ClaimedIntervals;
 
         [XmlElement("add_item")]
-        public ShopTemplate.Actions.Items[] Items = new ShopTemplate.Actions.Items[0];
+        public ShopTemplateActionsItems[] Items = new ShopTemplateActionsItems[0];
 
         [XmlElement("add_money")]
-        public ShopTemplate.Actions.Money[] Money = new ShopTemplate.Actions.Money[0];
+        public ShopTemplateActionsMoney[] Money = new ShopTemplateActionsMoney[0];
 
         [XmlElement("add_pet")]
-        public ShopTemplate.Actions.Pet[] Pet = new ShopTemplate.Actions.Pet[0];
+        public ShopTemplateActionsPet[] Pet = new ShopTemplateActionsPet[0];
     }
 }

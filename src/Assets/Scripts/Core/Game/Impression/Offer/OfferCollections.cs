@@ -9,6 +9,7 @@ namespace Survival.Interface.Game.Offer
 {
     [XmlInclude(typeof(TimedOffer))]
     [XmlInclude(typeof(AutoOffer))]
+    [XmlInclude(typeof(Subscription))]
     public abstract class Offer
     {
         [XmlElement("interface")]
@@ -31,8 +32,11 @@ namespace Survival.Interface.Game.Offer
         public float Cost;
         [XmlAttribute("isnoads")]
         public bool IsNoAds;
-        [XmlAttribute("sort")]
+        [XmlIgnore]
         public int? Sort = null;
+        [XmlAttribute("sort")]
+        public int SortXml { get { return Sort ?? 0; } set { Sort = value; } }
+        public bool ShouldSerializeSortXml() { return Sort.HasValue; }
 
         [XmlElement("period")]
         public AdsProperty AdsProperty;
@@ -209,7 +213,7 @@ namespace Survival.Interface.Game.Offer
                 {
                     Items = new[]
                     {
-                        new ShopTemplate.Actions.Items("kirk", 2, false),new ShopTemplate.Actions.Items("hammer", 2, false) 
+                        new ShopTemplateActionsItems("kirk", 2, false),new ShopTemplateActionsItems("hammer", 2, false) 
                     }
 
                 },
@@ -231,7 +235,7 @@ namespace Survival.Interface.Game.Offer
                 {
                     Items = new[]
                     {
-                        new ShopTemplate.Actions.Items("kirk", 2, false),new ShopTemplate.Actions.Items("hammer", 2, false) 
+                        new ShopTemplateActionsItems("kirk", 2, false),new ShopTemplateActionsItems("hammer", 2, false) 
                     }
 
                 },
@@ -255,13 +259,13 @@ namespace Survival.Interface.Game.Offer
                     {
                         Items = new[]
                         {
-                            new ShopTemplate.Actions.Items
+                            new ShopTemplateActionsItems
                             {
                                 amount = 2,
                                 name = "kirk",
                                 Weight = 3
                             },
-                            new ShopTemplate.Actions.Items
+                            new ShopTemplateActionsItems
                             {
                                 amount = 2,
                                 name = "hammer",

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Survival.Interface.Game.DailyTasks;
 
 namespace Survival.Interface
 {

@@ -1,0 +1,7 @@
+namespace Survival.Interface.Game.Offer
+{
+    public enum AwardInterfaceType
+    {
+        Base
+    }
+}

@@ -1,0 +1,5 @@
+public enum BackMusicType
+{
+	DEFAULT,
+	BATTLE
+}

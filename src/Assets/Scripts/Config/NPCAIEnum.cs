@@ -1,0 +1,8 @@
+public enum NPCAIEnum
+{
+    SHY,
+    RUNAWAY,
+    HOSTILE,
+    GUARD,
+    INDIFFERENT
+}

@@ -1,0 +1,8 @@
+public enum NPCColorEnum
+{
+    NORMAL,
+    RED,
+    GREEN,
+    BLUE,
+    YELLOW
+}

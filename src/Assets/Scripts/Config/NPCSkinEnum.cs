@@ -1,0 +1,7 @@
+// The pattern of a pet's colour swatches: UI/Dinosaurs/Color/{skin}_{color}.
+public enum NPCSkinEnum
+{
+    NORMAL,
+    SPOTTED,
+    STRIPED
+}

@@ -1,0 +1,9 @@
+public enum ShopTemplateCategory
+{
+    None,
+    Item,
+    Pet,
+    CrystalEgg,
+    Gold,
+    Ancillary
+}

@@ -1,0 +1,9 @@
+public class EventAnimalSpawn : GameEvent
+{
+	public int objectUniqueId;
+
+	public EventAnimalSpawn(int objectUniqueId)
+	{
+		this.objectUniqueId = objectUniqueId;
+	}
+}

@@ -1,0 +1,9 @@
+public class EventBigSystemMsg : GameEvent
+{
+	public string msg;
+
+	public EventBigSystemMsg(string msg)
+	{
+		this.msg = msg;
+	}
+}

@@ -1,0 +1,9 @@
+public class EventBuildingDespawn : GameEvent
+{
+	public int id;
+
+	public EventBuildingDespawn(int id)
+	{
+		this.id = id;
+	}
+}

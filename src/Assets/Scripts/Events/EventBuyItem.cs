@@ -1,0 +1,9 @@
+public class EventBuyItem : GameEvent
+{
+	public string name;
+
+	public EventBuyItem(string name)
+	{
+		this.name = name;
+	}
+}

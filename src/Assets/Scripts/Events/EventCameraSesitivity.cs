@@ -1,0 +1,9 @@
+public class EventCameraSesitivity : GameEvent
+{
+	public int sesitivity;
+
+	public EventCameraSesitivity(int sesitivity)
+	{
+		this.sesitivity = sesitivity;
+	}
+}

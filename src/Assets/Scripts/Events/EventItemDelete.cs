@@ -1,0 +1,9 @@
+public class EventItemDelete : GameEvent
+{
+	public PlayerItemsTemplate item;
+
+	public EventItemDelete(PlayerItemsTemplate item)
+	{
+		this.item = item;
+	}
+}

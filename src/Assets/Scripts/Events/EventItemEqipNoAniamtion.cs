@@ -1,0 +1,9 @@
+public class EventItemEqipNoAniamtion : GameEvent
+{
+	public PlayerItemsTemplate item;
+
+	public EventItemEqipNoAniamtion(PlayerItemsTemplate item)
+	{
+		this.item = item;
+	}
+}

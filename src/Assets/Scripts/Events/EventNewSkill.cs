@@ -1,0 +1,9 @@
+public class EventNewSkill : GameEvent
+{
+	public SkillsEnum skill;
+
+	public EventNewSkill(SkillsEnum skill)
+	{
+		this.skill = skill;
+	}
+}

@@ -1,0 +1,9 @@
+public class EventPlayerChestOpen : GameEvent
+{
+	public int id;
+
+	public EventPlayerChestOpen(int id)
+	{
+		this.id = id;
+	}
+}

@@ -1,0 +1,9 @@
+public class EventPlayerRotate : GameEvent
+{
+	public bool isRotate;
+
+	public EventPlayerRotate(bool isRotate)
+	{
+		this.isRotate = isRotate;
+	}
+}

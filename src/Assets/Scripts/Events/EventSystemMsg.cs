@@ -1,0 +1,9 @@
+public class EventSystemMsg : GameEvent
+{
+	public string msg;
+
+	public EventSystemMsg(string msg)
+	{
+		this.msg = msg;
+	}
+}

@@ -1,0 +1,9 @@
+public class EventTamePetDie : GameEvent
+{
+	public NPCTemplate Template;
+
+	public EventTamePetDie(NPCTemplate Template)
+	{
+		this.Template = Template;
+	}
+}

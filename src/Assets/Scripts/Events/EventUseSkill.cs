@@ -1,0 +1,9 @@
+public class EventUseSkill : GameEvent
+{
+	public SkillsEnum skill;
+
+	public EventUseSkill(SkillsEnum skill)
+	{
+		this.skill = skill;
+	}
+}

@@ -1,0 +1,4 @@
+// Base of every event raised through Events.instance.
+public abstract class GameEvent
+{
+}

@@ -1,0 +1,5 @@
+public enum UniqueObjectType
+{
+    Unique,
+    Animal
+}

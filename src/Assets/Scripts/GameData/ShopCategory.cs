@@ -1,0 +1,10 @@
+public enum ShopCategory
+{
+    Resources,
+    Instruments,
+    Weapons,
+    Clothes,
+    Buildings,
+    GOLD,
+    CRYSTAL_EGG
+}

@@ -1,0 +1,6 @@
+public enum ShopItemType
+{
+    ITEM,
+    GOLD,
+    EGG
+}

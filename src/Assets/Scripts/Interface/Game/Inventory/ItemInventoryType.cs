@@ -1,0 +1,8 @@
+public enum ItemInventoryType
+{
+    All,
+    Weapon,
+    Armor,
+    Building,
+    Other
+}

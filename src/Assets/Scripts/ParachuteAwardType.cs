@@ -1,0 +1,7 @@
+namespace Survival.Interface.RewardedChest
+{
+	public enum ParachuteAwardType
+	{
+		Egg
+	}
+}

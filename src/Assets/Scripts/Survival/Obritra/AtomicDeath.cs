@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+
+namespace Survival.Obritra
+{
+	[XmlType("atomic_death")]
+	public sealed class AtomicDeath : AtomicAction
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+
+namespace Survival.Obritra
+{
+	[XmlType("atomic_enter")]
+	public sealed class AtomicEnter : AtomicAction
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public struct SerializableQuaternion
+{
+    public float x;
+    public float y;
+    public float z;
+    public float w;
+
+    public static implicit operator Quaternion(SerializableQuaternion q)
+    {
+        return new Quaternion(q.x, q.y, q.z, q.w);
+    }
+
+    public static implicit operator SerializableQuaternion(Quaternion q)
+    {
+        return new SerializableQuaternion { x = q.x, y = q.y, z = q.z, w = q.w };
+    }
+}

@@ -1,0 +1,9 @@
+namespace Survival.Interface.Game.Sales
+{
+    public enum SaleType
+    {
+        Item,
+        Gold,
+        Egg
+    }
+}

@@ -1,0 +1,19 @@
+namespace Survival.Interface.Game.Tutorial
+{
+    public enum DinoQuestTutorialStep
+    {
+        None = -1,
+        OpenDinoMenu = 0,
+        SelectGalimim,
+        TameGalimim,
+        CallGalimim,
+        CloseMenu,
+        MountInfo,
+        MountUp,
+        PetInfo = 7,
+        End,
+
+        // a new game sets None: the pet menu starts the quest from there
+        NotInitilized = None
+    }
+}

@@ -1,0 +1,13 @@
+namespace Survival.Interface.Game.Tutorial
+{
+    public enum GlowTarget
+    {
+        TabOptionSlot,
+        InventoryButton,
+        InventorySlot,
+        AxeSlot,
+        Apple,
+        Rope,
+        InventoryMenu
+    }
+}

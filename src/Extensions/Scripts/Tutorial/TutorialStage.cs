@@ -1,0 +1,11 @@
+namespace Survival.Interface.Game.Tutorial
+{
+    public enum TutorialStage
+    {
+        Apple,
+        Energy,
+        Bonfire,
+        Hunt,
+        Dino
+    }
+}

@@ -1,0 +1,7 @@
+namespace Survival.Obritra
+{
+    public enum IncindentAfterMathUI
+    {
+        Base
+    }
+}
