@@ -104,6 +104,7 @@ namespace Survival.Interface.Game.Sales
 	public sealed class GroupDiscountGoodSale : Sale
 	{
 		[XmlArray("list")]
+		[XmlArrayItem("discount")]
 		public SoleDiscountGoodSale[] SaleGoods;
 
 		public GroupDiscountGoodSale()
@@ -115,6 +116,7 @@ namespace Survival.Interface.Game.Sales
 	public sealed class GroupBonusGoodSale : Sale
 	{
 		[XmlArray("list")]
+		[XmlArrayItem("bonus")]
 		public SoleBonusGoodSale[] SaleGoods;
 
 		public GroupBonusGoodSale()
@@ -176,7 +178,7 @@ namespace Survival.Interface.Game.Sales
 		}
 	}
 
-	[XmlType("discount")]
+	[XmlType("sole_discount")]
 	public sealed class SoleDiscountGoodSale : SoleGoodSale
 	{
 		[XmlAttribute("new_cost")]
@@ -187,7 +189,7 @@ namespace Survival.Interface.Game.Sales
 		}
 	}
 
-	[XmlType("bonus")]
+	[XmlType("sole_bonus")]
 	public sealed class SoleBonusGoodSale : SoleGoodSale
 	{
 		[XmlAttribute("amount")]
