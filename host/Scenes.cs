@@ -1,7 +1,5 @@
 // The scenes that the game loads, as the host registers them: the root objects each (unwritten)
 // Unity scene would hold, with the few values its inspector would set.
-using UnityEngine.SceneManagement;
-
 namespace Host
 {
 	public static class Scenes
@@ -15,7 +13,8 @@ namespace Host
 				return;
 			}
 			registered = true;
-			SceneManager.Register("Logo", () => { });
+			MenuScenes.Register();
+			IslandScenes.Register();
 		}
 	}
 }
