@@ -1,10 +1,380 @@
-// The island: "Island" and the scenes of its SceneLoadManager.scenelist, each with its pixel-mode "_low" twin.
+// The island: "Island" (the world, the player and the island's controllers) and the scenes of its SceneLoadManager.scenelist
+// ("UI_Game", the HUD and the game's panels; "UI_Other" and "UI_Offer", the menu's), each with its pixel-mode "_low" twin.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BelnoFen.Game.Utility.WorldCell;
+using Survival.Interface.Game;
+using Survival.Interface.Game.AfterResurrect;
+using Survival.Building;
+using Survival.Interface.Game.Building;
+using Survival.Interface.Game.Craft;
+using Survival.Interface.Game.Die;
+using Survival.Interface.Game.PlayerChest;
+using Survival.Interface.Game.Inventory;
+using Survival.Interface.Game.Settings;
+using Survival.Interface.Game.Tutorial;
+using Survival.Interface.Game.Pet;
+using Survival.Interface.Game.Sales;
+using Survival.Interface.Game.Player;
+using Survival.Interface.Game.Shop;
+using Survival.Obritra;
+using Survival.Timer;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+using Survival.Interface.RewardedChest;
+using Zenject;
+using static Host.SceneKit;
+
 namespace Host
 {
 	public static class IslandScenes
 	{
+		// the additive scenes the island's SceneLoadManager loads, in order (it appends QualityManager.prefixScene); UI_Game comes
+		// last: its SceneContext runs as it wakes, with OfferInstaller's scene loaded
+		public static readonly string[] SceneList = { "UI_Other", "UI_Offer", "UI_Game" };
+
+		// the HUD slots of MyPlayer.fastItems
+		private const int FastSlots = 6;
+
+		// the world's resources (resource_id of data/resources) and animals (npc_id of data/npcs), by prefab name
+		private static readonly (string name, int id)[] ResourceKinds = { ("Bush", 2), ("Stone", 3), ("Tree", 7) };
+		private static readonly (string name, int id)[] AnimalKinds = { ("Galimim", 1001), ("Lion", 1002), ("Litopterna", 1017) };
+
 		public static void Register()
 		{
+			foreach (var low in new[] { "", "_low" })
+			{
+				SceneManager.Register("Island" + low, BuildIsland);
+				SceneManager.Register("UI_Game" + low, BuildGameUI);
+			}
+			RegisterPrefabs();
 		}
-	}
+
+		// what PullObjects finds under its prefab/ paths: resources, animals (and pets), hand-held models, arrows, buildings
+		private static void RegisterPrefabs()
+		{
+			foreach (var (name, id) in ResourceKinds)
+			{
+				var resource = Prefab(name, typeof(BoxCollider), typeof(ResourceObject));
+				resource.tag = "Resources";
+				resource.layer = LayerMask.NameToLayer("Resources");
+				resource.GetComponent<ResourceObject>().typeId = id;
+				Part(resource, "TargetObject");
+				Resources.Register("prefab/Resources/" + name, Filled(resource));
+			}
+			foreach (var (name, id) in AnimalKinds)
+			{
+				var animal = Prefab(name, typeof(CharacterController), typeof(Rigidbody), typeof(NavMeshAgent), typeof(Animator),
+					typeof(AnimalAnimator), typeof(AnimalObject), typeof(NPCAnimalController), typeof(AnimalComponentManager));
+				animal.tag = "Animals";
+				animal.layer = LayerMask.NameToLayer("NPC");
+				animal.GetComponent<AnimalObject>().typeId = id;
+				var parts = animal.GetComponent<AnimalComponentManager>();
+				parts.autoTarget = Part(animal, "AutoTarget", typeof(SphereCollider), typeof(AnimalsAutoTarget)).GetComponent<AnimalsAutoTarget>();
+				parts.snd = Part(animal, "Sounds", typeof(NPCSound)).GetComponent<NPCSound>();
+				foreach (var field in typeof(NPCSound).GetFields().Where(f => f.FieldType == typeof(MySound)))
+				{
+					var sound = Part(parts.snd.gameObject, field.Name, typeof(AudioSource), typeof(MySound));
+					sound.GetComponent<AudioSource>().clip = new AudioClip { name = field.Name };
+					field.SetValue(parts.snd, sound.GetComponent<MySound>());
+				}
+				var npc = animal.GetComponent<NPCAnimalController>();
+				npc.componentManager = parts;
+				npc.animalObject = animal.GetComponent<AnimalObject>();
+				Filled(animal);
+				npc.TargetObject = null; // no target yet: the filled child stays as the animal's "TargetObject" point
+				Resources.Register("prefab/Dinos/" + name, animal);
+			}
+			foreach (var model in new[] { "StoneAxe", "CrystallSword", "Bow", "Torch", "LeafArmor" })
+			{
+				Resources.Register("prefab/Weapon/" + model, Prefab(model));
+			}
+			Resources.Register("prefab/Bullet/Arrow", Filled(Prefab("Arrow", typeof(Bullet))));
+			var firecamp = Prefab("Firecamp", typeof(BoxCollider), typeof(BuildBlock), typeof(CraftPlace));
+			firecamp.layer = LayerMask.NameToLayer("Buildings");
+			firecamp.GetComponent<CraftPlace>().type = "Firecamp";
+			Resources.Register("prefab/Buildings/Firecamp", Filled(firecamp));
+		}
+
+		// a part of a prefab (an asset too)
+		private static GameObject Part(GameObject prefab, string name, params Type[] components)
+		{
+			var part = Prefab(name, components);
+			part.transform.SetParent(prefab.transform, false);
+			return part;
+		}
+
+		private static GameObject Filled(GameObject prefab)
+		{
+			SceneManager.Fill(prefab);
+			return prefab;
+		}
+
+		// the island around the spawn point: one cell of the world's grid with its resources and animals
+		private static void BuildWorld(WorldToCellLoad cells)
+		{
+			var spawn = GetSpawnPoint.GetPoint();
+			var world = new WorldToCellPointCollection();
+			world.InitSize(spawn - new Vector3(150f, 0f, 150f), spawn + new Vector3(150f, 0f, 150f));
+			var resources = new List<WorldUniqueObjectTemplate>();
+			var animals = new List<WorldUniqueObjectTemplate>();
+			for (var i = 0; i < 6; i++)
+			{
+				var (name, _) = ResourceKinds[i % ResourceKinds.Length];
+				resources.Add(new WorldUniqueObjectTemplate(100 + i, name, spawn + new Vector3(8f + 4f * i, 0f, 10f), Quaternion.identity, Vector3.one));
+			}
+			for (var i = 0; i < AnimalKinds.Length; i++)
+			{
+				animals.Add(new WorldUniqueObjectTemplate(200 + i, AnimalKinds[i].name, spawn + new Vector3(-30f, 0f, 20f + 15f * i), Quaternion.identity, Vector3.one));
+			}
+			world.AddUniqueObjects(resources);
+			world.AddAnimalObjects(animals);
+			cells.worldPoint = world;
+			cells.WorldObject = Child(cells.gameObject, "World", true).transform;
+			cells.dictResourcesCell = world.cellInfo.Select(info => new WorldCell { info = info, parent = cells.WorldObject }).ToArray();
+		}
+
+		// the world, the player and the island's own controllers
+		private static void BuildIsland()
+		{
+			var island = Root("SceneIsland", false, typeof(SceneIsland)).GetComponent<SceneIsland>();
+			Root("SceneLoadManager", false, typeof(SceneLoadManager)).GetComponent<SceneLoadManager>().scenelist = new List<string>(SceneList);
+			var weather = Root("TOD_Sky", false, typeof(TOD_Sky), typeof(TOD_Weather)).GetComponent<TOD_Weather>();
+			Root("PullObjects", false, typeof(PullObjects));
+			var sounds = Root("Sounds", false, typeof(MenuSound), typeof(PlayerSound), typeof(PlayerMoveSound), typeof(ClickSound), typeof(MusicController));
+			foreach (var owner in sounds.GetComponents<MonoBehaviour>())
+			{
+				Sounds(owner);
+			}
+			Root("AverageFPS", false, typeof(AverageFPS));
+			var player = Root("Player", false, typeof(Rigidbody), typeof(CapsuleCollider), typeof(ThirdPersonCharacter),
+				typeof(ThirdPersonUserControl), typeof(UserControlPerson), typeof(ShootController), typeof(ShootControllerCharacter));
+			player.tag = "Player";
+			island.player = player.transform;
+			weather.rainController = Root("Rain", false, typeof(RainController)).GetComponent<RainController>();
+			weather.rainController.Player = player.transform;
+			Child(weather.rainController.gameObject, "RainParticles", true, typeof(ParticleSystem));
+			Sounds(weather.rainController);
+			var camera = Root("Camera", false, typeof(Camera), typeof(ThirdPersonCameraController));
+			camera.tag = "MainCamera";
+			Root("SaveManager", false, typeof(SaveManager), typeof(AutoSave));
+			Root("SpawnResources", false, typeof(SpawnResourceController)).GetComponent<SpawnResourceController>().spawnControllerType = UniqueObjectType.Unique;
+			Root("SpawnAnimals", false, typeof(SpawnAnimalController)).GetComponent<SpawnAnimalController>().spawnControllerType = UniqueObjectType.Animal;
+			Root("SpawnBuildings", false, typeof(SpawnBuildingController));
+			var cells = Root("WorldToCellLoad", false, typeof(WorldToCellLoad)).GetComponent<WorldToCellLoad>();
+			cells.TargetPoint = player.transform;
+			BuildWorld(cells);
+			Root("StatsCounter", false, typeof(StatsCounter));
+			Root("TameManager", false, typeof(TameManager));
+		}
+
+		// the HUD and the game's panels, switched off until the code shows them
+		private static void BuildGameUI()
+		{
+			var scene = Root("SceneController", true, typeof(SceneController));
+			var controller = scene.GetComponent<SceneController>();
+			var shown = controller.tutorialObject = new TutorialObjectStruct();
+			// the HUD: StartGame shows it; the stick (JoystickController) is the panel itself
+			var hud = Child(scene, "panelController", false, typeof(PanelController), typeof(JoystickController));
+			Child(hud, "SlidersController", true, typeof(SlidersController));
+			var menu = Child(hud, "PanelSliderMenu", true, typeof(PanelSliderMenu), typeof(Animator));
+			shown.PanelSliders = menu;
+			shown.BtnSettings = Button(menu, "BtnSettings", menu.GetComponent<PanelSliderMenu>(), "OpenSettings").gameObject;
+			shown.btnInventory = Button(menu, "BtnInventory", menu.GetComponent<PanelSliderMenu>(), "OpenInventory").gameObject;
+			foreach (var open in new[] { "OpenCraft", "OpenShop", "OpenMap", "OpenPet" })
+			{
+				Button(menu, "Btn" + open.Substring(4), menu.GetComponent<PanelSliderMenu>(), open);
+			}
+			var jump = Child(hud, "BtnJump", true, typeof(Button), typeof(ButtonHandler));
+			jump.GetComponent<ButtonHandler>().Name = "Jump";
+			shown.BtnJump = jump;
+			var fast = Child<PanelInventoryFast>(hud, "panelInventoryFast");
+			shown.PanelFastInventory = fast.gameObject;
+			fast.fastInventoryslot = new PanelFastInventorySlot[FastSlots];
+			for (var i = 0; i < fast.fastInventoryslot.Length; i++)
+			{
+				fast.fastInventoryslot[i] = Child<PanelFastInventorySlot>(fast.gameObject, "Slot" + i);
+			}
+			var interaction = Child<PanelInteraction>(hud, "panelInteraction");
+			var ride = Child<PanelInteractionRide>(hud, "panelInteractionRide", false);
+			var tame = Child<PanelInteractionTame>(hud, "panelInteractionTame");
+			tame.btnSaddle = Button(tame.gameObject, "btnSaddle", tame, "BtnSaddleClick");
+			tame.btnSwichPetType = Button(tame.gameObject, "btnSwichPetType", tame, "BtnSwithPetTypeClick");
+			tame.btnSwichPetType.gameObject.AddComponent<Image>();
+			tame.btnNursePet = Button(tame.gameObject, "btnNursePet", tame, "AddPetHPButton");
+			tame.spritePetType = new[] { new Sprite { name = "AGGRESSIVE" }, new Sprite { name = "INDIFFERENT" }, new Sprite { name = "GUARD" } };
+			tame.objPlayer = new[] { interaction.gameObject };
+			tame.objRide = new[] { ride.gameObject };
+			controller.SalesButton = Child<Button>(hud, "SalesButton");
+			shown.BtnSales = controller.SalesButton.gameObject;
+			Child<Image>(shown.BtnSales, "Icon");
+			controller.OfferButton = Child<Button>(hud, "OfferButton");
+			shown.BtnOpenOffer = controller.OfferButton.gameObject;
+			var chest = Child<RewardedVideoChecker>(hud, "RewardedChest");
+			chest.ChestButton = Button(chest.gameObject, "ChestButton", chest, "OpenChest").gameObject;
+			chest.ChestButton.SetActive(false);
+			// the windows the code opens
+			foreach (var panel in new[] { typeof(PanelBuilding), typeof(PanelAfterResurrect), typeof(PanelDie), typeof(PanelPlayerChest),
+				typeof(PanelLoot), typeof(PanelSavePosition), typeof(PanelUnderwater) })
+			{
+				Child(scene, panel.Name, false, panel);
+			}
+
+			var option = Root("SceneOption", true, typeof(SceneOption));
+			var panelOption = Child<PanelOption>(option, "panelOption", false);
+			// one tab per OptionTabs; the tutorial's tabs also carry the EventTrigger PanelOption switches off
+			var tabs = Child(panelOption.gameObject, "Tabs", true, typeof(ToggleGroup));
+			panelOption.toggleGroup = new Toggle[8];
+			panelOption.panelGroup = new GameObject[8];
+			panelOption.toggleTextGroup = new GameObject[8];
+			for (var i = 0; i < 8; i++)
+			{
+				var tab = panelOption.toggleGroup[i] = Child<Toggle>(tabs, "Tab" + (OptionTabs)i);
+				tab.group = tabs.GetComponent<ToggleGroup>();
+				tab.onValueChanged.AddPersistentListener(panelOption, "ToogleOnValueChanged");
+			}
+			foreach (var (tab, method) in new[] { (OptionTabs.Bag, "ToogleInventoryClick"), (OptionTabs.Craft, "ToogleCraftClick"),
+				(OptionTabs.Task, "ToogleTaskClick"), (OptionTabs.Pet, "TooglePetClick") })
+			{
+				var click = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+				click.callback.AddPersistentListener(panelOption, method);
+				panelOption.toggleGroup[(int)tab].gameObject.AddComponent<EventTrigger>().triggers.Add(click);
+			}
+			panelOption.panelGroup[(int)OptionTabs.Player] = Child<PanelPlayer>(panelOption.gameObject, "panelPlayer", false).gameObject;
+			panelOption.panelGroup[(int)OptionTabs.Bag] = BuildInventory(panelOption.gameObject).gameObject;
+			panelOption.panelGroup[(int)OptionTabs.Craft] = BuildCraft(panelOption.gameObject).gameObject;
+			panelOption.panelGroup[(int)OptionTabs.Shop] = Child(panelOption.gameObject, "panelShop", false, typeof(PanelShop), typeof(SalesPanelAddon));
+			panelOption.panelGroup[(int)OptionTabs.Settings] = BuildSettings(panelOption.gameObject).gameObject;
+			panelOption.panelGroup[(int)OptionTabs.Pet] = Child<PanelPet>(panelOption.gameObject, "panelPet", false).gameObject;
+			panelOption.CloseButton = Button(panelOption.gameObject, "CloseButton", panelOption, "Hide").gameObject;
+			Child<SalesChecker>(option, "Checker", false).SalesButton = controller.SalesButton;
+
+			Child<PanelNews>(Root("SceneNews", true, typeof(SceneNews)), "NewsPanel", false);
+			Root("SceneRoulette", true, typeof(SceneRoulette));
+			BuildTutorial(Child<TutorialController>(Root("SceneTutorial", true, typeof(SceneTutorial)), "tutorialController", false));
+			// the quests: SceneContext (auto run) with the installers ObritraChecker.Init and PanelPetResTimerPanel.Init take
+			var quest = Root("SceneQuest", true, typeof(SceneQuest), typeof(SceneContext), typeof(ObritraInstaller), typeof(PetInstaller));
+			quest.GetComponent<SceneContext>().autoRun = true;
+			quest.GetComponent<SceneQuest>().MenuQuest = Child<MenuQuestContainer>(quest, "MenuQuest");
+			Child<ObritraChecker>(quest, "ObritraChecker");
+			Child<AtomicActionChecker>(quest, "AtomicActionChecker");
+			Child<TimerChecker>(quest, "TimerChecker");
+			Child<PetTimerChecker>(quest, "PetTimerChecker");
+			Child<PanelQuest>(quest, "PanelQuest", false);
+			Child<QuestInfoPanel>(quest, "QuestInfoPanel", false);
+		}
+			// the bag: a grid of slots made from the template, five in a row; a slot's toggle selects its item
+		private static PanelInventory BuildInventory(GameObject panelOption)
+		{
+			var inventory = Child<PanelInventory>(panelOption, "panelInventory", false);
+			var grid = Child<GridLayoutGroup>(inventory.gameObject, "Items");
+			grid.constraintCount = 5;
+			inventory.panelContentRectTransform = (RectTransform)grid.transform;
+			var slot = Child(inventory.gameObject, "ItemTemplate", false, typeof(Toggle), typeof(PanelInventoySlotTemplate)).GetComponent<PanelInventoySlotTemplate>();
+			inventory.panelTemplateRectTransform = (RectTransform)slot.transform;
+			slot._thisToogle = slot.GetComponent<Toggle>();
+			slot._thisToogle.onValueChanged.AddPersistentListener(slot, "BtnClick");
+			// the bag's row of fast slots (drop an item on one, or select it and tap the slot)
+			var fast = inventory.panelInventoryFastPanel = Child<PanelInventoryFastPanel>(inventory.gameObject, "FastSlots");
+			fast.fastSlots = new PanelInventoryFastSlot[FastSlots];
+			for (var i = 0; i < FastSlots; i++)
+			{
+				var fastSlot = fast.fastSlots[i] = Child(fast.gameObject, "FastSlot" + i, true, typeof(Button), typeof(PanelInventoryFastSlot)).GetComponent<PanelInventoryFastSlot>();
+				fastSlot.fastInventory = fast;
+				fastSlot.slotId = i;
+				Wire(fastSlot.GetComponent<Button>(), fastSlot, "ClickSlot");
+			}
+			Wire(inventory.btnUse = Child<Button>(inventory.gameObject, "btnUse"), inventory, "ClickBtnUse");
+			Wire(inventory.btnDrop = Child<Button>(inventory.gameObject, "btnDrop"), inventory, "ClickBtnDrop");
+			Wire(inventory.btnTrash = Child<Button>(inventory.gameObject, "btnTrash"), inventory, "ClickBtnTrash");
+			Wire(inventory.btnNextPage = Child<Button>(inventory.gameObject, "btnNextPage"), inventory, "ClickBtnNextPage");
+			Wire(inventory.btnPrevPage = Child<Button>(inventory.gameObject, "btnPrevPage"), inventory, "ClickBtnNextPrev");
+			return inventory;
+		}
+
+		// the craft tab: a toggle per recipe kind, pages of recipes made from the page template
+		private static PanelCraft BuildCraft(GameObject panelOption)
+		{
+			var craft = Child<PanelCraft>(panelOption, "panelCraft", false);
+			craft.selectType = RecipeCollection.types[0];
+			var kinds = Child(craft.gameObject, "Kinds", true, typeof(ToggleGroup));
+			craft.toggleGroup = RecipeCollection.types.Select(kind => Child<Toggle>(kinds, kind)).ToArray();
+			foreach (var kind in craft.toggleGroup)
+			{
+				kind.group = kinds.GetComponent<ToggleGroup>();
+				kind.onValueChanged.AddPersistentListener(craft, "ToogleOnValueChanged");
+			}
+			craft.craftRecipe = Child<PanelCraftRecipe>(craft.gameObject, "Recipes");
+			var page = Child<PanelCraftPage>(craft.craftRecipe.gameObject, "PageTemplate", false);
+			craft.craftRecipe.panelCraftPageTemplate = (RectTransform)page.transform;
+			for (var i = 0; i < 20; i++)
+			{
+				var recipe = Child(page.gameObject, "Recipe" + i, true, typeof(Toggle), typeof(PanelCraftSlotTemplate)).GetComponent<PanelCraftSlotTemplate>();
+				recipe.panelcraft = craft;
+				recipe._thisToogle = recipe.GetComponent<Toggle>();
+				recipe._thisToogle.onValueChanged.AddPersistentListener(recipe, "BtnClick");
+			}
+			craft.btnNextPage = Button(craft.gameObject, "btnNextPage", () => craft.BtnPage(1));
+			craft.btnPrevPage = Button(craft.gameObject, "btnPrevPage", () => craft.BtnPage(-1));
+			return craft;
+		}
+
+		// the tutorial's overlay: its texts sit on their plates, which it shows step by step (OK goes to the next step)
+		private static void BuildTutorial(TutorialController tutorial)
+		{
+			tutorial.GlowEffectGameObject = Child<Image>(tutorial.gameObject, "GlowEffect").gameObject;
+			tutorial.GradientEffectGameObject = Child(tutorial.gameObject, "GradientEffect", false, typeof(GradientEffect));
+			tutorial.TextBack = Child(tutorial.gameObject, "TextBack", false);
+			tutorial.Description = Child<Text>(tutorial.TextBack, "Description");
+			tutorial.TextBackButton = Button(tutorial.TextBack, "TextBackButton", tutorial, "NextStep");
+			tutorial.TextBackNext = Child<TutorialNextStepPanel>(tutorial.gameObject, "TextBackNext", false);
+			tutorial.DescriptionNext = Child<Text>(tutorial.TextBackNext.gameObject, "DescriptionNext");
+			tutorial.GoalSlider = Child<Slider>(tutorial.gameObject, "GoalSlider", false);
+			tutorial.GoalText = Child<Text>(tutorial.GoalSlider.gameObject, "GoalText");
+		}
+
+		// the settings tab: its sliders and toggles call their handlers, its buttons Save & Exit, to the bed, the links, the language
+		private static PanelSettings BuildSettings(GameObject panelOption)
+		{
+			var settings = Child<PanelSettings>(panelOption, "panelSettings", false);
+			settings.sliderSound = Slider(settings, "sliderSound", "SliderSound");
+			settings.sliderMusic = Slider(settings, "sliderMusic", "SliderMusic");
+			settings.sliderSensitivity = Slider(settings, "sliderSensitivity", "SliderSensitivity");
+			settings.sliderAutoDistance = Slider(settings, "sliderAutoDistance", "SliderAutoDistance");
+			settings.toggleFog = Toggle(settings, "toggleFog", "ToggleFog");
+			settings.toggleAutoTarget = Toggle(settings, "toggleAutoTarget", "ToggleAutoTarget");
+			settings.toggleAutoDistance = Toggle(settings, "toggleAutoDistance", "ToggleAutoDistance");
+			settings.panelCloud = Child(settings.gameObject, "panelCloud", false);
+			settings.toggleCloud = Toggle(settings, "toggleCloud", "ToggleCloud");
+			settings.toggleCloud.transform.SetParent(settings.panelCloud.transform, false);
+			settings.dropdownQuality = Child<Dropdown>(settings.gameObject, "dropdownQuality");
+			settings.dropdownQuality.onValueChanged.AddPersistentListener(settings, "DropdownQuality");
+			settings.langLocaliz = new[] { new Sprite { name = "English" } };
+			settings.imglang = Button(settings.gameObject, "BtnLanguage", settings, "SwitchLang").gameObject.AddComponent<Image>();
+			Button(settings.gameObject, "BtnSaveAndExit", settings, "SaveAndExit");
+			Button(settings.gameObject, "BtnMoveToBed", settings, "MoveToBed");
+			Button(settings.gameObject, "BtnVK", settings, "FollowVK");
+			Button(settings.gameObject, "BtnFB", settings, "FollowFB");
+			return settings;
+		}
+
+		private static Slider Slider(PanelSettings settings, string name, string method)
+		{
+			var slider = Child<Slider>(settings.gameObject, name);
+			slider.onValueChanged.AddPersistentListener(settings, method);
+			return slider;
+		}
+
+		private static Toggle Toggle(PanelSettings settings, string name, string method)
+		{
+			var toggle = Child<Toggle>(settings.gameObject, name);
+			toggle.onValueChanged.AddPersistentListener(settings, method);
+			return toggle;
+		}
+}
 }

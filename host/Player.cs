@@ -19,7 +19,10 @@ namespace Host
 			switch (command)
 			{
 				case "tap":
-					EventSystem.Tap(Find(argument));
+					var target = Find(argument);
+					Input.SetKey(KeyCode.Mouse0, true);
+					EventSystem.Tap(target);
+					Input.SetKey(KeyCode.Mouse0, false);
 					EngineLoop.Run(SettleSeconds);
 					return "tapped " + argument;
 				case "drag":
@@ -52,7 +55,7 @@ namespace Host
 			var text = new StringBuilder();
 			foreach (var transform in Roots().SelectMany(Walk))
 			{
-				if (!transform.gameObject.activeInHierarchy || !(transform is RectTransform))
+				if (!transform.gameObject.activeInHierarchy || !(transform is RectTransform) && transform.root.GetComponent<Canvas>() == null)
 				{
 					continue;
 				}

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -6,11 +7,12 @@ public class MenuController : MonoBehaviour
 
 
     // Use this for initialization
-    void Start()
+    IEnumerator Start()
     {
         SceneManager.LoadSceneAsync("UI_Menu", LoadSceneMode.Additive);
         SceneManager.LoadSceneAsync("UI_Other", LoadSceneMode.Additive);
-        SceneManager.LoadSceneAsync("UI_Offer", LoadSceneMode.Additive);
+        yield return SceneManager.LoadSceneAsync("UI_Offer", LoadSceneMode.Additive);
+        WorldEvents.UIIsLoaded();
     }
 
 }

@@ -53,8 +53,9 @@ namespace Survival
             string pathOldData = string.Format("{0}/{1}Old.xml", Application.persistentDataPath, path);
             path = string.Format("{0}/{1}.xml", Application.persistentDataPath, path);
             
-            ThreadStart saveThread = () => { LoadSaveHelper.SaveData(serializer, tempSavePath, dataObj); };
-            saveThread += () => { LoadSaveHelper.MoveTempSave(serializer, tempSavePath, path, pathOldData); };
+            // one save at a time: two saves of a file (Save & Exit, then the scene's unload) share its temp file
+            ThreadStart saveThread = () => { lock (_lock) { LoadSaveHelper.SaveData(serializer, tempSavePath, dataObj);
+                LoadSaveHelper.MoveTempSave(serializer, tempSavePath, path, pathOldData); } };
 
             Thread th = new Thread(saveThread) { IsBackground = true };
 

@@ -35,8 +35,8 @@ public class ParseObjects
 		{
 			if (!itemsIsinit)
 			{
-				itemsIsinit = true;
 				_items = ItemCollection.LoadFromTextAsset(dataPath + "items");
+				itemsIsinit = true;
 			}
 			return _items;
 		}

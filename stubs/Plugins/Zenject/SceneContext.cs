@@ -1,4 +1,4 @@
-// Replacement for Zenject's SceneContext: Run installs every MonoInstaller of the loaded scenes, then injects every MonoBehaviour in them.
+// Replacement for Zenject's SceneContext: Run (called by the game, or on Awake with autoRun) installs every MonoInstaller of the loaded scenes, then injects every MonoBehaviour in them.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,6 +8,17 @@ namespace Zenject
 	public class SceneContext : MonoBehaviour
 	{
 		private DiContainer _container;
+
+		// The inspector's "Auto Run": the context runs as its scene wakes, over the scenes loaded by then.
+		public bool autoRun;
+
+		private void Awake()
+		{
+			if (autoRun)
+			{
+				Run();
+			}
+		}
 
 		public void Run()
 		{

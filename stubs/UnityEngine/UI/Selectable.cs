@@ -1,4 +1,5 @@
-// Stand-in for Unity's Selectable: keeps `interactable` and the sprite swap set.
+// Stand-in for Unity's Selectable: keeps `interactable` and the sprite swap set; like Unity's it takes the pointer's press,
+// so a press on a Button does not go to a pointer handler above it (an on-screen stick behind the HUD's buttons).
 using System;
 using UnityEngine.EventSystems;
 
@@ -11,10 +12,18 @@ namespace UnityEngine.UI
 		public Sprite pressedSprite { get; set; }
 	}
 
-	public class Selectable : UIBehaviour
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		public bool interactable { get; set; } = true;
 		public SpriteState spriteState { get; set; }
+
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+		}
+
+		public virtual void OnPointerUp(PointerEventData eventData)
+		{
+		}
 
 		internal bool Clickable()
 		{

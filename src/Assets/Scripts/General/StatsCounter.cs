@@ -8,6 +8,7 @@ public class StatsCounter : MonoBehaviour
     public float HungryPerSec = -1f;
     public float OxygenPerSec = -1f;
     public float OxygenHungryPerSec = -5f;
+    private float lastHour;
 
     void Start()
     {
@@ -17,6 +18,10 @@ public class StatsCounter : MonoBehaviour
     void UpdateStats()
     {
         if (MyPlayer.instance.inMenu) return;
+        // the world clock: a second of play, and a day when the sky's hour turns over
+        MyPlayer.instance.statistic.AddTime((long)WAIT_TIME);
+        if (TOD_Sky.Instance.Cycle.Hour < lastHour) MyPlayer.instance.statistic.AddDay();
+        lastHour = TOD_Sky.Instance.Cycle.Hour;
         if (!MyPlayer.instance.tutorial.tutorialQuest) return;
 
         if (MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) <= 0)

@@ -86,8 +86,8 @@ public class SaveController
         byte[] saveData = ObjectToByteArray(data);
 
         var tempSavePath = string.Format("{0}/{1}.bin", Application.persistentDataPath, "tempSaveSlot");
-        ThreadStart tStart = () => { SaveByte(saveData, tempSavePath); };
-        tStart += () => { MoveTempSave(tempSavePath, path, pathOld); };
+        // one save at a time: every slot's save goes through the one temp file (a new game saves twice at once)
+        ThreadStart tStart = () => { lock (_lock) { SaveByte(saveData, tempSavePath); MoveTempSave(tempSavePath, path, pathOld); } };
         var th = new Thread(tStart) {IsBackground = true};
 
         th.Start();
