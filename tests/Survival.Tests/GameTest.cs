@@ -1,15 +1,29 @@
 // The base of every test: its own data folder, network time from the local server, the host's
-// scenes registered, a fresh engine, and the game's own singletons as a new start of the app finds them.
+// scenes registered, a fresh engine, and the game's statics as a new start of the app finds them.
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
 
 namespace Survival.Tests
 {
 	public abstract class GameTest : IDisposable
 	{
+		private const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		// the game's static values (singletons not made yet, no slot chosen, nothing loading) as the app starts
+		private static readonly (FieldInfo field, object value)[] launch = typeof(MyPlayer).Assembly.GetTypes()
+			.Where(type => !type.IsGenericTypeDefinition && !type.IsDefined(typeof(CompilerGeneratedAttribute)))
+			.SelectMany(type => type.GetFields(Statics))
+			.Where(field => !field.IsLiteral && !field.IsInitOnly)
+			.Select(field => (field, value: field.GetValue(null)))
+			.Where(start => start.field.FieldType.IsValueType || start.value == null || start.value is string)
+			.ToArray();
+
 		protected readonly string dataFolder = Directory.CreateTempSubdirectory("survival").FullName;
 
 		protected GameTest()
@@ -19,18 +33,27 @@ namespace Survival.Tests
 			LocalNtp.Start();
 			Host.Scenes.Register();
 			EngineLoop.Reset();
-			Forget(typeof(ParseObjects));
-			Forget(typeof(MyPlayer));
+			NewStart();
+		}
+
+		// what a new start of the app finds: the game's statics as at launch, no listeners
+		protected static void NewStart()
+		{
+			foreach (var (field, value) in launch)
+			{
+				field.SetValue(null, value);
+			}
 			((IDictionary)typeof(Events).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Events.instance)).Clear();
 		}
 
-		private static void Forget(Type singleton)
-		{
-			singleton.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-
+		// the game's save threads finish before the data folder goes
 		public void Dispose()
 		{
+			Thread.Sleep(100);
+			for (var i = 0; i < 50 && Directory.EnumerateFiles(dataFolder, "*emp*", SearchOption.AllDirectories).Any(); i++)
+			{
+				Thread.Sleep(100);
+			}
 			EngineLoop.Reset();
 			Directory.Delete(dataFolder, true);
 		}

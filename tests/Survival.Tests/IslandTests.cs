@@ -13,42 +13,9 @@ using Xunit;
 
 namespace Survival.Tests
 {
-	public class IslandTests : GameTest, IDisposable
+	public class IslandTests : GameTest
 	{
-		private const BindingFlags Static = BindingFlags.Static | BindingFlags.NonPublic;
 		private static readonly Vector3 Walked = new Vector3(-8300f, 420f, -790f);
-
-		public IslandTests()
-		{
-			NewStart();
-		}
-
-		// the save threads end before the data folder goes
-		void IDisposable.Dispose()
-		{
-			Thread.Sleep(100);
-			for (var i = 0; i < 50 && Directory.EnumerateFiles(dataFolder, "*emp*", SearchOption.AllDirectories).Any(); i++)
-			{
-				Thread.Sleep(100);
-			}
-			Dispose();
-			NewStart();
-		}
-
-		// a new start of the app: no player, no slot chosen, nothing loading
-		private static void NewStart()
-		{
-			foreach (var type in new[] { typeof(MApplication), typeof(ParseObjects), typeof(MyPlayer), typeof(MyNetworkTime) })
-			{
-				type.GetField("_instance", Static).SetValue(null, null);
-			}
-			typeof(SaveController).GetField("_currentSlot", Static).SetValue(null, -1);
-			typeof(SaveController).GetField("_currentPixelSlot", Static).SetValue(null, -1);
-			((IDictionary)typeof(Events).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Events.instance)).Clear();
-			QualityManager.isLow = false;
-			SceneLoader.NextScene = "Menu";
-			SceneLoadManager.IsNewGame = SceneLoadManager.IsTutorial = false;
-		}
 
 		// what the menu sets before it loads the island (PanelNewGame, PanelMenu.NewGame / Load)
 		private static void StartIsland(int slot, bool newGame, bool tutorial = false, bool pixel = false)

@@ -16,46 +16,12 @@ using Xunit;
 
 namespace Survival.Tests
 {
-	public class MenuTests : GameTest, IDisposable
+	public class MenuTests : GameTest
 	{
-		private const BindingFlags Static = BindingFlags.Static | BindingFlags.NonPublic;
-
-		public MenuTests()
-		{
-			NewStart();
-		}
-
-		// The game's save threads finish before GameTest.Dispose deletes the data folder under them; the next test starts anew.
-		void IDisposable.Dispose()
-		{
-			Thread.Sleep(100);
-			for (var i = 0; i < 50 && Directory.EnumerateFiles(dataFolder, "*emp*", SearchOption.AllDirectories).Any(); i++)
-			{
-				Thread.Sleep(100);
-			}
-			Dispose();
-			NewStart();
-		}
-
-		// What a new start of the app finds: the statics of the app, the slots and the loading are as at launch.
-		private static void NewStart()
-		{
-			foreach (var type in new[] { typeof(MApplication), typeof(ParseObjects), typeof(MyPlayer), typeof(MyNetworkTime) })
-			{
-				type.GetField("_instance", Static).SetValue(null, null);
-			}
-			typeof(SaveController).GetField("_currentSlot", Static).SetValue(null, -1);
-			typeof(SaveController).GetField("_currentPixelSlot", Static).SetValue(null, -1);
-			QualityManager.isLow = false;
-			SceneLoader.NextScene = "Menu";
-			SceneLoadManager.IsNewGame = SceneLoadManager.IsTutorial = false;
-		}
-
 		// The next start of the app: consent given, a tap skips the logo's wait.
 		private static void Relaunch()
 		{
 			EngineLoop.Reset();
-			((IDictionary)typeof(Events).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Events.instance)).Clear();
 			NewStart();
 			SceneManager.LoadScene("Logo");
 			EngineLoop.Step();
