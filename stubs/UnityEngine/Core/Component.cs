@@ -69,11 +69,6 @@ namespace UnityEngine
 		{
 			return go.GetComponentsInChildren<T>(includeInactive);
 		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			go.SendMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component

@@ -294,11 +294,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return invokes.Exists(i => !i.cancelled && ReferenceEquals(i.owner, owner) && i.name == name);
-		}
-
 		internal static void Clear()
 		{
 			running.Clear();

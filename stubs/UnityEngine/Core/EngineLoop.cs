@@ -100,12 +100,6 @@ namespace UnityEngine
 			Broadcast("OnApplicationQuit");
 		}
 
-		public static void Pause(bool paused)
-		{
-			Broadcast("OnApplicationPause", paused);
-			Broadcast("OnApplicationFocus", !paused);
-		}
-
 		static void Broadcast(string message, params object[] args)
 		{
 			foreach (GameObject go in objects.ToArray())

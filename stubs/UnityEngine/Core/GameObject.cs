@@ -92,11 +92,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string value)
-		{
-			return tag == value;
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string value)
 		{
 			List<GameObject> found = new List<GameObject>();

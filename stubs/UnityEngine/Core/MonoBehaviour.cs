@@ -49,10 +49,5 @@ namespace UnityEngine
 		{
 			Coroutines.CancelInvoke(this, methodName);
 		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Coroutines.IsInvoking(this, methodName);
-		}
 	}
 }

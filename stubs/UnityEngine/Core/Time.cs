@@ -19,11 +19,6 @@ namespace UnityEngine
 			get { return (float)unscaled; }
 		}
 
-		public static float realtimeSinceStartup
-		{
-			get { return (float)unscaled; }
-		}
-
 		public static int frameCount { get; private set; }
 
 		public static float fixedDeltaTime { get; set; } = 0.02f;

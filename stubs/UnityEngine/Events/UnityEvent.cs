@@ -65,16 +65,6 @@ namespace UnityEngine.Events
 			listeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			listeners.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			listeners.Clear();
-		}
-
 		public void Invoke()
 		{
 			InvokePersistent(Array.Empty<object>());
@@ -98,11 +88,6 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction<T0> call)
 		{
 			listeners.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			listeners.Clear();
 		}
 
 		public void Invoke(T0 arg0)

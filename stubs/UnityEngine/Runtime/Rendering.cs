@@ -51,8 +51,6 @@ namespace UnityEngine
 	{
 		Material[] materials = new Material[0];
 
-		public bool enabled { get; set; } = true;
-
 		public Material sharedMaterial
 		{
 			get { return materials.Length > 0 ? materials[0] : null; }

@@ -1,9 +1,8 @@
-// Stand-in for Unity's CanvasGroup: keeps alpha; interactable and blocksRaycasts gate the host's taps and the Selectables below it.
+// Stand-in for Unity's CanvasGroup: interactable and blocksRaycasts gate the host's taps and the Selectables below it.
 namespace UnityEngine
 {
 	public class CanvasGroup : Behaviour
 	{
-		public float alpha { get; set; } = 1f;
 		public bool interactable { get; set; } = true;
 		public bool blocksRaycasts { get; set; } = true;
 		public bool ignoreParentGroups { get; set; }

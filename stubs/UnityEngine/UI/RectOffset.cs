@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public class RectOffset
 	{
-		public int left { get; set; }
-		public int right { get; set; }
 		public int top { get; set; }
 		public int bottom { get; set; }
 
