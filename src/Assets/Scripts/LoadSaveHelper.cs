@@ -80,6 +80,21 @@ namespace Survival
             return success;
         }
 
+        // the file saved by SaveWithBackup, or its Old copy; a new T when neither reads
+        public static T LoadWithBackup<T>(string xmlRoot, string directory, string path) where T : class, new()
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(xmlRoot));
+            Directory.CreateDirectory(directory);
+            if (!CheckCurrentAndOld(path, out path, serializer))
+            {
+                return new T();
+            }
+            using (XmlReader reader = XmlReader.Create(path))
+            {
+                return serializer.Deserialize(reader) as T;
+            }
+        }
+
         public static bool CheckCurrentAndOld(string path, out string actualPath, XmlSerializer serializer)
         {
             string oldSavePath = string.Format("{0}/{1}Old.xml", (object)Application.persistentDataPath, (object)path);

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml;
 using System.Xml.Serialization;
 
 namespace Survival.Obritra
@@ -39,22 +37,7 @@ namespace Survival.Obritra
 
 		public static AtomicActionsLog LoadFromPersistentData(string path)
 		{
-			XmlSerializer serializer = new XmlSerializer(typeof(AtomicActionsLog), new XmlRootAttribute(Root));
-			DirectoryInfo directory = new DirectoryInfo(path);
-			if (!directory.Exists)
-			{
-				directory.Create();
-			}
-
-			if (!LoadSaveHelper.CheckCurrentAndOld(FileName, out path, serializer))
-			{
-				return new AtomicActionsLog();
-			}
-
-			XmlReader reader = XmlReader.Create(path);
-			var log = serializer.Deserialize(reader) as AtomicActionsLog;
-			reader.Close();
-			return log;
+			return LoadSaveHelper.LoadWithBackup<AtomicActionsLog>(Root, path, FileName);
 		}
 
 		public static void SaveCurrentObritras(AtomicActionsLog log)

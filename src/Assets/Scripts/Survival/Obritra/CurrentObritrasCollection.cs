@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Xml;
 using System.Xml.Serialization;
 using UniRx;
 
@@ -56,22 +54,7 @@ namespace Survival.Obritra
 
 		public static CurrentObritrasCollection LoadFromPersistentData(string path)
 		{
-			XmlSerializer serializer = new XmlSerializer(typeof(CurrentObritrasCollection), new XmlRootAttribute(Root));
-			DirectoryInfo directory = new DirectoryInfo(path);
-			if (!directory.Exists)
-			{
-				directory.Create();
-			}
-
-			if (!LoadSaveHelper.CheckCurrentAndOld(FileName, out path, serializer))
-			{
-				return new CurrentObritrasCollection();
-			}
-
-			XmlReader reader = XmlReader.Create(path);
-			var collection = serializer.Deserialize(reader) as CurrentObritrasCollection;
-			reader.Close();
-			return collection;
+			return LoadSaveHelper.LoadWithBackup<CurrentObritrasCollection>(Root, path, FileName);
 		}
 
 		public static void SaveCurrentObritras(CurrentObritrasCollection obritras)

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using System.Xml.Serialization;
 
 namespace Survival.Timer
@@ -21,22 +19,7 @@ namespace Survival.Timer
 
 		public static TimerCollection LoadFromPersistentData(string path)
 		{
-			XmlSerializer serializer = new XmlSerializer(typeof(TimerCollection), new XmlRootAttribute(Root));
-			DirectoryInfo directory = new DirectoryInfo(path);
-			if (!directory.Exists)
-			{
-				directory.Create();
-			}
-
-			if (!LoadSaveHelper.CheckCurrentAndOld(FileName, out path, serializer))
-			{
-				return new TimerCollection();
-			}
-
-			XmlReader reader = XmlReader.Create(path);
-			var collection = serializer.Deserialize(reader) as TimerCollection;
-			reader.Close();
-			return collection;
+			return LoadSaveHelper.LoadWithBackup<TimerCollection>(Root, path, FileName);
 		}
 
 		public static void SaveTimers(TimerCollection timers)
