@@ -74,8 +74,20 @@ namespace Host
 				animal.tag = "Animals";
 				animal.layer = LayerMask.NameToLayer("NPC");
 				animal.GetComponent<AnimalObject>().typeId = id;
+				animal.GetComponent<Rigidbody>().isKinematic = true;
+				animal.GetComponent<CharacterController>().center = Vector3.up;
+				// the clips: walking starts once the fade into the walk ends; an attack starts, then hits
+				var clips = animal.GetComponent<Animator>();
+				clips.AddEvent("Walk", 0.2f, "FadeEnd");
+				clips.AddEvent("Attack", 0.1f, "OnAttackStart");
+				clips.AddEvent("Attack", 0.5f, "OnAttack");
+				clips.AddEvent("Fly", 0.3f, "PlayWingSND");
 				var parts = animal.GetComponent<AnimalComponentManager>();
-				parts.autoTarget = Part(animal, "AutoTarget", typeof(SphereCollider), typeof(AnimalsAutoTarget)).GetComponent<AnimalsAutoTarget>();
+				// the animal's sight: a trigger sphere that the reach ray passes through
+				var sight = Part(animal, "AutoTarget", typeof(SphereCollider), typeof(AnimalsAutoTarget));
+				sight.layer = LayerMask.NameToLayer("Ignore Raycast");
+				sight.GetComponent<SphereCollider>().isTrigger = true;
+				parts.autoTarget = sight.GetComponent<AnimalsAutoTarget>();
 				parts.snd = Part(animal, "Sounds", typeof(NPCSound)).GetComponent<NPCSound>();
 				foreach (var field in typeof(NPCSound).GetFields().Where(f => f.FieldType == typeof(MySound)))
 				{
@@ -139,6 +151,69 @@ namespace Host
 			cells.dictResourcesCell = world.cellInfo.Select(info => new WorldCell { info = info, parent = cells.WorldObject }).ToArray();
 		}
 
+		// the ground (the Terrain layer) around the spawn point, and south of it a lake: its floor lower down, and the water's
+		// surface (a trigger on the Water layer) level with the shore
+		private static void BuildGround()
+		{
+			var spawn = GetSpawnPoint.GetPoint();
+			foreach (var (name, center, size) in new[] { ("Ground", new Vector3(0f, -50f, 55f), new Vector3(300f, 100f, 190f)),
+				("LakeFloor", new Vector3(0f, -80f, -95f), new Vector3(300f, 100f, 110f)), ("Water", new Vector3(0f, 0f, -95f), new Vector3(300f, 0.01f, 110f)) })
+			{
+				var ground = Root(name, false, typeof(BoxCollider));
+				ground.transform.position = spawn + center;
+				ground.GetComponent<BoxCollider>().size = size;
+				ground.layer = LayerMask.NameToLayer(name == "Water" ? "Water" : "Terrain");
+				ground.isStatic = true;
+				if (name == "Water")
+				{
+					ground.tag = "Water";
+					ground.GetComponent<BoxCollider>().isTrigger = true;
+				}
+			}
+		}
+
+		// the player as its prefab holds it: the body, its walking and swimming colliders, the third- and first-person models
+		// (their Animators' clips call the ShootControllerCharacter beside them, and the locomotion clip carries root motion),
+		// and the auto target's trigger sphere
+		private static GameObject BuildPlayer(SceneIsland island)
+		{
+			var player = Root("Player", false, typeof(Rigidbody), typeof(ThirdPersonCharacter), typeof(ThirdPersonUserControl),
+				typeof(UserControlPerson), typeof(ShootController));
+			player.tag = "Player";
+			player.transform.position = GetSpawnPoint.GetPoint();
+			var character = player.GetComponent<ThirdPersonCharacter>();
+			character.CapsuleCollider = Child(player, "CapsuleCollider", true, typeof(CapsuleCollider)).transform;
+			character.CapsuleCollider.GetComponent<CapsuleCollider>().center = Vector3.up;
+			character.BoxCollider = Child(player, "BoxCollider", false, typeof(BoxCollider)).transform;
+			character.BoxCollider.GetComponent<BoxCollider>().center = Vector3.up;
+			character.CapsuleCollider.tag = character.BoxCollider.tag = "Player";
+			character.modelThird = Child(player, "modelThird", true, typeof(Animator), typeof(ShootControllerCharacter));
+			character.modelFirst = Child(player, "modelFirst", false, typeof(Animator), typeof(ShootControllerCharacter));
+			character.m_AnimatorThird = character.modelThird.GetComponent<Animator>();
+			character.m_AnimatorFirst = character.modelFirst.GetComponent<Animator>();
+			foreach (var clips in new[] { character.m_AnimatorThird, character.m_AnimatorFirst })
+			{
+				clips.AddRootMotion("Forward", 5f);
+				foreach (var action in new[] { "Attack", "Action", "AttackDistance" })
+				{
+					clips.AddEvent(action, 0.1f, "OnAttackStart");
+					clips.AddEvent(action, 0.7f, "OnAttackEnd");
+				}
+				clips.AddEvent("Attack", 0.4f, "PlayerActionActionEvent");
+				clips.AddEvent("Action", 0.4f, "PlayerActionActionEvent");
+				clips.AddEvent("AttackDistance", 0.2f, "ShootStart");
+				clips.AddEvent("AttackDistance", 0.4f, "ShootEvent");
+				clips.AddEvent("Take", 0.25f, "SwitchWeaponEvent");
+				clips.AddEvent("Take", 0.5f, "SwitchWeaponEnd");
+			}
+			var autoTarget = Child(player, "PlayerAutoTarget", true, typeof(SphereCollider), typeof(PlayerAutoTarget));
+			autoTarget.layer = LayerMask.NameToLayer("Ignore Raycast");
+			autoTarget.GetComponent<SphereCollider>().isTrigger = true;
+			autoTarget.GetComponent<SphereCollider>().radius = 5f;
+			island.playerAutoTarget = autoTarget.GetComponent<PlayerAutoTarget>();
+			return player;
+		}
+
 		// the world, the player and the island's own controllers
 		private static void BuildIsland()
 		{
@@ -152,16 +227,21 @@ namespace Host
 				Sounds(owner);
 			}
 			Root("AverageFPS", false, typeof(AverageFPS));
-			var player = Root("Player", false, typeof(Rigidbody), typeof(CapsuleCollider), typeof(ThirdPersonCharacter),
-				typeof(ThirdPersonUserControl), typeof(UserControlPerson), typeof(ShootController), typeof(ShootControllerCharacter));
-			player.tag = "Player";
+			BuildGround();
+			var player = BuildPlayer(island);
 			island.player = player.transform;
 			weather.rainController = Root("Rain", false, typeof(RainController)).GetComponent<RainController>();
 			weather.rainController.Player = player.transform;
 			Child(weather.rainController.gameObject, "RainParticles", true, typeof(ParticleSystem));
 			Sounds(weather.rainController);
-			var camera = Root("Camera", false, typeof(Camera), typeof(ThirdPersonCameraController));
-			camera.tag = "MainCamera";
+			// the camera's pivot follows the player; the camera itself sits behind and above it, and a swipe turns the pivot
+			var pivot = Root("Camera", false, typeof(ThirdPersonCameraController)).GetComponent<ThirdPersonCameraController>();
+			pivot.m_cam = Child(pivot.gameObject, "m_cam", true, typeof(Camera)).transform;
+			pivot.m_cam.tag = "MainCamera";
+			pivot.m_cam.localPosition = new Vector3(0f, 15f, -25f);
+			pivot.rotationSensitivity = 1f;
+			pivot.yMinLimit = -30f;
+			pivot.yMaxLimit = 60f;
 			Root("SaveManager", false, typeof(SaveManager), typeof(AutoSave));
 			Root("SpawnResources", false, typeof(SpawnResourceController)).GetComponent<SpawnResourceController>().spawnControllerType = UniqueObjectType.Unique;
 			Root("SpawnAnimals", false, typeof(SpawnAnimalController)).GetComponent<SpawnAnimalController>().spawnControllerType = UniqueObjectType.Animal;
@@ -180,8 +260,16 @@ namespace Host
 			var controller = scene.GetComponent<SceneController>();
 			var shown = controller.tutorialObject = new TutorialObjectStruct();
 			// the HUD: StartGame shows it; the stick (JoystickController) is the panel itself
+			// behind the HUD, the screen a swipe turns the camera on (sized by the UI canvas)
+			var swipe = controller.panelOnPointerEvent = Child<PanelOnPointerEvent>(scene, "panelOnPointerEvent");
+			swipe.toucheInputDeltaMy = new ToucheInputDelta { mainCanvas = (RectTransform)scene.transform };
 			var hud = Child(scene, "panelController", false, typeof(PanelController), typeof(JoystickController));
-			Child(hud, "SlidersController", true, typeof(SlidersController));
+			// the HP and food bars, and the pet's HP bar on its pad, shown while there is a pet
+			var sliders = Child<SlidersController>(hud, "SlidersController");
+			sliders.HPBar = Bar(sliders.gameObject, "HPBar");
+			sliders.FoodBar = Bar(sliders.gameObject, "FoodBar");
+			sliders.petHPPad = Child(sliders.gameObject, "petHPPad", true);
+			sliders.petHPBar = Bar(sliders.petHPPad, "petHPBar");
 			var menu = Child(hud, "PanelSliderMenu", true, typeof(PanelSliderMenu), typeof(Animator));
 			shown.PanelSliders = menu;
 			shown.BtnSettings = Button(menu, "BtnSettings", menu.GetComponent<PanelSliderMenu>(), "OpenSettings").gameObject;
@@ -201,7 +289,9 @@ namespace Host
 				fast.fastInventoryslot[i] = Child<PanelFastInventorySlot>(fast.gameObject, "Slot" + i);
 			}
 			var interaction = Child<PanelInteraction>(hud, "panelInteraction");
+			interaction.imgActionCD = Bar(interaction.gameObject, "imgActionCD");
 			var ride = Child<PanelInteractionRide>(hud, "panelInteractionRide", false);
+			ride.imgActionCD = Bar(ride.gameObject, "imgActionCD");
 			var tame = Child<PanelInteractionTame>(hud, "panelInteractionTame");
 			tame.btnSaddle = Button(tame.gameObject, "btnSaddle", tame, "BtnSaddleClick");
 			tame.btnSwichPetType = Button(tame.gameObject, "btnSwichPetType", tame, "BtnSwithPetTypeClick");
@@ -361,6 +451,14 @@ namespace Host
 			Button(settings.gameObject, "BtnVK", settings, "FollowVK");
 			Button(settings.gameObject, "BtnFB", settings, "FollowFB");
 			return settings;
+		}
+
+		// a bar the code fills (Image type Filled)
+		private static Image Bar(GameObject parent, string name)
+		{
+			var bar = Child<Image>(parent, name);
+			bar.type = Image.Type.Filled;
+			return bar;
 		}
 
 		private static Slider Slider(PanelSettings settings, string name, string method)

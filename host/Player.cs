@@ -1,9 +1,11 @@
-// What the player does to the screen: taps, drags, waits, and reading what the screen shows.
+// What the player does to the screen: taps, drags, a held finger, set values, waits, and reading what the screen shows.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -13,6 +15,9 @@ namespace Host
 	public static class Player
 	{
 		public const float SettleSeconds = 0.5f;
+
+		// how far from the player `screen` shows the world's objects
+		private const float NearMeters = 60f;
 
 		public static string Do(string command, string argument)
 		{
@@ -30,13 +35,71 @@ namespace Host
 					EventSystem.Drag(Find(names[0]), Find(names[1]));
 					EngineLoop.Run(SettleSeconds);
 					return "dragged " + argument;
+				case "hold":
+					var hold = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					Input.SetKey(KeyCode.Mouse0, true);
+					EventSystem.Hold(Find(hold[0]), new Vector2(Number(hold[1]), Number(hold[2])), Number(hold[3]));
+					Input.SetKey(KeyCode.Mouse0, false);
+					EngineLoop.Run(SettleSeconds);
+					return "held " + argument;
+				case "set":
+					var set = argument.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+					Set(Find(set[0]), set[1]);
+					EngineLoop.Run(SettleSeconds);
+					return "set " + argument;
 				case "wait":
-					EngineLoop.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+					EngineLoop.Run(Number(argument));
 					return "waited " + argument;
 				case "screen":
 					return Screen();
 				default:
-					return "unknown command: " + command + " (tap NAME, drag FROM TO, wait SECONDS, screen)";
+					return "unknown command: " + command + " (tap NAME, drag FROM TO, hold NAME DX DY SECONDS, set NAME VALUE, wait SECONDS, screen)";
+			}
+		}
+
+		// The end of input closes the app: it pauses and quits, and the game's save threads finish before the process ends.
+		public static void Close()
+		{
+			EngineLoop.Quit();
+			WaitForSaves();
+		}
+
+		// a save thread writes its temp file, then moves it in place
+		public static void WaitForSaves()
+		{
+			Thread.Sleep(100);
+			for (var i = 0; i < 50 && Directory.EnumerateFiles(Application.persistentDataPath, "*emp*", SearchOption.AllDirectories).Any(); i++)
+			{
+				Thread.Sleep(100);
+			}
+		}
+
+		private static float Number(string text)
+		{
+			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		// a slider's value, a list's index or a field's text, as the player's finger or keyboard sets it
+		private static void Set(GameObject target, string value)
+		{
+			var slider = target.GetComponent<Slider>();
+			var dropdown = target.GetComponent<Dropdown>();
+			var field = target.GetComponent<InputField>();
+			if (slider != null)
+			{
+				slider.value = Number(value);
+			}
+			else if (dropdown != null)
+			{
+				dropdown.value = int.Parse(value, CultureInfo.InvariantCulture);
+			}
+			else if (field != null)
+			{
+				field.text = value;
+			}
+			else
+			{
+				throw new ArgumentException(target.name + " is no slider, list or field");
 			}
 		}
 
@@ -65,7 +128,34 @@ namespace Host
 					text.AppendLine(Path(transform) + shown);
 				}
 			}
+			World(text);
 			return text.Length == 0 ? "(nothing on the screen)" : text.ToString().TrimEnd();
+		}
+
+		// the 3D view: where the player stands and faces, and the world's tagged objects near it, with their distance and their
+		// direction from the camera's view
+		private static void World(StringBuilder text)
+		{
+			var player = SceneIsland.instance != null ? SceneIsland.instance.player : null;
+			var camera = Camera.main;
+			if (player == null || camera == null)
+			{
+				return;
+			}
+			var at = player.position;
+			text.AppendLine(string.Format(CultureInfo.InvariantCulture, "player at ({0:0.0}, {1:0.0}, {2:0.0}), facing {3:0}°, the camera {4:0}°",
+				at.x, at.y, at.z, player.eulerAngles.y, camera.transform.eulerAngles.y));
+			var view = camera.transform.forward;
+			var near = UnityEngine.Object.FindObjectsOfType<Transform>()
+				.Where(t => t.tag != "Untagged" && t.tag != "Player" && t.tag != "MainCamera" && t.tag != "Water" && !(t is RectTransform))
+				.Select(t => (t, distance: Vector3.Distance(at, t.position))).Where(o => o.distance < NearMeters).OrderBy(o => o.distance);
+			foreach (var (thing, distance) in near)
+			{
+				var to = thing.position - camera.transform.position;
+				var angle = Mathf.Atan2(view.x * to.z - view.z * to.x, view.x * to.x + view.z * to.z) * Mathf.Rad2Deg;
+				var side = Mathf.Abs(angle) < 10f ? "ahead" : string.Format(CultureInfo.InvariantCulture, "{0:0}° {1}", Mathf.Abs(angle), angle > 0 ? "left" : "right");
+				text.AppendLine(string.Format(CultureInfo.InvariantCulture, "world {0} {1:0.0} m, {2}", thing.name, distance, side));
+			}
 		}
 
 		private static string Describe(GameObject gameObject)
@@ -89,6 +179,11 @@ namespace Host
 			if (button != null)
 			{
 				return button.interactable ? " [button]" : " [button, off]";
+			}
+			var image = gameObject.GetComponent<Image>();
+			if (image != null && image.type == Image.Type.Filled)
+			{
+				return " [fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]";
 			}
 			return null;
 		}

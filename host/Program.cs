@@ -1,6 +1,7 @@
 // The host: plays Unity's part for the game's scripts. It registers the scenes, loads the first one
 // ("Logo", as the build settings would) and runs frames at the engine stand-in's fixed step, taking
-// the player's taps as lines on standard input: tap NAME, drag FROM TO, wait SECONDS, screen.
+// the player's taps as lines on standard input: tap NAME, drag FROM TO, hold NAME DX DY SECONDS, set NAME VALUE, wait SECONDS,
+// screen; the end of input closes the app.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -33,7 +34,7 @@ namespace Host
 					Console.WriteLine("error: " + e.Message);
 				}
 			}
-			EngineLoop.Quit();
+			Player.Close();
 		}
 	}
 }

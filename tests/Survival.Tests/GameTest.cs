@@ -6,8 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Survival.Tests
 {
@@ -46,14 +46,22 @@ namespace Survival.Tests
 			((IDictionary)typeof(Events).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Events.instance)).Clear();
 		}
 
+		// what the menu sets before it loads the island (PanelNewGame, PanelMenu.NewGame / Load)
+		protected static void StartIsland(int slot, bool newGame, bool tutorial = false, bool pixel = false)
+		{
+			QualityManager.isLow = pixel;
+			SaveController.CurrentSlot = slot;
+			SceneLoadManager.IsNewGame = newGame;
+			SceneLoadManager.IsTutorial = tutorial;
+			MyPlayer.instance.tutorial.tutorialQuest = true;
+			SceneManager.LoadScene("Island" + QualityManager.prefixScene);
+			EngineLoop.Run(1f);
+		}
+
 		// the game's save threads finish before the data folder goes
 		public void Dispose()
 		{
-			Thread.Sleep(100);
-			for (var i = 0; i < 50 && Directory.EnumerateFiles(dataFolder, "*emp*", SearchOption.AllDirectories).Any(); i++)
-			{
-				Thread.Sleep(100);
-			}
+			Host.Player.WaitForSaves();
 			EngineLoop.Reset();
 			Directory.Delete(dataFolder, true);
 		}

@@ -15,19 +15,7 @@ namespace Survival.Tests
 {
 	public class IslandTests : GameTest
 	{
-		private static readonly Vector3 Walked = new Vector3(-8300f, 420f, -790f);
-
-		// what the menu sets before it loads the island (PanelNewGame, PanelMenu.NewGame / Load)
-		private static void StartIsland(int slot, bool newGame, bool tutorial = false, bool pixel = false)
-		{
-			QualityManager.isLow = pixel;
-			SaveController.CurrentSlot = slot;
-			SceneLoadManager.IsNewGame = newGame;
-			SceneLoadManager.IsTutorial = tutorial;
-			MyPlayer.instance.tutorial.tutorialQuest = true;
-			SceneManager.LoadScene("Island" + QualityManager.prefixScene);
-			EngineLoop.Run(1f);
-		}
+		private static readonly Vector3 Walked = new Vector3(-8300f, 423.31f, -790f);
 
 		// the slot's file as the save thread leaves it, once it holds what the test waits for
 		private static SaveLoad Saved(int slot, Func<SaveLoad, bool> ready)
@@ -109,7 +97,7 @@ namespace Survival.Tests
 
 			Assert.Equal(1, Count("StoneAxe"));
 			Assert.Equal(10, Count("Berries"));
-			Assert.Equal(Walked, UserControlPerson.instance.position);
+			Assert.True((Walked - UserControlPerson.instance.position).magnitude < 0.01f);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Application: the data folder comes from SURVIVAL_DATA; OpenURL records the address.
+// Stand-in for Unity's Application: the data folder comes from SURVIVAL_DATA; OpenURL records the address and the app leaves the
+// screen for it, back at the next frame.
 using System;
 using System.IO;
 
@@ -36,6 +37,7 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			lastOpenedURL = url;
+			EngineLoop.Leave();
 		}
 	}
 }

@@ -22,6 +22,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
 		static readonly List<Component> held = new List<Component>();
 		static int holding;
+		static int away;
 		internal static bool inFrame;
 
 		public static void Step()
@@ -30,11 +31,16 @@ namespace UnityEngine
 			try
 			{
 				Time.Advance(StepSeconds);
+				if (away > 0)
+				{
+					Away(--away > 0);
+				}
 				SceneManager.RunPending(true);
 				RunStarts();
 				if (Time.timeScale > 0f)
 				{
 					Phase("FixedUpdate");
+					Physics.Simulate(Time.fixedDeltaTime);
 					Coroutines.RunFixedUpdate();
 				}
 				Hook(BeforeUpdate);
@@ -86,6 +92,7 @@ namespace UnityEngine
 			destroys.Clear();
 			held.Clear();
 			holding = 0;
+			away = 0;
 			Coroutines.Clear();
 			SceneManager.ResetState();
 			Time.ResetClock();
@@ -95,8 +102,31 @@ namespace UnityEngine
 			Hook(Resetting);
 		}
 
+		// The app leaves the screen (Application.OpenURL): it loses focus and pauses at the next frame's start, and is back at the
+		// start of the frame after.
+		internal static void Leave()
+		{
+			away = 2;
+		}
+
+		static void Away(bool gone)
+		{
+			if (gone)
+			{
+				Broadcast("OnApplicationFocus", false);
+				Broadcast("OnApplicationPause", true);
+			}
+			else
+			{
+				Broadcast("OnApplicationPause", false);
+				Broadcast("OnApplicationFocus", true);
+			}
+		}
+
+		// The app is closed: it leaves the screen, then quits.
 		public static void Quit()
 		{
+			Away(true);
 			Broadcast("OnApplicationQuit");
 		}
 

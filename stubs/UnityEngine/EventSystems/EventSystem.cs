@@ -1,10 +1,14 @@
-// Stand-in for Unity's EventSystem; not Unity: Tap/Drag, the host's pointer, send pointer events in the order Unity's touch input does.
+// Stand-in for Unity's EventSystem; not Unity: Tap/Drag/Hold, the host's pointer, send pointer events in the order Unity's touch input
+// does.
 using System;
 
 namespace UnityEngine.EventSystems
 {
 	public class EventSystem : UIBehaviour
 	{
+		// Unity's pixelDragThreshold
+		const float DragThreshold = 10f;
+
 		public static void Tap(GameObject go)
 		{
 			if (!Reachable(go))
@@ -45,6 +49,40 @@ namespace UnityEngine.EventSystems
 			}
 			Execute<IEndDragHandler>(data.pointerDrag, data, (h, d) => h.OnEndDrag(d));
 			Execute<IPointerExitHandler>(data.pointerEnter, data, (h, d) => h.OnPointerExit(d));
+		}
+
+		// A finger held on go: down (a frame), moved by offset and kept there for seconds of frames, then up; one that moved less
+		// than Unity's drag threshold clicks too. It is Input's touch meanwhile.
+		public static void Hold(GameObject go, Vector2 offset, float seconds)
+		{
+			if (!Reachable(go))
+			{
+				return;
+			}
+			PointerEventData data = new PointerEventData(null) { position = go.transform.position };
+			Input.touches = new[] { new Touch { position = data.position, phase = TouchPhase.Began } };
+			data.pointerPress = Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d)) ?? Handler<IPointerClickHandler>(go);
+			data.pointerDrag = Handler<IDragHandler>(go);
+			EngineLoop.Step();
+			bool moved = offset.magnitude >= DragThreshold;
+			if (moved)
+			{
+				data.position += offset;
+				Input.touches = new[] { new Touch { position = data.position, phase = TouchPhase.Moved } };
+				Execute<IBeginDragHandler>(data.pointerDrag, data, (h, d) => h.OnBeginDrag(d));
+				Execute<IDragHandler>(data.pointerDrag, data, (h, d) => h.OnDrag(d));
+			}
+			EngineLoop.Run(seconds);
+			Input.touches = new[] { new Touch { position = data.position, phase = TouchPhase.Ended } };
+			Execute<IPointerUpHandler>(data.pointerPress, data, (h, d) => h.OnPointerUp(d));
+			if (moved)
+			{
+				Execute<IEndDragHandler>(data.pointerDrag, data, (h, d) => h.OnEndDrag(d));
+			}
+			else if (data.pointerPress != null && Handler<IPointerClickHandler>(go) == data.pointerPress)
+			{
+				Execute<IPointerClickHandler>(data.pointerPress, data, (h, d) => h.OnPointerClick(d));
+			}
 		}
 
 		static bool Reachable(GameObject go)

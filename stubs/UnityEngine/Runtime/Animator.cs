@@ -1,4 +1,5 @@
-// Stand-in for Unity's Animator: keeps parameters and the played state, no animation; clip events come from the host (AddEvent).
+// Stand-in for Unity's Animator: keeps parameters and the played state, no animation; its clips' events and root motion come
+// from the host (AddEvent, AddRootMotion), as the animator controller asset would hold them; a copy keeps them.
 using System;
 using System.Collections.Generic;
 
@@ -6,31 +7,48 @@ namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		static readonly Dictionary<string, List<(float delay, string method)>> events = new Dictionary<string, List<(float, string)>>();
+		struct ClipEvent
+		{
+			public string name;
+			public float delay;
+			public string method;
+		}
 
 		readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 		readonly List<(float time, string method)> pending = new List<(float, string)>();
+		List<ClipEvent> events = new List<ClipEvent>();
+		string rootMotionParameter;
+		float rootMotionSpeed;
 		string state = "";
 		float stateStart;
 
 		public float speed = 1f;
 		public bool applyRootMotion;
 
+		// Non-Unity: the locomotion clip's root motion this frame, forward at the speed AddRootMotion gave, as far as the
+		// state's parameter (0..1) blends it in.
 		public Vector3 deltaPosition
 		{
-			get { return Vector3.zero; }
+			get
+			{
+				float blend = rootMotionParameter == null ? 0f : Mathf.Clamp01(GetFloat(rootMotionParameter));
+				return transform.forward * (blend * rootMotionSpeed * speed * Time.deltaTime);
+			}
 		}
 
 		// Non-Unity: the clips' events, told by the host's scene entries. When the state `name` is played, or the bool or
 		// float `name` is set to a new non-zero value, `methodName` is sent to the Animator's GameObject
 		// `delay` seconds later.
-		public static void AddEvent(string name, float delay, string methodName)
+		public void AddEvent(string name, float delay, string methodName)
 		{
-			if (!events.TryGetValue(name, out var list))
-			{
-				events[name] = list = new List<(float, string)>();
-			}
-			list.Add((delay, methodName));
+			events.Add(new ClipEvent { name = name, delay = delay, method = methodName });
+		}
+
+		// Non-Unity: the locomotion clip moves the root forward at `metersPerSecond` when `parameter` is 1.
+		public void AddRootMotion(string parameter, float metersPerSecond)
+		{
+			rootMotionParameter = parameter;
+			rootMotionSpeed = metersPerSecond;
 		}
 
 		public float GetFloat(string name)
@@ -96,17 +114,19 @@ namespace UnityEngine
 
 		void Fire(string name)
 		{
-			if (events.TryGetValue(name, out var list))
+			foreach (ClipEvent e in events)
 			{
-				foreach (var e in list)
+				if (e.name == name)
 				{
 					pending.Add((Time.time + e.delay, e.method));
 				}
 			}
 		}
 
+		// As Unity's animation update: the clips' due events, then OnAnimatorMove for the scripts beside the Animator.
 		void Update()
 		{
+			gameObject.SendMessage("OnAnimatorMove", null, SendMessageOptions.DontRequireReceiver);
 			if (pending.Count == 0)
 			{
 				return;

@@ -1,4 +1,5 @@
-// Stand-in for Unity's colliders: shapes kept as world boxes for the physics queries; CharacterController moves its transform.
+// Stand-in for Unity's colliders: shapes kept as world boxes for the physics queries; CharacterController moves its transform
+// and stands on what is below it.
 using System;
 
 namespace UnityEngine
@@ -66,10 +67,7 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2f;
 
-		public bool isGrounded
-		{
-			get { return true; }
-		}
+		public bool isGrounded { get; private set; }
 
 		public override Bounds bounds
 		{
@@ -78,7 +76,10 @@ namespace UnityEngine
 
 		public void Move(Vector3 motion)
 		{
-			transform.position += motion;
+			transform.position += new Vector3(motion.x, 0f, motion.z);
+			float clearance = Physics.Clearance(transform, bounds);
+			isGrounded = motion.y <= -clearance;
+			transform.position += Vector3.up * (isGrounded ? -clearance : motion.y);
 		}
 	}
 }

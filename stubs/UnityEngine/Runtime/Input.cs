@@ -1,4 +1,6 @@
-// Stand-in for Unity's Input: keys, mouse buttons and touches as the host sets them; a press is "down" until the end of the next frame.
+// Stand-in for Unity's Input: keys, mouse buttons and touches as the host sets them; a press is "down" until the end of the next frame,
+// a touch that began or moved is stationary after it, and one that ended is gone.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,7 +12,15 @@ namespace UnityEngine
 
 		static Input()
 		{
-			EngineLoop.AfterLateUpdate += () => down.Clear();
+			EngineLoop.AfterLateUpdate += () =>
+			{
+				down.Clear();
+				touches = Array.FindAll(touches, t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
+				for (int i = 0; i < touches.Length; i++)
+				{
+					touches[i].phase = TouchPhase.Stationary;
+				}
+			};
 			EngineLoop.Resetting += () =>
 			{
 				held.Clear();

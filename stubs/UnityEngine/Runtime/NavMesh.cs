@@ -1,4 +1,6 @@
-// Stand-in for Unity's navigation (UnityEngine.AI): every point is on the mesh; an agent walks straight to its destination at its speed.
+// Stand-in for Unity's navigation (UnityEngine.AI): the mesh is the top of the ground (the Terrain layer's colliders), and a point
+// with no ground within reach is on it as it is; an agent walks straight to its destination at its speed, and stops in the step
+// that brings it within its stopping distance.
 using System;
 
 namespace UnityEngine.AI
@@ -70,7 +72,7 @@ namespace UnityEngine.AI
 			}
 			Vector3 to = target - transform.position;
 			float distance = to.magnitude;
-			float step = Math.Min(speed * Time.deltaTime, Math.Max(0f, distance - stoppingDistance));
+			float step = distance - stoppingDistance > 0f ? Math.Min(speed * Time.deltaTime, distance) : 0f;
 			if (step > 0f)
 			{
 				Vector3 direction = to / distance;
@@ -115,7 +117,9 @@ namespace UnityEngine.AI
 
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition, hit = true };
+			Ray down = new Ray(sourcePosition + Vector3.up * maxDistance, Vector3.down);
+			bool ground = Physics.Raycast(down, out RaycastHit top, 2f * maxDistance, LayerMask.GetMask("Terrain"));
+			hit = new NavMeshHit { position = ground ? top.point : sourcePosition, hit = true };
 			return true;
 		}
 	}

@@ -1,4 +1,5 @@
-// Stand-in for Unity's physics queries: rays and sweeps tested against active, enabled colliders' world boxes; no simulation.
+// Stand-in for Unity's physics: rays and sweeps tested against active, enabled colliders' world boxes. The step after FixedUpdate
+// moves the Rigidbodies (gravity, resting on what is below) and sends the trigger messages; nothing else is simulated.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +11,16 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = -5;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+		// How far apart a body rests from what it stands on (Unity's default contact offset).
+		internal const float ContactOffset = 0.01f;
+
+		static List<(Collider trigger, Collider other)> touching = new List<(Collider, Collider)>();
+
+		static Physics()
+		{
+			EngineLoop.Resetting += () => touching.Clear();
+		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
 		{
@@ -64,6 +75,100 @@ namespace UnityEngine
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
+		}
+
+		// Non-Unity: the physics step the engine runs after FixedUpdate.
+		internal static void Simulate(float step)
+		{
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+			{
+				body.Simulate(step);
+			}
+			Triggers();
+		}
+
+		// A trigger and another collider that start or stop overlapping, a Rigidbody or CharacterController on one side and not one
+		// body, each get OnTriggerEnter/OnTriggerExit with the other; one that is switched off or destroyed inside gets no exit.
+		static void Triggers()
+		{
+			List<Collider> live = new List<Collider>(Colliders(AllLayers, QueryTriggerInteraction.UseGlobal));
+			List<(Collider, Collider)> now = new List<(Collider, Collider)>();
+			for (int i = 0; i < live.Count; i++)
+			{
+				if (!live[i].isTrigger)
+				{
+					continue;
+				}
+				Transform body = Body(live[i], out bool moves);
+				for (int j = 0; j < live.Count; j++)
+				{
+					if (j != i && !(live[j].isTrigger && j < i) && live[i].bounds.Intersects(live[j].bounds))
+					{
+						Transform otherBody = Body(live[j], out bool otherMoves);
+						if ((moves || otherMoves) && body != otherBody)
+						{
+							now.Add((live[i], live[j]));
+						}
+					}
+				}
+			}
+			foreach ((Collider trigger, Collider other) in now)
+			{
+				if (!touching.Exists(p => ReferenceEquals(p.trigger, trigger) && ReferenceEquals(p.other, other)))
+				{
+					Tell("OnTriggerEnter", trigger, other);
+				}
+			}
+			foreach ((Collider trigger, Collider other) in touching)
+			{
+				if (live.Contains(trigger) && live.Contains(other) && !now.Exists(p => ReferenceEquals(p.Item1, trigger) && ReferenceEquals(p.Item2, other)))
+				{
+					Tell("OnTriggerExit", trigger, other);
+				}
+			}
+			touching = now;
+		}
+
+		static void Tell(string message, Collider trigger, Collider other)
+		{
+			trigger.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			other.gameObject.SendMessage(message, trigger, SendMessageOptions.DontRequireReceiver);
+		}
+
+		// The body a collider belongs to: the nearest Rigidbody or CharacterController above it (moves), else its own object.
+		static Transform Body(Collider c, out bool moves)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent)
+			{
+				if (t.GetComponent<Rigidbody>() != null || t.GetComponent<CharacterController>() != null)
+				{
+					moves = true;
+					return t;
+				}
+			}
+			moves = false;
+			return c.transform;
+		}
+
+		// Non-Unity: how far a body whose colliders fill `box` may go down before it rests on the highest solid surface (not its
+		// own) under its centre and not above its top, less the contact offset: negative when it has sunk into that surface, so
+		// that it steps up onto it; infinity when nothing is below.
+		internal static float Clearance(Transform body, Bounds box)
+		{
+			Ray down = new Ray(new Vector3(box.center.x, box.max.y + 1e4f, box.center.z), Vector3.down);
+			foreach (RaycastHit hit in Hits(down, 0f, float.PositiveInfinity, AllLayers, QueryTriggerInteraction.Ignore))
+			{
+				Transform t = hit.transform;
+				while (t != null && t != body)
+				{
+					t = t.parent;
+				}
+				if (t == null && hit.point.y <= box.max.y)
+				{
+					return box.min.y - hit.point.y - ContactOffset;
+				}
+			}
+			return float.PositiveInfinity;
 		}
 
 		static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction triggers)

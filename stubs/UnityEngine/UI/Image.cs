@@ -1,9 +1,17 @@
-// Stand-in for Unity's Image: keeps the sprite, fill amount and aspect flag.
+// Stand-in for Unity's Image: keeps the sprite, type, fill amount and aspect flag.
 namespace UnityEngine.UI
 {
 	public class Image : Graphic
 	{
+		public enum Type
+		{
+			Simple,
+			Filled
+		}
+
 		float fill = 1f;
+
+		public Type type { get; set; }
 
 		public Sprite sprite { get; set; }
 		public bool preserveAspect { get; set; }

@@ -39,6 +39,12 @@ public class DoOnMainThread : MonoBehaviour
 		}
 	}
 
+	// it lives across scenes: the app's focus reaches MyOpenURL, which waits on it after opening a link
+	void OnApplicationFocus(bool focusStatus)
+	{
+		MyOpenURL.OnApplicationFocus(focusStatus);
+	}
+
 	void Update()
 	{
 		Action[] ready;
