@@ -32,7 +32,7 @@ using static Host.SceneKit;
 
 namespace Host
 {
-	public static class IslandScenes
+	public static partial class IslandScenes
 	{
 		// the additive scenes the island's SceneLoadManager loads, in order (it appends QualityManager.prefixScene); UI_Game comes
 		// last: its SceneContext runs as it wakes, with OfferInstaller's scene loaded
@@ -358,101 +358,6 @@ namespace Host
 			Child<PanelQuest>(quest, "PanelQuest", false);
 			Child<QuestInfoPanel>(quest, "QuestInfoPanel", false);
 		}
-			// the bag: a grid of slots made from the template, five in a row; a slot's toggle selects its item
-		private static PanelInventory BuildInventory(GameObject panelOption)
-		{
-			var inventory = Child<PanelInventory>(panelOption, "panelInventory", false);
-			var grid = Child<GridLayoutGroup>(inventory.gameObject, "Items");
-			grid.constraintCount = 5;
-			inventory.panelContentRectTransform = (RectTransform)grid.transform;
-			var slot = Child(inventory.gameObject, "ItemTemplate", false, typeof(Toggle), typeof(PanelInventoySlotTemplate)).GetComponent<PanelInventoySlotTemplate>();
-			inventory.panelTemplateRectTransform = (RectTransform)slot.transform;
-			slot._thisToogle = slot.GetComponent<Toggle>();
-			slot._thisToogle.onValueChanged.AddPersistentListener(slot, "BtnClick");
-			// the bag's row of fast slots (drop an item on one, or select it and tap the slot)
-			var fast = inventory.panelInventoryFastPanel = Child<PanelInventoryFastPanel>(inventory.gameObject, "FastSlots");
-			fast.fastSlots = new PanelInventoryFastSlot[FastSlots];
-			for (var i = 0; i < FastSlots; i++)
-			{
-				var fastSlot = fast.fastSlots[i] = Child(fast.gameObject, "FastSlot" + i, true, typeof(Button), typeof(PanelInventoryFastSlot)).GetComponent<PanelInventoryFastSlot>();
-				fastSlot.fastInventory = fast;
-				fastSlot.slotId = i;
-				Wire(fastSlot.GetComponent<Button>(), fastSlot, "ClickSlot");
-			}
-			Wire(inventory.btnUse = Child<Button>(inventory.gameObject, "btnUse"), inventory, "ClickBtnUse");
-			Wire(inventory.btnDrop = Child<Button>(inventory.gameObject, "btnDrop"), inventory, "ClickBtnDrop");
-			Wire(inventory.btnTrash = Child<Button>(inventory.gameObject, "btnTrash"), inventory, "ClickBtnTrash");
-			Wire(inventory.btnNextPage = Child<Button>(inventory.gameObject, "btnNextPage"), inventory, "ClickBtnNextPage");
-			Wire(inventory.btnPrevPage = Child<Button>(inventory.gameObject, "btnPrevPage"), inventory, "ClickBtnNextPrev");
-			return inventory;
-		}
-
-		// the craft tab: a toggle per recipe kind, pages of recipes made from the page template
-		private static PanelCraft BuildCraft(GameObject panelOption)
-		{
-			var craft = Child<PanelCraft>(panelOption, "panelCraft", false);
-			craft.selectType = RecipeCollection.types[0];
-			var kinds = Child(craft.gameObject, "Kinds", true, typeof(ToggleGroup));
-			craft.toggleGroup = RecipeCollection.types.Select(kind => Child<Toggle>(kinds, kind)).ToArray();
-			foreach (var kind in craft.toggleGroup)
-			{
-				kind.group = kinds.GetComponent<ToggleGroup>();
-				kind.onValueChanged.AddPersistentListener(craft, "ToogleOnValueChanged");
-			}
-			craft.craftRecipe = Child<PanelCraftRecipe>(craft.gameObject, "Recipes");
-			var page = Child<PanelCraftPage>(craft.craftRecipe.gameObject, "PageTemplate", false);
-			craft.craftRecipe.panelCraftPageTemplate = (RectTransform)page.transform;
-			for (var i = 0; i < 20; i++)
-			{
-				var recipe = Child(page.gameObject, "Recipe" + i, true, typeof(Toggle), typeof(PanelCraftSlotTemplate)).GetComponent<PanelCraftSlotTemplate>();
-				recipe.panelcraft = craft;
-				recipe._thisToogle = recipe.GetComponent<Toggle>();
-				recipe._thisToogle.onValueChanged.AddPersistentListener(recipe, "BtnClick");
-			}
-			craft.btnNextPage = Button(craft.gameObject, "btnNextPage", () => craft.BtnPage(1));
-			craft.btnPrevPage = Button(craft.gameObject, "btnPrevPage", () => craft.BtnPage(-1));
-			return craft;
-		}
-
-		// the tutorial's overlay: its texts sit on their plates, which it shows step by step (OK goes to the next step)
-		private static void BuildTutorial(TutorialController tutorial)
-		{
-			tutorial.GlowEffectGameObject = Child<Image>(tutorial.gameObject, "GlowEffect").gameObject;
-			tutorial.GradientEffectGameObject = Child(tutorial.gameObject, "GradientEffect", false, typeof(GradientEffect));
-			tutorial.TextBack = Child(tutorial.gameObject, "TextBack", false);
-			tutorial.Description = Child<Text>(tutorial.TextBack, "Description");
-			tutorial.TextBackButton = Button(tutorial.TextBack, "TextBackButton", tutorial, "NextStep");
-			tutorial.TextBackNext = Child<TutorialNextStepPanel>(tutorial.gameObject, "TextBackNext", false);
-			tutorial.DescriptionNext = Child<Text>(tutorial.TextBackNext.gameObject, "DescriptionNext");
-			tutorial.GoalSlider = Child<Slider>(tutorial.gameObject, "GoalSlider", false);
-			tutorial.GoalText = Child<Text>(tutorial.GoalSlider.gameObject, "GoalText");
-		}
-
-		// the settings tab: its sliders and toggles call their handlers, its buttons Save & Exit, to the bed, the links, the language
-		private static PanelSettings BuildSettings(GameObject panelOption)
-		{
-			var settings = Child<PanelSettings>(panelOption, "panelSettings", false);
-			settings.sliderSound = Slider(settings, "sliderSound", "SliderSound");
-			settings.sliderMusic = Slider(settings, "sliderMusic", "SliderMusic");
-			settings.sliderSensitivity = Slider(settings, "sliderSensitivity", "SliderSensitivity");
-			settings.sliderAutoDistance = Slider(settings, "sliderAutoDistance", "SliderAutoDistance");
-			settings.toggleFog = Toggle(settings, "toggleFog", "ToggleFog");
-			settings.toggleAutoTarget = Toggle(settings, "toggleAutoTarget", "ToggleAutoTarget");
-			settings.toggleAutoDistance = Toggle(settings, "toggleAutoDistance", "ToggleAutoDistance");
-			settings.panelCloud = Child(settings.gameObject, "panelCloud", false);
-			settings.toggleCloud = Toggle(settings, "toggleCloud", "ToggleCloud");
-			settings.toggleCloud.transform.SetParent(settings.panelCloud.transform, false);
-			settings.dropdownQuality = Child<Dropdown>(settings.gameObject, "dropdownQuality");
-			settings.dropdownQuality.onValueChanged.AddPersistentListener(settings, "DropdownQuality");
-			settings.langLocaliz = new[] { new Sprite { name = "English" } };
-			settings.imglang = Button(settings.gameObject, "BtnLanguage", settings, "SwitchLang").gameObject.AddComponent<Image>();
-			Button(settings.gameObject, "BtnSaveAndExit", settings, "SaveAndExit");
-			Button(settings.gameObject, "BtnMoveToBed", settings, "MoveToBed");
-			Button(settings.gameObject, "BtnVK", settings, "FollowVK");
-			Button(settings.gameObject, "BtnFB", settings, "FollowFB");
-			return settings;
-		}
-
 		// a bar the code fills (Image type Filled)
 		private static Image Bar(GameObject parent, string name)
 		{
@@ -460,19 +365,5 @@ namespace Host
 			bar.type = Image.Type.Filled;
 			return bar;
 		}
-
-		private static Slider Slider(PanelSettings settings, string name, string method)
-		{
-			var slider = Child<Slider>(settings.gameObject, name);
-			slider.onValueChanged.AddPersistentListener(settings, method);
-			return slider;
-		}
-
-		private static Toggle Toggle(PanelSettings settings, string name, string method)
-		{
-			var toggle = Child<Toggle>(settings.gameObject, name);
-			toggle.onValueChanged.AddPersistentListener(settings, method);
-			return toggle;
-		}
-}
+	}
 }
