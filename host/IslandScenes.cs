@@ -226,7 +226,7 @@ namespace Host
 			{
 				Sounds(owner);
 			}
-			Root("AverageFPS", false, typeof(AverageFPS));
+			Root("AverageFPS", false, typeof(AverageFPS)).GetComponent<AverageFPS>().RangeFog = 1f;
 			BuildGround();
 			var player = BuildPlayer(island);
 			island.player = player.transform;
@@ -281,6 +281,8 @@ namespace Host
 			var jump = Child(hud, "BtnJump", true, typeof(Button), typeof(ButtonHandler));
 			jump.GetComponent<ButtonHandler>().Name = "Jump";
 			shown.BtnJump = jump;
+			// the screenshot share: PanelShare lives in UI_Other
+			shown.btnShareScreen = Button(hud, "BtnShareScreen", () => SceneOther.instance.panelShare.StartShareScreenShot()).gameObject;
 			var fast = Child<PanelInventoryFast>(hud, "panelInventoryFast");
 			shown.PanelFastInventory = fast.gameObject;
 			fast.fastInventoryslot = new PanelFastInventorySlot[FastSlots];

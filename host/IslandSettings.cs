@@ -1,4 +1,5 @@
 // The island's settings tab, as UI_Game's scene file holds it.
+using Survival.Interface.Game;
 using Survival.Interface.Game.Settings;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,6 +10,7 @@ namespace Host
 	public static partial class IslandScenes
 	{
 		// the settings tab: its sliders and toggles call their handlers, its buttons Save & Exit, to the bed, the links, the language
+		// (a flag per language of the data), and the option window's leaderboard and achievements
 		private static PanelSettings BuildSettings(GameObject panelOption)
 		{
 			var settings = Child<PanelSettings>(panelOption, "panelSettings", false);
@@ -24,23 +26,27 @@ namespace Host
 			settings.toggleCloud.transform.SetParent(settings.panelCloud.transform, false);
 			settings.dropdownQuality = Child<Dropdown>(settings.gameObject, "dropdownQuality");
 			settings.dropdownQuality.onValueChanged.AddPersistentListener(settings, "DropdownQuality");
-			settings.langLocaliz = new[] { new Sprite { name = "English" } };
+			settings.langLocaliz = new[] { new Sprite { name = "English" }, new Sprite { name = "Russian" } };
 			settings.imglang = Button(settings.gameObject, "BtnLanguage", settings, "SwitchLang").gameObject.AddComponent<Image>();
 			Button(settings.gameObject, "BtnSaveAndExit", settings, "SaveAndExit");
 			Button(settings.gameObject, "BtnMoveToBed", settings, "MoveToBed");
 			Button(settings.gameObject, "BtnVK", settings, "FollowVK");
 			Button(settings.gameObject, "BtnFB", settings, "FollowFB");
+			Button(settings.gameObject, "BtnLeaderboard", panelOption.GetComponent<PanelOption>(), "BtnShowLeaderboardUI");
+			Button(settings.gameObject, "BtnAchievements", panelOption.GetComponent<PanelOption>(), "BtnShowAchivmentUI");
+			// the debug build's entry to the admin panel (UI_Other's): it opens only behind the gate
+			Button(settings.gameObject, "BtnAdmin", () => SceneOther.instance.panelAdmin.Show());
 			return settings;
 		}
 
-		private static Slider Slider(PanelSettings settings, string name, string method)
+		private static Slider Slider(MonoBehaviour settings, string name, string method)
 		{
 			var slider = Child<Slider>(settings.gameObject, name);
 			slider.onValueChanged.AddPersistentListener(settings, method);
 			return slider;
 		}
 
-		private static Toggle Toggle(PanelSettings settings, string name, string method)
+		private static Toggle Toggle(MonoBehaviour settings, string name, string method)
 		{
 			var toggle = Child<Toggle>(settings.gameObject, name);
 			toggle.onValueChanged.AddPersistentListener(settings, method);

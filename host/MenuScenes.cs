@@ -30,10 +30,12 @@ namespace Host
 			}
 		}
 
-		// The first scene of the build: the logo, and the app's other-apps list that lives on (DontDestroyOnLoad).
+		// The first scene of the build: the logo, the app's other-apps list that lives on (DontDestroyOnLoad), and the
+		// notifications' scheduler (it switches itself off once they are scheduled).
 		private static void BuildLogo()
 		{
 			Label(Root("Logo", true, typeof(Logo)), "Title", "Survival Island");
+			Root("PushController", false, typeof(PushController));
 			Root("OtherAppManager", false, typeof(OtherAppManager)).GetComponent<OtherAppManager>().BundleID = "survival.island";
 		}
 
@@ -64,6 +66,12 @@ namespace Host
 			var load = menu.panelLoad = Child<PanelLoad>(menu.gameObject, "PanelLoad", false);
 			var otherApps = Child<PanelOtherApps>(menu.gameObject, "PanelOtherApps", false);
 			Button(otherApps.gameObject, "CloseOtherApps", otherApps, "Hide");
+			BuildOtherApps(otherApps);
+
+			// Google Play Games signs in as the menu starts; its buttons (GPGSBtn hides them on Amazon) open its screens
+			var gpgs = Child<GPGSLogin>(root, "GPGSLogin");
+			Button(menu.gameObject, "Leaderboard", gpgs, "BtnShowLeaderboardUI").gameObject.AddComponent<GPGSBtn>();
+			Button(menu.gameObject, "Achievements", gpgs, "BtnShowAchivmentUI").gameObject.AddComponent<GPGSBtn>();
 
 			var select = Child(menu.gameObject, "SelectType", true);
 			Set(menu, "SelectType", select);
@@ -99,6 +107,21 @@ namespace Host
 				((PanelLoadSlot)slot).btnCloudLoad = Button(slot.gameObject, "CloudLoad", slot, "LoadFromCloud").gameObject;
 			}
 			Button(load.gameObject, "CloseLoad", load, "Hide");
+		}
+
+		// Other apps: a row per app of the config (its template, switched off, sits in the list), or "not working" without it
+		private static void BuildOtherApps(PanelOtherApps otherApps)
+		{
+			otherApps.txtNotWork = Label(otherApps.gameObject, "NotWorking", "Not working. Check your connection.").gameObject;
+			otherApps.content = (RectTransform)Child(otherApps.gameObject, "Content", true).transform;
+			var slot = Child<PanelOtherAppsSlotTemplate>(otherApps.content.gameObject, "App", false);
+			otherApps.template = slot.gameObject;
+			Wire(slot.gameObject.AddComponent<Button>(), slot, "BtnClick");
+			slot.ImageIcon = Child<Image>(slot.gameObject, "Icon");
+			slot.ImageIconLoad = Child(slot.gameObject, "IconLoading", false);
+			slot.TextName = Child<Text>(slot.gameObject, "Name");
+			slot.TextDescription = Child<Text>(slot.gameObject, "Description");
+			slot.TextCost = Child<Text>(slot.gameObject, "Cost");
 		}
 
 		// New game: a slot (an overwrite asks first; a cloud file when signed in), a difficulty, tutorial or not.
@@ -163,6 +186,8 @@ namespace Host
 			Button(rate.ThanksPanel, "ThanksOk", rate, "ThanksButtonClick");
 
 			var share = other.panelShare = Child<PanelShare>(root, "PanelShare", false);
+			share.GameName = "Survival Island";
+			share.GameUrl = "https://play.google.com/store/apps/details?id=com.example.survivalisland";
 			Button(share.gameObject, "Share", share, "Buttonshare");
 			Button(share.gameObject, "ShareScreenShot", share, "StartShareScreenShot");
 			Button(share.gameObject, "CloseShare", share, "CloseWindow");
@@ -172,7 +197,7 @@ namespace Host
 			var message = other.panelBigSystemMsg = Child<PanelBigSystemMsg>(root, "PanelBigSystemMsg", false);
 			message.textMsg = Child<Text>(message.gameObject, "Message");
 			Button(message.gameObject, "CloseMessage", message, "Hide");
-			other.panelAdmin = Child<PanelAdmin>(root, "PanelAdmin");
+			other.panelAdmin = IslandScenes.BuildAdmin(root);
 		}
 
 		// The offers: the offer window, the reward panel (MenuOffer's purchase shows it), the offer checker, and the installer

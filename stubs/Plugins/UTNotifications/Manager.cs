@@ -1,4 +1,5 @@
-// Stand-in for UTNotifications' Manager (device notifications): plain, keeps the scheduled notifications in a list.
+// Stand-in for UTNotifications' Manager (device notifications): plain, keeps the scheduled notifications in a list; the device
+// shows them (Sent) only while the app is off the screen: when it leaves, the scheduled ones are sent as if their time had come.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,10 +19,16 @@ namespace UTNotifications
 		public static readonly Manager Instance = new Manager();
 
 		public readonly List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
+		public readonly List<ScheduledNotification> Sent = new List<ScheduledNotification>();
 
 		static Manager()
 		{
-			EngineLoop.Resetting += () => Instance.Scheduled.Clear();
+			EngineLoop.Resetting += () =>
+			{
+				Instance.Scheduled.Clear();
+				Instance.Sent.Clear();
+			};
+			EngineLoop.Leaving += () => Instance.Sent.AddRange(Instance.Scheduled);
 		}
 
 		public bool Initialize(bool willHandleReceivedNotifications, int startId, bool incrementalId)

@@ -15,6 +15,8 @@ namespace UnityEngine
 		public static event Action AfterUpdate;
 		public static event Action AfterLateUpdate;
 		public static event Action Resetting;
+		// the app leaves the screen (the device's services, such as its notifications, take over)
+		public static event Action Leaving;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Component> loopers = new List<Component>();
@@ -115,6 +117,7 @@ namespace UnityEngine
 			{
 				Broadcast("OnApplicationFocus", false);
 				Broadcast("OnApplicationPause", true);
+				Hook(Leaving);
 			}
 			else
 			{

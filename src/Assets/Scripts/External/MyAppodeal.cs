@@ -50,6 +50,7 @@ public class MyAppodeal : MonoBehaviour
 			return false;
 		}
 		isShow = true;
+		Analytics.ShowAds("Interstitial", placement);
 		return AdsSdk.Show(AdType.Interstitial, placement);
 	}
 
@@ -60,6 +61,7 @@ public class MyAppodeal : MonoBehaviour
 			return false;
 		}
 		isShow = true;
+		Analytics.ShowAds("RewardedVideo", placement);
 		return AdsSdk.Show(AdType.RewardedVideo, placement);
 	}
 

@@ -96,6 +96,7 @@ public class MyIAP
 			else
 			{
 				MyDebug.Log("IAP not paid: " + productId);
+				Analytics.PurchaseError("NotPaid", productId);
 			}
 		});
 	}

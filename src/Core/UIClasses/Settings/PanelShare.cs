@@ -45,6 +45,7 @@ public class PanelShare : MonoBehaviour
         string header = Localization.GetText("#Share");
         string text =  string.Format(Localization.GetText("#SharePostText"), DaysCount, GameName);
         text += "\n" + GameUrl;
+        NativeShare.Share(header, text, shareTexture, OnShareIntentListener);
 
         CloseWindow();
     }
@@ -69,6 +70,7 @@ public class PanelShare : MonoBehaviour
         string header = Localization.GetText("#Share");
         string text = Localization.GetText("#DinoShareScreenShot");
         text += "\n" + GameUrl;
+        NativeShare.Share(header, text, tex, OnShareIntentListener);
     }
 
     private void OnShareIntentListener(bool result, string appName)
