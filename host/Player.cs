@@ -129,6 +129,10 @@ namespace Host
 				}
 			}
 			World(text);
+			if (GooglePlayGames.PlayGamesPlatform.Instance.ShownUI != null)
+			{
+				text.AppendLine("Play Games opened its " + GooglePlayGames.PlayGamesPlatform.Instance.ShownUI);
+			}
 			return text.Length == 0 ? "(nothing on the screen)" : text.ToString().TrimEnd();
 		}
 

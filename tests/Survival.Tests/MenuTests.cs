@@ -91,7 +91,7 @@ namespace Survival.Tests
 		public void NewGameInTheChosenSlotWithTheTutorialReachesTheIsland()
 		{
 			Boot();
-			Tap("Normal", "NewGame", "Slot2", "Hard");
+			Tap("Normal", "NewGame", "Slot2", "NoCloud", "Hard");
 			EventSystem.Tap(Player.Find("YesTutorial"));
 			Assert.True(SceneLoadManager.IsNewGame && SceneLoadManager.IsTutorial);
 			Assert.Equal("Island", SceneLoader.NextScene);
@@ -109,7 +109,7 @@ namespace Survival.Tests
 		public void AfterASaveContinueAndLoadOpenTheSavedSlot()
 		{
 			Boot();
-			Tap("Normal", "NewGame", "Slot3", "Easy", "NoTutorial");
+			Tap("Normal", "NewGame", "Slot3", "NoCloud", "Easy", "NoTutorial");
 			WaitForSave(2);
 
 			Relaunch();
@@ -160,7 +160,7 @@ namespace Survival.Tests
 			Assert.Throws<ArgumentException>(() => Player.Find("PixelOffer"));
 			Assert.Equal(1, MyPlayer.instance.items.GetItemCountByTemplateId("CrystallSword"));
 
-			Tap("CloseReward", "Pixel", "NewGame", "Slot1", "Easy", "NoTutorial");
+			Tap("CloseReward", "Pixel", "NewGame", "Slot1", "NoCloud", "Easy", "NoTutorial");
 			Assert.True(QualityManager.isLow);
 			Assert.Equal("Island_low", SceneLoader.NextScene);
 		}

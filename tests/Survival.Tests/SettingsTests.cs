@@ -1,0 +1,228 @@
+// The settings tab and the app's outside services, as a player reaches them: settings that last, the view distance, share,
+// other apps, Google Play Games, notifications, analytics, and the debug build's admin panels behind their gate.
+using System;
+using System.IO;
+using System.Linq;
+using GooglePlayGames;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class SettingsTests : GameTest
+	{
+		private static void Tap(params string[] names)
+		{
+			foreach (var name in names)
+			{
+				Player.Do("tap", name);
+			}
+		}
+
+		// the first start: consent given, the menu (where Google Play Games signs in)
+		private static void Boot()
+		{
+			SceneManager.LoadScene("Logo");
+			EngineLoop.Run(3.5f);
+			Tap("Accept");
+			EngineLoop.Run(1f);
+		}
+
+		private static bool Shown(string name)
+		{
+			try
+			{
+				return Player.Find(name) != null;
+			}
+			catch (ArgumentException)
+			{
+				return false;
+			}
+		}
+
+		[Fact]
+		public void EachSettingChangesWhatTheGameReadsAndSurvivesARestart()
+		{
+			StartIsland(0, true);
+			Tap("BtnSettings", "toggleFog", "toggleAutoTarget", "BtnLanguage");
+			Player.Do("set", "sliderMusic 0.3");
+			Player.Do("set", "sliderSound 0.4");
+			Player.Do("set", "dropdownQuality 0");
+
+			EngineLoop.Reset();
+			NewStart();
+			StartIsland(0, false);
+			Tap("BtnSettings");
+
+			Assert.Equal(0.3f, MyMusic.volume, 3);
+			Assert.Equal(0.4f, MySound.volume, 3);
+			Assert.False(RenderSettings.fog);
+			Assert.False(MyGameManager.autoTarget);
+			Assert.Equal(0, QualitySettings.GetQualityLevel());
+			Assert.Equal("Russian", Localization.instance.Lang);
+			Assert.Equal("Низкое", Player.Find("dropdownQuality").GetComponent<UnityEngine.UI.Dropdown>().captionText.text);
+			Assert.False(Player.Find("toggleFog").GetComponent<UnityEngine.UI.Toggle>().isOn);
+		}
+
+		[Theory]
+		[InlineData(0f, 10f, 20f)]
+		[InlineData(1f, 30f, 60f)]
+		public void SensitivityChangesHowFarASwipeTurnsTheCamera(float sensitivity, float least, float most)
+		{
+			StartIsland(0, true);
+			Tap("BtnSettings");
+			Player.Do("set", "sliderSensitivity " + sensitivity);
+			Tap("CloseButton");
+			var camera = UserControlPerson.instance.m_CameraController.transform;
+			var heading = camera.eulerAngles.y;
+
+			Player.Do("hold", "panelOnPointerEvent 300 0 0.5");
+
+			Assert.InRange((camera.eulerAngles.y - heading + 360f) % 360f, least, most);
+		}
+
+		[Theory]
+		[InlineData(false, MyGameManager.MaxCameraDistance)]
+		[InlineData(true, 200)]
+		public void TheViewDistanceFollowsTheFrameRateUnlessSetByHand(bool byHand, int distance)
+		{
+			StartIsland(0, true);
+			Tap("BtnSettings");
+			if (byHand)
+			{
+				Tap("toggleAutoDistance");
+				Player.Do("set", "sliderAutoDistance 0.25");
+			}
+
+			EngineLoop.Run(20f);
+
+			Assert.Equal(distance, MyGameManager.cameraDistance);
+			Assert.Equal(distance * 4f, Camera.main.farClipPlane);
+			Assert.InRange(RenderSettings.fogEndDistance, distance * 0.5f, distance * 1.25f);
+		}
+
+		[Fact]
+		public void AScreenshotShareReachesTheShareSheet()
+		{
+			StartIsland(0, true);
+
+			Tap("BtnShareScreen");
+			EngineLoop.Run(1f);
+
+			var post = Assert.Single(NativeShare.Shared);
+			Assert.StartsWith(Localization.GetText("#DinoShareScreenShot"), post.Text);
+			Assert.NotNull(post.Image);
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void OtherAppsListsTheConfigsAppsAndSaysSoWithoutIt(bool offline)
+		{
+			WWW.offline = offline;
+			Boot();
+
+			Tap("Normal", "OtherApps");
+
+			Assert.Equal(offline, Shown("NotWorking"));
+			Assert.Equal(offline ? null : "1. Dino Hunter", Shown("PanelOtherApps 0/Name") ? Player.Find("PanelOtherApps 0/Name").GetComponent<UnityEngine.UI.Text>().text : null);
+			Assert.Equal(!offline, Shown("PanelOtherApps 1"));
+		}
+
+		[Fact]
+		public void SignedInTheMenuReportsAndOpensTheLeaderboard()
+		{
+			Boot();
+			Assert.True(GPGSLogin.authenticated);
+
+			GPGSLogin.Kills = 3;
+			Tap("Leaderboard");
+
+			Assert.Equal("leaderboards", PlayGamesPlatform.Instance.ShownUI);
+			PlayGamesPlatform.Instance.LoadScores("LEADERBOARD_KILLS_ID", default, 1, default, default, data => Assert.Equal(3, data.PlayerScore.value));
+		}
+
+		[Fact]
+		public void ANewGameWithTheCloudSavesThereAndCloudLoadBringsTheSlotBack()
+		{
+			Boot();
+			Tap("Normal", "NewGame", "Slot1", "UseCloud", "Easy", "NoTutorial");
+			EngineLoop.Run(2f);
+			Tap("CloseOffers", "BtnSettings");
+			Assert.True(Player.Find("toggleCloud").GetComponent<UnityEngine.UI.Toggle>().isOn);
+			Tap("BtnSaveAndExit");
+			EngineLoop.Run(2f);
+			Player.WaitForSaves();
+			File.Delete(SaveController.GetPathData(0));
+			File.Delete(SaveController.GetPathOldData(0));
+
+			Tap("Normal", "Load", "Slot1/CloudLoad");
+
+			Assert.True(File.Exists(SaveController.GetPathData(0)));
+			Tap("Slot1");
+			EngineLoop.Run(1f);
+			Assert.Equal(1, MyPlayer.instance.items.GetItemCountByTemplateId("StoneAxe"));
+		}
+
+		[Fact]
+		public void NotificationsAreScheduledAtLaunchAndSentWhenTheAppLeaves()
+		{
+			Boot();
+			var device = UTNotifications.Manager.Instance;
+			Assert.Equal(4, device.Scheduled.Count);
+			Assert.Empty(device.Sent);
+
+			Tap("Normal", "OtherApps", "PanelOtherApps 0");
+			EngineLoop.Step();
+
+			Assert.Equal(device.Scheduled.Select(n => n.Text), device.Sent.Select(n => n.Text));
+			Assert.Contains(Localization.GetText("#DinoPushTextMorning"), device.Sent.Select(n => n.Text));
+		}
+
+		[Fact]
+		public void AnAdShownAndAFailedPurchaseEachLogTheirEvent()
+		{
+			Boot();
+			Tap("Normal", "NewGame", "Slot1", "NoCloud", "Easy", "NoTutorial");
+			EngineLoop.Run(2f);
+			Tap("CloseOffers", "BtnSettings", "BtnSaveAndExit");
+			EngineLoop.Run(2f);
+			Tap("Pixel", "Buy");
+
+			var events = AppMetrica.Instance.Events;
+			Assert.Contains(events, e => e.Key == "ADS" && (string)e.Value["Interstitial"] == "Save_And_Exit");
+			Assert.Contains(events, e => e.Key == "Purchase Error" && (string)e.Value["NotPaid"] == "pixelarkmode");
+		}
+
+		[Fact]
+		public void TheAdminPanelStaysShutWithTheGateClosed()
+		{
+			StartIsland(0, true);
+
+			Tap("BtnSettings", "BtnAdmin");
+
+			Assert.False(Shown("PanelAdmin"));
+			Assert.False(Shown("Quests"));
+		}
+
+		[Fact]
+		public void BehindTheGateTheAdminPanelAddsAnItemAndCompletesAQuest()
+		{
+			BuildSettings.isDebug = true;
+			StartIsland(0, true);
+			var rope = Array.FindIndex(ParseObjects.instance.items.Items, item => item.itemName == "Rope");
+
+			Tap("BtnSettings", "BtnAdmin");
+			Player.Do("set", "itemDropDown " + rope);
+			Player.Do("set", "itemInputField 7");
+			Tap("BtnAddItem", "Quests");
+			var rowQuest = Player.Find("QuestToggle").transform.parent.GetComponent<PanelAdminQuestPrefab>().Obritra.Name;
+			Tap("QuestToggle");
+
+			Assert.Equal(7, MyPlayer.instance.items.GetItemCountByTemplateId("Rope"));
+			Assert.Contains(ParseObjects.instance.CurrentUserObritras.Completed[0], quest => quest.Name == rowQuest);
+		}
+	}
+}
