@@ -18,35 +18,35 @@ namespace Host
 			var admin = Child<PanelAdmin>(root, "PanelAdmin");
 			admin.Back = back;
 			var panel = admin.gameObject;
-			admin.itemDropDown = Dropdown(admin, "itemDropDown", "ItemDropDownOnValueChanged");
-			admin.itemInputField = Child<InputField>(panel, "itemInputField");
-			admin.ToggleInfinitySkill = Toggle(admin, "ToggleInfinitySkill", "ToggleInfinitySkillOnValueChanged");
-			admin.ToggleSkillFireboll = Toggle(admin, "ToggleSkillFireboll", "ToggleSkillFirebollOnValueChanged");
-			admin.ToggleSkillHeal = Toggle(admin, "ToggleSkillHeal", "ToggleSkillHealOnValueChanged");
-			admin.ToggleSkillSpeed = Toggle(admin, "ToggleSkillSpeed", "ToggleSkillSpeedOnValueChanged");
-			admin.ToggleInfinityStat = Toggle(admin, "ToggleInfinityStat", "ToggleInfinityStatOnValueChanged");
-			admin.sliderHP = Slider(admin, "sliderHP", "SliderHPOnValueChanged");
-			admin.sliderFood = Slider(admin, "sliderFood", "SliderFoodOnValueChanged");
-			admin.sliderEnergy = Slider(admin, "sliderEnergy", "SliderEnergyOnValueChanged");
-			admin.goldInputField = Child<InputField>(panel, "goldInputField");
-			admin.eggInputField = Child<InputField>(panel, "eggInputField");
-			admin.bagSizeInputField = Child<InputField>(panel, "bagSizeInputField");
-			admin.timeInputField = Child<InputField>(panel, "timeInputField");
-			admin.ToggleUseCustomWeather = Toggle(admin, "ToggleUseCustomWeather", "ToggleUseCustomWeatherOnValueChanged");
-			admin.ToggleRainNow = Toggle(admin, "ToggleRainNow", "ToggleRainNowOnValueChanged");
-			admin.weatherDropDown = Dropdown(admin, "weatherDropDown", "WeatherDropDownOnValueChanged");
+			foreach (var (field, method) in new[] { ("itemDropDown", "ItemDropDownOnValueChanged"), ("weatherDropDown", "WeatherDropDownOnValueChanged"),
+				("cloudDropDown", "CloudDropDownOnValueChanged"), ("petDropDown", null), ("positionDropDown", null) })
+			{
+				var dropdown = Child<Dropdown>(panel, field);
+				if (method != null)
+				{
+					dropdown.onValueChanged.AddPersistentListener(admin, method);
+				}
+				Set(admin, field, dropdown);
+			}
 			admin.weatherDropDown.options = TOD_Weather.weathers.Select(state => new Dropdown.OptionData(state.Weather.ToString())).ToList();
-			admin.cloudDropDown = Dropdown(admin, "cloudDropDown", "CloudDropDownOnValueChanged");
 			admin.cloudDropDown.options = Enum.GetNames(typeof(TOD_CloudType)).Skip(1).Select(cloud => new Dropdown.OptionData(cloud)).ToList();
+			foreach (var field in new[] { "ToggleInfinitySkill", "ToggleSkillFireboll", "ToggleSkillHeal", "ToggleSkillSpeed", "ToggleInfinityStat",
+				"ToggleUseCustomWeather", "ToggleRainNow", "ToggleMemoryLoad", "ToggleNoAds", "ToggleNoAdsAB" })
+			{
+				Set(admin, field, Toggle(admin, field, field + "OnValueChanged"));
+			}
 			admin.ToggleUseConsole = Toggle(admin, "ToggleUseConsole", "ToggleConsoleOnValueChanged");
-			admin.ToggleMemoryLoad = Toggle(admin, "ToggleMemoryLoad", "ToggleMemoryLoadOnValueChanged");
 			admin.ToggleUseFPS = Toggle(admin, "ToggleUseFPS", "ToggleFPSOnValueChanged");
-			admin.petDropDown = Child<Dropdown>(panel, "petDropDown");
+			foreach (var field in new[] { "sliderHP", "sliderFood", "sliderEnergy" })
+			{
+				Set(admin, field, Slider(admin, field, "S" + field.Substring(1) + "OnValueChanged"));
+			}
+			foreach (var field in new[] { "itemInputField", "goldInputField", "eggInputField", "bagSizeInputField", "timeInputField" })
+			{
+				Set(admin, field, Child<InputField>(panel, field));
+			}
 			admin.textPosition = Child<Text>(panel, "textPosition");
-			admin.positionDropDown = Child<Dropdown>(panel, "positionDropDown");
 			admin.points = new Transform[0];
-			admin.ToggleNoAds = Toggle(admin, "ToggleNoAds", "ToggleNoAdsOnValueChanged");
-			admin.ToggleNoAdsAB = Toggle(admin, "ToggleNoAdsAB", "ToggleNoAdsABOnValueChanged");
 			foreach (var method in new[] { "BtnAddItem", "BtnDropAll", "BtnRemoveAll", "ResetSkillCD", "BtnSetGold", "BtnSetEgg", "BtnBagSize",
 				"BtnSetTime", "BtnAddPet", "BtnAddPosition", "BtnDeletePosition", "BtnTeleportPosition", "GenerateTestPush", "GenerateTestEvent" })
 			{
@@ -73,13 +73,6 @@ namespace Host
 			quests.NextButton = Button(quests.gameObject, "NextPage", quests, "NextBtnClick");
 			Button(quests.gameObject, "CloseQuestAdmin", quests, "Hide");
 			return quests;
-		}
-
-		private static Dropdown Dropdown(MonoBehaviour owner, string name, string method)
-		{
-			var dropdown = Child<Dropdown>(owner.gameObject, name);
-			dropdown.onValueChanged.AddPersistentListener(owner, method);
-			return dropdown;
 		}
 	}
 }

@@ -218,6 +218,9 @@ namespace Host
 		private static void BuildIsland()
 		{
 			var island = Root("SceneIsland", false, typeof(SceneIsland)).GetComponent<SceneIsland>();
+			// the console and the FPS counter that the admin panel switches, off until it shows them
+			island.consoleObj = Child(island.gameObject, "Console", false);
+			island.fpsObj = Child(island.gameObject, "FPS", false);
 			Root("SceneLoadManager", false, typeof(SceneLoadManager)).GetComponent<SceneLoadManager>().scenelist = new List<string>(SceneList);
 			var weather = Root("TOD_Sky", false, typeof(TOD_Sky), typeof(TOD_Weather)).GetComponent<TOD_Weather>();
 			Root("PullObjects", false, typeof(PullObjects));

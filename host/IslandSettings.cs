@@ -39,17 +39,17 @@ namespace Host
 			return settings;
 		}
 
-		private static Slider Slider(MonoBehaviour settings, string name, string method)
+		private static Slider Slider(MonoBehaviour owner, string name, string method)
 		{
-			var slider = Child<Slider>(settings.gameObject, name);
-			slider.onValueChanged.AddPersistentListener(settings, method);
+			var slider = Child<Slider>(owner.gameObject, name);
+			slider.onValueChanged.AddPersistentListener(owner, method);
 			return slider;
 		}
 
-		private static Toggle Toggle(MonoBehaviour settings, string name, string method)
+		private static Toggle Toggle(MonoBehaviour owner, string name, string method)
 		{
-			var toggle = Child<Toggle>(settings.gameObject, name);
-			toggle.onValueChanged.AddPersistentListener(settings, method);
+			var toggle = Child<Toggle>(owner.gameObject, name);
+			toggle.onValueChanged.AddPersistentListener(owner, method);
 			return toggle;
 		}
 	}

@@ -132,16 +132,15 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void SignedInTheMenuReportsAndOpensTheLeaderboard()
+		public void SignedInAtTheMenuTheFirstLaunchIsAnAchievementAndTheLeaderboardOpens()
 		{
 			Boot();
 			Assert.True(GPGSLogin.authenticated);
+			Social.LoadAchievements(done => Assert.Contains(done, a => a.id == "ACHIEVEMENT_PIONEER_ID" && a.completed));
 
-			GPGSLogin.Kills = 3;
 			Tap("Leaderboard");
 
 			Assert.Equal("leaderboards", PlayGamesPlatform.Instance.ShownUI);
-			PlayGamesPlatform.Instance.LoadScores("LEADERBOARD_KILLS_ID", default, 1, default, default, data => Assert.Equal(3, data.PlayerScore.value));
 		}
 
 		[Fact]
