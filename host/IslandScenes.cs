@@ -283,11 +283,7 @@ namespace Host
 			shown.BtnJump = jump;
 			var fast = Child<PanelInventoryFast>(hud, "panelInventoryFast");
 			shown.PanelFastInventory = fast.gameObject;
-			fast.fastInventoryslot = new PanelFastInventorySlot[FastSlots];
-			for (var i = 0; i < fast.fastInventoryslot.Length; i++)
-			{
-				fast.fastInventoryslot[i] = Child<PanelFastInventorySlot>(fast.gameObject, "Slot" + i);
-			}
+			BuildQuickBar(fast);
 			var interaction = Child<PanelInteraction>(hud, "panelInteraction");
 			interaction.imgActionCD = Bar(interaction.gameObject, "imgActionCD");
 			var ride = Child<PanelInteractionRide>(hud, "panelInteractionRide", false);

@@ -197,7 +197,7 @@ namespace Survival.Interface.Game.Craft
                 multiply++;
             }
 
-            if(multiply > 2)
+            if(multiply > 1)
             {
                 multiply--;
             }
