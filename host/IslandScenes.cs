@@ -111,6 +111,7 @@ namespace Host
 			firecamp.layer = LayerMask.NameToLayer("Buildings");
 			firecamp.GetComponent<CraftPlace>().type = "Firecamp";
 			Resources.Register("prefab/Buildings/Firecamp", Filled(firecamp));
+			RegisterLootPrefabs();
 		}
 
 		// a part of a prefab (an asset too)
@@ -246,6 +247,7 @@ namespace Host
 			Root("SpawnResources", false, typeof(SpawnResourceController)).GetComponent<SpawnResourceController>().spawnControllerType = UniqueObjectType.Unique;
 			Root("SpawnAnimals", false, typeof(SpawnAnimalController)).GetComponent<SpawnAnimalController>().spawnControllerType = UniqueObjectType.Animal;
 			Root("SpawnBuildings", false, typeof(SpawnBuildingController));
+			Root("SpawnDropBoxes", false, typeof(SpawnDropBoxController));
 			var cells = Root("WorldToCellLoad", false, typeof(WorldToCellLoad)).GetComponent<WorldToCellLoad>();
 			cells.TargetPoint = player.transform;
 			BuildWorld(cells);
@@ -305,11 +307,13 @@ namespace Host
 			chest.ChestButton = Button(chest.gameObject, "ChestButton", chest, "OpenChest").gameObject;
 			chest.ChestButton.SetActive(false);
 			// the windows the code opens
-			foreach (var panel in new[] { typeof(PanelBuilding), typeof(PanelAfterResurrect), typeof(PanelDie), typeof(PanelPlayerChest),
-				typeof(PanelLoot), typeof(PanelSavePosition), typeof(PanelUnderwater) })
+			foreach (var panel in new[] { typeof(PanelBuilding), typeof(PanelAfterResurrect), typeof(PanelDie), typeof(PanelSavePosition), typeof(PanelUnderwater) })
 			{
 				Child(scene, panel.Name, false, panel);
 			}
+			BuildChest(scene);
+			BuildLoot(scene);
+			BuildPopups(scene);
 
 			var option = Root("SceneOption", true, typeof(SceneOption));
 			var panelOption = Child<PanelOption>(option, "panelOption", false);
@@ -331,7 +335,7 @@ namespace Host
 				click.callback.AddPersistentListener(panelOption, method);
 				panelOption.toggleGroup[(int)tab].gameObject.AddComponent<EventTrigger>().triggers.Add(click);
 			}
-			panelOption.panelGroup[(int)OptionTabs.Player] = Child<PanelPlayer>(panelOption.gameObject, "panelPlayer", false).gameObject;
+			panelOption.panelGroup[(int)OptionTabs.Player] = BuildCharacter(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Bag] = BuildInventory(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Craft] = BuildCraft(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Shop] = Child(panelOption.gameObject, "panelShop", false, typeof(PanelShop), typeof(SalesPanelAddon));

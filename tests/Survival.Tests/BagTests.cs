@@ -1,0 +1,120 @@
+// The option window's bag, player and craft tabs, the HUD's fast slots, the storage chest, the loot box and the popups:
+// from the player's taps to what changes in the game.
+using System.Linq;
+using Host;
+using Survival.Interface.Game.NewItem;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class BagTests : GameTest
+	{
+		private static int Count(string item)
+		{
+			return MyPlayer.instance.items.GetItemCountByTemplateId(item);
+		}
+
+		private static void Tap(string name)
+		{
+			Player.Do("tap", name);
+		}
+
+		private static T Shown<T>(string name) where T : Component
+		{
+			return Player.Find(name).GetComponent<T>();
+		}
+
+		private static PlayerItemsTemplate Item(string name)
+		{
+			return MyPlayer.instance.items.GetItemsWithName(name).Single();
+		}
+
+		[Fact]
+		public void EatingBerriesFromTheBagRaisesFoodAndShowsOneLess()
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddFood(-50f);
+			var food = MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD);
+
+			Tap("BtnInventory");
+			Tap("Item_0_0");
+			Tap("btnUse");
+
+			Assert.True(MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) > food + 4f);
+			Assert.Equal(9, Count("Berries"));
+			Assert.Equal("9", Shown<Text>("Item_0_0/imgCount/textCount").text);
+			Assert.Contains(SceneController.instance.GetComponentsInChildren<PanelNewItemSlotTemplate>(), row => row.textCount.text == "-1");
+		}
+
+		[Fact]
+		public void TheAxeOnFastSlotZeroIsEquippedByATapOnTheHud()
+		{
+			StartIsland(0, true);
+
+			Tap("BtnInventory");
+			Player.Do("drag", "Item_0_1 FastSlot0");
+			Tap("CloseButton");
+			Tap("Slot0");
+			EngineLoop.Run(1f);
+
+			Assert.Equal(Item("StoneAxe").itemObjectId, MyPlayer.instance.fastItems[0]);
+			Assert.True(Item("StoneAxe").isEquipped);
+		}
+
+		[Theory]
+		[InlineData(100, 90, 31)]
+		[InlineData(5, 5, 30)]
+		public void ABagCellIsBoughtWithGoldOnTheLastPage(int gold, int left, int size)
+		{
+			StartIsland(0, true);
+			Survival.Balance.golds = gold;
+
+			Tap("BtnInventory");
+			Tap("btnNextPage");
+			Tap("btnNextPage");
+			Tap("itemAddNew");
+			Tap("BtnBuy");
+
+			Assert.Equal(size, MyPlayer.instance.bag.size);
+			Assert.Equal(left, Survival.Balance.golds);
+		}
+
+		[Fact]
+		public void ArmorIsPutOnAndTakenOffOnTheCharacterScreen()
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddItem("LeafArmor", 1);
+
+			Tap("BtnInventory");
+			Tap("TabPlayer");
+			Tap("SlotBody");
+			Tap("List/Item_0");
+			var worn = MyPlayer.instance.stats.GetStatValue(StatEnum.DEFENSE);
+			Tap("EmptySlot");
+
+			Assert.Equal(2f, worn);
+			Assert.Equal(0f, MyPlayer.instance.stats.GetStatValue(StatEnum.DEFENSE));
+			Assert.False(Item("LeafArmor").isEquipped);
+		}
+
+		[Theory]
+		[InlineData(5, true)]
+		[InlineData(4, false)]
+		public void ARopeIsCraftedFromLeavesAndMaxStaysAtWhatTheLeavesMake(int leaves, bool crafted)
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddItem("Leaf", leaves);
+
+			Tap("BtnCraft");
+			Tap("btnMultiplyMax");
+			var times = Shown<Text>("textMultiplyCount").text;
+			Tap("btnCraft");
+
+			Assert.Equal("1", times);
+			Assert.Equal(crafted ? 0 : leaves, Count("Leaf"));
+			Assert.Equal(crafted ? 1 : 0, Count("Rope"));
+		}
+	}
+}
