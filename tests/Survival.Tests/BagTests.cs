@@ -116,5 +116,58 @@ namespace Survival.Tests
 			Assert.Equal(crafted ? 0 : leaves, Count("Leaf"));
 			Assert.Equal(crafted ? 1 : 0, Count("Rope"));
 		}
+
+		[Fact]
+		public void ThingsArePutIntoAChestAndTakenBack()
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddItem("Chest", 1);
+			MyPlayer.instance.BuildingSpawn(ParseObjects.instance.items.GetTemplate("Chest").itemId, 0, UserControlPerson.instance.position + Vector3.forward, 0);
+			var chest = Object.FindObjectOfType<PlayerChest>();
+
+			chest.Open();
+			EngineLoop.Run(1.5f);
+			Tap("left/Items/Item_0");
+			var stored = MyPlayer.instance.playerChest.Get(chest.GetComponent<Survival.Building.BuildBlock>().uniqueId).items.Single();
+			Tap("right/Items/Item_0");
+			Tap("BtnClose");
+
+			Assert.Equal(("Berries", 10), (stored.itemInfo.itemName, stored.itemCount));
+			Assert.Equal(10, Count("Berries"));
+			Assert.False(SceneController.instance.panelPlayerChest.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void DroppedBerriesLieInABoxThatIsLootedBack()
+		{
+			StartIsland(0, true);
+
+			Tap("BtnInventory");
+			Tap("Item_0_0");
+			Tap("btnDrop");
+			Tap("CloseButton");
+			var box = Object.FindObjectOfType<DropboxController>();
+			SceneController.instance.panelInteraction.BtnActionClick(); // the action button (its wiring is the action's own)
+			Tap("TakeAllButton");
+
+			Assert.NotNull(box);
+			Assert.Equal(10, Count("Berries"));
+			Assert.True(box == null);
+			Assert.Empty(MyPlayer.instance.dropBox.boxs);
+		}
+
+		[Fact]
+		public void WhatAFullBagCannotTakeFallsInABoxWithAMessage()
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddItem("Rock", 50 * 28);
+
+			MyPlayer.instance.AddItem(PlayerItemsColection.ItemFoSave("Leaf", 3));
+
+			Assert.Equal(0, Count("Leaf"));
+			Assert.Equal(3, MyPlayer.instance.dropBox.boxs.Values.Single().items.Single().itemCount);
+			Assert.NotNull(Object.FindObjectOfType<DropboxController>());
+			Assert.Equal(Localization.GetText("#InventoryIsFull"), Shown<Text>("PanelSystemMsg/textMsg").text);
+		}
 	}
 }
