@@ -12,13 +12,15 @@ namespace Host
 {
 	public static partial class IslandScenes
 	{
-		// a slot as its prefab holds it: the icon, and the count's badge with the count on it (SetCount(false) hides the badge)
+		// a slot as its prefab holds it: the icon, the count's badge with the count on it (SetCount(false) hides the badge), the
+		// durability bar (hidden until an item shows it)
 		private static T Slot<T>(GameObject parent, string name, bool active, params Type[] more) where T : SlotTemplate
 		{
 			var slot = Child(parent, name, active, more.Append(typeof(T)).ToArray()).GetComponent<T>();
 			slot.imgIcon = Child<Image>(slot.gameObject, "imgIcon");
 			slot.imgCount = Child<Image>(slot.gameObject, "imgCount");
 			slot.textCount = Child<Text>(slot.imgCount.gameObject, "textCount");
+			slot.sliderDurability = Child<Slider>(slot.gameObject, "sliderDurability", false);
 			slot._thisBtn = slot.GetComponent<Button>();
 			slot._thisToogle = slot.GetComponent<Toggle>();
 			return slot;
@@ -97,6 +99,7 @@ namespace Host
 			craft.selectType = RecipeCollection.types[0];
 			var kinds = Child(craft.gameObject, "Kinds", true, typeof(ToggleGroup));
 			craft.toggleGroup = RecipeCollection.types.Select(kind => Child<Toggle>(kinds, kind)).ToArray();
+			craft.toggleGroup[0].isOn = true;
 			foreach (var kind in craft.toggleGroup)
 			{
 				kind.group = kinds.GetComponent<ToggleGroup>();
@@ -108,13 +111,13 @@ namespace Host
 				}
 			}
 			craft.craftRecipe = Child<PanelCraftRecipe>(craft.gameObject, "Recipes");
-			var page = Child<PanelCraftPage>(craft.craftRecipe.gameObject, "PageTemplate", false);
+			var page = Child(craft.craftRecipe.gameObject, "PageTemplate", false, typeof(ToggleGroup), typeof(PanelCraftPage)).GetComponent<PanelCraftPage>();
 			craft.craftRecipe.panelCraftPageTemplate = (RectTransform)page.transform;
 			for (var i = 0; i < 20; i++)
 			{
-				var recipe = Child(page.gameObject, "Recipe" + i, true, typeof(Toggle), typeof(PanelCraftSlotTemplate)).GetComponent<PanelCraftSlotTemplate>();
+				var recipe = Slot<PanelCraftSlotTemplate>(page.gameObject, "Recipe" + i, true, typeof(Toggle));
 				recipe.panelcraft = craft;
-				recipe._thisToogle = recipe.GetComponent<Toggle>();
+				recipe._thisToogle.group = page.GetComponent<ToggleGroup>();
 				recipe._thisToogle.onValueChanged.AddPersistentListener(recipe, "BtnClick");
 			}
 			craft.btnNextPage = Button(craft.gameObject, "btnNextPage", () => craft.BtnPage(1));
