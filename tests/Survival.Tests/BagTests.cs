@@ -49,6 +49,22 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheWeaponFilterShowsTheAxeAloneAndTheTrashDeletesIt()
+		{
+			StartIsland(0, true);
+
+			Tap("BtnInventory");
+			Tap("btnWeaponFilter");
+			Tap("Item_0_0");
+			Tap("btnTrash");
+			Tap("BtnTrash");
+
+			Assert.Equal(0, Count("StoneAxe"));
+			Assert.Equal(10, Count("Berries"));
+			Assert.False(Shown<Toggle>("btnAllFilter").isOn);
+		}
+
+		[Fact]
 		public void TheAxeOnFastSlotZeroIsEquippedByATapOnTheHud()
 		{
 			StartIsland(0, true);
@@ -115,6 +131,32 @@ namespace Survival.Tests
 			Assert.Equal("1", times);
 			Assert.Equal(crafted ? 0 : leaves, Count("Leaf"));
 			Assert.Equal(crafted ? 1 : 0, Count("Rope"));
+		}
+
+		[Theory]
+		[InlineData(true, 1)]
+		[InlineData(false, 0)]
+		public void ATorchIsCraftedOnlyAtAFireCamp(bool atFire, int torches)
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddItem("Stick", 1);
+			MyPlayer.instance.AddItem("Rope", 1);
+
+			if (atFire)
+			{
+				new GameObject("Firecamp").AddComponent<CraftPlace>().type = "Firecamp";
+				Object.FindObjectOfType<CraftPlace>().Open();
+				EngineLoop.Run(Player.SettleSeconds);
+			}
+			else
+			{
+				Tap("BtnCraft");
+			}
+			Tap("Other");
+			Tap("btnCraft");
+
+			Assert.Equal(torches, Count("Torch"));
+			Assert.Equal(!atFire, SceneOption.instance.panelCraft.craftRecipeInfo.craftInfo.gameObject.activeSelf);
 		}
 
 		[Fact]
