@@ -18,8 +18,6 @@ public class SpawnDropBoxController : MonoBehaviour
     void DropItemListener(EventDropItem arg)
     {
         var box = PullObjects.Get(PREFAB_NAME);
-        if (box == null)
-            return;
         box.transform.position = arg.box.pos;
         box.GetComponent<DropboxController>().id = arg.box.id;
         box.SetActive(true);
