@@ -179,8 +179,10 @@ namespace Survival.Tests
 			Assert.False(SceneController.instance.panelPlayerChest.gameObject.activeSelf);
 		}
 
-		[Fact]
-		public void DroppedBerriesLieInABoxThatIsLootedBack()
+		[Theory]
+		[InlineData("TakeAllButton")]
+		[InlineData("TakeAllSelect")]
+		public void DroppedBerriesLieInABoxThatIsLootedBack(string take)
 		{
 			StartIsland(0, true);
 
@@ -190,7 +192,11 @@ namespace Survival.Tests
 			Tap("CloseButton");
 			var box = Object.FindObjectOfType<DropboxController>();
 			SceneController.instance.panelInteraction.BtnActionClick(); // the action button (its wiring is the action's own)
-			Tap("TakeAllButton");
+			if (take == "TakeAllSelect")
+			{
+				Tap("Content/ItemTemplate(Clone)");
+			}
+			Tap(take);
 
 			Assert.NotNull(box);
 			Assert.Equal(10, Count("Berries"));
