@@ -338,14 +338,14 @@ namespace Host
 			panelOption.panelGroup[(int)OptionTabs.Player] = Child<PanelPlayer>(panelOption.gameObject, "panelPlayer", false).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Bag] = BuildInventory(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Craft] = BuildCraft(panelOption.gameObject).gameObject;
-			panelOption.panelGroup[(int)OptionTabs.Shop] = Child(panelOption.gameObject, "panelShop", false, typeof(PanelShop), typeof(SalesPanelAddon));
+			panelOption.panelGroup[(int)OptionTabs.Shop] = BuildShop(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Settings] = BuildSettings(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Pet] = Child<PanelPet>(panelOption.gameObject, "panelPet", false).gameObject;
 			panelOption.CloseButton = Button(panelOption.gameObject, "CloseButton", panelOption, "Hide").gameObject;
 			Child<SalesChecker>(option, "Checker", false).SalesButton = controller.SalesButton;
 
-			Child<PanelNews>(Root("SceneNews", true, typeof(SceneNews)), "NewsPanel", false);
-			Root("SceneRoulette", true, typeof(SceneRoulette));
+			BuildNews(hud, controller);
+			BuildRoulette(hud, shown);
 			BuildTutorial(Child<TutorialController>(Root("SceneTutorial", true, typeof(SceneTutorial)), "tutorialController", false));
 			// the quests: SceneContext (auto run) with the installers ObritraChecker.Init and PanelPetResTimerPanel.Init take
 			var quest = Root("SceneQuest", true, typeof(SceneQuest), typeof(SceneContext), typeof(ObritraInstaller), typeof(PetInstaller));

@@ -70,7 +70,7 @@ namespace Survival.Interface.Game.Sales
         private void SetNewItemPrice(ShopTemplate shopItem, CategoryDiscountSaleParams discParams)
         {
             var currentSaleCoef = (1 - discParams.SaleCostCoef) * 100;
-            PricePercentCoefText.text = "-" + currentSaleCoef + "%";
+            PricePercentCoefText.text = "-" + currentSaleCoef.ToString("G7") + "%";
 
             SetNewItemPrice(shopItem, Mathf.FloorToInt(shopItem.cost * discParams.SaleCostCoef));
         }

@@ -95,7 +95,7 @@ public class MyIAP
 			}
 			else
 			{
-				MyDebug.Log("IAP not paid: " + productId);
+				Analytics.PurchaseError("Inapp", productId);
 			}
 		});
 	}

@@ -129,7 +129,7 @@ namespace Survival.Interface.Game.Shop
                 Analytics.BuyInapp(template.name);
                 CategoryBonusSaleParams pars;
 
-                List<ShopTemplateActionsMoney> moneys = template.money.ToList();
+                List<ShopTemplateActionsMoney> moneys = template.money.Select(m => new ShopTemplateActionsMoney(m.name, m.currency, m.amount)).ToList();
                 foreach (ShopTemplateActionsMoney _money in moneys)
                 {
                     if (_money.currency == Currency.GOLD &&

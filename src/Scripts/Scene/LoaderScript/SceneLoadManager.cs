@@ -82,12 +82,13 @@ public class SceneLoadManager : MonoBehaviour
             if (IsTutorial) YesTutorial();
             else NoTutorial();
             IsTutorial = false;
-            SceneTutorial.instance.tutorialController.SetTutorial();
         }
         else
         {
             SceneIsland.instance.saveManager.LoadGame(SaveController.CurrentSlot);
+            SceneTutorial.instance.tutorialController.gameObject.SetActive(true);
         }
+        SceneTutorial.instance.tutorialController.SetTutorial();
         if (Balance.pixelMod)
             MyPlayer.instance.AddPixelModItem();
 

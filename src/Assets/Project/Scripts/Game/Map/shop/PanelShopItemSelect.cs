@@ -64,7 +64,9 @@ namespace Survival.Interface.Game.Shop
 
 			btnPrev.interactable = !(selectItem == 0);
 			btnNext.interactable = !(selectItem == selectItems.Count - 1);
-			btnBuy.interactable = selectTemplate != null && Balance.golds >= selectTemplate.cost;
+			int cost = 0, additional;
+			if (selectTemplate != null) SalesChecker.Instance.GetCurrentCostAmount(selectTemplate, out cost, out additional);
+			btnBuy.interactable = selectTemplate != null && Balance.golds >= cost;
 		}
 
 		public void Buy ()
