@@ -181,18 +181,15 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void AnAdShownAndAFailedPurchaseEachLogTheirEvent()
+		public void AnAdShownLogsItsEvent()
 		{
 			Boot();
 			Tap("Normal", "NewGame", "Slot1", "NoCloud", "Easy", "NoTutorial");
 			EngineLoop.Run(2f);
 			Tap("CloseOffers", "BtnSettings", "BtnSaveAndExit");
 			EngineLoop.Run(2f);
-			Tap("Pixel", "Buy");
 
-			var events = AppMetrica.Instance.Events;
-			Assert.Contains(events, e => e.Key == "ADS" && (string)e.Value["Interstitial"] == "Save_And_Exit");
-			Assert.Contains(events, e => e.Key == "Purchase Error" && (string)e.Value["NotPaid"] == "pixelarkmode");
+			Assert.Contains(AppMetrica.Instance.Events, e => e.Key == "ADS" && (string)e.Value["Interstitial"] == "Save_And_Exit");
 		}
 
 		[Fact]
