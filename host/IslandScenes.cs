@@ -83,6 +83,7 @@ namespace Host
 				clips.AddEvent("Attack", 0.5f, "OnAttack");
 				clips.AddEvent("Fly", 0.3f, "PlayWingSND");
 				var parts = animal.GetComponent<AnimalComponentManager>();
+				Part(animal, "Body", typeof(MeshRenderer));
 				// the animal's sight: a trigger sphere that the reach ray passes through
 				var sight = Part(animal, "AutoTarget", typeof(SphereCollider), typeof(AnimalsAutoTarget));
 				sight.layer = LayerMask.NameToLayer("Ignore Raycast");
@@ -250,7 +251,7 @@ namespace Host
 			cells.TargetPoint = player.transform;
 			BuildWorld(cells);
 			Root("StatsCounter", false, typeof(StatsCounter));
-			Root("TameManager", false, typeof(TameManager));
+			Root("TameManager", false, typeof(TameManager)).GetComponent<TameManager>().Player = player.transform;
 		}
 
 		// the HUD and the game's panels, switched off until the code shows them
@@ -278,6 +279,7 @@ namespace Host
 			{
 				Button(menu, "Btn" + open.Substring(4), menu.GetComponent<PanelSliderMenu>(), open);
 			}
+			controller.DinoButtonTransform = menu.transform.Find("BtnPet");
 			var jump = Child(hud, "BtnJump", true, typeof(Button), typeof(ButtonHandler));
 			jump.GetComponent<ButtonHandler>().Name = "Jump";
 			shown.BtnJump = jump;
@@ -297,9 +299,11 @@ namespace Host
 			tame.btnSwichPetType = Button(tame.gameObject, "btnSwichPetType", tame, "BtnSwithPetTypeClick");
 			tame.btnSwichPetType.gameObject.AddComponent<Image>();
 			tame.btnNursePet = Button(tame.gameObject, "btnNursePet", tame, "AddPetHPButton");
+			shown.MountButton = tame.btnSaddle.gameObject;
 			tame.spritePetType = new[] { new Sprite { name = "AGGRESSIVE" }, new Sprite { name = "INDIFFERENT" }, new Sprite { name = "GUARD" } };
 			tame.objPlayer = new[] { interaction.gameObject };
 			tame.objRide = new[] { ride.gameObject };
+			BuildRide(ride, tame);
 			controller.SalesButton = Child<Button>(hud, "SalesButton");
 			shown.BtnSales = controller.SalesButton.gameObject;
 			Child<Image>(shown.BtnSales, "Icon");
@@ -340,7 +344,7 @@ namespace Host
 			panelOption.panelGroup[(int)OptionTabs.Craft] = BuildCraft(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Shop] = Child(panelOption.gameObject, "panelShop", false, typeof(PanelShop), typeof(SalesPanelAddon));
 			panelOption.panelGroup[(int)OptionTabs.Settings] = BuildSettings(panelOption.gameObject).gameObject;
-			panelOption.panelGroup[(int)OptionTabs.Pet] = Child<PanelPet>(panelOption.gameObject, "panelPet", false).gameObject;
+			panelOption.panelGroup[(int)OptionTabs.Pet] = BuildPet(panelOption.gameObject).gameObject;
 			panelOption.CloseButton = Button(panelOption.gameObject, "CloseButton", panelOption, "Hide").gameObject;
 			Child<SalesChecker>(option, "Checker", false).SalesButton = controller.SalesButton;
 

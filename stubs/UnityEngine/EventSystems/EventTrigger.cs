@@ -1,4 +1,4 @@
-// Stand-in for Unity's EventTrigger: calls the entries' callbacks for the clicks it receives (the game switches it on and off as a gate).
+// Stand-in for Unity's EventTrigger: calls the entries' callbacks for the presses, releases and clicks it receives (the game switches it on and off as a gate).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,10 +7,12 @@ namespace UnityEngine.EventSystems
 {
 	public enum EventTriggerType
 	{
+		PointerDown,
+		PointerUp,
 		PointerClick
 	}
 
-	public class EventTrigger : MonoBehaviour, IPointerClickHandler
+	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 	{
 		[Serializable]
 		public class TriggerEvent : UnityEvent<BaseEventData>
@@ -26,11 +28,26 @@ namespace UnityEngine.EventSystems
 
 		public List<Entry> triggers { get; set; } = new List<Entry>();
 
+		public void OnPointerDown(PointerEventData eventData)
+		{
+			Execute(EventTriggerType.PointerDown, eventData);
+		}
+
+		public void OnPointerUp(PointerEventData eventData)
+		{
+			Execute(EventTriggerType.PointerUp, eventData);
+		}
+
 		public void OnPointerClick(PointerEventData eventData)
+		{
+			Execute(EventTriggerType.PointerClick, eventData);
+		}
+
+		void Execute(EventTriggerType id, PointerEventData eventData)
 		{
 			foreach (Entry entry in triggers.ToArray())
 			{
-				if (entry.eventID == EventTriggerType.PointerClick && entry.callback != null)
+				if (entry.eventID == id && entry.callback != null)
 				{
 					entry.callback.Invoke(eventData);
 				}

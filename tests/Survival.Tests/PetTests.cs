@@ -1,0 +1,261 @@
+// Pets: the Dino tab (tame, colours, call, dismiss, resurrect and the timer), the pet in the world (follow, modes), riding and nursing.
+using System.Linq;
+using Host;
+using Survival.Interface.Game.Pet;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class PetTests : GameTest
+	{
+		private static PlayerPet Pet
+		{
+			get { return MyPlayer.instance.pet; }
+		}
+
+		private static GameObject PetInWorld
+		{
+			get { return SceneIsland.instance.tameManager.Pet; }
+		}
+
+		private static string Shown(string name)
+		{
+			return Player.Find(name).GetComponent<Text>().text;
+		}
+
+		private static bool Interactable(string name)
+		{
+			return Player.Find(name).GetComponent<Button>().interactable;
+		}
+
+		private static int Count(string item)
+		{
+			return MyPlayer.instance.items.GetItemCountByTemplateId(item);
+		}
+
+		// the option menu's Dino tab, the first dino (Galimim) selected
+		private static void OpenDinoTab()
+		{
+			Player.Do("tap", "BtnInventory");
+			Player.Do("tap", "TabPet");
+		}
+
+		private static void Tame(string name)
+		{
+			MyPlayer.instance.petCollection.BuyPet(ParseObjects.instance.npcs.GetTemplateByName(name));
+		}
+
+		// a tamed Galimim called beside the player
+		private static void CallGalimim()
+		{
+			Tame("Galimim");
+			MyPlayer.instance.petCollection.CallPet("Galimim", NPCColorEnum.NORMAL);
+			EngineLoop.Run(1f);
+		}
+
+		[Fact]
+		public void AnEggTamesTheGalimim()
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddItem("Egg", 1);
+			OpenDinoTab();
+			Assert.Equal("Tame", Shown("TameButton/textStatus"));
+			Assert.Equal("1/1", Shown("TameButton/textCount"));
+
+			Player.Do("tap", "TameButton");
+
+			Assert.True(MyPlayer.instance.petCollection.isTame("Galimim"));
+			Assert.Equal(0, Count("Egg"));
+			Assert.Equal("100/100", Shown("panelPetTame/txtHP"));
+			Assert.True(Player.Find("panelColor/btnSelectPet").activeInHierarchy);
+		}
+
+		[Theory]
+		[InlineData("Item_0", 0)]
+		[InlineData("Item_1", 4)]
+		public void TooFewEggsOpenTheRouletteAndTameNothing(string row, int eggs)
+		{
+			StartIsland(0, true);
+			if (eggs > 0)
+			{
+				MyPlayer.instance.AddItem("Egg", eggs);
+			}
+			OpenDinoTab();
+			Player.Do("tap", "Dinos/" + row);
+			Assert.Equal("Get", Shown("TameButton/textStatus"));
+
+			Player.Do("tap", "TameButton");
+
+			Assert.True(SceneRoulette.instance.panelRoulette.gameObject.activeSelf);
+			Assert.Empty(MyPlayer.instance.petCollection.pets);
+			Assert.Equal(eggs, Count("Egg"));
+		}
+
+		[Fact]
+		public void TheInfoTellsTheDinosStory()
+		{
+			StartIsland(0, true);
+			OpenDinoTab();
+
+			Player.Do("tap", "InfoButton");
+
+			Assert.Equal("Galimim", Shown("panelPetInfo/txtName"));
+			Assert.StartsWith("A fast runner", Shown("panelPetInfo/txtInfo"));
+			Player.Do("tap", "panelPetInfo/BtnClose");
+			Assert.False(Player.Find("panelPetTame").transform.Find("panelPetInfo").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void GoldBuysAColourAndThePetComesInIt()
+		{
+			StartIsland(0, true);
+			Tame("Galimim");
+			Balance.golds = 100;
+			OpenDinoTab();
+			Player.Do("tap", "Colors/Item_1");
+			Assert.Equal("100", Shown("Colors/Item_1/textCost"));
+
+			Player.Do("tap", "btnBuyColor");
+
+			Assert.True(MyPlayer.instance.petCollection.isBuyColor("Galimim", NPCColorEnum.GREEN));
+			Assert.Equal(0, Balance.golds);
+			Assert.False(Player.Find("Colors/Item_1").transform.Find("textCost").gameObject.activeSelf);
+			Player.Do("tap", "btnSelectPet");
+			Assert.Equal(NPCColorEnum.GREEN, Pet.color);
+			Assert.Equal("Galimim_GREEN", PetInWorld.GetComponentInChildren<Renderer>().sharedMaterial.name);
+			Assert.InRange(Vector3.Distance(PetInWorld.transform.position, UserControlPerson.instance.position), 0.5f, 5f);
+			Assert.True(Player.Find("btnUnSelectPet").activeInHierarchy);
+		}
+
+		[Fact]
+		public void DismissSendsThePetAway()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+			OpenDinoTab();
+
+			Player.Do("tap", "btnUnSelectPet");
+
+			Assert.False(Pet.IsInit);
+			Assert.Null(PetInWorld);
+			Assert.True(Player.Find("btnSelectPet").activeInHierarchy);
+			Assert.Equal(100f, MyPlayer.instance.petCollection.GetHP("Galimim"));
+		}
+
+		[Fact]
+		public void ADeadPetComesBackWhenItsTimerEnds()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+			Pet.AddHP(-100f);
+			OpenDinoTab();
+			Assert.Null(PetInWorld);
+			Assert.Equal("0/1", Shown("TameButton/textCount"));
+			Assert.StartsWith("00:09:5", Shown("ResPanel/txtTimer"));
+
+			EngineLoop.StepSeconds = 1f;
+			EngineLoop.Run(600f);
+			EngineLoop.StepSeconds = 0.02f;
+
+			Assert.Equal(100f, MyPlayer.instance.petCollection.GetHP("Galimim"));
+			Assert.Equal("100/100", Shown("panelPetTame/txtHP"));
+			Assert.True(Player.Find("btnSelectPet").activeInHierarchy);
+		}
+
+		[Fact]
+		public void EggsResurrectADeadPetAtOnce()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+			Pet.AddHP(-100f);
+			MyPlayer.instance.AddItem("Egg", 1);
+			OpenDinoTab();
+			Assert.Equal("Resurrect", Shown("TameButton/textStatus"));
+
+			Player.Do("tap", "TameButton");
+
+			Assert.Equal(100f, MyPlayer.instance.petCollection.GetHP("Galimim"));
+			Assert.Equal(0, Count("Egg"));
+			Assert.Empty(Object.FindObjectOfType<PetTimerChecker>().Timers.Timers[0]);
+			Assert.True(Player.Find("btnSelectPet").activeInHierarchy);
+		}
+
+		[Fact]
+		public void ACalledPetFollowsThePlayer()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+
+			Player.Do("hold", "panelController 0 100 3");
+			Player.Do("wait", "5");
+
+			Assert.InRange(Vector3.Distance(PetInWorld.transform.position, UserControlPerson.instance.position), 1f, 6f);
+			Assert.Equal(UserControlPerson.instance.position.y, PetInWorld.transform.position.y, 0);
+		}
+
+		[Fact]
+		public void SaddledThePetCarriesThePlayerWithTheStickUntilHeGetsOff()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+			Assert.True(Interactable("btnSaddle"));
+
+			Player.Do("tap", "btnSaddle");
+			Assert.True(Pet.isRiding);
+			Assert.Same(PetInWorld.transform, UserControlPerson.instance.transform.parent);
+			var start = PetInWorld.transform.position;
+			Player.Do("hold", "panelController 0 100 2");
+			Assert.InRange(Vector3.Distance(start, PetInWorld.transform.position), 20f, 45f);
+			Assert.Equal(start.y, PetInWorld.transform.position.y, 0);
+
+			Player.Do("tap", "btnUnSaddle");
+			Assert.False(Pet.isRiding);
+			Assert.Null(UserControlPerson.instance.transform.parent);
+			Assert.True(Player.Find("panelInteraction").activeSelf);
+		}
+
+		[Fact]
+		public void TheModeButtonCyclesAndAnAggressivePetAttacksAnAnimalNearby()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+			Assert.Equal(PlayerPetType.GUARD, Pet.type);
+
+			Player.Do("tap", "btnSwichPetType");
+			Assert.Equal(PlayerPetType.AGGRESSIVE, Pet.type);
+			var lion = Object.FindObjectsOfType<NPCAnimalController>().First(animal => animal.name == "Lion");
+			UserControlPerson.instance.SetPosition(lion.transform.position + new Vector3(6f, 0f, 0f), Quaternion.identity);
+			PetInWorld.GetComponent<PetController>().Warp();
+			Player.Do("wait", "4");
+			Assert.Same(lion.transform, PetInWorld.GetComponent<PetController>().TargetObject);
+
+			Player.Do("tap", "btnSwichPetType");
+			Player.Do("tap", "btnSwichPetType");
+			Assert.Equal(PlayerPetType.GUARD, Pet.type);
+		}
+
+		[Theory]
+		[InlineData(50f, 1, true)]
+		[InlineData(50f, 0, false)]
+		[InlineData(0f, 1, false)]
+		public void MedicineNursesAWoundedPet(float wound, int medicine, bool nursed)
+		{
+			StartIsland(0, true);
+			CallGalimim();
+			Pet.AddHP(-wound);
+			if (medicine > 0)
+			{
+				MyPlayer.instance.AddItem("Medicine", medicine);
+			}
+			Player.Do("wait", "1");
+			Assert.Equal(nursed, Interactable("btnNursePet"));
+
+			Player.Do("tap", "btnNursePet");
+
+			Assert.Equal(nursed ? 80f : 100f - wound, Pet.HP);
+			Assert.Equal(nursed ? 0 : medicine, Count("Medicine"));
+		}
+	}
+}
