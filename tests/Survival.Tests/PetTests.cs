@@ -20,6 +20,11 @@ namespace Survival.Tests
 			get { return SceneIsland.instance.tameManager.Pet; }
 		}
 
+		private static PetRessurectionTimer Timer
+		{
+			get { return Assert.Single(Object.FindObjectOfType<PetTimerChecker>().Timers.Timers[0]); }
+		}
+
 		private static string Shown(string name)
 		{
 			return Player.Find(name).GetComponent<Text>().text;
@@ -162,6 +167,23 @@ namespace Survival.Tests
 			Assert.Equal(100f, MyPlayer.instance.petCollection.GetHP("Galimim"));
 			Assert.Equal("100/100", Shown("panelPetTame/txtHP"));
 			Assert.True(Player.Find("btnSelectPet").activeInHierarchy);
+		}
+
+		[Fact]
+		public void ADeadPetsTimerOutlivesClosingTheApp()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+			Pet.AddHP(-100f);
+			var end = Timer.EndTime;
+
+			EngineLoop.Quit();
+			Player.WaitForSaves();
+			NewStart();
+			StartIsland(0, false);
+
+			Assert.Equal("Galimim", Timer.DinoName);
+			Assert.Equal(end, Timer.EndTime);
 		}
 
 		[Fact]
