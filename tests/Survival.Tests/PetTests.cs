@@ -135,6 +135,19 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void InPixelModeAPetHasOneColourAlsoAfterATapOnIt()
+		{
+			StartIsland(0, true, pixel: true);
+			Tame("Lion");
+			OpenDinoTab();
+			Player.Do("tap", "Dinos/Item_1");
+
+			Player.Do("tap", "Colors/Item_0");
+
+			Assert.Single(Player.Find("Colors").GetComponentsInChildren<PanelPetTameColor>());
+		}
+
+		[Fact]
 		public void DismissSendsThePetAway()
 		{
 			StartIsland(0, true);

@@ -148,7 +148,7 @@ namespace Survival.Interface.Game.Pet
 
         private void UpdateColorBtn()
         {
-            int count = npc.tame.colors.Length;
+            int count = QualityManager.isLow ? 1 : npc.tame.colors.Length;
             for (int i = 0; i < count; i++)
             {
                 PanelPetTameColor child = GetChild(i);
@@ -267,6 +267,7 @@ namespace Survival.Interface.Game.Pet
             int cost = npc.GetColorCost(color);
             if (cost > Balance.golds)
             {
+                SceneOption.instance.panelOption.ShowGroup(OptionTabs.Shop);
                 SceneOption.instance.panelShop.SetSelectType(ShopItemType.GOLD);
                 return;
             }
