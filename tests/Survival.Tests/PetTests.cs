@@ -263,8 +263,9 @@ namespace Survival.Tests
 			var lion = Object.FindObjectsOfType<NPCAnimalController>().First(animal => animal.name == "Lion");
 			UserControlPerson.instance.SetPosition(lion.transform.position + new Vector3(6f, 0f, 0f), Quaternion.identity);
 			PetInWorld.GetComponent<PetController>().Warp();
-			Player.Do("wait", "4");
+			Player.Do("wait", "12");
 			Assert.Same(lion.transform, PetInWorld.GetComponent<PetController>().TargetObject);
+			Assert.True(MyPlayer.instance.animals.GetAnimal(lion.animalObject.uniqueId, 1002).hp < 150f);
 
 			Player.Do("tap", "btnSwichPetType");
 			Player.Do("tap", "btnSwichPetType");
