@@ -43,7 +43,9 @@ namespace Host
 
 		// the world's resources (resource_id of data/resources) and animals (npc_id of data/npcs), by prefab name
 		private static readonly (string name, int id)[] ResourceKinds = { ("Bush", 2), ("Stone", 3), ("Tree", 7) };
-		private static readonly (string name, int id)[] AnimalKinds = { ("Galimim", 1001), ("Lion", 1002), ("Litopterna", 1017) };
+		private static readonly (string name, int id)[] AnimalKinds = { ("Galimim", 1001), ("Lion", 1002), ("Litopterna", 1017), ("Pteranodon", 1020) };
+		// the one that flies (NPCFlyAnimalController, with its AnimalFlying off until it takes off)
+		private const string Flyer = "Pteranodon";
 
 		public static void Register()
 		{
@@ -70,7 +72,11 @@ namespace Host
 			foreach (var (name, id) in AnimalKinds)
 			{
 				var animal = Prefab(name, typeof(CharacterController), typeof(Rigidbody), typeof(NavMeshAgent), typeof(Animator),
-					typeof(AnimalAnimator), typeof(AnimalObject), typeof(NPCAnimalController), typeof(AnimalComponentManager));
+					typeof(AnimalAnimator), typeof(AnimalObject), name == Flyer ? typeof(NPCFlyAnimalController) : typeof(NPCAnimalController), typeof(AnimalComponentManager));
+				if (name == Flyer)
+				{
+					animal.AddComponent<AnimalFlying>().enabled = false;
+				}
 				animal.tag = "Animals";
 				animal.layer = LayerMask.NameToLayer("NPC");
 				animal.GetComponent<AnimalObject>().typeId = id;
@@ -110,7 +116,9 @@ namespace Host
 			var firecamp = Prefab("Firecamp", typeof(BoxCollider), typeof(BuildBlock), typeof(CraftPlace));
 			firecamp.layer = LayerMask.NameToLayer("Buildings");
 			firecamp.GetComponent<CraftPlace>().type = "Firecamp";
+			firecamp.tag = "House";
 			Resources.Register("prefab/Buildings/Firecamp", Filled(firecamp));
+			RegisterWorldPrefabs();
 		}
 
 		// a part of a prefab (an asset too)
@@ -251,6 +259,7 @@ namespace Host
 			BuildWorld(cells);
 			Root("StatsCounter", false, typeof(StatsCounter));
 			Root("TameManager", false, typeof(TameManager));
+			BuildWorldPlay(player.GetComponent<ThirdPersonCharacter>(), weather);
 		}
 
 		// the HUD and the game's panels, switched off until the code shows them
@@ -290,6 +299,8 @@ namespace Host
 			}
 			var interaction = Child<PanelInteraction>(hud, "panelInteraction");
 			interaction.imgActionCD = Bar(interaction.gameObject, "imgActionCD");
+			BuildActions(interaction, hud, jump);
+			BuildAddStat(sliders);
 			var ride = Child<PanelInteractionRide>(hud, "panelInteractionRide", false);
 			ride.imgActionCD = Bar(ride.gameObject, "imgActionCD");
 			var tame = Child<PanelInteractionTame>(hud, "panelInteractionTame");
@@ -309,11 +320,11 @@ namespace Host
 			chest.ChestButton = Button(chest.gameObject, "ChestButton", chest, "OpenChest").gameObject;
 			chest.ChestButton.SetActive(false);
 			// the windows the code opens
-			foreach (var panel in new[] { typeof(PanelBuilding), typeof(PanelAfterResurrect), typeof(PanelDie), typeof(PanelPlayerChest),
-				typeof(PanelLoot), typeof(PanelSavePosition), typeof(PanelUnderwater) })
+			foreach (var panel in new[] { typeof(PanelPlayerChest), typeof(PanelLoot) })
 			{
 				Child(scene, panel.Name, false, panel);
 			}
+			BuildWorldPanels(controller, scene, hud.GetComponent<JoystickController>());
 
 			var option = Root("SceneOption", true, typeof(SceneOption));
 			var panelOption = Child<PanelOption>(option, "panelOption", false);
@@ -338,6 +349,7 @@ namespace Host
 			panelOption.panelGroup[(int)OptionTabs.Player] = Child<PanelPlayer>(panelOption.gameObject, "panelPlayer", false).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Bag] = BuildInventory(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Craft] = BuildCraft(panelOption.gameObject).gameObject;
+			panelOption.panelGroup[(int)OptionTabs.Map] = BuildMap(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Shop] = Child(panelOption.gameObject, "panelShop", false, typeof(PanelShop), typeof(SalesPanelAddon));
 			panelOption.panelGroup[(int)OptionTabs.Settings] = BuildSettings(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Pet] = Child<PanelPet>(panelOption.gameObject, "panelPet", false).gameObject;

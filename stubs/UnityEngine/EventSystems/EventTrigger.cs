@@ -1,4 +1,5 @@
-// Stand-in for Unity's EventTrigger: calls the entries' callbacks for the clicks it receives (the game switches it on and off as a gate).
+// Stand-in for Unity's EventTrigger: calls the entries' callbacks for the clicks, presses and releases it receives (the game switches it
+// on and off as a gate).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,10 +8,12 @@ namespace UnityEngine.EventSystems
 {
 	public enum EventTriggerType
 	{
-		PointerClick
+		PointerClick,
+		PointerDown,
+		PointerUp
 	}
 
-	public class EventTrigger : MonoBehaviour, IPointerClickHandler
+	public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
 	{
 		[Serializable]
 		public class TriggerEvent : UnityEvent<BaseEventData>
@@ -28,9 +31,24 @@ namespace UnityEngine.EventSystems
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
+			Execute(EventTriggerType.PointerClick, eventData);
+		}
+
+		public void OnPointerDown(PointerEventData eventData)
+		{
+			Execute(EventTriggerType.PointerDown, eventData);
+		}
+
+		public void OnPointerUp(PointerEventData eventData)
+		{
+			Execute(EventTriggerType.PointerUp, eventData);
+		}
+
+		void Execute(EventTriggerType id, PointerEventData eventData)
+		{
 			foreach (Entry entry in triggers.ToArray())
 			{
-				if (entry.eventID == EventTriggerType.PointerClick && entry.callback != null)
+				if (entry.eventID == id && entry.callback != null)
 				{
 					entry.callback.Invoke(eventData);
 				}

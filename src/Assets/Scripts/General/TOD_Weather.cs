@@ -1,4 +1,5 @@
-// Stands in for Time of Day's TOD_Weather with the game's added members: plain, it keeps the weather fields and changes nothing by itself.
+// Stands in for Time of Day's TOD_Weather with the game's added members: plain, it keeps the weather fields; the game's own
+// cycle turns the weather when timer runs out: rain comes (overcast) or goes (clear), each change counted.
 using System;
 using UnityEngine;
 
@@ -28,6 +29,10 @@ public class TOD_Weather : MonoBehaviour
     public int countWeather;
     public RainController rainController;
 
+    private const float RAIN_INTENSITY = 1000f;
+    private const float CLEAR_TIME = 300f;
+    private const float RAIN_TIME = 120f;
+
     // new game: the weather a save starts with
     public void Init()
     {
@@ -37,5 +42,19 @@ public class TOD_Weather : MonoBehaviour
         isRainNow = false;
         changeWeather = false;
         countWeather = 0;
+    }
+
+    void Update()
+    {
+        timer -= Time.deltaTime;
+        changeWeather = timer <= 0f;
+        if (!changeWeather)
+            return;
+
+        isRainNow = !isRainNow;
+        countWeather++;
+        Clouds = isRainNow ? TOD_CloudType.Overcast : TOD_CloudType.None;
+        rainController.Intensity = isRainNow ? RAIN_INTENSITY : 0f;
+        timer = isRainNow ? RAIN_TIME : CLEAR_TIME;
     }
 }

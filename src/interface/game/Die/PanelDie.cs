@@ -2,7 +2,8 @@ using UnityEngine;
 
 namespace Survival.Interface.Game.Die
 {
-	// Shown when the player dies; its buttons (resurrect by video, move to bed) call SaveManager.
+	// Shown when the player dies; its buttons (resurrect by video, move to bed) call SaveManager. The game stands still while it
+	// is shown, so that hunger or drowning do not kill the player again.
 	public class PanelDie : MonoBehaviour
 	{
 		public void Init()
@@ -22,11 +23,13 @@ namespace Survival.Interface.Game.Die
 
 		public void Show()
 		{
+			Time.timeScale = 0f;
 			gameObject.SetActive(true);
 		}
 
 		public void Hide()
 		{
+			Time.timeScale = 1f;
 			gameObject.SetActive(false);
 		}
 	}

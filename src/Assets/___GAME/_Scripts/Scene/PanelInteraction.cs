@@ -294,7 +294,7 @@ public class PanelInteraction : MonoBehaviour
 
 	private bool CheckSavePoint()
 	{
-		if (!selectObject.CompareTag("House"))
+		if (!selectObject.CompareTag("SavePoint"))
 		{
 			return false;
 		}

@@ -1,0 +1,209 @@
+// World play, as the host gives it: gather and fight with the action button, the bow, animals that fight back, death and
+// revive, hunger and the bars' "+" buttons, diving, building and removing, the bed, the map and the weather.
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class WorldTests : GameTest
+	{
+		private static MyPlayer Me
+		{
+			get { return MyPlayer.instance; }
+		}
+
+		private static float Stat(StatEnum stat)
+		{
+			return Me.stats.GetStatValue(stat);
+		}
+
+		private static Transform Nearest(string name)
+		{
+			var at = SceneIsland.instance.player.position;
+			return Object.FindObjectsOfType<UniqueObject>().Where(o => o.name == name && o.gameObject.activeInHierarchy)
+				.OrderBy(o => Vector3.Distance(o.transform.position, at)).First().transform;
+		}
+
+		// the player stands that far from the target, facing it
+		private static void StandBefore(Transform target, float distance)
+		{
+			var from = target.position + new Vector3(0f, 0f, -distance);
+			UserControlPerson.instance.SetPosition(from, Quaternion.identity);
+			EngineLoop.Run(0.3f);
+		}
+
+		private static void Equip(string item)
+		{
+			Me.AddItem(item, item == "Arrow" ? 10 : 1);
+			Me.EquipItem(Me.items.GetItemWithName(item), true);
+			EngineLoop.Run(1f);
+		}
+
+		[Fact]
+		public void HoldingTheActionButtonBeforeABushGathersItsLeaves()
+		{
+			StartIsland(0, true);
+			StandBefore(Nearest("Bush"), 1.5f);
+			var leaves = Me.items.GetItemCountByTemplateId("Leaf");
+
+			Player.Do("hold", "btnAction 0 0 3");
+
+			Assert.True(Me.items.GetItemCountByTemplateId("Leaf") > leaves);
+		}
+
+		[Theory]
+		[InlineData(1.5f, true)]
+		[InlineData(8f, false)]
+		public void ATargetIsWithinReachAtArmsLengthOnly(float distance, bool gathered)
+		{
+			StartIsland(0, true);
+			StandBefore(Nearest("Bush"), distance);
+			var leaves = Me.items.GetItemCountByTemplateId("Leaf");
+
+			Player.Do("tap", "btnAction");
+			EngineLoop.Run(1f);
+
+			Assert.Equal(gathered, Me.items.GetItemCountByTemplateId("Leaf") > leaves);
+		}
+
+		[Fact]
+		public void ASwordKillsTheLion()
+		{
+			StartIsland(0, true);
+			Equip("CrystallSword");
+			var lion = Nearest("Lion");
+			StandBefore(lion, 1.8f);
+
+			Player.Do("hold", "btnAction 0 0 8");
+
+			Assert.Equal(1, Me.statistic.Kills);
+			Assert.False(lion.gameObject.activeSelf && Me.animals.isNotDespawned(lion.GetComponent<AnimalObject>().uniqueId));
+		}
+
+		[Fact]
+		public void TheLionKillsThePlayerOnceAndAVideoRevivesHim()
+		{
+			MyAppodeal.instance.Init();
+			StartIsland(0, true);
+			StandBefore(Nearest("Lion"), 1.5f);
+
+			EngineLoop.Run(20f);
+			Assert.True(Player.Find("BtnResurrect").activeInHierarchy);
+			EngineLoop.Run(6f);
+			Assert.Equal(1, Me.statistic.Deads);
+
+			Player.Do("tap", "BtnResurrect");
+
+			Assert.Equal(Stat(StatEnum.MAX_HP), Stat(StatEnum.HP));
+			Assert.False(SceneController.instance.panelDie.gameObject.activeSelf);
+			Assert.Contains(Ads.AdsSdk.ShownAds, ad => ad.Value == "Resurrect");
+		}
+
+		[Fact]
+		public void FoodDrainsAndTheHPPlusGivesFullHPForAVideo()
+		{
+			MyAppodeal.instance.Init();
+			StartIsland(0, true);
+			var food = Stat(StatEnum.FOOD);
+			Me.AddHP(-60f);
+			EngineLoop.Run(3f);
+			Assert.True(Stat(StatEnum.FOOD) < food);
+
+			Player.Do("tap", "HPAddButton");
+			Player.Do("tap", "BtnYes");
+
+			Assert.Equal(Stat(StatEnum.MAX_HP), Stat(StatEnum.HP));
+			Assert.False(SlidersController.Instance.panelAddStat.activeSelf);
+			Assert.Contains(Ads.AdsSdk.ShownAds, ad => ad.Value == "Add_HP");
+		}
+
+		[Fact]
+		public void UnderWaterOxygenFallsAndThenHP()
+		{
+			StartIsland(0, true);
+			UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint() + new Vector3(0f, 0f, -60f), Quaternion.identity);
+			EngineLoop.Run(1f);
+
+			Player.Do("hold", "BtnMoveDown 0 0 3");
+			var oxygen = Stat(StatEnum.OXYGEN);
+			Assert.True(oxygen < Stat(StatEnum.MAX_OXYGEN));
+			Assert.True(Player.Find("sliderOxygen").GetComponent<UnityEngine.UI.Slider>().value < 1f);
+			Me.AddOxygen(-oxygen);
+			EngineLoop.Run(2f);
+
+			Assert.True(Stat(StatEnum.HP) < Stat(StatEnum.MAX_HP));
+		}
+
+		// build mode as the bag's Use opens it
+		private static void Build(string item)
+		{
+			Me.AddItem(item, 1);
+			SceneController.instance.panelBuilding.Show(Me.items.GetItemWithName(item));
+			Player.Do("tap", "BtnBuild");
+			Player.Do("tap", "PanelBuilding/BtnClose");
+		}
+
+		[Fact]
+		public void AFirecampIsBuiltAndBurnsOutWhenItsTimeIsUp()
+		{
+			StartIsland(0, true);
+
+			Build("Firecamp");
+			var fire = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings);
+			Assert.Equal("House", fire.tag);
+			Assert.Equal(0, Me.items.GetItemCountByTemplateId("Firecamp"));
+			Me.statistic.AddTime(600);
+			EngineLoop.Run(5.5f);
+
+			Assert.Empty(SceneIsland.instance.spawnBuildingController.buildings);
+			Assert.False(fire.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void SleepingInABedMakesItTheRevivePoint()
+		{
+			StartIsland(0, true);
+			Build("Bed");
+			var bed = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings).transform;
+			StandBefore(bed, 1.5f);
+
+			Player.Do("tap", "btnAction");
+			Player.Do("tap", "BtnSave");
+			Assert.Equal(bed.position - new Vector3(0f, 0f, 1.5f), Me.bedPosition);
+			UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint(), Quaternion.identity);
+			Me.AddHP(-1000f);
+			Player.Do("tap", "BtnMoveToBed");
+
+			Assert.Equal(Me.bedPosition, UserControlPerson.instance.position);
+			Assert.Equal(Stat(StatEnum.MAX_HP), Stat(StatEnum.HP));
+		}
+
+		[Fact]
+		public void TheMapShowsTheBedAndTheGrave()
+		{
+			StartIsland(0, true);
+			Me.bedPosition = GetSpawnPoint.GetPoint();
+
+			Player.Do("tap", "BtnMap");
+
+			Assert.True(Player.Find("panelMap/Content/Bed").activeSelf);
+			Assert.False(SceneOption.instance.panelOption.panelGroup[(int)OptionTabs.Map].transform.Find("Content/Grave").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void RainStartsAndStops()
+		{
+			StartIsland(0, true);
+			var weather = Object.FindObjectOfType<TOD_Weather>();
+
+			EngineLoop.Run(weather.timer + 1f);
+			Assert.True(weather.isRainNow);
+			EngineLoop.Run(weather.timer + 1f);
+
+			Assert.False(weather.isRainNow);
+			Assert.Equal(2, weather.countWeather);
+		}
+	}
+}
