@@ -94,13 +94,16 @@ namespace Host
 			return map;
 		}
 
-		// Island: the arrow in each of the player's models' hands (named after the quiver's item), the sky's skybox, and the
-		// flyer's path: waypoints high above the island
+		// Island: the arrow in each of the player's models' hands (named after the quiver's item) and where shots leave the bow,
+		// the sky's skybox, and the flyer's path: waypoints high above the island
 		private static void BuildWorldPlay(ThirdPersonCharacter character, TOD_Weather sky)
 		{
 			var shoot = character.GetComponent<ShootController>();
 			shoot.arrowsT = new[] { Child(character.modelThird, "Arrow", false).transform };
 			shoot.arrowsF = new[] { Child(character.modelFirst, "Arrow", false).transform };
+			shoot.arrowPointT = Child(character.modelThird, "arrowPointT", true).transform;
+			shoot.arrowPointF = Child(character.modelFirst, "arrowPointF", true).transform;
+			shoot.arrowPointT.localPosition = shoot.arrowPointF.localPosition = new Vector3(0f, 1.4f, 0.5f);
 			var skybox = sky.gameObject.AddComponent<SkyboxSwap>();
 			skybox.SkyboxMaterial = new Material { name = "Skybox" };
 			foreach (var textures in new[] { skybox.DayTextures, skybox.NightTextures, skybox.EveningTextures })

@@ -26,11 +26,11 @@ namespace Survival.Tests
 				.OrderBy(o => Vector3.Distance(o.transform.position, at)).First().transform;
 		}
 
-		// the player stands that far from the target, facing it
-		private static void StandBefore(Transform target, float distance)
+		// the player stands that far south of the target (the animals' west side: ahead of the other animals), facing it
+		private static void StandBefore(Transform target, float distance, bool west = false)
 		{
-			var from = target.position + new Vector3(0f, 0f, -distance);
-			UserControlPerson.instance.SetPosition(from, Quaternion.identity);
+			var side = west ? new Vector3(-1f, 0f, 0f) : new Vector3(0f, 0f, -1f);
+			UserControlPerson.instance.SetPosition(target.position + side * distance, Quaternion.LookRotation(-side));
 			EngineLoop.Run(0.3f);
 		}
 
@@ -80,6 +80,22 @@ namespace Survival.Tests
 
 			Assert.Equal(1, Me.statistic.Kills);
 			Assert.False(lion.gameObject.activeSelf && Me.animals.isNotDespawned(lion.GetComponent<AnimalObject>().uniqueId));
+		}
+
+		[Fact]
+		public void ABowShotSpendsAnArrowAndHurtsTheLion()
+		{
+			StartIsland(0, true);
+			Equip("Bow");
+			Equip("Arrow");
+			var lion = Nearest("Lion").GetComponent<AnimalObject>();
+			StandBefore(lion.transform, 12f, true);
+
+			Player.Do("tap", "btnAction");
+			EngineLoop.Run(1f);
+
+			Assert.Equal(9, Me.items.GetItemCountByTemplateId("Arrow"));
+			Assert.True(Me.animals.GetAnimal(lion.uniqueId, lion.typeId).hp < 150f);
 		}
 
 		[Fact]
