@@ -68,6 +68,7 @@ namespace Host
 			building.imgIcon = Child<Image>(building.gameObject, "imgIcon");
 			Button(building.gameObject, "BtnBuild", building, "BtnBuildClick");
 			Button(building.gameObject, "BtnRotate", building, "BtnRotateClick");
+			Button(building.gameObject, "BtnRemove", building, "BtnRemoveClick");
 			Button(building.gameObject, "BtnClose", building, "Hide");
 
 			var bed = Child<PanelSavePosition>(scene, "PanelSavePosition", false);

@@ -178,6 +178,25 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void ATapInBuildModePicksAFirecampAndRemoveTakesItBack()
+		{
+			StartIsland(0, true);
+			Me.AddItem("Firecamp", 1);
+			Build("Firecamp");
+			var fire = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings).transform;
+			SceneController.instance.panelBuilding.Show(Me.items.GetItemWithName("Firecamp"));
+			// where a tap on the screen's corner meets the ground, seen from the camera behind the player
+			UserControlPerson.instance.SetPosition(fire.position + new Vector3(26.3f, 0f, -0.9f), Quaternion.identity);
+			EngineLoop.Run(1f);
+
+			Player.Do("tap", "panelOnPointerEvent");
+			Player.Do("tap", "BtnRemove");
+
+			Assert.Empty(SceneIsland.instance.spawnBuildingController.buildings);
+			Assert.Equal(2, Me.items.GetItemCountByTemplateId("Firecamp"));
+		}
+
+		[Fact]
 		public void SleepingInABedMakesItTheRevivePoint()
 		{
 			StartIsland(0, true);

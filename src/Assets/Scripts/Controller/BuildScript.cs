@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 // Puts buildings into the world. In build mode the chosen building stands as a ghost before the player and goes with him
-// (type Move), or stays where the screen was tapped (type Point); Build turns the ghost into a building of the player.
+// (type Move), or stays where the screen was tapped (type Point); Build turns the ghost into a building of the player, Remove
+// takes back the building the tap picked.
 public class BuildScript : MonoBehaviour
 {
     private enum BuildType
@@ -92,6 +93,15 @@ public class BuildScript : MonoBehaviour
         StopBuild();
         MyPlayer.instance.BuildingSpawn(buildingId, objectId, pos, heading);
         return true;
+    }
+
+    // the player's building that the last tap in build mode picked goes back into the bag
+    public void Remove()
+    {
+        if (clickObjectId == 0)
+            return;
+        MyPlayer.instance.BuildingDespawn(clickObjectId);
+        SetBuildTypeMove();
     }
 
     // a tap on the screen in build mode: the ghost stands at the tapped point (on a building, it is that building's child)

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 namespace Survival.Interface.Game.Building
 {
     // Build mode: the chosen building item stands as a ghost in the world (BuildScript); Build puts it,
-    // Rotate turns it, Hide leaves build mode. The build steps of the tutorials move on here.
+    // Rotate turns it, Remove takes back the building a tap picked, Hide leaves build mode. The build steps
+    // of the tutorials move on here.
     public class PanelBuilding : MonoBehaviour
     {
         public BuildScript buildScript;
@@ -72,6 +73,12 @@ namespace Survival.Interface.Game.Building
             {
                 buildScript.StartBuild(item);
             }
+            UpdateCount();
+        }
+
+        public void BtnRemoveClick()
+        {
+            buildScript.Remove();
             UpdateCount();
         }
 
