@@ -117,10 +117,15 @@ namespace Survival.Tests
 			Assert.Contains(Ads.AdsSdk.ShownAds, ad => ad.Value == "Resurrect");
 		}
 
-		[Fact]
-		public void FoodDrainsAndTheHPPlusGivesFullHPForAVideo()
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void FoodDrainsAndTheHPPlusGivesFullHPForAWatchedVideoOnly(bool videoLoaded)
 		{
-			MyAppodeal.instance.Init();
+			if (videoLoaded)
+			{
+				MyAppodeal.instance.Init();
+			}
 			StartIsland(0, true);
 			var food = Stat(StatEnum.FOOD);
 			Me.AddHP(-60f);
@@ -130,9 +135,8 @@ namespace Survival.Tests
 			Player.Do("tap", "HPAddButton");
 			Player.Do("tap", "BtnYes");
 
-			Assert.Equal(Stat(StatEnum.MAX_HP), Stat(StatEnum.HP));
-			Assert.False(SlidersController.Instance.panelAddStat.activeSelf);
-			Assert.Contains(Ads.AdsSdk.ShownAds, ad => ad.Value == "Add_HP");
+			Assert.Equal(videoLoaded, Stat(StatEnum.HP) == Stat(StatEnum.MAX_HP));
+			Assert.Equal(!videoLoaded, SlidersController.Instance.panelAddStat.activeSelf);
 		}
 
 		[Fact]
