@@ -21,8 +21,10 @@ namespace Host
 				.GetComponent<Button>(), interaction, "BtnActionClick");
 			Press(interaction.btnAction.gameObject, interaction, "BtnActionDown", "BtnActionUp");
 			// the first one, up, goes blank while the player floats on the surface
-			interaction.SwimmingActive = new[] { Press(Child(hud, "BtnMoveUp", false, typeof(Image), typeof(EventTrigger)), interaction, "BtnMoveUpPointerDown", "BtnMovePointerUp"),
-				Press(Child(hud, "BtnMoveDown", false, typeof(Image), typeof(EventTrigger)), interaction, "BtnMoveDownPointerDown", "BtnMovePointerUp") };
+			var up = Child(hud, "BtnMoveUp", false, typeof(Image), typeof(EventTrigger));
+			var down = Child(hud, "BtnMoveDown", false, typeof(Image), typeof(EventTrigger));
+			interaction.SwimmingActive = new[] { Press(up, interaction, "BtnMoveUpPointerDown", "BtnMovePointerUp"),
+				Press(down, interaction, "BtnMoveDownPointerDown", "BtnMovePointerUp") };
 			interaction.GroundAvtive = new[] { jump };
 		}
 
@@ -52,6 +54,7 @@ namespace Host
 		// the windows of death and revive, build mode, the bed and diving
 		private static void BuildWorldPanels(SceneController controller, GameObject scene, JoystickController joystick)
 		{
+			// the death window's buttons call the island's SaveManager
 			var die = Child<PanelDie>(scene, "PanelDie", false);
 			var save = Object.FindObjectOfType<SaveManager>();
 			Button(die.gameObject, "BtnResurrect", save, "BtnResurrectClick");
@@ -134,7 +137,8 @@ namespace Host
 			var torch = Prefab("Torch");
 			Part(torch, "Model");
 			var light = Part(torch, "Light", typeof(Light), typeof(Torch));
-			light.GetComponent<Torch>().ac = new AnimationCurve { keys = new[] { new Keyframe { time = 0f, value = 1f }, new Keyframe { time = 1.5f, value = 0.6f }, new Keyframe { time = 3f, value = 1f } } };
+			light.GetComponent<Torch>().ac = new AnimationCurve { keys = new[] { new Keyframe { time = 0f, value = 1f },
+				new Keyframe { time = 1.5f, value = 0.6f }, new Keyframe { time = 3f, value = 1f } } };
 			Part(torch, "Fire", typeof(ParticleSystem)).SetActive(false);
 			Resources.Register("prefab/Weapon/Torch", torch);
 		}

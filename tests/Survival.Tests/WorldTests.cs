@@ -220,15 +220,16 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void TheMapShowsTheBedAndTheGrave()
+		public void TheMapShowsTheBedAndNoGraveBeforeADeath()
 		{
 			StartIsland(0, true);
 			Me.bedPosition = GetSpawnPoint.GetPoint();
 
 			Player.Do("tap", "BtnMap");
 
-			Assert.True(Player.Find("panelMap/Content/Bed").activeSelf);
-			Assert.False(SceneOption.instance.panelOption.panelGroup[(int)OptionTabs.Map].transform.Find("Content/Grave").gameObject.activeSelf);
+			var map = Player.Find("panelMap").transform;
+			Assert.True(map.Find("Content/Bed").gameObject.activeSelf);
+			Assert.False(map.Find("Content/Grave").gameObject.activeSelf);
 		}
 
 		[Fact]
