@@ -74,18 +74,5 @@ namespace Host
 			ride.btnMoveDown = Press(Child(ride.gameObject, "btnMoveDown", true, typeof(Image)), ride, "BtnMoveDownPointerDown", "BtnMovePointerUp");
 			ride.btnRun = Child(ride.gameObject, "btnRun", true, typeof(Image));
 		}
-
-		// a finger put down on the object and lifted, as its EventTrigger calls them
-		private static GameObject Press(GameObject target, Object owner, string down, string up)
-		{
-			var trigger = target.AddComponent<EventTrigger>();
-			foreach (var (id, method) in new[] { (EventTriggerType.PointerDown, down), (EventTriggerType.PointerUp, up) })
-			{
-				var entry = new EventTrigger.Entry { eventID = id };
-				entry.callback.AddPersistentListener(owner, method);
-				trigger.triggers.Add(entry);
-			}
-			return target;
-		}
 	}
 }

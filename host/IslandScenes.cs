@@ -43,7 +43,9 @@ namespace Host
 
 		// the world's resources (resource_id of data/resources) and animals (npc_id of data/npcs), by prefab name
 		private static readonly (string name, int id)[] ResourceKinds = { ("Bush", 2), ("Stone", 3), ("Tree", 7) };
-		private static readonly (string name, int id)[] AnimalKinds = { ("Galimim", 1001), ("Lion", 1002), ("Litopterna", 1017) };
+		private static readonly (string name, int id)[] AnimalKinds = { ("Galimim", 1001), ("Lion", 1002), ("Litopterna", 1017), ("Pteranodon", 1020) };
+		// the one that flies (NPCFlyAnimalController, with its AnimalFlying off until it takes off)
+		private const string Flyer = "Pteranodon";
 
 		public static void Register()
 		{
@@ -70,7 +72,11 @@ namespace Host
 			foreach (var (name, id) in AnimalKinds)
 			{
 				var animal = Prefab(name, typeof(CharacterController), typeof(Rigidbody), typeof(NavMeshAgent), typeof(Animator),
-					typeof(AnimalAnimator), typeof(AnimalObject), typeof(NPCAnimalController), typeof(AnimalComponentManager));
+					typeof(AnimalAnimator), typeof(AnimalObject), name == Flyer ? typeof(NPCFlyAnimalController) : typeof(NPCAnimalController), typeof(AnimalComponentManager));
+				if (name == Flyer)
+				{
+					animal.AddComponent<AnimalFlying>().enabled = false;
+				}
 				animal.tag = "Animals";
 				animal.layer = LayerMask.NameToLayer("NPC");
 				animal.GetComponent<AnimalObject>().typeId = id;
@@ -111,8 +117,10 @@ namespace Host
 			var firecamp = Prefab("Firecamp", typeof(BoxCollider), typeof(BuildBlock), typeof(CraftPlace));
 			firecamp.layer = LayerMask.NameToLayer("Buildings");
 			firecamp.GetComponent<CraftPlace>().type = "Firecamp";
+			firecamp.tag = "House";
 			Resources.Register("prefab/Buildings/Firecamp", Filled(firecamp));
 			RegisterLootPrefabs();
+			RegisterWorldPrefabs();
 		}
 
 		// a part of a prefab (an asset too)
@@ -257,6 +265,7 @@ namespace Host
 			BuildWorld(cells);
 			Root("StatsCounter", false, typeof(StatsCounter));
 			Root("TameManager", false, typeof(TameManager)).GetComponent<TameManager>().Player = player.transform;
+			BuildWorldPlay(player.GetComponent<ThirdPersonCharacter>(), weather);
 		}
 
 		// the HUD and the game's panels, switched off until the code shows them
@@ -295,6 +304,8 @@ namespace Host
 			BuildQuickBar(fast);
 			var interaction = Child<PanelInteraction>(hud, "panelInteraction");
 			interaction.imgActionCD = Bar(interaction.gameObject, "imgActionCD");
+			BuildActions(interaction, hud, jump);
+			BuildAddStat(sliders);
 			var ride = Child<PanelInteractionRide>(hud, "panelInteractionRide", false);
 			ride.imgActionCD = Bar(ride.gameObject, "imgActionCD");
 			var tame = Child<PanelInteractionTame>(hud, "panelInteractionTame");
@@ -316,13 +327,10 @@ namespace Host
 			chest.ChestButton = Button(chest.gameObject, "ChestButton", chest, "OpenChest").gameObject;
 			chest.ChestButton.SetActive(false);
 			// the windows the code opens
-			foreach (var panel in new[] { typeof(PanelBuilding), typeof(PanelAfterResurrect), typeof(PanelDie), typeof(PanelSavePosition), typeof(PanelUnderwater) })
-			{
-				Child(scene, panel.Name, false, panel);
-			}
 			BuildChest(scene);
 			BuildLoot(scene);
 			BuildPopups(scene);
+			BuildWorldPanels(controller, scene, hud.GetComponent<JoystickController>());
 
 			var option = Root("SceneOption", true, typeof(SceneOption));
 			var panelOption = Child<PanelOption>(option, "panelOption", false);
@@ -347,6 +355,7 @@ namespace Host
 			panelOption.panelGroup[(int)OptionTabs.Player] = BuildCharacter(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Bag] = BuildInventory(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Craft] = BuildCraft(panelOption.gameObject).gameObject;
+			panelOption.panelGroup[(int)OptionTabs.Map] = BuildMap(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Shop] = BuildShop(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Settings] = BuildSettings(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Pet] = BuildPet(panelOption.gameObject).gameObject;

@@ -1,0 +1,249 @@
+// World play, as the host gives it: gather and fight with the action button, the bow, animals that fight back, death and
+// revive, hunger and the bars' "+" buttons, diving, building and removing, the bed, the map and the weather.
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class WorldTests : GameTest
+	{
+		private static MyPlayer Me
+		{
+			get { return MyPlayer.instance; }
+		}
+
+		private static float Stat(StatEnum stat)
+		{
+			return Me.stats.GetStatValue(stat);
+		}
+
+		private static Transform Nearest(string name)
+		{
+			var at = SceneIsland.instance.player.position;
+			return Object.FindObjectsOfType<UniqueObject>().Where(o => o.name == name && o.gameObject.activeInHierarchy)
+				.OrderBy(o => Vector3.Distance(o.transform.position, at)).First().transform;
+		}
+
+		// the player stands that far south of the target (the animals' west side: ahead of the other animals), facing it
+		private static void StandBefore(Transform target, float distance, bool west = false)
+		{
+			var side = west ? new Vector3(-1f, 0f, 0f) : new Vector3(0f, 0f, -1f);
+			UserControlPerson.instance.SetPosition(target.position + side * distance, Quaternion.LookRotation(-side));
+			EngineLoop.Run(0.3f);
+		}
+
+		private static void Equip(string item)
+		{
+			Me.AddItem(item, item == "Arrow" ? 10 : 1);
+			Me.EquipItem(Me.items.GetItemWithName(item), true);
+			EngineLoop.Run(1f);
+		}
+
+		[Fact]
+		public void HoldingTheActionButtonBeforeABushGathersItsLeaves()
+		{
+			StartIsland(0, true);
+			StandBefore(Nearest("Bush"), 1.5f);
+			var leaves = Me.items.GetItemCountByTemplateId("Leaf");
+
+			Player.Do("hold", "btnAction 0 0 3");
+
+			Assert.True(Me.items.GetItemCountByTemplateId("Leaf") > leaves);
+		}
+
+		[Theory]
+		[InlineData(1.5f, true)]
+		[InlineData(8f, false)]
+		public void ATargetIsWithinReachAtArmsLengthOnly(float distance, bool gathered)
+		{
+			StartIsland(0, true);
+			StandBefore(Nearest("Bush"), distance);
+			var leaves = Me.items.GetItemCountByTemplateId("Leaf");
+
+			Player.Do("tap", "btnAction");
+			EngineLoop.Run(1f);
+
+			Assert.Equal(gathered, Me.items.GetItemCountByTemplateId("Leaf") > leaves);
+		}
+
+		[Fact]
+		public void ASwordKillsTheLion()
+		{
+			StartIsland(0, true);
+			Equip("CrystallSword");
+			var lion = Nearest("Lion");
+			StandBefore(lion, 1.8f);
+
+			Player.Do("hold", "btnAction 0 0 8");
+
+			Assert.Equal(1, Me.statistic.Kills);
+			Assert.False(lion.gameObject.activeSelf && Me.animals.isNotDespawned(lion.GetComponent<AnimalObject>().uniqueId));
+		}
+
+		[Fact]
+		public void ABowShotSpendsAnArrowAndHurtsTheLion()
+		{
+			StartIsland(0, true);
+			Equip("Bow");
+			Equip("Arrow");
+			var lion = Nearest("Lion").GetComponent<AnimalObject>();
+			StandBefore(lion.transform, 12f, true);
+
+			Player.Do("tap", "btnAction");
+			EngineLoop.Run(1f);
+
+			Assert.Equal(9, Me.items.GetItemCountByTemplateId("Arrow"));
+			Assert.True(Me.animals.GetAnimal(lion.uniqueId, lion.typeId).hp < 150f);
+		}
+
+		[Fact]
+		public void TheLionKillsThePlayerOnceAndAVideoRevivesHim()
+		{
+			MyAppodeal.instance.Init();
+			StartIsland(0, true);
+			StandBefore(Nearest("Lion"), 1.5f);
+
+			EngineLoop.Run(20f);
+			Assert.True(Player.Find("BtnResurrect").activeInHierarchy);
+			EngineLoop.Run(6f);
+			Assert.Equal(1, Me.statistic.Deads);
+
+			Player.Do("tap", "BtnResurrect");
+
+			Assert.Equal(Stat(StatEnum.MAX_HP), Stat(StatEnum.HP));
+			Assert.False(SceneController.instance.panelDie.gameObject.activeSelf);
+			Assert.Contains(Ads.AdsSdk.ShownAds, ad => ad.Value == "Resurrect");
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void FoodDrainsAndTheHPPlusGivesFullHPForAWatchedVideoOnly(bool videoLoaded)
+		{
+			if (videoLoaded)
+			{
+				MyAppodeal.instance.Init();
+			}
+			StartIsland(0, true);
+			var food = Stat(StatEnum.FOOD);
+			Me.AddHP(-60f);
+			EngineLoop.Run(3f);
+			Assert.True(Stat(StatEnum.FOOD) < food);
+
+			Player.Do("tap", "HPAddButton");
+			Player.Do("tap", "BtnYes");
+
+			Assert.Equal(videoLoaded, Stat(StatEnum.HP) == Stat(StatEnum.MAX_HP));
+			Assert.Equal(!videoLoaded, SlidersController.Instance.panelAddStat.activeSelf);
+		}
+
+		[Fact]
+		public void UnderWaterOxygenFallsAndThenHP()
+		{
+			StartIsland(0, true);
+			UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint() + new Vector3(0f, 0f, -60f), Quaternion.identity);
+			EngineLoop.Run(1f);
+
+			Player.Do("hold", "BtnMoveDown 0 0 3");
+			var oxygen = Stat(StatEnum.OXYGEN);
+			Assert.True(oxygen < Stat(StatEnum.MAX_OXYGEN));
+			Assert.True(Player.Find("sliderOxygen").GetComponent<UnityEngine.UI.Slider>().value < 1f);
+			Me.AddOxygen(-oxygen);
+			EngineLoop.Run(2f);
+
+			Assert.True(Stat(StatEnum.HP) < Stat(StatEnum.MAX_HP));
+		}
+
+		// build mode as the bag's Use opens it
+		private static void Build(string item)
+		{
+			Me.AddItem(item, 1);
+			SceneController.instance.panelBuilding.Show(Me.items.GetItemWithName(item));
+			Player.Do("tap", "BtnBuild");
+			Player.Do("tap", "PanelBuilding/BtnClose");
+		}
+
+		[Fact]
+		public void AFirecampIsBuiltAndBurnsOutWhenItsTimeIsUp()
+		{
+			StartIsland(0, true);
+
+			Build("Firecamp");
+			var fire = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings);
+			Assert.Equal("House", fire.tag);
+			Assert.Equal(0, Me.items.GetItemCountByTemplateId("Firecamp"));
+			Me.statistic.AddTime(600);
+			EngineLoop.Run(5.5f);
+
+			Assert.Empty(SceneIsland.instance.spawnBuildingController.buildings);
+			Assert.False(fire.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void ATapInBuildModePicksAFirecampAndRemoveTakesItBack()
+		{
+			StartIsland(0, true);
+			Me.AddItem("Firecamp", 1);
+			Build("Firecamp");
+			var fire = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings).transform;
+			SceneController.instance.panelBuilding.Show(Me.items.GetItemWithName("Firecamp"));
+			// where a tap on the screen's corner meets the ground, seen from the camera behind the player
+			UserControlPerson.instance.SetPosition(fire.position + new Vector3(26.3f, 0f, -0.9f), Quaternion.identity);
+			EngineLoop.Run(1f);
+
+			Player.Do("tap", "panelOnPointerEvent");
+			Player.Do("tap", "BtnRemove");
+
+			Assert.Empty(SceneIsland.instance.spawnBuildingController.buildings);
+			Assert.Equal(2, Me.items.GetItemCountByTemplateId("Firecamp"));
+		}
+
+		[Fact]
+		public void SleepingInABedMakesItTheRevivePoint()
+		{
+			StartIsland(0, true);
+			Build("Bed");
+			var bed = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings).transform;
+			StandBefore(bed, 1.5f);
+
+			Player.Do("tap", "btnAction");
+			Player.Do("tap", "BtnSave");
+			Assert.Equal(bed.position - new Vector3(0f, 0f, 1.5f), Me.bedPosition);
+			UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint(), Quaternion.identity);
+			Me.AddHP(-1000f);
+			Player.Do("tap", "BtnMoveToBed");
+
+			Assert.Equal(Me.bedPosition, UserControlPerson.instance.position);
+			Assert.Equal(Stat(StatEnum.MAX_HP), Stat(StatEnum.HP));
+		}
+
+		[Fact]
+		public void TheMapShowsTheBedAndNoGraveBeforeADeath()
+		{
+			StartIsland(0, true);
+			Me.bedPosition = GetSpawnPoint.GetPoint();
+
+			Player.Do("tap", "BtnMap");
+
+			var map = Player.Find("panelMap").transform;
+			Assert.True(map.Find("Content/Bed").gameObject.activeSelf);
+			Assert.False(map.Find("Content/Grave").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void RainStartsAndStops()
+		{
+			StartIsland(0, true);
+			var weather = Object.FindObjectOfType<TOD_Weather>();
+
+			EngineLoop.Run(weather.timer + 1f);
+			Assert.True(weather.isRainNow);
+			EngineLoop.Run(weather.timer + 1f);
+
+			Assert.False(weather.isRainNow);
+			Assert.Equal(2, weather.countWeather);
+		}
+	}
+}
