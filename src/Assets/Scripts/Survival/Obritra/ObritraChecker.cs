@@ -88,8 +88,7 @@ namespace Survival.Obritra
 
 		public bool CheckTime(DateTime startTime, DateTime endTime, DateTime actTime)
 		{
-			var timeNow = MyNetworkTime.Instance.GetTimeUTC();
-			if (timeNow <= endTime && startTime <= timeNow)
+			if (actTime <= endTime && startTime <= actTime)
 			{
 				return true;
 			}
@@ -889,6 +888,7 @@ namespace Survival.Obritra
 						if (ParseObjects.instance.obritra.Incindents[i].Incindents[j].Weight == null)
 						{
 							StartObritra(ParseObjects.instance.obritra.Incindents[i].Incindents[j]);
+							UpdateQuestScrolls();
 						}
 						else
 						{
@@ -925,14 +925,19 @@ namespace Survival.Obritra
 				}
 
 				StartObritra(obritras[start]);
-
-				var dispose = Observable.Timer(TimeSpan.FromTicks(5), Scheduler.MainThreadIgnoreTimeScale)
-					.Subscribe(x =>
-					{
-						Panel.UpdateQuestScroll();
-						Panel.MenuQuestContainer.UpdateQuestScroll();
-					});
+				UpdateQuestScrolls();
 			}
+		}
+
+		// the quest panel and the closed scroll show a quest that has just started
+		private void UpdateQuestScrolls()
+		{
+			var dispose = Observable.Timer(TimeSpan.FromTicks(5), Scheduler.MainThreadIgnoreTimeScale)
+				.Subscribe(x =>
+				{
+					Panel.UpdateQuestScroll();
+					Panel.MenuQuestContainer.UpdateQuestScroll();
+				});
 		}
 
 		public void AddRepeat(Obritra obritra)
