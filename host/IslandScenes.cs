@@ -264,6 +264,9 @@ namespace Host
 			var swipe = controller.panelOnPointerEvent = Child<PanelOnPointerEvent>(scene, "panelOnPointerEvent");
 			swipe.toucheInputDeltaMy = new ToucheInputDelta { mainCanvas = (RectTransform)scene.transform };
 			var hud = Child(scene, "panelController", false, typeof(PanelController), typeof(JoystickController));
+			// the stick's knob: the tutorial shows it once the player may walk
+			shown.panelJoystick = Child<Image>(hud, "stick").gameObject;
+			hud.GetComponent<JoystickController>().stick = (RectTransform)shown.panelJoystick.transform;
 			// the HP and food bars, and the pet's HP bar on its pad, shown while there is a pet
 			var sliders = Child<SlidersController>(hud, "SlidersController");
 			sliders.HPBar = Bar(sliders.gameObject, "HPBar");
@@ -273,11 +276,14 @@ namespace Host
 			var menu = Child(hud, "PanelSliderMenu", true, typeof(PanelSliderMenu), typeof(Animator));
 			shown.PanelSliders = menu;
 			shown.BtnSettings = Button(menu, "BtnSettings", menu.GetComponent<PanelSliderMenu>(), "OpenSettings").gameObject;
-			shown.btnInventory = Button(menu, "BtnInventory", menu.GetComponent<PanelSliderMenu>(), "OpenInventory").gameObject;
+			// the bag's button stands beside the menu: the tutorial shows it while the menu is hidden
+			shown.btnInventory = Button(hud, "BtnInventory", menu.GetComponent<PanelSliderMenu>(), "OpenInventory").gameObject;
 			foreach (var open in new[] { "OpenCraft", "OpenShop", "OpenMap", "OpenPet" })
 			{
 				Button(menu, "Btn" + open.Substring(4), menu.GetComponent<PanelSliderMenu>(), open);
 			}
+			controller.CraftButtonTransform = menu.transform.Find("BtnCraft");
+			controller.DinoButtonTransform = menu.transform.Find("BtnPet");
 			var jump = Child(hud, "BtnJump", true, typeof(Button), typeof(ButtonHandler));
 			jump.GetComponent<ButtonHandler>().Name = "Jump";
 			shown.BtnJump = jump;
@@ -290,10 +296,12 @@ namespace Host
 			}
 			var interaction = Child<PanelInteraction>(hud, "panelInteraction");
 			interaction.imgActionCD = Bar(interaction.gameObject, "imgActionCD");
+			shown.BtnAction = interaction.gameObject;
 			var ride = Child<PanelInteractionRide>(hud, "panelInteractionRide", false);
 			ride.imgActionCD = Bar(ride.gameObject, "imgActionCD");
 			var tame = Child<PanelInteractionTame>(hud, "panelInteractionTame");
 			tame.btnSaddle = Button(tame.gameObject, "btnSaddle", tame, "BtnSaddleClick");
+			shown.MountButton = tame.btnSaddle.gameObject;
 			tame.btnSwichPetType = Button(tame.gameObject, "btnSwichPetType", tame, "BtnSwithPetTypeClick");
 			tame.btnSwichPetType.gameObject.AddComponent<Image>();
 			tame.btnNursePet = Button(tame.gameObject, "btnNursePet", tame, "AddPetHPButton");
@@ -350,13 +358,11 @@ namespace Host
 			// the quests: SceneContext (auto run) with the installers ObritraChecker.Init and PanelPetResTimerPanel.Init take
 			var quest = Root("SceneQuest", true, typeof(SceneQuest), typeof(SceneContext), typeof(ObritraInstaller), typeof(PetInstaller));
 			quest.GetComponent<SceneContext>().autoRun = true;
-			quest.GetComponent<SceneQuest>().MenuQuest = Child<MenuQuestContainer>(quest, "MenuQuest");
 			Child<ObritraChecker>(quest, "ObritraChecker");
 			Child<AtomicActionChecker>(quest, "AtomicActionChecker");
 			Child<TimerChecker>(quest, "TimerChecker");
 			Child<PetTimerChecker>(quest, "PetTimerChecker");
-			Child<PanelQuest>(quest, "PanelQuest", false);
-			Child<QuestInfoPanel>(quest, "QuestInfoPanel", false);
+			BuildQuests(quest, panelOption);
 		}
 		// a bar the code fills (Image type Filled)
 		private static Image Bar(GameObject parent, string name)

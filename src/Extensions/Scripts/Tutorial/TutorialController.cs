@@ -1049,7 +1049,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#HuntTutorStep" + ((int)MyPlayer.instance.tutorial.HuntQuestTutorialStep + 1));
             Description.text = Localization.GetText("#HuntTutorStep" + ((int)MyPlayer.instance.tutorial.HuntQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 4) Analytics.StartBonfireTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= 4) Analytics.StartHuntTutorialStep((int)step);
 
             StopAllCoroutines();
 

@@ -1168,12 +1168,14 @@ namespace Survival.Obritra
 		{
 			var curObritra = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i];
 
-			curObritra.Properties.Repeats.Repeats -= 1;
+			if (curObritra.Properties.Repeats != null)
+				curObritra.Properties.Repeats.Repeats -= 1;
 
 			ParseObjects.instance.CurrentUserObritras.Failed[SaveController.CurrentSlot].Add(curObritra);
 			ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].RemoveAt(i);
 
 			WorldEvents.EventCompleteQuest();
+			UpdateQuestScrolls();
 		}
 
 		public void FailObritra(Obritra obritra)
