@@ -13,7 +13,7 @@ namespace Survival.Interface.Game.Tutorial
         PetInfo = 7,
         End,
 
-        // a new game sets None: the pet menu starts the quest from there
-        NotInitilized = None
+        // a new game starts here: opening the pet menu moves on to the Galimim
+        NotInitilized = OpenDinoMenu
     }
 }

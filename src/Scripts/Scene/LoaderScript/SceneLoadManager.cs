@@ -103,7 +103,7 @@ public class SceneLoadManager : MonoBehaviour
         SceneIsland.instance.saveManager.SaveGame(null, true);
 
         MyPlayer.instance.tutorial.AppleQuestTutorialStep = Survival.Interface.Game.Tutorial.AppleQuestTutorialStep.PressQuestMenu;
-        MyPlayer.instance.tutorial.DinoQuestTutorialStep = Survival.Interface.Game.Tutorial.DinoQuestTutorialStep.None;
+        MyPlayer.instance.tutorial.DinoQuestTutorialStep = Survival.Interface.Game.Tutorial.DinoQuestTutorialStep.NotInitilized;
 
     }
     public void NoTutorial ()
@@ -112,7 +112,7 @@ public class SceneLoadManager : MonoBehaviour
         MyPlayer.instance.AddStartItemsNoTutorial();
         MyPlayer.instance.tutorial.tutorialQuest = true;
         MyPlayer.instance.tutorial.AppleQuestTutorialStep = Survival.Interface.Game.Tutorial.AppleQuestTutorialStep.PressQuestMenu;
-        MyPlayer.instance.tutorial.DinoQuestTutorialStep = Survival.Interface.Game.Tutorial.DinoQuestTutorialStep.None;
+        MyPlayer.instance.tutorial.DinoQuestTutorialStep = Survival.Interface.Game.Tutorial.DinoQuestTutorialStep.NotInitilized;
         SceneIsland.instance.saveManager.SaveGame(null, true);
     }
 

@@ -778,6 +778,7 @@ namespace Survival.Obritra
 
 		private void StartObritra(Obritra obritra)
 		{
+			obritra.Quest.Claimed = false;
 			for (int i = 0; i < obritra.Completes.Count; i++)
 			{
 				var curAction = obritra.Completes[i];
@@ -861,6 +862,12 @@ namespace Survival.Obritra
 				for (int j = 0; j < ParseObjects.instance.obritra.Incindents[i].Incindents.Length; j++)
 				{
 					if (ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot]
+						.Contains(ParseObjects.instance.obritra.Incindents[i].Incindents[j],
+							new ObritraNameComparer()))
+						continue;
+
+					// a completed quest starts again when its reward is claimed (ClaimReward)
+					if (ParseObjects.instance.CurrentUserObritras.Completed[SaveController.CurrentSlot]
 						.Contains(ParseObjects.instance.obritra.Incindents[i].Incindents[j],
 							new ObritraNameComparer()))
 						continue;

@@ -1,0 +1,203 @@
+// Quests and the tutorial: the quest chain from the HUD's scroll to the claim, timed and repeat quests, and the main
+// tutorial's steps from the first swipe.
+using System.Linq;
+using Host;
+using Survival.Interface.Game.Tutorial;
+using Survival.Obritra;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Survival.Tests
+{
+	public class QuestTests : GameTest
+	{
+		private static CurrentObritrasCollection Quests
+		{
+			get { return ParseObjects.instance.CurrentUserObritras; }
+		}
+
+		private static string Shown(string name)
+		{
+			return Player.Find(name).GetComponent<Text>().text;
+		}
+
+		private static int Count(string item)
+		{
+			return MyPlayer.instance.items.Items.Where(i => i.itemInfo.itemName == item).Sum(i => i.itemCount);
+		}
+
+		private static string[] Names(UniRx.ReactiveCollection<Survival.Obritra.Obritra>[] quests)
+		{
+			return quests[SaveController.CurrentSlot].Select(q => q.Name).ToArray();
+		}
+
+		// a resource's drops, as the action button's gathering ends (PanelInteraction.ResourceGather; the button is the HUD
+		// action panel's)
+		private static void Gather(string resource, int times)
+		{
+			var target = Object.FindObjectsOfType<ResourceObject>().First(r => r.name.StartsWith(resource));
+			for (var i = 0; i < times; i++)
+			{
+				MyPlayer.instance.ResourceGather(target, ParseObjects.instance.resources.GetResource(target.typeId));
+			}
+		}
+
+		// quest_001 done and claimed from the open scroll
+		private static void PlayQuest001()
+		{
+			Player.Do("tap", "OpenScroll");
+			Gather("Bush", 3);
+			Player.Do("wait", "2");
+			Player.Do("tap", "AppleQuest");
+			Player.Do("tap", "claimButton");
+			Player.Do("wait", "2");
+		}
+
+		// a berry from the bag, eaten
+		private static void EatBerry()
+		{
+			Player.Do("tap", "BtnInventory");
+			Player.Do("tap", "Item_0_0");
+			Player.Do("tap", "btnUse");
+			Player.Do("tap", "CloseButton");
+		}
+
+		[Fact]
+		public void Quest001PlayedAndClaimedThenQuest002ShowsAtOnceInTheOpenScroll()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			Player.Do("tap", "OpenScroll");
+			Assert.Equal("Leaves 0%", Shown("QuestScroll/AppleQuest"));
+
+			Gather("Bush", 3);
+			Player.Do("wait", "2");
+			Assert.Equal("Leaves 100%", Shown("QuestScroll/AppleQuest"));
+			Player.Do("tap", "AppleQuest");
+			Assert.True(Player.Find("claimButton").GetComponent<Button>().interactable);
+			var gold = Balance.golds;
+			Player.Do("tap", "claimButton");
+			Player.Do("wait", "2");
+
+			Assert.Equal(gold + 10, Balance.golds);
+			Assert.Equal("A snack 0%", Shown("QuestScroll/Quest_quest_002"));
+			Assert.False(Player.Find("QuestScroll").transform.Find("AppleQuest").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void TheTaskTabListsTheCurrentQuests()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			Player.Do("tap", "BtnInventory");
+
+			Player.Do("tap", "TabTask");
+
+			Assert.Equal("Leaves 0%", Shown("panelTask/AppleQuest"));
+			Assert.False(Player.Find("panelOption").transform.Find("panelInventory").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ABerryEatenBeforeItsQuestStartedDoesNotCount()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			EatBerry();
+			Assert.Equal(9, Count("Berries"));
+
+			PlayQuest001();
+			Player.Do("wait", "3");
+
+			Assert.Contains("quest_009", Names(Quests.Started));
+			Assert.DoesNotContain("quest_009", Names(Quests.Completed));
+			Assert.Equal("Berries 0%", Shown("QuestScroll/Quest_quest_009"));
+		}
+
+		[Fact]
+		public void ATimedQuestFailsWhenItsTimeIsUp()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			PlayQuest001();
+			Assert.Equal("In a hurry 0%", Shown("QuestScroll/Quest_quest_008"));
+
+			Player.Do("wait", "60");
+
+			Assert.Contains("quest_008", Names(Quests.Failed));
+			Assert.DoesNotContain("quest_008", Names(Quests.Started));
+			Assert.Null(Player.Find("QuestScroll").transform.Find("Quest_quest_008"));
+			// a timer with a cost does not fail: its quest waits for more time to be bought
+			Assert.Contains("quest_009", Names(Quests.Started));
+		}
+
+		[Fact]
+		public void ARepeatQuestStartsAgainAfterItsClaimUntilItsRepeatsRunOut()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			PlayQuest001();
+			for (var repeats = 1; repeats >= 0; repeats--)
+			{
+				EatBerry();
+				Player.Do("wait", "2");
+				Assert.Equal("Berries 100%", Shown("QuestScroll/Quest_quest_009"));
+				Player.Do("tap", "Quest_quest_009");
+				Player.Do("tap", "claimButton");
+				Player.Do("wait", "2");
+
+				Assert.Equal(repeats > 0, Names(Quests.Started).Contains("quest_009"));
+				Assert.Equal(repeats, Quests.Completed[0].Concat(Quests.Started[0]).First(q => q.Name == "quest_009").Properties.Repeats.Repeats);
+			}
+			Assert.Null(Player.Find("QuestScroll").transform.Find("Quest_quest_009"));
+		}
+
+		[Fact]
+		public void TheMainTutorialGoesFromTheFirstSwipeToTheInventory()
+		{
+			StartIsland(0, true, true);
+			Player.Do("wait", "2");
+			Assert.Equal("Swipe the screen to look around.", Shown("TextBack/Description"));
+			Assert.False(Player.Find("panelController").transform.Find("stick").gameObject.activeSelf);
+
+			Player.Do("hold", "panelOnPointerEvent 900 0 1");
+			Assert.Equal(TutorialSteps.PlayerMovement, MyPlayer.instance.tutorial.TutorialStep);
+			Assert.Equal("Move with the joystick.", Shown("TextBack/Description"));
+
+			// the player walks toward the trees: they are in reach, so the tree is found at once
+			Player.Do("hold", "panelController 0 100 3");
+			Assert.Equal(TutorialSteps.CutTree, MyPlayer.instance.tutorial.TutorialStep);
+			Assert.Equal("0 / 3", Shown("GoalText"));
+			Assert.True(Player.Find("panelInteraction").activeInHierarchy);
+
+			Gather("Tree", 3);
+			Player.Do("wait", "1");
+			Assert.Equal(TutorialSteps.OpenInventory1, MyPlayer.instance.tutorial.TutorialStep);
+			Assert.Equal(4, Count("Stick"));
+
+			Player.Do("tap", "BtnInventory");
+			Assert.Equal(TutorialSteps.OpenCraft, MyPlayer.instance.tutorial.TutorialStep);
+			Assert.True(Player.Find("panelInventory").activeInHierarchy);
+		}
+
+		[Fact]
+		public void TheLastMessagesOkEndsTheTutorialAndShowsTheHud()
+		{
+			StartIsland(0, true, true);
+			Player.Do("wait", "2");
+			SceneTutorial.instance.tutorialController.SetStep(TutorialSteps.GoodLuck);
+			Player.Do("wait", "1");
+			Assert.Equal("Good luck on the island!", Shown("MessagePanel/MessageText"));
+
+			Player.Do("tap", "MessagePanel/BtnOk");
+
+			Assert.Equal(TutorialSteps.End, MyPlayer.instance.tutorial.TutorialStep);
+			Assert.True(MyPlayer.instance.tutorial.tutorialQuest);
+			foreach (var shown in new[] { "PanelSliderMenu", "BtnInventory", "stick", "panelInventoryFast", "MenuQuest" })
+			{
+				Assert.True(Player.Find(shown).activeInHierarchy, shown);
+			}
+			Assert.False(Player.Find("tutorialController").transform.Find("Back").gameObject.activeSelf);
+		}
+	}
+}
