@@ -153,6 +153,33 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheAppleTutorialGoesFromTheScrollsFirstTapToTheClaim()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			foreach (var tap in new[] { "OpenScroll", "AppleQuest", "BtnNext", "BtnNext", "closeButton" })
+			{
+				Player.Do("tap", tap);
+			}
+			Assert.Equal(AppleQuestTutorialStep.Progress, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
+
+			Gather("Bush", 3);
+			Player.Do("wait", "2");
+			Assert.Equal(AppleQuestTutorialStep.PressArrow, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
+			Assert.Equal("Press the arrow to see your quests.", Shown("TextBack/Description"));
+			// the scroll was still open: the arrow closes it, then opens it
+			Player.Do("tap", "OpenScroll");
+			Player.Do("tap", "OpenScroll");
+			Assert.Equal(AppleQuestTutorialStep.PressQuestIcon, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
+			Player.Do("tap", "AppleQuest");
+			Assert.Equal(AppleQuestTutorialStep.ClaimReward, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
+
+			Player.Do("tap", "claimButton");
+
+			Assert.Equal(AppleQuestTutorialStep.FinalStep, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
+		}
+
+		[Fact]
 		public void TheMainTutorialGoesFromTheFirstSwipeToTheInventory()
 		{
 			StartIsland(0, true, true);
