@@ -180,6 +180,38 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheEnergyTutorialGoesFromQuest002sStartToItsEnd()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			PlayQuest001();
+			Assert.Equal("You are hungry: your energy is low.", Shown("DescriptionNext"));
+
+			Player.Do("tap", "BtnNext");
+			Player.Do("tap", "Quest_quest_002");
+			Player.Do("wait", "1");
+			Player.Do("tap", "BtnNext");
+			Assert.Equal(EnergyQuestTutorialStep.Progress, MyPlayer.instance.tutorial.EnergyQuestTutorialStep);
+			Assert.Equal(5, Count("Apple"));
+			Player.Do("tap", "BtnInventory");
+			Player.Do("tap", "Item_0_3");
+			Player.Do("tap", "btnUse");
+			Player.Do("tap", "btnUse");
+			Player.Do("tap", "CloseButton");
+			Player.Do("wait", "2");
+			Assert.Equal(EnergyQuestTutorialStep.ClaimReward, MyPlayer.instance.tutorial.EnergyQuestTutorialStep);
+
+			Player.Do("tap", "BtnNext");
+
+			Assert.Equal(EnergyQuestTutorialStep.End, MyPlayer.instance.tutorial.EnergyQuestTutorialStep);
+			Assert.Equal("A snack 100%", Shown("QuestScroll/Quest_quest_002"));
+			Player.Do("tap", "Quest_quest_002");
+			Player.Do("tap", "claimButton");
+			Player.Do("wait", "2");
+			Assert.Equal("Rope 0%", Shown("QuestScroll/Quest_quest_003"));
+		}
+
+		[Fact]
 		public void TheMainTutorialGoesFromTheFirstSwipeToTheInventory()
 		{
 			StartIsland(0, true, true);
