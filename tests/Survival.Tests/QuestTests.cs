@@ -127,8 +127,14 @@ namespace Survival.Tests
 			Assert.Contains("quest_008", Names(Quests.Failed));
 			Assert.DoesNotContain("quest_008", Names(Quests.Started));
 			Assert.Null(Player.Find("QuestScroll").transform.Find("Quest_quest_008"));
-			// a timer with a cost does not fail: its quest waits for more time to be bought
+			// a timer with a cost does not fail: more time can be bought for it
 			Assert.Contains("quest_009", Names(Quests.Started));
+			Player.Do("tap", "Quest_quest_009");
+			Assert.StartsWith("08:5", Shown("QuestInfoPanel/timer"));
+			var gold = Balance.golds;
+			Player.Do("tap", "addTimeButton");
+			Assert.Equal(gold - 5, Balance.golds);
+			Assert.Equal("09:59", ObritraChecker.Instance.ParseTimer(Quests.Started[0].First(q => q.Name == "quest_009")));
 		}
 
 		[Fact]
