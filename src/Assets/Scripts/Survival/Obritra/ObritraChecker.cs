@@ -88,8 +88,7 @@ namespace Survival.Obritra
 
 		public bool CheckTime(DateTime startTime, DateTime endTime, DateTime actTime)
 		{
-			var timeNow = MyNetworkTime.Instance.GetTimeUTC();
-			if (timeNow <= endTime && startTime <= timeNow)
+			if (actTime <= endTime && startTime <= actTime)
 			{
 				return true;
 			}
@@ -779,6 +778,7 @@ namespace Survival.Obritra
 
 		private void StartObritra(Obritra obritra)
 		{
+			obritra.Quest.Claimed = false;
 			for (int i = 0; i < obritra.Completes.Count; i++)
 			{
 				var curAction = obritra.Completes[i];
@@ -866,6 +866,12 @@ namespace Survival.Obritra
 							new ObritraNameComparer()))
 						continue;
 
+					// a completed quest starts again when its reward is claimed (ClaimReward)
+					if (ParseObjects.instance.CurrentUserObritras.Completed[SaveController.CurrentSlot]
+						.Contains(ParseObjects.instance.obritra.Incindents[i].Incindents[j],
+							new ObritraNameComparer()))
+						continue;
+
 					if (ParseObjects.instance.CurrentUserObritras.Completed[SaveController.CurrentSlot]
 							.Contains(ParseObjects.instance.obritra.Incindents[i].Incindents[j],
 								new ObritraNameComparer())
@@ -889,6 +895,7 @@ namespace Survival.Obritra
 						if (ParseObjects.instance.obritra.Incindents[i].Incindents[j].Weight == null)
 						{
 							StartObritra(ParseObjects.instance.obritra.Incindents[i].Incindents[j]);
+							UpdateQuestScrolls();
 						}
 						else
 						{
@@ -925,14 +932,19 @@ namespace Survival.Obritra
 				}
 
 				StartObritra(obritras[start]);
-
-				var dispose = Observable.Timer(TimeSpan.FromTicks(5), Scheduler.MainThreadIgnoreTimeScale)
-					.Subscribe(x =>
-					{
-						Panel.UpdateQuestScroll();
-						Panel.MenuQuestContainer.UpdateQuestScroll();
-					});
+				UpdateQuestScrolls();
 			}
+		}
+
+		// the quest panel and the closed scroll show a quest that has just started
+		private void UpdateQuestScrolls()
+		{
+			var dispose = Observable.Timer(TimeSpan.FromTicks(5), Scheduler.MainThreadIgnoreTimeScale)
+				.Subscribe(x =>
+				{
+					Panel.UpdateQuestScroll();
+					Panel.MenuQuestContainer.UpdateQuestScroll();
+				});
 		}
 
 		public void AddRepeat(Obritra obritra)
@@ -1163,12 +1175,14 @@ namespace Survival.Obritra
 		{
 			var curObritra = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i];
 
-			curObritra.Properties.Repeats.Repeats -= 1;
+			if (curObritra.Properties.Repeats != null)
+				curObritra.Properties.Repeats.Repeats -= 1;
 
 			ParseObjects.instance.CurrentUserObritras.Failed[SaveController.CurrentSlot].Add(curObritra);
 			ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].RemoveAt(i);
 
 			WorldEvents.EventCompleteQuest();
+			UpdateQuestScrolls();
 		}
 
 		public void FailObritra(Obritra obritra)
