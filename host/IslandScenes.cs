@@ -360,7 +360,12 @@ namespace Host
 			}
 			panelOption.panelGroup[(int)OptionTabs.Player] = BuildCharacter(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Bag] = BuildInventory(panelOption.gameObject).gameObject;
-			panelOption.panelGroup[(int)OptionTabs.Craft] = BuildCraft(panelOption.gameObject).gameObject;
+			var craft = BuildCraft(panelOption.gameObject);
+			panelOption.panelGroup[(int)OptionTabs.Craft] = craft.gameObject;
+			// the craft tab's weapons toggle tells the tutorial it was chosen
+			var weapons = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+			weapons.callback.AddPersistentListener(panelOption, "ToogleCraftWeaponClick");
+			craft.toggleGroup[1].gameObject.AddComponent<EventTrigger>().triggers.Add(weapons);
 			panelOption.panelGroup[(int)OptionTabs.Map] = BuildMap(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Shop] = BuildShop(panelOption.gameObject).gameObject;
 			panelOption.panelGroup[(int)OptionTabs.Settings] = BuildSettings(panelOption.gameObject).gameObject;

@@ -57,7 +57,8 @@ namespace Host
 			building.txtName = Child<Text>(building.gameObject, "txtName");
 			building.txtCount = Child<Text>(building.gameObject, "txtCount");
 			building.imgIcon = Child<Image>(building.gameObject, "imgIcon");
-			Button(building.gameObject, "BtnBuild", building, "BtnBuildClick");
+			// the tutorials shake the button that puts the building
+			controller.tutorialObject.BuildButton = Button(building.gameObject, "BtnBuild", building, "BtnBuildClick").gameObject;
 			Button(building.gameObject, "BtnRotate", building, "BtnRotateClick");
 			Button(building.gameObject, "BtnRemove", building, "BtnRemoveClick");
 			Button(building.gameObject, "BtnClose", building, "Hide");

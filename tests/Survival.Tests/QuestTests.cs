@@ -218,7 +218,7 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void TheMainTutorialGoesFromTheFirstSwipeToTheInventory()
+		public void TheMainTutorialGoesFromTheFirstSwipeToTheEnd()
 		{
 			StartIsland(0, true, true);
 			Player.Do("wait", "2");
@@ -243,6 +243,39 @@ namespace Survival.Tests
 			Player.Do("tap", "BtnInventory");
 			Assert.Equal(TutorialSteps.OpenCraft, MyPlayer.instance.tutorial.TutorialStep);
 			Assert.True(Player.Find("panelInventory").activeInHierarchy);
+
+			foreach (var tap in new[] { "TabCraft", "Weapon", "SmallMessagePanel/BtnOk", "btnCraft" })
+			{
+				Player.Do("tap", tap);
+			}
+			Player.Do("wait", "3");
+			Assert.Equal(TutorialSteps.CraftInfo, MyPlayer.instance.tutorial.TutorialStep);
+			foreach (var tap in new[] { "MessagePanel/BtnOk", "TabBag", "Item_0_2" })
+			{
+				Player.Do("tap", tap);
+			}
+			Assert.Equal(TutorialSteps.AxeToFastSlot, MyPlayer.instance.tutorial.TutorialStep);
+			Assert.Equal(1, Count("StoneAxe"));
+			foreach (var tap in new[] { "FastSlot0", "MessagePanel/BtnOk", "CloseButton", "Slot0" })
+			{
+				Player.Do("tap", tap);
+			}
+			Assert.Equal(TutorialSteps.BuilderMode, MyPlayer.instance.tutorial.TutorialStep);
+			Assert.Equal("Open the builder mode.", Shown("TextBack/Description"));
+
+			// the tutorial gives no building item and the HUD holds no other way into build mode: a campfire in a fast slot
+			MyPlayer.instance.AddItem("Firecamp", 1);
+			MyPlayer.instance.fastItems[1] = MyPlayer.instance.items.GetItemsWithName("Firecamp")[0].itemObjectId;
+			SceneController.instance.tutorialObject.PanelFastInventory.GetComponent<Survival.Interface.Game.Inventory.PanelInventoryFast>().Load();
+			// the same tap passes the house filter's message, which any tap skips
+			Player.Do("tap", "Slot1");
+			Assert.Equal(TutorialSteps.ExitBuilderMode, MyPlayer.instance.tutorial.TutorialStep);
+			Player.Do("tap", "PanelBuilding/BtnClose");
+			Assert.Equal("Good luck on the island!", Shown("MessagePanel/MessageText"));
+
+			Player.Do("tap", "MessagePanel/BtnOk");
+
+			Assert.Equal(TutorialSteps.End, MyPlayer.instance.tutorial.TutorialStep);
 		}
 
 		[Fact]

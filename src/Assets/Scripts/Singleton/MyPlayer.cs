@@ -474,7 +474,7 @@ public class MyPlayer {
                     if (instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress) {
                         SceneTutorial.instance.tutorialController.NextStepRope();
                     }
-                    else if (instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.None) {
+                    else if (instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.Progress) {
                         SceneTutorial.instance.tutorialController.NextStepBonFire();
                     }
                     else {
