@@ -218,6 +218,31 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheRopeTutorialGoesFromQuest003sStartToTheRopesCraft()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			PlayQuest001();
+			foreach (var tap in new[] { "BtnInventory", "Item_0_3", "btnUse", "btnUse", "CloseButton", "Quest_quest_002", "claimButton" })
+			{
+				Player.Do("tap", tap);
+			}
+			Player.Do("wait", "2");
+			Assert.Equal(RopeQuestTutorialStep.Prepare, MyPlayer.instance.tutorial.RopeQuestTutorialStep);
+			Gather("Bush", 4);
+			Assert.Equal(RopeQuestTutorialStep.Progress, MyPlayer.instance.tutorial.RopeQuestTutorialStep);
+
+			foreach (var tap in new[] { "BtnInventory", "TabCraft", "Recipe0", "btnCraft" })
+			{
+				Player.Do("tap", tap);
+			}
+
+			Assert.Equal(RopeQuestTutorialStep.End, MyPlayer.instance.tutorial.RopeQuestTutorialStep);
+			Player.Do("wait", "2");
+			Assert.Equal("Rope 100%", Shown("QuestScroll/Quest_quest_003"));
+		}
+
+		[Fact]
 		public void TheMainTutorialGoesFromTheFirstSwipeToTheEnd()
 		{
 			StartIsland(0, true, true);

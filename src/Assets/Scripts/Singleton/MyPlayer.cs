@@ -188,7 +188,7 @@ public class MyPlayer {
             resultItemList.Add(item);
         }
 
-        if (instance.tutorial.RopeQuestTutorialStep == Survival.Interface.Game.Tutorial.RopeQuestTutorialStep.None) {
+        if (instance.tutorial.RopeQuestTutorialStep == Survival.Interface.Game.Tutorial.RopeQuestTutorialStep.Prepare) {
             var leaf = instance.items.Items.Find(itm => itm.itemInfo.itemName == "Leaf");
             if (leaf != null && leaf.itemCount >= 5) {
                 SceneTutorial.instance.tutorialController.NextStepRope();
