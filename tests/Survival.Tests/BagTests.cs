@@ -11,16 +11,6 @@ namespace Survival.Tests
 {
 	public class BagTests : GameTest
 	{
-		private static int Count(string item)
-		{
-			return MyPlayer.instance.items.GetItemCountByTemplateId(item);
-		}
-
-		private static void Tap(string name)
-		{
-			Player.Do("tap", name);
-		}
-
 		private static T Shown<T>(string name) where T : Component
 		{
 			return Player.Find(name).GetComponent<T>();

@@ -58,6 +58,24 @@ namespace Survival.Tests
 			EngineLoop.Run(1f);
 		}
 
+		protected static int Count(string item)
+		{
+			return MyPlayer.instance.items.GetItemCountByTemplateId(item);
+		}
+
+		protected static void Tap(params string[] names)
+		{
+			foreach (var name in names)
+			{
+				Host.Player.Do("tap", name);
+			}
+		}
+
+		protected static bool Loaded(string scene)
+		{
+			return Enumerable.Range(0, SceneManager.sceneCount).Any(i => SceneManager.GetSceneAt(i).name == scene);
+		}
+
 		// the game's save threads finish before the data folder goes
 		public void Dispose()
 		{

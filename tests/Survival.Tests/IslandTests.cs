@@ -35,16 +35,6 @@ namespace Survival.Tests
 			return data.PlayerItems.Any(item => item.itemName == "StoneAxe");
 		}
 
-		private static bool Loaded(string scene)
-		{
-			return Enumerable.Range(0, SceneManager.sceneCount).Any(i => SceneManager.GetSceneAt(i).name == scene);
-		}
-
-		private static int Count(string item)
-		{
-			return MyPlayer.instance.items.GetItemCountByTemplateId(item);
-		}
-
 		private static void SaveAndExit()
 		{
 			UserControlPerson.instance.position = Walked;

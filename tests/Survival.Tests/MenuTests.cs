@@ -28,19 +28,6 @@ namespace Survival.Tests
 			Tap("Logo");
 		}
 
-		private static bool Loaded(string scene)
-		{
-			return Enumerable.Range(0, SceneManager.sceneCount).Any(i => SceneManager.GetSceneAt(i).name == scene);
-		}
-
-		private static void Tap(params string[] names)
-		{
-			foreach (var name in names)
-			{
-				Player.Do("tap", name);
-			}
-		}
-
 		private static bool On(string button)
 		{
 			return Player.Find(button).GetComponent<Button>().interactable;

@@ -35,11 +35,6 @@ namespace Survival.Tests
 			return Player.Find(name).GetComponent<Button>().interactable;
 		}
 
-		private static int Count(string item)
-		{
-			return MyPlayer.instance.items.GetItemCountByTemplateId(item);
-		}
-
 		// the option menu's Dino tab, the first dino (Galimim) selected
 		private static void OpenDinoTab()
 		{

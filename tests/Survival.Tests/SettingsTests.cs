@@ -13,14 +13,6 @@ namespace Survival.Tests
 {
 	public class SettingsTests : GameTest
 	{
-		private static void Tap(params string[] names)
-		{
-			foreach (var name in names)
-			{
-				Player.Do("tap", name);
-			}
-		}
-
 		// the first start: consent given, the menu (where Google Play Games signs in)
 		private static void Boot()
 		{

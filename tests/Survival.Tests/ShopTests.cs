@@ -15,11 +15,6 @@ namespace Survival.Tests
 {
 	public class ShopTests : GameTest
 	{
-		private static int Count(string item)
-		{
-			return MyPlayer.instance.items.GetItemCountByTemplateId(item);
-		}
-
 		private static bool Shown(string name)
 		{
 			return Player.Find(name).activeInHierarchy;
