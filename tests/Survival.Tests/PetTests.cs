@@ -80,6 +80,7 @@ namespace Survival.Tests
 		[Theory]
 		[InlineData("Item_0", 0)]
 		[InlineData("Item_1", 4)]
+		[InlineData("Item_3", 2)]
 		public void TooFewEggsOpenTheRouletteAndTameNothing(string row, int eggs)
 		{
 			StartIsland(0, true);
