@@ -62,6 +62,9 @@ namespace Host
 			Button(building.gameObject, "BtnRotate", building, "BtnRotateClick");
 			Button(building.gameObject, "BtnRemove", building, "BtnRemoveClick");
 			Button(building.gameObject, "BtnClose", building, "Hide");
+			Button(building.gameObject, "BtnChoose", building, "BtnChooseClick");
+			// the HUD's build button goes into build mode before a building is chosen
+			controller.tutorialObject.bntbuild = Button(joystick.gameObject, "BtnBuildMode", building, "Show").gameObject;
 
 			var bed = Child<PanelSavePosition>(scene, "PanelSavePosition", false);
 			Button(bed.gameObject, "BtnSave", bed, "SaveClick");

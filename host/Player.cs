@@ -25,7 +25,9 @@ namespace Host
 			{
 				case "tap":
 					var target = Find(argument);
+					// the press is a frame before the release that clicks, as a finger's tap is
 					Input.SetKey(KeyCode.Mouse0, true);
+					EngineLoop.Step();
 					EventSystem.Tap(target);
 					Input.SetKey(KeyCode.Mouse0, false);
 					EngineLoop.Run(SettleSeconds);

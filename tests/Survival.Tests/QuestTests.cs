@@ -159,7 +159,7 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void TheAppleTutorialGoesFromTheScrollsFirstTapToTheClaim()
+		public void TheAppleTutorialGoesFromTheScrollsFirstTapToItsEnd()
 		{
 			StartIsland(0, true);
 			Player.Do("wait", "2");
@@ -181,8 +181,13 @@ namespace Survival.Tests
 			Assert.Equal(AppleQuestTutorialStep.ClaimReward, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
 
 			Player.Do("tap", "claimButton");
-
 			Assert.Equal(AppleQuestTutorialStep.FinalStep, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
+			// quest_002 starts, and the energy tutorial's text takes the box: its next button moves both on
+			Player.Do("wait", "2");
+			Player.Do("tap", "BtnNext");
+
+			Assert.Equal(AppleQuestTutorialStep.End, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
+			Assert.Equal(EnergyQuestTutorialStep.OpenQuest, MyPlayer.instance.tutorial.EnergyQuestTutorialStep);
 		}
 
 		[Fact]
@@ -288,12 +293,11 @@ namespace Survival.Tests
 			Assert.Equal(TutorialSteps.BuilderMode, MyPlayer.instance.tutorial.TutorialStep);
 			Assert.Equal("Open the builder mode.", Shown("TextBack/Description"));
 
-			// the tutorial gives no building item and the HUD holds no other way into build mode: a campfire in a fast slot
-			MyPlayer.instance.AddItem("Firecamp", 1);
-			MyPlayer.instance.fastItems[1] = MyPlayer.instance.items.GetItemsWithName("Firecamp")[0].itemObjectId;
-			SceneController.instance.tutorialObject.PanelFastInventory.GetComponent<Survival.Interface.Game.Inventory.PanelInventoryFast>().Load();
-			// the same tap passes the house filter's message, which any tap skips
-			Player.Do("tap", "Slot1");
+			Player.Do("tap", "BtnBuildMode");
+			Assert.Equal(TutorialSteps.HouseFilter, MyPlayer.instance.tutorial.TutorialStep);
+			// the house filter's message: any tap skips it; this one opens the bag on the buildings
+			Player.Do("tap", "PanelBuilding/BtnChoose");
+			Assert.True(SceneOption.instance.panelInventory.btnBuildingFilter.toggle.isOn);
 			Assert.Equal(TutorialSteps.ExitBuilderMode, MyPlayer.instance.tutorial.TutorialStep);
 			Player.Do("tap", "PanelBuilding/BtnClose");
 			Assert.Equal("Good luck on the island!", Shown("MessagePanel/MessageText"));

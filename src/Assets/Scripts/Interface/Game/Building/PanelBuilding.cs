@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 namespace Survival.Interface.Game.Building
 {
-    // Build mode: the chosen building item stands as a ghost in the world (BuildScript); Build puts it,
-    // Rotate turns it, Remove takes back the building a tap picked, Hide leaves build mode. The build steps
+    // Build mode: the chosen building item stands as a ghost in the world (BuildScript); Choose picks it from the bag,
+    // Build puts it, Rotate turns it, Remove takes back the building a tap picked, Hide leaves build mode. The build steps
     // of the tutorials move on here.
     public class PanelBuilding : MonoBehaviour
     {
@@ -17,20 +17,26 @@ namespace Survival.Interface.Game.Building
 
         private ItemTemplate item;
 
-        public void Show(PlayerItemsTemplate itemTemplate)
+        // the HUD's build button (bntbuild): build mode before a building is chosen
+        public void Show()
         {
-            item = itemTemplate.itemInfo;
-            buildScript.StartBuild(item);
             joystick.isBuild = true;
-            txtName.text = item.GetNameLocalization();
-            imgIcon.sprite = item.GetIcon();
-            UpdateCount();
             gameObject.SetActive(true);
 
             if (MyPlayer.instance.tutorial.isEnable && MyPlayer.instance.tutorial.TutorialStep == TutorialSteps.BuilderMode)
             {
                 WorldEvents.TutorialNextStep();
             }
+        }
+
+        public void Show(PlayerItemsTemplate itemTemplate)
+        {
+            item = itemTemplate.itemInfo;
+            buildScript.StartBuild(item);
+            txtName.text = item.GetNameLocalization();
+            imgIcon.sprite = item.GetIcon();
+            UpdateCount();
+            Show();
             if (item.itemName == "Firecamp"
                 && MyPlayer.instance.tutorial.BonfireQuestTutorialStep >= BonfireQuestTutorialStep.BuildMode
                 && MyPlayer.instance.tutorial.BonfireQuestTutorialStep < BonfireQuestTutorialStep.FindPlace)
@@ -74,6 +80,13 @@ namespace Survival.Interface.Game.Building
                 buildScript.StartBuild(item);
             }
             UpdateCount();
+        }
+
+        // what to build: the bag on its buildings, whose Use brings the chosen one here
+        public void BtnChooseClick()
+        {
+            SceneOption.instance.panelOption.ShowGroup(OptionTabs.Bag);
+            SceneOption.instance.panelInventory.btnBuildingFilter.toggle.isOn = true;
         }
 
         public void BtnRemoveClick()
