@@ -27,6 +27,10 @@ namespace Survival.Interface.Game.Building
             {
                 WorldEvents.TutorialNextStep();
             }
+            if (MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.BuildMode)
+            {
+                SceneTutorial.instance.tutorialController.NextStepBonFire();
+            }
         }
 
         public void Show(PlayerItemsTemplate itemTemplate)
@@ -87,6 +91,10 @@ namespace Survival.Interface.Game.Building
         {
             SceneOption.instance.panelOption.ShowGroup(OptionTabs.Bag);
             SceneOption.instance.panelInventory.btnBuildingFilter.toggle.isOn = true;
+            if (MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.BonfireMenu)
+            {
+                SceneTutorial.instance.tutorialController.NextStepBonFire();
+            }
         }
 
         public void BtnRemoveClick()
