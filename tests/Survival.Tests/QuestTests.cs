@@ -269,6 +269,8 @@ namespace Survival.Tests
 			Player.Do("wait", "1");
 			Assert.Equal(TutorialSteps.OpenInventory1, MyPlayer.instance.tutorial.TutorialStep);
 			Assert.Equal(4, Count("Stick"));
+			// the leaves of quest_001, which the quest tutorial plays after this one, are the bushes'
+			Assert.Equal(0, Count("Leaf"));
 
 			Player.Do("tap", "BtnInventory");
 			Assert.Equal(TutorialSteps.OpenCraft, MyPlayer.instance.tutorial.TutorialStep);
