@@ -36,10 +36,13 @@ namespace Survival.Tests
 		// action panel's)
 		private static void Gather(string resource, int times)
 		{
-			var target = Object.FindObjectsOfType<ResourceObject>().First(r => r.name.StartsWith(resource));
 			for (var i = 0; i < times; i++)
 			{
-				MyPlayer.instance.ResourceGather(target, ParseObjects.instance.resources.GetResource(target.typeId));
+				// a spent one gives nothing more: the next one is gathered, while there is one
+				foreach (var target in Object.FindObjectsOfType<ResourceObject>().Where(r => r.name.StartsWith(resource) && MyPlayer.instance.resources.isNotDespawned(r.uniqueId)).Take(1))
+				{
+					MyPlayer.instance.ResourceGather(target, ParseObjects.instance.resources.GetResource(target.typeId));
+				}
 			}
 		}
 
@@ -61,6 +64,48 @@ namespace Survival.Tests
 			Player.Do("tap", "Item_0_0");
 			Player.Do("tap", "btnUse");
 			Player.Do("tap", "CloseButton");
+		}
+
+		// the bag's cell that shows the item (the bag open)
+		private static string Cell(string item)
+		{
+			return Object.FindObjectsOfType<Survival.Interface.Game.Inventory.PanelInventoySlotTemplate>().First(c => c.myItem != null && c.myItem.itemInfo.itemName == item).name;
+		}
+
+		// quest_001 to quest_005 played and claimed, up to quest_006's start; the crafts' ingredients given as gathering would
+		private static void PlayQuestsTo006()
+		{
+			PlayQuest001();
+			Tap("BtnInventory", "Item_0_3", "btnUse", "btnUse", "CloseButton", "Quest_quest_002", "claimButton");
+			Player.Do("wait", "2");
+			MyPlayer.instance.AddItem("Leaf", 5);
+			Tap("BtnInventory", "TabCraft", "Recipe0", "btnCraft", "CloseButton", "Quest_quest_003", "claimButton");
+			Player.Do("wait", "2");
+			MyPlayer.instance.AddItem("Stick", 3);
+			MyPlayer.instance.AddItem("Rock", 2);
+			MyPlayer.instance.AddItem("Rope", 1);
+			Tap("BtnInventory", "TabCraft", "Weapon", "Recipe0", "btnCraft", "CloseButton", "Quest_quest_004", "claimButton");
+			Player.Do("wait", "2");
+			Gather("Tree", 5);
+			Player.Do("wait", "2");
+			Tap("Quest_quest_005", "claimButton");
+			Player.Do("wait", "2");
+		}
+
+		// the Litopterna hunted with a sword from the bag: the player stands before it, swinging, until it falls
+		private static void HuntLitopterna()
+		{
+			MyPlayer.instance.AddItem("CrystallSword", 1);
+			Player.Do("tap", "BtnInventory");
+			Tap(Cell("CrystallSword"), "btnUse", "CloseButton");
+			Player.Do("wait", "1");
+			var litopterna = Object.FindObjectsOfType<UniqueObject>().First(o => o.name == "Litopterna").transform;
+			for (var swings = 0; swings < 10 && MyPlayer.instance.statistic.Kills == 0; swings++)
+			{
+				UserControlPerson.instance.SetPosition(litopterna.position + new Vector3(0f, 0f, -1.5f), Quaternion.identity);
+				Player.Do("hold", "btnAction 0 0 1");
+			}
+			Player.Do("wait", "2");
 		}
 
 		[Fact]
@@ -321,6 +366,89 @@ namespace Survival.Tests
 				Assert.True(Player.Find(shown).activeInHierarchy, shown);
 			}
 			Assert.False(Player.Find("tutorialController").transform.Find("Back").gameObject.activeSelf);
+		}
+		[Fact]
+		public void TheHuntTutorialGoesFromQuest006sStartToItsEnd()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			PlayQuestsTo006();
+			Assert.Equal(HuntQuestTutorialStep.Progress, MyPlayer.instance.tutorial.HuntQuestTutorialStep);
+			Assert.Equal("The hunt 0%", Shown("QuestScroll/Quest_quest_006"));
+
+			HuntLitopterna();
+			Assert.Equal("Open the inventory.", Shown("TextBack/Description"));
+			Player.Do("tap", "BtnInventory");
+			Assert.Equal("These are the resources you got.", Shown("DescriptionNext"));
+			Player.Do("tap", "BtnNext");
+			Assert.Equal("Eggs can hatch into dinosaurs.", Shown("DescriptionNext"));
+			Player.Do("tap", "BtnNext");
+			Assert.Equal("Close the menu.", Shown("TextBack/Description"));
+
+			Player.Do("tap", "CloseButton");
+
+			Assert.Equal(HuntQuestTutorialStep.End, MyPlayer.instance.tutorial.HuntQuestTutorialStep);
+			Assert.Equal(1, Count("Egg"));
+		}
+
+		[Fact]
+		public void TheBonfireTutorialGoesFromQuest007sStartToItsEnd()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			PlayQuestsTo006();
+			HuntLitopterna();
+			Tap("BtnInventory", "BtnNext", "BtnNext", "CloseButton", "Quest_quest_006", "claimButton");
+			Player.Do("wait", "2");
+			Assert.Equal(BonfireQuestTutorialStep.Progress, MyPlayer.instance.tutorial.BonfireQuestTutorialStep);
+			MyPlayer.instance.AddItem("Stick", 5);
+			MyPlayer.instance.AddItem("Rock", 3);
+
+			Tap("BtnCraft", "Other", "Recipe1", "btnCraft");
+			Assert.Equal("Let's make a fire.", Shown("DescriptionNext"));
+			Tap("BtnNext", "CloseButton");
+			Assert.Equal("Open the building mode.", Shown("TextBack/Description"));
+			Player.Do("tap", "BtnInventory");
+			Tap(Cell("Firecamp"), "btnUse");
+			Assert.Equal("Find a place for it.", Shown("TextBack/Description"));
+			Tap("BtnBuild");
+			Assert.Equal("Close the building mode.", Shown("TextBack/Description"));
+			Tap("PanelBuilding/BtnClose");
+			Assert.Equal("Your campfire keeps you warm.", Shown("DescriptionNext"));
+
+			Player.Do("tap", "BtnNext");
+
+			Assert.Equal(BonfireQuestTutorialStep.End, MyPlayer.instance.tutorial.BonfireQuestTutorialStep);
+			Player.Do("wait", "2");
+			Assert.Equal("Campfire 100%", Shown("QuestScroll/Quest_quest_007"));
+		}
+
+		[Fact]
+		public void TheDinoTutorialGoesFromTheDinoMenusFirstOpeningToItsEnd()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			MyPlayer.instance.AddItem("Egg", 1);
+
+			Player.Do("tap", "BtnPet");
+			Assert.Equal("Select the Galimim.", Shown("TextBack/Description"));
+			Player.Do("tap", "Dinos/Item_0");
+			Assert.Equal("Tame the Galimim.", Shown("TextBack/Description"));
+			Player.Do("tap", "TameButton");
+			Assert.Equal("Call the Galimim.", Shown("TextBack/Description"));
+			Player.Do("tap", "btnSelectPet");
+			Assert.Equal("Close the menu.", Shown("TextBack/Description"));
+			Player.Do("tap", "CloseButton");
+			Assert.Equal("You can ride your dinosaur.", Shown("DescriptionNext"));
+			Player.Do("tap", "BtnNext");
+			Assert.Equal("Mount up!", Shown("TextBack/Description"));
+			Player.Do("tap", "btnSaddle");
+			Assert.Equal("This is your pet's information.", Shown("MessagePanel/MessageText"));
+
+			Player.Do("tap", "MessagePanel/BtnOk");
+
+			Assert.Equal(DinoQuestTutorialStep.End, MyPlayer.instance.tutorial.DinoQuestTutorialStep);
+			Assert.True(MyPlayer.instance.pet.isRiding);
 		}
 	}
 }

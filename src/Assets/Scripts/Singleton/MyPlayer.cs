@@ -1102,7 +1102,7 @@ public class MyPlayer {
 
         bool isDestroyed = animals.Attack(attackedAnimal, damage, itemName);
         if (isDestroyed) {
-            if (tutorial.HuntQuestTutorialStep == HuntQuestTutorialStep.None && attackedAnimal.template.name == "Litopterna") {
+            if (tutorial.HuntQuestTutorialStep == HuntQuestTutorialStep.Progress && attackedAnimal.template.name == "Litopterna") {
                 SceneTutorial.instance.tutorialController.NextStepHunt();
             }
 
