@@ -66,6 +66,13 @@ namespace Survival.Tests
 			Player.Do("tap", "CloseButton");
 		}
 
+		// a tap, and the tutorial text it brings up
+		private static void Step(string tap, string text, string shown = "TextBack/Description")
+		{
+			Player.Do("tap", tap);
+			Assert.Equal(text, Shown(shown));
+		}
+
 		// the bag's cell that shows the item (the bag open)
 		private static string Cell(string item)
 		{
@@ -378,12 +385,9 @@ namespace Survival.Tests
 
 			HuntLitopterna();
 			Assert.Equal("Open the inventory.", Shown("TextBack/Description"));
-			Player.Do("tap", "BtnInventory");
-			Assert.Equal("These are the resources you got.", Shown("DescriptionNext"));
-			Player.Do("tap", "BtnNext");
-			Assert.Equal("Eggs can hatch into dinosaurs.", Shown("DescriptionNext"));
-			Player.Do("tap", "BtnNext");
-			Assert.Equal("Close the menu.", Shown("TextBack/Description"));
+			Step("BtnInventory", "These are the resources you got.", "DescriptionNext");
+			Step("BtnNext", "Eggs can hatch into dinosaurs.", "DescriptionNext");
+			Step("BtnNext", "Close the menu.");
 
 			Player.Do("tap", "CloseButton");
 
@@ -404,17 +408,15 @@ namespace Survival.Tests
 			MyPlayer.instance.AddItem("Stick", 5);
 			MyPlayer.instance.AddItem("Rock", 3);
 
-			Tap("BtnCraft", "Other", "Recipe1", "btnCraft");
-			Assert.Equal("Let's make a fire.", Shown("DescriptionNext"));
-			Tap("BtnNext", "CloseButton");
-			Assert.Equal("Open the building mode.", Shown("TextBack/Description"));
+			Tap("BtnCraft", "Other", "Recipe1");
+			Step("btnCraft", "Let's make a fire.", "DescriptionNext");
+			Player.Do("tap", "BtnNext");
+			Step("CloseButton", "Open the building mode.");
 			Player.Do("tap", "BtnInventory");
-			Tap(Cell("Firecamp"), "btnUse");
-			Assert.Equal("Find a place for it.", Shown("TextBack/Description"));
-			Tap("BtnBuild");
-			Assert.Equal("Close the building mode.", Shown("TextBack/Description"));
-			Tap("PanelBuilding/BtnClose");
-			Assert.Equal("Your campfire keeps you warm.", Shown("DescriptionNext"));
+			Player.Do("tap", Cell("Firecamp"));
+			Step("btnUse", "Find a place for it.");
+			Step("BtnBuild", "Close the building mode.");
+			Step("PanelBuilding/BtnClose", "Your campfire keeps you warm.", "DescriptionNext");
 
 			Player.Do("tap", "BtnNext");
 
@@ -430,20 +432,13 @@ namespace Survival.Tests
 			Player.Do("wait", "2");
 			MyPlayer.instance.AddItem("Egg", 1);
 
-			Player.Do("tap", "BtnPet");
-			Assert.Equal("Select the Galimim.", Shown("TextBack/Description"));
-			Player.Do("tap", "Dinos/Item_0");
-			Assert.Equal("Tame the Galimim.", Shown("TextBack/Description"));
-			Player.Do("tap", "TameButton");
-			Assert.Equal("Call the Galimim.", Shown("TextBack/Description"));
-			Player.Do("tap", "btnSelectPet");
-			Assert.Equal("Close the menu.", Shown("TextBack/Description"));
-			Player.Do("tap", "CloseButton");
-			Assert.Equal("You can ride your dinosaur.", Shown("DescriptionNext"));
-			Player.Do("tap", "BtnNext");
-			Assert.Equal("Mount up!", Shown("TextBack/Description"));
-			Player.Do("tap", "btnSaddle");
-			Assert.Equal("This is your pet's information.", Shown("MessagePanel/MessageText"));
+			Step("BtnPet", "Select the Galimim.");
+			Step("Dinos/Item_0", "Tame the Galimim.");
+			Step("TameButton", "Call the Galimim.");
+			Step("btnSelectPet", "Close the menu.");
+			Step("CloseButton", "You can ride your dinosaur.", "DescriptionNext");
+			Step("BtnNext", "Mount up!");
+			Step("btnSaddle", "This is your pet's information.", "MessagePanel/MessageText");
 
 			Player.Do("tap", "MessagePanel/BtnOk");
 
