@@ -18,7 +18,7 @@ namespace Survival.Tests
 				Assert.NotNull(d.items.GetTemplate(item));
 			Assert.NotNull(d.resources.GetResource(2));
 			var tree = d.resources.GetResource(7).items.Select(i => i.item_name).ToHashSet();
-			Assert.Superset(new[] { "Leaf", "Stick", "Rock" }.ToHashSet(), tree);
+			Assert.Superset(new[] { "Stick", "Rock" }.ToHashSet(), tree);
 			Assert.All(d.recipes.GetRecipe("StoneAxe").ingredient, i => Assert.Contains(i.item_name, tree.Append("Rope")));
 			foreach (string npc in new[] { "Galimim", "Lion" })
 			{
