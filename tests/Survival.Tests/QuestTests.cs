@@ -418,7 +418,8 @@ namespace Survival.Tests
 			Step("btnCraft", "Let's make a fire.", "DescriptionNext");
 			Player.Do("tap", "BtnNext");
 			Step("CloseButton", "Open the building mode.");
-			Player.Do("tap", "BtnInventory");
+			Step("BtnBuildMode", "Open the campfire menu.");
+			Step("PanelBuilding/BtnChoose", "Select the campfire.");
 			Player.Do("tap", Cell("Firecamp"));
 			Step("btnUse", "Find a place for it.");
 			Step("BtnBuild", "Close the building mode.");
