@@ -243,6 +243,19 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheAppleTutorialOfAQuestAlreadyDoneGoesOnToTheArrow()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			Gather("Bush", 3);
+			Player.Do("wait", "2");
+
+			Tap("OpenScroll", "AppleQuest", "BtnNext", "BtnNext", "closeButton");
+
+			Assert.Equal(AppleQuestTutorialStep.PressArrow, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
+		}
+
+		[Fact]
 		public void TheEnergyTutorialGoesFromQuest002sStartToItsEnd()
 		{
 			StartIsland(0, true);

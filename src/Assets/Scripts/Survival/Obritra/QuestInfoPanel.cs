@@ -120,7 +120,12 @@ namespace Survival.Obritra
 			Hide();
 
 			if (MyPlayer.instance.tutorial.AppleQuestTutorialStep == AppleQuestTutorialStep.CloseQuest)
+			{
 				SceneTutorial.instance.tutorialController.NextStepQuest();
+				// a quest done before its tutorial came to wait for it: the completion that moves the tutorial on is past
+				if (ParseObjects.instance.CurrentUserObritras.Completed[SaveController.CurrentSlot].Contains(_obritra))
+					SceneTutorial.instance.tutorialController.NextStepQuest();
+			}
 		}
 	}
 }
