@@ -63,6 +63,11 @@ namespace Survival.Tests
 			return MyPlayer.instance.items.GetItemCountByTemplateId(item);
 		}
 
+		protected static string Text(string name)
+		{
+			return Host.Player.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+		}
+
 		protected static void Tap(params string[] names)
 		{
 			foreach (var name in names)

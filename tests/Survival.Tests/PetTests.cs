@@ -25,11 +25,6 @@ namespace Survival.Tests
 			get { return Assert.Single(Object.FindObjectOfType<PetTimerChecker>().Timers.Timers[0]); }
 		}
 
-		private static string Shown(string name)
-		{
-			return Player.Find(name).GetComponent<Text>().text;
-		}
-
 		private static bool Interactable(string name)
 		{
 			return Player.Find(name).GetComponent<Button>().interactable;
@@ -61,14 +56,14 @@ namespace Survival.Tests
 			StartIsland(0, true);
 			MyPlayer.instance.AddItem("Egg", 1);
 			OpenDinoTab();
-			Assert.Equal("Tame", Shown("TameButton/textStatus"));
-			Assert.Equal("1/1", Shown("TameButton/textCount"));
+			Assert.Equal("Tame", Text("TameButton/textStatus"));
+			Assert.Equal("1/1", Text("TameButton/textCount"));
 
 			Player.Do("tap", "TameButton");
 
 			Assert.True(MyPlayer.instance.petCollection.isTame("Galimim"));
 			Assert.Equal(0, Count("Egg"));
-			Assert.Equal("100/100", Shown("panelPetTame/txtHP"));
+			Assert.Equal("100/100", Text("panelPetTame/txtHP"));
 			Assert.True(Player.Find("panelColor/btnSelectPet").activeInHierarchy);
 		}
 
@@ -85,7 +80,7 @@ namespace Survival.Tests
 			}
 			OpenDinoTab();
 			Player.Do("tap", "Dinos/" + row);
-			Assert.Equal("Get", Shown("TameButton/textStatus"));
+			Assert.Equal("Get", Text("TameButton/textStatus"));
 
 			Player.Do("tap", "TameButton");
 
@@ -102,8 +97,8 @@ namespace Survival.Tests
 
 			Player.Do("tap", "InfoButton");
 
-			Assert.Equal("Galimim", Shown("panelPetInfo/txtName"));
-			Assert.StartsWith("A fast runner", Shown("panelPetInfo/txtInfo"));
+			Assert.Equal("Galimim", Text("panelPetInfo/txtName"));
+			Assert.StartsWith("A fast runner", Text("panelPetInfo/txtInfo"));
 			Player.Do("tap", "panelPetInfo/BtnClose");
 			Assert.False(Player.Find("panelPetTame").transform.Find("panelPetInfo").gameObject.activeSelf);
 		}
@@ -116,7 +111,7 @@ namespace Survival.Tests
 			Balance.golds = 100;
 			OpenDinoTab();
 			Player.Do("tap", "Colors/Item_1");
-			Assert.Equal("100", Shown("Colors/Item_1/textCost"));
+			Assert.Equal("100", Text("Colors/Item_1/textCost"));
 
 			Player.Do("tap", "btnBuyColor");
 
@@ -166,15 +161,15 @@ namespace Survival.Tests
 			Pet.AddHP(-100f);
 			OpenDinoTab();
 			Assert.Null(PetInWorld);
-			Assert.Equal("0/1", Shown("TameButton/textCount"));
-			Assert.StartsWith("00:09:5", Shown("ResPanel/txtTimer"));
+			Assert.Equal("0/1", Text("TameButton/textCount"));
+			Assert.StartsWith("00:09:5", Text("ResPanel/txtTimer"));
 
 			EngineLoop.StepSeconds = 1f;
 			EngineLoop.Run(600f);
 			EngineLoop.StepSeconds = 0.02f;
 
 			Assert.Equal(100f, MyPlayer.instance.petCollection.GetHP("Galimim"));
-			Assert.Equal("100/100", Shown("panelPetTame/txtHP"));
+			Assert.Equal("100/100", Text("panelPetTame/txtHP"));
 			Assert.True(Player.Find("btnSelectPet").activeInHierarchy);
 		}
 
@@ -203,7 +198,7 @@ namespace Survival.Tests
 			Pet.AddHP(-100f);
 			MyPlayer.instance.AddItem("Egg", 1);
 			OpenDinoTab();
-			Assert.Equal("Resurrect", Shown("TameButton/textStatus"));
+			Assert.Equal("Resurrect", Text("TameButton/textStatus"));
 
 			Player.Do("tap", "TameButton");
 

@@ -17,16 +17,6 @@ namespace Survival.Tests
 			get { return ParseObjects.instance.CurrentUserObritras; }
 		}
 
-		private static string Shown(string name)
-		{
-			return Player.Find(name).GetComponent<Text>().text;
-		}
-
-		private static int Count(string item)
-		{
-			return MyPlayer.instance.items.Items.Where(i => i.itemInfo.itemName == item).Sum(i => i.itemCount);
-		}
-
 		private static string[] Names(UniRx.ReactiveCollection<Survival.Obritra.Obritra>[] quests)
 		{
 			return quests[SaveController.CurrentSlot].Select(q => q.Name).ToArray();
@@ -70,7 +60,7 @@ namespace Survival.Tests
 		private static void Step(string tap, string text, string shown = "TextBack/Description")
 		{
 			Player.Do("tap", tap);
-			Assert.Equal(text, Shown(shown));
+			Assert.Equal(text, Text(shown));
 		}
 
 		// the bag's cell that shows the item (the bag open)
@@ -121,11 +111,11 @@ namespace Survival.Tests
 			StartIsland(0, true);
 			Player.Do("wait", "2");
 			Player.Do("tap", "OpenScroll");
-			Assert.Equal("Leaves 0%", Shown("QuestScroll/AppleQuest"));
+			Assert.Equal("Leaves 0%", Text("QuestScroll/AppleQuest"));
 
 			Gather("Bush", 3);
 			Player.Do("wait", "2");
-			Assert.Equal("Leaves 100%", Shown("QuestScroll/AppleQuest"));
+			Assert.Equal("Leaves 100%", Text("QuestScroll/AppleQuest"));
 			Player.Do("tap", "AppleQuest");
 			Assert.True(Player.Find("claimButton").GetComponent<Button>().interactable);
 			var gold = Balance.golds;
@@ -133,7 +123,7 @@ namespace Survival.Tests
 			Player.Do("wait", "2");
 
 			Assert.Equal(gold + 10, Balance.golds);
-			Assert.Equal("A snack 0%", Shown("QuestScroll/Quest_quest_002"));
+			Assert.Equal("A snack 0%", Text("QuestScroll/Quest_quest_002"));
 			Assert.False(Player.Find("QuestScroll").transform.Find("AppleQuest").gameObject.activeSelf);
 		}
 
@@ -146,7 +136,7 @@ namespace Survival.Tests
 
 			Player.Do("tap", "TabTask");
 
-			Assert.Equal("Leaves 0%", Shown("panelTask/AppleQuest"));
+			Assert.Equal("Leaves 0%", Text("panelTask/AppleQuest"));
 			Assert.False(Player.Find("panelOption").transform.Find("panelInventory").gameObject.activeSelf);
 		}
 
@@ -163,7 +153,7 @@ namespace Survival.Tests
 
 			Assert.Contains("quest_009", Names(Quests.Started));
 			Assert.DoesNotContain("quest_009", Names(Quests.Completed));
-			Assert.Equal("Berries 0%", Shown("QuestScroll/Quest_quest_009"));
+			Assert.Equal("Berries 0%", Text("QuestScroll/Quest_quest_009"));
 		}
 
 		[Fact]
@@ -172,7 +162,7 @@ namespace Survival.Tests
 			StartIsland(0, true);
 			Player.Do("wait", "2");
 			PlayQuest001();
-			Assert.Equal("In a hurry 0%", Shown("QuestScroll/Quest_quest_008"));
+			Assert.Equal("In a hurry 0%", Text("QuestScroll/Quest_quest_008"));
 
 			Player.Do("wait", "60");
 
@@ -182,7 +172,7 @@ namespace Survival.Tests
 			// a timer with a cost does not fail: more time can be bought for it
 			Assert.Contains("quest_009", Names(Quests.Started));
 			Player.Do("tap", "Quest_quest_009");
-			Assert.StartsWith("08:5", Shown("QuestInfoPanel/timer"));
+			Assert.StartsWith("08:5", Text("QuestInfoPanel/timer"));
 			var gold = Balance.golds;
 			Player.Do("tap", "addTimeButton");
 			Assert.Equal(gold - 5, Balance.golds);
@@ -199,7 +189,7 @@ namespace Survival.Tests
 			{
 				EatBerry();
 				Player.Do("wait", "2");
-				Assert.Equal("Berries 100%", Shown("QuestScroll/Quest_quest_009"));
+				Assert.Equal("Berries 100%", Text("QuestScroll/Quest_quest_009"));
 				Player.Do("tap", "Quest_quest_009");
 				Player.Do("tap", "claimButton");
 				Player.Do("wait", "2");
@@ -215,16 +205,13 @@ namespace Survival.Tests
 		{
 			StartIsland(0, true);
 			Player.Do("wait", "2");
-			foreach (var tap in new[] { "OpenScroll", "AppleQuest", "BtnNext", "BtnNext", "closeButton" })
-			{
-				Player.Do("tap", tap);
-			}
+			Tap("OpenScroll", "AppleQuest", "BtnNext", "BtnNext", "closeButton");
 			Assert.Equal(AppleQuestTutorialStep.Progress, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
 
 			Gather("Bush", 3);
 			Player.Do("wait", "2");
 			Assert.Equal(AppleQuestTutorialStep.PressArrow, MyPlayer.instance.tutorial.AppleQuestTutorialStep);
-			Assert.Equal("Press the arrow to see your quests.", Shown("TextBack/Description"));
+			Assert.Equal("Press the arrow to see your quests.", Text("TextBack/Description"));
 			// the scroll was still open: the arrow closes it, then opens it
 			Player.Do("tap", "OpenScroll");
 			Player.Do("tap", "OpenScroll");
@@ -261,7 +248,7 @@ namespace Survival.Tests
 			StartIsland(0, true);
 			Player.Do("wait", "2");
 			PlayQuest001();
-			Assert.Equal("You are hungry: your energy is low.", Shown("DescriptionNext"));
+			Assert.Equal("You are hungry: your energy is low.", Text("DescriptionNext"));
 
 			Player.Do("tap", "BtnNext");
 			Player.Do("tap", "Quest_quest_002");
@@ -280,11 +267,11 @@ namespace Survival.Tests
 			Player.Do("tap", "BtnNext");
 
 			Assert.Equal(EnergyQuestTutorialStep.End, MyPlayer.instance.tutorial.EnergyQuestTutorialStep);
-			Assert.Equal("A snack 100%", Shown("QuestScroll/Quest_quest_002"));
+			Assert.Equal("A snack 100%", Text("QuestScroll/Quest_quest_002"));
 			Player.Do("tap", "Quest_quest_002");
 			Player.Do("tap", "claimButton");
 			Player.Do("wait", "2");
-			Assert.Equal("Rope 0%", Shown("QuestScroll/Quest_quest_003"));
+			Assert.Equal("Rope 0%", Text("QuestScroll/Quest_quest_003"));
 		}
 
 		[Fact]
@@ -293,23 +280,17 @@ namespace Survival.Tests
 			StartIsland(0, true);
 			Player.Do("wait", "2");
 			PlayQuest001();
-			foreach (var tap in new[] { "BtnInventory", "Item_0_3", "btnUse", "btnUse", "CloseButton", "Quest_quest_002", "claimButton" })
-			{
-				Player.Do("tap", tap);
-			}
+			Tap("BtnInventory", "Item_0_3", "btnUse", "btnUse", "CloseButton", "Quest_quest_002", "claimButton");
 			Player.Do("wait", "2");
 			Assert.Equal(RopeQuestTutorialStep.Prepare, MyPlayer.instance.tutorial.RopeQuestTutorialStep);
 			Gather("Bush", 4);
 			Assert.Equal(RopeQuestTutorialStep.Progress, MyPlayer.instance.tutorial.RopeQuestTutorialStep);
 
-			foreach (var tap in new[] { "BtnInventory", "TabCraft", "Recipe0", "btnCraft" })
-			{
-				Player.Do("tap", tap);
-			}
+			Tap("BtnInventory", "TabCraft", "Recipe0", "btnCraft");
 
 			Assert.Equal(RopeQuestTutorialStep.End, MyPlayer.instance.tutorial.RopeQuestTutorialStep);
 			Player.Do("wait", "2");
-			Assert.Equal("Rope 100%", Shown("QuestScroll/Quest_quest_003"));
+			Assert.Equal("Rope 100%", Text("QuestScroll/Quest_quest_003"));
 		}
 
 		[Fact]
@@ -317,17 +298,17 @@ namespace Survival.Tests
 		{
 			StartIsland(0, true, true);
 			Player.Do("wait", "2");
-			Assert.Equal("Swipe the screen to look around.", Shown("TextBack/Description"));
+			Assert.Equal("Swipe the screen to look around.", Text("TextBack/Description"));
 			Assert.False(Player.Find("panelController").transform.Find("stick").gameObject.activeSelf);
 
 			Player.Do("hold", "panelOnPointerEvent 900 0 1");
 			Assert.Equal(TutorialSteps.PlayerMovement, MyPlayer.instance.tutorial.TutorialStep);
-			Assert.Equal("Move with the joystick.", Shown("TextBack/Description"));
+			Assert.Equal("Move with the joystick.", Text("TextBack/Description"));
 
 			// the player walks toward the trees: they are in reach, so the tree is found at once
 			Player.Do("hold", "panelController 0 100 3");
 			Assert.Equal(TutorialSteps.CutTree, MyPlayer.instance.tutorial.TutorialStep);
-			Assert.Equal("0 / 3", Shown("GoalText"));
+			Assert.Equal("0 / 3", Text("GoalText"));
 			Assert.True(Player.Find("panelInteraction").activeInHierarchy);
 
 			Gather("Tree", 3);
@@ -341,24 +322,15 @@ namespace Survival.Tests
 			Assert.Equal(TutorialSteps.OpenCraft, MyPlayer.instance.tutorial.TutorialStep);
 			Assert.True(Player.Find("panelInventory").activeInHierarchy);
 
-			foreach (var tap in new[] { "TabCraft", "Weapon", "SmallMessagePanel/BtnOk", "btnCraft" })
-			{
-				Player.Do("tap", tap);
-			}
+			Tap("TabCraft", "Weapon", "SmallMessagePanel/BtnOk", "btnCraft");
 			Player.Do("wait", "3");
 			Assert.Equal(TutorialSteps.CraftInfo, MyPlayer.instance.tutorial.TutorialStep);
-			foreach (var tap in new[] { "MessagePanel/BtnOk", "TabBag", "Item_0_2" })
-			{
-				Player.Do("tap", tap);
-			}
+			Tap("MessagePanel/BtnOk", "TabBag", "Item_0_2");
 			Assert.Equal(TutorialSteps.AxeToFastSlot, MyPlayer.instance.tutorial.TutorialStep);
 			Assert.Equal(1, Count("StoneAxe"));
-			foreach (var tap in new[] { "FastSlot0", "MessagePanel/BtnOk", "CloseButton", "Slot0" })
-			{
-				Player.Do("tap", tap);
-			}
+			Tap("FastSlot0", "MessagePanel/BtnOk", "CloseButton", "Slot0");
 			Assert.Equal(TutorialSteps.BuilderMode, MyPlayer.instance.tutorial.TutorialStep);
-			Assert.Equal("Open the builder mode.", Shown("TextBack/Description"));
+			Assert.Equal("Open the builder mode.", Text("TextBack/Description"));
 
 			Player.Do("tap", "BtnBuildMode");
 			Assert.Equal(TutorialSteps.HouseFilter, MyPlayer.instance.tutorial.TutorialStep);
@@ -367,7 +339,7 @@ namespace Survival.Tests
 			Assert.True(SceneOption.instance.panelInventory.btnBuildingFilter.toggle.isOn);
 			Assert.Equal(TutorialSteps.ExitBuilderMode, MyPlayer.instance.tutorial.TutorialStep);
 			Player.Do("tap", "PanelBuilding/BtnClose");
-			Assert.Equal("Good luck on the island!", Shown("MessagePanel/MessageText"));
+			Assert.Equal("Good luck on the island!", Text("MessagePanel/MessageText"));
 
 			Player.Do("tap", "MessagePanel/BtnOk");
 
@@ -381,7 +353,7 @@ namespace Survival.Tests
 			Player.Do("wait", "2");
 			SceneTutorial.instance.tutorialController.SetStep(TutorialSteps.GoodLuck);
 			Player.Do("wait", "1");
-			Assert.Equal("Good luck on the island!", Shown("MessagePanel/MessageText"));
+			Assert.Equal("Good luck on the island!", Text("MessagePanel/MessageText"));
 
 			Player.Do("tap", "MessagePanel/BtnOk");
 
@@ -400,10 +372,10 @@ namespace Survival.Tests
 			Player.Do("wait", "2");
 			PlayQuestsTo006();
 			Assert.Equal(HuntQuestTutorialStep.Progress, MyPlayer.instance.tutorial.HuntQuestTutorialStep);
-			Assert.Equal("The hunt 0%", Shown("QuestScroll/Quest_quest_006"));
+			Assert.Equal("The hunt 0%", Text("QuestScroll/Quest_quest_006"));
 
 			HuntLitopterna();
-			Assert.Equal("Open the inventory.", Shown("TextBack/Description"));
+			Assert.Equal("Open the inventory.", Text("TextBack/Description"));
 			Step("BtnInventory", "These are the resources you got.", "DescriptionNext");
 			Step("BtnNext", "Eggs can hatch into dinosaurs.", "DescriptionNext");
 			Step("BtnNext", "Close the menu.");
@@ -442,7 +414,7 @@ namespace Survival.Tests
 
 			Assert.Equal(BonfireQuestTutorialStep.End, MyPlayer.instance.tutorial.BonfireQuestTutorialStep);
 			Player.Do("wait", "2");
-			Assert.Equal("Campfire 100%", Shown("QuestScroll/Quest_quest_007"));
+			Assert.Equal("Campfire 100%", Text("QuestScroll/Quest_quest_007"));
 		}
 
 		[Fact]

@@ -20,11 +20,6 @@ namespace Survival.Tests
 			return Player.Find(name).activeInHierarchy;
 		}
 
-		private static string Text(string name)
-		{
-			return Player.Find(name).GetComponent<Text>().text;
-		}
-
 		// a new game with the given gold, and the sale of data/sales named (none: no sale for the next hour)
 		private static void NewGame(int gold, string sale = null)
 		{
