@@ -123,6 +123,16 @@ namespace Survival.Tests
 			Assert.Equal(crafted ? 1 : 0, Count("Rope"));
 		}
 
+		[Fact]
+		public void TheCraftWindowOpenedAgainShowsTheFirstRecipeOfTheChosenKind()
+		{
+			StartIsland(0, true);
+
+			Tap("BtnCraft", "Weapon", "CloseButton", "BtnCraft", "Weapon");
+
+			Assert.Equal("Stone axe", Text("RecipeInfo/textName"));
+		}
+
 		[Theory]
 		[InlineData(true, 1)]
 		[InlineData(false, 0)]

@@ -330,12 +330,10 @@ namespace UnityEngine
 					Coroutines.Stop(mb, null);
 				}
 			}
+			// every child, as Unity does: one that the parent's OnDisable switched off still leaves the active hierarchy now
 			foreach (Transform child in go.tr.children.ToArray())
 			{
-				if (child.go.activeSelfValue)
-				{
-					Deactivate(child.go);
-				}
+				Deactivate(child.go);
 			}
 		}
 
