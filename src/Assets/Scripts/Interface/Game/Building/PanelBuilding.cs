@@ -108,9 +108,11 @@ namespace Survival.Interface.Game.Building
             buildScript.Rotate();
         }
 
+        // nothing chosen (Remove before a building is picked from the bag): no count to show
         private void UpdateCount()
         {
-            txtCount.text = MyPlayer.instance.items.GetItemCountByTemplateId(item.itemId).ToString();
+            if (item != null)
+                txtCount.text = MyPlayer.instance.items.GetItemCountByTemplateId(item.itemId).ToString();
         }
     }
 }
