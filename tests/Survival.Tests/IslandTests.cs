@@ -1,5 +1,5 @@
-// The island's part of the game: a new game's start kit and save, Save & Exit from the settings, loading the slot back
-// (and the broken-file fallbacks), the world clock, and EventUILoaded once per scene set.
+// The island's part of the game: a new game's start kit and save, Save & Exit from the settings (a dead player's too), loading
+// the slot back (and the broken-file fallbacks), the world clock, and EventUILoaded once per scene set.
 using System;
 using System.Collections;
 using System.IO;
@@ -73,6 +73,18 @@ namespace Survival.Tests
 			Assert.False(Loaded("Island"));
 			var saved = Saved(2, data => ((Vector3)data.playerPosition - Walked).magnitude < 0.01f);
 			Assert.True(HasKit(saved));
+		}
+
+		[Fact]
+		public void ADeadPlayerLeavingTheIslandLeavesTheTimeRunning()
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddHP(-1000f);
+			Assert.Equal(0f, Time.timeScale);
+
+			SaveAndExit();
+
+			Assert.Equal(1f, Time.timeScale);
 		}
 
 		[Fact]

@@ -14,6 +14,9 @@ namespace Survival.Interface.Game.Die
 		void OnDestroy()
 		{
 			Events.instance.RemoveListener<EventPlayerDie>(PlayerDieListener);
+			// gone with the island while shown: the next scene's time runs
+			if (gameObject.activeSelf)
+				Time.timeScale = 1f;
 		}
 
 		void PlayerDieListener(EventPlayerDie arg)
