@@ -161,12 +161,13 @@ namespace Host
 			cells.dictResourcesCell = world.cellInfo.Select(info => new WorldCell { info = info, parent = cells.WorldObject }).ToArray();
 		}
 
-		// the ground (the Terrain layer) around the spawn point, and south of it a lake: its floor lower down, and the water's
-		// surface (a trigger on the Water layer) level with the shore
+		// the ground (the Terrain layer) around the spawn point, reaching 560 m north (far enough for the world's cells to unload
+		// and load again), and south of it a lake: its floor lower down, and the water's surface (a trigger on the Water layer)
+		// level with the shore
 		private static void BuildGround()
 		{
 			var spawn = GetSpawnPoint.GetPoint();
-			foreach (var (name, center, size) in new[] { ("Ground", new Vector3(0f, -50f, 55f), new Vector3(300f, 100f, 190f)),
+			foreach (var (name, center, size) in new[] { ("Ground", new Vector3(0f, -50f, 260f), new Vector3(300f, 100f, 600f)),
 				("LakeFloor", new Vector3(0f, -80f, -95f), new Vector3(300f, 100f, 110f)), ("Water", new Vector3(0f, 0f, -95f), new Vector3(300f, 0.01f, 110f)) })
 			{
 				var ground = Root(name, false, typeof(BoxCollider));

@@ -1,7 +1,8 @@
 // World play on the island, as the scenes' files hold it: the action and swim buttons, the bars' "+" buttons, the windows of
-// death, revive, building, bed and diving, and the map tab (UI_Game); the player's arrows in hand, the sky, the flyer's path
-// (Island); the bed and the torch (prefabs).
+// death, revive, building, bed and diving, the hit target's HP, and the map tab (UI_Game); the player's arrows in hand, the
+// sky, the flyer's path (Island); the bed and the torch (prefabs).
 using Survival.Building;
+using Survival.Interface.Game;
 using Survival.Interface.Game.AfterResurrect;
 using Survival.Interface.Game.Building;
 using Survival.Interface.Game.Die;
@@ -39,7 +40,7 @@ namespace Host
 			Button(sliders.panelAddStat, "BtnNo", sliders, "BtnAddStatNo");
 		}
 
-		// the windows of death and revive, build mode, the bed and diving
+		// the windows of death and revive, build mode, the bed and diving, and the hit target's HP
 		private static void BuildWorldPanels(SceneController controller, GameObject scene, JoystickController joystick)
 		{
 			// the death window's buttons call the island's SaveManager
@@ -66,6 +67,11 @@ namespace Host
 			// the HUD's build button goes into build mode before a building is chosen
 			controller.tutorialObject.bntbuild = Button(joystick.gameObject, "BtnBuildMode", building, "Show").gameObject;
 
+			// the HUD's name and HP of what the player hits, shown for a while after each hit
+			var target = Child<TargetHP>(joystick.gameObject, "TargetHP");
+			target.sliderHP = Child<Slider>(target.gameObject, "sliderHP");
+			target.textName = Child<Text>(target.gameObject, "textName");
+
 			var bed = Child<PanelSavePosition>(scene, "PanelSavePosition", false);
 			Button(bed.gameObject, "BtnSave", bed, "SaveClick");
 			Button(bed.gameObject, "BtnClose", bed, "CloseClick");
@@ -85,6 +91,9 @@ namespace Host
 			map.Bed = (RectTransform)Child(map.Content.gameObject, "Bed", false, typeof(Image)).transform;
 			map.Grave = (RectTransform)Child(map.Content.gameObject, "Grave", false, typeof(Image)).transform;
 			map.Zoom = Child<Slider>(map.gameObject, "Zoom");
+			// the whole map at its least, three times nearer at its most
+			map.Zoom.minValue = 1f;
+			map.Zoom.maxValue = 3f;
 			map.Zoom.value = 1f;
 			map.Zoom.onValueChanged.AddPersistentListener(map, "ZoomValueChange");
 			return map;

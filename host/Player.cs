@@ -186,6 +186,11 @@ namespace Host
 			{
 				return button.interactable ? " [button]" : " [button, off]";
 			}
+			// what takes a tap without a Button: an EventTrigger, a click trigger, a virtual button
+			if (gameObject.GetComponent<IPointerClickHandler>() != null)
+			{
+				return " [tap]";
+			}
 			var image = gameObject.GetComponent<Image>();
 			if (image != null && image.type == Image.Type.Filled)
 			{

@@ -1,5 +1,6 @@
-// World play, as the host gives it: gather and fight with the action button, the bow, animals that fight back, death and
-// revive, hunger and the bars' "+" buttons, diving, building and removing, the bed, the map and the weather.
+// World play, as the host gives it: gather and fight with the action button, the bow and the hit target's HP, animals that
+// fight back, death and revive, hunger and the bars' "+" buttons, diving, building and removing, the bed, the map and its
+// zoom, the world's cells unloading and loading, and the weather.
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -96,6 +97,7 @@ namespace Survival.Tests
 
 			Assert.Equal(9, Me.items.GetItemCountByTemplateId("Arrow"));
 			Assert.True(Me.animals.GetAnimal(lion.uniqueId, lion.typeId).hp < 150f);
+			Assert.Equal("Lion", Text("TargetHP/textName"));
 		}
 
 		[Fact]
@@ -185,6 +187,8 @@ namespace Survival.Tests
 		public void ATapInBuildModePicksAFirecampAndRemoveTakesItBack()
 		{
 			StartIsland(0, true);
+			// Remove before anything is chosen or picked does nothing
+			Tap("BtnBuildMode", "BtnRemove");
 			Me.AddItem("Firecamp", 1);
 			Build("Firecamp");
 			var fire = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings).transform;
@@ -220,16 +224,37 @@ namespace Survival.Tests
 		}
 
 		[Fact]
-		public void TheMapShowsTheBedAndNoGraveBeforeADeath()
+		public void TheMapShowsTheBedAndNoGraveBeforeADeathAndZoomsIn()
 		{
 			StartIsland(0, true);
 			Me.bedPosition = GetSpawnPoint.GetPoint();
 
 			Player.Do("tap", "BtnMap");
+			Player.Do("set", "Zoom 2");
 
 			var map = Player.Find("panelMap").transform;
 			Assert.True(map.Find("Content/Bed").gameObject.activeSelf);
 			Assert.False(map.Find("Content/Grave").gameObject.activeSelf);
+			Assert.Equal(2f, map.Find("Content").localScale.x);
+		}
+
+		[Fact]
+		public void TheStartCellUnloadsFarAwayAndLoadsAgainOnTheWayBack()
+		{
+			StartIsland(0, true);
+			var spawn = GetSpawnPoint.GetPoint();
+			// the least view distance, which unloads a cell 375 m away
+			Tap("BtnSettings", "toggleAutoDistance");
+			Player.Do("set", "sliderAutoDistance 0");
+			Tap("CloseButton");
+
+			UserControlPerson.instance.SetPosition(spawn + new Vector3(0f, 0f, 400f), Quaternion.identity);
+			EngineLoop.Run(2f);
+			Assert.DoesNotContain(Object.FindObjectsOfType<UniqueObject>(), o => o.name == "Bush");
+			UserControlPerson.instance.SetPosition(spawn, Quaternion.identity);
+			EngineLoop.Run(2f);
+
+			Assert.Contains(Object.FindObjectsOfType<UniqueObject>(), o => o.name == "Bush");
 		}
 
 		[Fact]
