@@ -128,6 +128,19 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void ABonusSaleGivesTheGoodWithItsAddedAmount()
+		{
+			NewGame(10, "sale_rope_bonus");
+
+			Tap("BtnShop", "Resources");
+			Assert.Equal("+5", Text("AddedItemCountText"));
+			Player.Do("tap", "btnBuy");
+
+			Assert.Equal(10, Count("Rope"));
+			Assert.Equal(5, ParseObjects.instance.shop.GetTemplate("shop_rope").items[0].amount);
+		}
+
+		[Fact]
 		public void AGoldBonusSaleGivesTheSameBonusOnEachPurchase()
 		{
 			NewGame(0, "sale_gold_bonus");

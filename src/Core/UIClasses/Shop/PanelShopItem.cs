@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Survival.Obritra;
 using Survival.Interface.Game.Sales;
 using UnityEngine;
@@ -111,7 +112,8 @@ namespace Survival.Interface.Game.Shop
             if (Balance.golds < amount)
                 return;
 
-            var bonus = EssencesBonusManager.Instance.CheckForBonus(template.items, template.money, template.pet,
+            var items = template.items.Select(i => new ShopTemplateActionsItems(i.name, i.amount + additional)).ToArray();
+            var bonus = EssencesBonusManager.Instance.CheckForBonus(items, template.money, template.pet,
     EssenceSourceEnum.shop);
 
             if (!CheckAddItem(template, additional))
