@@ -30,6 +30,7 @@ namespace Survival.Tests
 			Assert.NotEmpty(d.npcs.GetTemplateById(1017).drop_item);
 			Assert.All(Enum.GetValues<ShopItemType>(), t => Assert.NotEmpty(d.shop.GetTemplatesType(t)));
 			Assert.All(Enum.GetValues<ShopCategory>().Take(5), c => Assert.NotEmpty(d.shop.GetTemplatesType(ShopItemType.ITEM, c)));
+			Assert.Contains(d.shop.Templates, t => t.items.Length > 1);
 			Assert.Contains(d.shop.Templates, t => t.isNoAds);
 			Assert.All(new[] { Currency.GOLD, Currency.CRYSTAL_EGG }, c => Assert.NotEmpty(d.roulette.GetAwardType(c).daily));
 			Assert.Contains(d.Offers["auto_ads"].IndividualAutoOffers, o => o.Currency == Currency.ADS);

@@ -141,6 +141,20 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheInfoListsTheGoodsOfAnEntryOfMoreThanOne()
+		{
+			NewGame(0);
+
+			Tap("BtnShop", "Weapons");
+			Assert.False(Player.Find("btnInfo").GetComponent<Button>().interactable);
+			Tap("btnNext", "btnInfo");
+
+			Assert.Equal("Bow and arrows", Text("panelSelectItem/textName"));
+			Assert.Equal("Arrow", Text("panelShopItemIngredients/Content/Item_1/textName"));
+			Assert.Equal("10", Text("panelShopItemIngredients/Content/Item_1/textCount"));
+		}
+
+		[Fact]
 		public void AGoldBonusSaleGivesTheSameBonusOnEachPurchase()
 		{
 			NewGame(0, "sale_gold_bonus");
