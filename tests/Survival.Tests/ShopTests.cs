@@ -108,7 +108,19 @@ namespace Survival.Tests
 
 			Assert.True(Player.Find("TypeGold").GetComponent<Toggle>().isOn);
 			Assert.True(Shown("shopGold/Content/Item_0"));
-			Assert.Equal(0, Count("Egg"));
+			Assert.Equal(0, Balance.crystalEgg);
+		}
+
+		[Fact]
+		public void TheEggOfferGivesCrystalEggsForGold()
+		{
+			NewGame(200);
+
+			Player.Do("tap", "OfferButton");
+			Tap(Player.Find("PanelOffer").GetComponentsInChildren<OfferBox>().First(x => x.Name == "offer_eggs").name, "BuyOffer");
+
+			Assert.Equal(0, Balance.golds);
+			Assert.Equal(3, Balance.crystalEgg);
 		}
 
 		[Fact]
