@@ -31,6 +31,7 @@ namespace Survival.Tests
 			Assert.All(Enum.GetValues<ShopItemType>(), t => Assert.NotEmpty(d.shop.GetTemplatesType(t)));
 			Assert.All(Enum.GetValues<ShopCategory>().Take(5), c => Assert.NotEmpty(d.shop.GetTemplatesType(ShopItemType.ITEM, c)));
 			Assert.Contains(d.shop.Templates, t => t.items.Length > 1);
+			Assert.All(RecipeCollection.types, k => Assert.NotEmpty(d.recipes.GetRecipeTemplate("", k)));
 			Assert.Contains(d.shop.Templates, t => t.isNoAds);
 			Assert.All(new[] { Currency.GOLD, Currency.CRYSTAL_EGG }, c => Assert.NotEmpty(d.roulette.GetAwardType(c).daily));
 			Assert.Contains(d.Offers["auto_ads"].IndividualAutoOffers, o => o.Currency == Currency.ADS);
