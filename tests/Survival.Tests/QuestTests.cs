@@ -157,6 +157,20 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void AQuestClaimedFromTheTaskTabShowsThereAsStartedAgain()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			PlayQuest001();
+			EatBerry();
+			Player.Do("wait", "2");
+
+			Tap("BtnInventory", "TabTask", "panelTask/Quest_quest_009", "claimButton");
+
+			Assert.Equal("Berries 0%", Text("panelTask/Quest_quest_009"));
+		}
+
+		[Fact]
 		public void ATimedQuestFailsWhenItsTimeIsUp()
 		{
 			StartIsland(0, true);

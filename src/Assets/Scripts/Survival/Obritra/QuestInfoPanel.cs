@@ -102,6 +102,7 @@ namespace Survival.Obritra
 			ObritraChecker.Instance.ClaimReward(_obritra);
 			Hide();
 			SceneQuest.Instance.MenuQuest.UpdateQuestScroll();
+			ObritraChecker.Instance.Panel.UpdateQuestScroll();
 
 			if (MyPlayer.instance.tutorial.AppleQuestTutorialStep == AppleQuestTutorialStep.ClaimReward)
 				SceneTutorial.instance.tutorialController.NextStepQuest();
