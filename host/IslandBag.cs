@@ -126,7 +126,7 @@ namespace Host
 			var buy = craft.craftBuyItem = Child<PanelCraftBuyItem>(craft.gameObject, "panelBuyItem", false);
 			buy.btnBuyItem = Button(buy.gameObject, "btnBuyItem", buy, "BuyItem").gameObject;
 			buy.btnAddGold = Button(buy.gameObject, "btnAddGold", buy, "AddGold").gameObject;
-			buy.textMoreGold = Label(buy.gameObject, "textMoreGold", "").gameObject;
+			buy.textMoreGold = Label(buy.gameObject, "textMoreGold", Localization.GetText("#NotEnoughGold")).gameObject;
 			Button(buy.gameObject, "btnClose", buy, "Hide");
 			// the chosen recipe's product, and the note when it needs a craft place
 			var info = craft.craftRecipeInfo = Child<PanelCraftRecipeInfo>(craft.gameObject, "RecipeInfo");

@@ -150,6 +150,16 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheCraftTabsBuyPanelSaysWhenTheGoldIsShort()
+		{
+			StartIsland(0, true);
+
+			Tap("BtnCraft", "Weapon", "Ingredients/List/Item_2/BtnBuy");
+
+			Assert.Equal(Localization.GetText("#NotEnoughGold"), Shown<Text>("panelBuyItem/textMoreGold").text);
+		}
+
+		[Fact]
 		public void ThingsArePutIntoAChestAndTakenBack()
 		{
 			StartIsland(0, true);
