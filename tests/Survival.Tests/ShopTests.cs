@@ -108,7 +108,19 @@ namespace Survival.Tests
 
 			Assert.True(Player.Find("TypeGold").GetComponent<Toggle>().isOn);
 			Assert.True(Shown("shopGold/Content/Item_0"));
-			Assert.Equal(0, Count("Egg"));
+			Assert.Equal(0, Balance.crystalEgg);
+		}
+
+		[Fact]
+		public void TheEggOfferGivesCrystalEggsForGold()
+		{
+			NewGame(200);
+
+			Player.Do("tap", "OfferButton");
+			Tap(Player.Find("PanelOffer").GetComponentsInChildren<OfferBox>().First(x => x.Name == "offer_eggs").name, "BuyOffer");
+
+			Assert.Equal(0, Balance.golds);
+			Assert.Equal(3, Balance.crystalEgg);
 		}
 
 		[Fact]
@@ -125,6 +137,33 @@ namespace Survival.Tests
 
 			Assert.Equal(5, Balance.golds);
 			Assert.Equal(1, Count("Bow"));
+		}
+
+		[Fact]
+		public void ABonusSaleGivesTheGoodWithItsAddedAmount()
+		{
+			NewGame(10, "sale_rope_bonus");
+
+			Tap("BtnShop", "Resources");
+			Assert.Equal("+5", Text("AddedItemCountText"));
+			Player.Do("tap", "btnBuy");
+
+			Assert.Equal(10, Count("Rope"));
+			Assert.Equal(5, ParseObjects.instance.shop.GetTemplate("shop_rope").items[0].amount);
+		}
+
+		[Fact]
+		public void TheInfoListsTheGoodsOfAnEntryOfMoreThanOne()
+		{
+			NewGame(0);
+
+			Tap("BtnShop", "Weapons");
+			Assert.False(Player.Find("btnInfo").GetComponent<Button>().interactable);
+			Tap("btnNext", "btnInfo");
+
+			Assert.Equal("Bow and arrows", Text("panelSelectItem/textName"));
+			Assert.Equal("Arrow", Text("panelShopItemIngredients/Content/Item_1/textName"));
+			Assert.Equal("10", Text("panelShopItemIngredients/Content/Item_1/textCount"));
 		}
 
 		[Fact]
