@@ -243,6 +243,25 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void ALitopternaCalledAfterOneWasHuntedCarriesThePlayerToo()
+		{
+			StartIsland(0, true);
+			var wild = Object.FindObjectsOfType<AnimalObject>().First(animal => animal.name == "Litopterna");
+			wild.DespawnObject(); // hunted: it falls, and its body goes back to the pool
+			EngineLoop.Run(11f);
+			Tame("Litopterna");
+			MyPlayer.instance.petCollection.CallPet("Litopterna", NPCColorEnum.NORMAL);
+			EngineLoop.Run(1f);
+			Assert.Same(wild.gameObject, PetInWorld);
+
+			Player.Do("tap", "btnSaddle");
+			var start = PetInWorld.transform.position;
+			Player.Do("hold", "panelController 0 100 2");
+
+			Assert.InRange(Vector3.Distance(start, PetInWorld.transform.position), 20f, 45f);
+		}
+
+		[Fact]
 		public void TheModeButtonCyclesAndAnAggressivePetAttacksAnAnimalNearby()
 		{
 			StartIsland(0, true);

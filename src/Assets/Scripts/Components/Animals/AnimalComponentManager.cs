@@ -39,7 +39,7 @@ public class AnimalComponentManager : MonoBehaviour
         this.SetTargets(NPC_TARGETS);
     }
 
-    // AnimalObject.Start then gives the pet its template
+    // AnimalObject.Start then gives the pet its template; a pooled animal that has started (a wild one, dead and despawned) gets it here
     public PetController SetPet()
     {
         base.gameObject.tag = "PlayerPet";
@@ -54,6 +54,11 @@ public class AnimalComponentManager : MonoBehaviour
             pet = base.gameObject.AddComponent<PetController>();
         }
         pet.componentManager = this;
+        AnimalObject animal = base.GetComponent<AnimalObject>();
+        if (animal.template != null)
+        {
+            pet.SetTemplate(animal.template);
+        }
         this.SetTargets(PET_TARGETS);
         return pet;
     }
