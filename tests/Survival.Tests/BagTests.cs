@@ -166,7 +166,7 @@ namespace Survival.Tests
 
 			Tap("BtnCraft", "Weapon", "Ingredients/List/Item_2/BtnBuy");
 
-			Assert.Equal(Localization.GetText("#NotEnoughGold"), Shown<Text>("panelBuyItem/textMoreGold").text);
+			Assert.Equal(Localization.GetText("#NotEnoughGold"), Text("panelBuyItem/textMoreGold"));
 		}
 
 		[Fact]
