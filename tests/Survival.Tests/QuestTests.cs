@@ -89,7 +89,8 @@ namespace Survival.Tests
 			Player.Do("wait", "2");
 		}
 
-		// the Litopterna hunted with a sword from the bag: the player stands before it, swinging, until it falls
+		// the Litopterna hunted with a sword from the bag: the player stands before it, swinging, until it falls (the hunt
+		// tutorial moves on; a kill alone may be the Lion's, come up between them)
 		private static void HuntLitopterna()
 		{
 			MyPlayer.instance.AddItem("CrystallSword", 1);
@@ -97,7 +98,7 @@ namespace Survival.Tests
 			Tap(Cell("CrystallSword"), "btnUse", "CloseButton");
 			Player.Do("wait", "1");
 			var litopterna = Object.FindObjectsOfType<UniqueObject>().First(o => o.name == "Litopterna").transform;
-			for (var swings = 0; swings < 10 && MyPlayer.instance.statistic.Kills == 0; swings++)
+			for (var swings = 0; swings < 20 && MyPlayer.instance.tutorial.HuntQuestTutorialStep == HuntQuestTutorialStep.Progress; swings++)
 			{
 				UserControlPerson.instance.SetPosition(litopterna.position + new Vector3(0f, 0f, -1.5f), Quaternion.identity);
 				Player.Do("hold", "btnAction 0 0 1");
