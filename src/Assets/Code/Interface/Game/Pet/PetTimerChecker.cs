@@ -12,6 +12,8 @@ namespace Survival.Interface.Game.Pet
 
         public PetResurrectionTimersCollection Timers;
 
+        private IDisposable _interval;
+
         private void LoarTimers()
         {
             Timers = ParseObjects.instance.TimerResPetCollection;
@@ -109,7 +111,7 @@ namespace Survival.Interface.Game.Pet
         public void Awake()
         {
             LoarTimers();
-            Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale).Subscribe(x => CheckTimers());
+            _interval = Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale).Subscribe(x => CheckTimers());
         }
 
         void OnEnable()
@@ -119,6 +121,12 @@ namespace Survival.Interface.Game.Pet
 
         void OnDisable()
         {
+            Events.instance.RemoveListener<EventTamePetDie>(AddTimer);
+        }
+
+        void OnDestroy()
+        {
+            _interval.Dispose();
         }
 
         private void Save()
