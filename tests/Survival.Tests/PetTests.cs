@@ -282,6 +282,98 @@ namespace Survival.Tests
 			Assert.Equal(PlayerPetType.GUARD, Pet.type);
 		}
 
+		[Fact]
+		public void AnUnderwaterPetHitsATargetWithinItsDoubledRange()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+			Pet.template.tame.canUnderwater = true; // as a swimmer's tame says (the data holds none)
+			var pet = PetInWorld.GetComponent<PetController>();
+			var lion = Object.FindObjectsOfType<NPCAnimalController>().First(animal => animal.name == "Lion");
+			lion.transform.position = pet.transform.position + new Vector3(2.5f, 0f, 0f);
+			pet.TargetObject = lion.transform;
+
+			pet.OnAttackStart();
+			pet.OnAttack();
+
+			Assert.True(MyPlayer.instance.animals.GetAnimal(lion.animalObject.uniqueId, 1002).hp < 150f);
+		}
+
+		[Fact]
+		public void AnAnimalSwimmingAtThePlayerStopsTurningWhenItIsDisabled()
+		{
+			StartIsland(0, true);
+			var lion = Object.FindObjectsOfType<NPCAnimalController>().First(animal => animal.name == "Lion");
+			lion.animalObject.template.tame.canUnderwater = true; // as a swimmer's tame says (the data holds none)
+			UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint() + new Vector3(0f, -20f, -60f), Quaternion.identity); // in the lake
+			lion.transform.position = UserControlPerson.instance.position + new Vector3(8f, 0f, 0f);
+			lion.transform.rotation = Quaternion.identity;
+			for (var frames = 0; frames < 500 && lion.transform.rotation.Equals(Quaternion.identity); frames++)
+			{
+				EngineLoop.Step();
+			}
+			Assert.True(UserControlPerson.instance.m_Character.inWater);
+
+			lion.gameObject.SetActive(false);
+			var turned = lion.transform.rotation;
+			EngineLoop.Run(1f);
+
+			Assert.Equal(turned, lion.transform.rotation);
+		}
+
+		[Fact]
+		public void AnNPCWithoutATameElementIsNotTamable()
+		{
+			var npcs = new NPCCollection { NPCs = new[] { new NPCTemplate { name = "Wolf" }, new NPCTemplate { name = "Galimim", tame = new NPCTemplateTame { item = "Egg" } } } };
+
+			Assert.Equal("Galimim", Assert.Single(npcs.GetTame()).name);
+		}
+
+		[Fact]
+		public void ASaveWithoutAPetLoadedOverACalledOneLeavesNoPetInTheWorld()
+		{
+			StartIsland(0, true);
+			CallGalimim();
+
+			MyPlayer.instance.pet = new PlayerPet(); // as MyPlayer.Load takes the save's pet
+			MyPlayer.instance.pet.Load();
+
+			Assert.Null(PetInWorld);
+			Assert.Null(SceneIsland.instance.tameManager.petController);
+		}
+
+		[Fact]
+		public void AMissingBalanceFileIsWrittenAndRead()
+		{
+			var balance = Survival.Save.PetsData.LoadFromPersistentData(Application.persistentDataPath + "/data");
+
+			Assert.Equal(0f, balance.Golds);
+			Assert.True(System.IO.File.Exists(dataFolder + "/data/balance.xml"));
+		}
+
+		[Fact]
+		public void APetWithoutATemplateIsNotCalled()
+		{
+			StartIsland(0, true);
+
+			Pet.SetPet("Nothing", NPCColorEnum.NORMAL, 100f, UserControlPerson.instance.position, Quaternion.identity);
+
+			Assert.False(Pet.IsInit);
+			Assert.Null(PetInWorld);
+		}
+
+		[Fact]
+		public void APetsBodyBackInTheWildGetsAnAnimalController()
+		{
+			StartIsland(0, true);
+			var body = Object.FindObjectsOfType<AnimalObject>().First(animal => animal.name == "Lion").GetComponent<AnimalComponentManager>();
+			body.SetPet();
+
+			body.SetNPC();
+
+			Assert.Same(body, body.GetComponent<NPCAnimalController>().componentManager);
+		}
+
 		[Theory]
 		[InlineData(50f, 1, true)]
 		[InlineData(50f, 0, false)]

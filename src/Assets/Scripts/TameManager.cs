@@ -27,6 +27,8 @@ public class TameManager : MonoBehaviour
         if (Pet != null)
         {
             PullObjects.Return(Pet, true);
+            Pet = null;
+            petController = null;
         }
        
         if (MyPlayer.instance.pet.id == 0)

@@ -33,7 +33,7 @@ public class NPCCollection
         var result = new List<NPCTemplate>();
         foreach (var npc in NPCs)
         {
-            if (npc.tame != null)
+            if (npc.tame.item != null)
             {
                 result.Add(npc);
             }

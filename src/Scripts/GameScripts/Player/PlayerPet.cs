@@ -46,7 +46,8 @@ public class PlayerPet
         }
 
         template = ParseObjects.instance.npcs.GetTemplateByName(name);
-
+        if (template == null)
+            return;
 
         //расчет позиции
         LayerMask mask =
@@ -81,9 +82,6 @@ public class PlayerPet
         this.color = color;
 
         //проверка локации
-        if (template == null)
-            return;
-
         if (UserControlPerson.instance.m_Character.inWater &&
             !template.tame.canUnderwater &&
             !template.tame.canBottom)
@@ -115,10 +113,10 @@ public class PlayerPet
         NavMeshHit hitnav;
         for (int a = 0; a < 10; a++)
         {
-            Vector3 pos = position + MyUtils.GetRandomPoint(sq, (sq) * 4);
+            Vector3 pos = a == 0 ? this.position : position + MyUtils.GetRandomPoint(sq, (sq) * 4);
 
             var nav = NavMesh.SamplePosition(
-                this.position,
+                pos,
                 out hitnav,
                 template.properties.spawn_radius,
                 -1);

@@ -32,10 +32,11 @@ public class AnimalComponentManager : MonoBehaviour
             DestroyImmediate(pet);
         }
         AnimalController controller = base.GetComponent<AnimalController>();
-        if (controller != null)
+        if (controller == null)
         {
-            controller.componentManager = this;
+            controller = base.gameObject.AddComponent<NPCAnimalController>();
         }
+        controller.componentManager = this;
         this.SetTargets(NPC_TARGETS);
     }
 

@@ -116,6 +116,7 @@ public class AnimalController : MonoBehaviour
 
     public virtual void OnDisable()
     {
+        _disposable.Clear();
     }
 
     protected virtual void WalkToTarget(float mulSpeed = 1f)
@@ -379,6 +380,7 @@ public class AnimalController : MonoBehaviour
         this.isDie = true;
         this.state = AnimalController.AnimalState.DIE;
         this.transform.DOPause();
+        _disposable.Clear();
         this.ResetPath();
         this.animator.SetDie();
         this.animator.UpdateAnimator();

@@ -226,7 +226,11 @@ public class PetController : AnimalController
         if (TargetObject != null)
         {
             dist = (TargetObject.transform.position - transform.position).sqrMagnitude;
-            if (dist <= stoppingDistanceSqr)
+            float stoppingDistance = stoppingDistanceSqr;
+            if (template.tame.canUnderwater)
+                stoppingDistance *= 2;
+
+            if (dist <= stoppingDistance)
             {
                 MusicController.instance.SetMusicTypeBATTLE();
                 MyPlayer.instance.Attack(TargetObject, template.stats.attack * ATTACK_SPEED, string.Empty, template.name);

@@ -16,10 +16,10 @@ namespace Survival.Save
 
         private static void NewTestCollections(string path)
 		{
-            PetsData collection = new PetsData();
+            BalanceDataCollection collection = new BalanceDataCollection();
 
-            XmlSerializer serializer = new XmlSerializer(typeof(BalanceDataCollection), new XmlRootAttribute("pets_data"));
-            TextWriter writer = new StreamWriter(path + "/pets_data.xml", false);
+            XmlSerializer serializer = new XmlSerializer(typeof(BalanceDataCollection), new XmlRootAttribute("balance"));
+            TextWriter writer = new StreamWriter(path, false);
             serializer.Serialize(writer, collection);
             writer.Close();
         }
