@@ -37,7 +37,7 @@ public class PlayerSkillsEnable : MonoBehaviour
     {
         int index = (int)res.skill;
 
-        if (index < charge.Length)
+        if (index < particles.Length)
         {
             particles[index].Play();
         }

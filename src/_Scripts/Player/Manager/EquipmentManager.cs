@@ -43,7 +43,7 @@ public class EquipmentManager : MonoBehaviour
                 SwitchWeaponEqipItem (unequipedItem);
             }
         }
-        if (unequipedItem == null && equipedItem != null) {
+        else if (unequipedItem == null && equipedItem != null) {
             SwitchWeaponEqipItem (equipedItem);
         } 
         if( unequipedItem != null && equipedItem == null) {
