@@ -279,6 +279,10 @@ namespace Host
 			// behind the HUD, the screen a swipe turns the camera on (sized by the UI canvas)
 			var swipe = controller.panelOnPointerEvent = Child<PanelOnPointerEvent>(scene, "panelOnPointerEvent");
 			swipe.toucheInputDeltaMy = new ToucheInputDelta { mainCanvas = (RectTransform)scene.transform };
+			// the tutorial's pointer to its target, on the screen's canvas, and the sprite it shows over a target in view
+			var target = controller.targetUI = Child<TargetUI>(scene, "targetUI");
+			target.mainCanvas = (RectTransform)scene.transform;
+			target.AxeTargetPrefab = Prefab("AxeTarget", typeof(SpriteRenderer));
 			var hud = Child(scene, "panelController", false, typeof(PanelController), typeof(JoystickController));
 			// the stick's knob: the tutorial shows it once the player may walk
 			shown.panelJoystick = Child<Image>(hud, "stick").gameObject;

@@ -73,6 +73,23 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void ATargetLeftBehindTheCameraIsShownByTheMarker()
+		{
+			StartIsland(0, true);
+			var target = SceneController.instance.targetUI;
+			// as the tutorial's search points at a tree ahead
+			target.SetTargetPosition(Position + new Vector3(0f, 10f, 40f), TargetUI.TargetAnimationType.Axe);
+			EngineLoop.Run(0.5f);
+			Assert.False(target.marker.gameObject.activeSelf);
+
+			UserControlPerson.instance.SetPosition(Position + new Vector3(0f, 0f, 80f), Quaternion.identity);
+			EngineLoop.Run(0.5f);
+
+			Assert.True(target.marker.gameObject.activeSelf);
+			Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), sprite => sprite.name == "AxeTarget(Clone)" && sprite.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
 		public void TwoLinksInARowBothOpen()
 		{
 			StartIsland(0, true);

@@ -144,6 +144,19 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void TheWorldClockStandsWhileInTheMenu()
+		{
+			StartIsland(0, true);
+			var time = MyPlayer.instance.statistic.time;
+
+			// as the menu sets it when it shows
+			MyPlayer.instance.inMenu = true;
+			EngineLoop.Run(3f);
+
+			Assert.Equal(time, MyPlayer.instance.statistic.time);
+		}
+
+		[Fact]
 		public void TheIslandsScenesRaiseEventUILoadedOnce()
 		{
 			var raised = 0;

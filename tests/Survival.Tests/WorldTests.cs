@@ -4,6 +4,7 @@
 using System.Linq;
 using Host;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Survival.Tests
@@ -101,6 +102,70 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void ABowShootsNoArrowThatThePoolHasNoBulletFor()
+		{
+			StartIsland(0, true);
+			Equip("Bow");
+			Equip("Arrow");
+			Player.Do("tap", "btnAction");
+			EngineLoop.Run(1f);
+			// the pool has no bullet left for the arrows
+			PullObjects.instance.child["Arrow"].Clear();
+			PullObjects.instance.loadPrefab["Arrow"] = null;
+
+			Player.Do("tap", "btnAction");
+			EngineLoop.Run(1f);
+
+			Assert.Equal(9, Count("Arrow"));
+		}
+
+		[Fact]
+		public void TheAutoTargetTakesNoBushBehindThePlayer()
+		{
+			StartIsland(0, true);
+			var bush = Nearest("Bush");
+			UserControlPerson.instance.SetPosition(bush.position + new Vector3(0f, 0f, -1.5f), Quaternion.LookRotation(new Vector3(0f, 0f, -1f)));
+			EngineLoop.Run(0.3f);
+
+			Player.Do("tap", "btnAction");
+			EngineLoop.Run(1f);
+
+			Assert.Equal(0, Count("Leaf"));
+		}
+
+		[Fact]
+		public void ABushPointedAtAfterABoxOfDroppedItemsIsGathered()
+		{
+			StartIsland(0, true);
+			var bush = Nearest("Bush");
+			// berries dropped 6 m west of the bush: the auto target takes their box
+			UserControlPerson.instance.SetPosition(bush.position + new Vector3(-6f, 0f, -1.5f), Quaternion.identity);
+			EngineLoop.Run(0.3f);
+			Tap("BtnInventory", "Item_0_0", "btnDrop", "CloseButton");
+			UserControlPerson.instance.SetPosition(bush.position + new Vector3(-1.5f, 0f, -1f), Quaternion.identity);
+			EngineLoop.Run(0.3f);
+			// a finger on the bush, beside the player as the camera sees it
+			var finger = new PointerEventData(null) { position = Camera.main.WorldToScreenPoint(bush.position + Vector3.up * 0.2f) };
+			SceneController.instance.panelInteraction.OnPointerDown(finger);
+
+			Player.Do("tap", "btnAction");
+			EngineLoop.Run(1f);
+
+			Assert.True(Count("Leaf") > 0);
+		}
+
+		[Fact]
+		public void AnArmoursStatOfAtMostOneCountsWhenWorn()
+		{
+			StartIsland(0, true);
+			ParseObjects.instance.items.GetTemplate("LeafArmor").stats = new[] { new ItemStat { name = StatEnum.DEFENSE, value = 0.5f } };
+
+			Equip("LeafArmor");
+
+			Assert.Equal(0.5f, Stat(StatEnum.DEFENSE));
+		}
+
+		[Fact]
 		public void TheLionKillsThePlayerOnceAndAVideoRevivesHim()
 		{
 			MyAppodeal.instance.Init();
@@ -158,6 +223,23 @@ namespace Survival.Tests
 			Assert.True(Stat(StatEnum.HP) < Stat(StatEnum.MAX_HP));
 		}
 
+		[Fact]
+		public void SurfacingAtMediumQualityBringsBackTheFog()
+		{
+			StartIsland(0, true);
+			Tap("BtnSettings");
+			Player.Do("set", "dropdownQuality 1");
+			Tap("CloseButton");
+			var fog = (RenderSettings.fogColor, RenderSettings.fogDensity, RenderSettings.fogMode);
+			UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint() + new Vector3(0f, 0f, -60f), Quaternion.identity);
+			EngineLoop.Run(1f);
+
+			Player.Do("hold", "BtnMoveDown 0 0 3");
+			Player.Do("hold", "BtnMoveUp 0 0 5");
+
+			Assert.Equal(fog, (RenderSettings.fogColor, RenderSettings.fogDensity, RenderSettings.fogMode));
+		}
+
 		// build mode as the bag's Use opens it
 		private static void Build(string item)
 		{
@@ -202,6 +284,27 @@ namespace Survival.Tests
 
 			Assert.Empty(SceneIsland.instance.spawnBuildingController.buildings);
 			Assert.Equal(2, Me.items.GetItemCountByTemplateId("Firecamp"));
+		}
+
+		[Fact]
+		public void ABedOnTheIdOfARemovedFirecampOutlastsTheFirecampsTime()
+		{
+			StartIsland(0, true);
+			Me.AddItem("Firecamp", 1);
+			Build("Firecamp");
+			var fire = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings).transform;
+			SceneController.instance.panelBuilding.Show(Me.items.GetItemWithName("Firecamp"));
+			UserControlPerson.instance.SetPosition(fire.position + new Vector3(26.3f, 0f, -0.9f), Quaternion.identity);
+			EngineLoop.Run(1f);
+			Tap("panelOnPointerEvent", "BtnRemove", "PanelBuilding/BtnClose");
+			Build("Bed");
+			var bed = Assert.Single(SceneIsland.instance.spawnBuildingController.buildings);
+
+			Me.statistic.AddTime(600);
+			EngineLoop.Run(5.5f);
+
+			Assert.Same(bed, Assert.Single(SceneIsland.instance.spawnBuildingController.buildings));
+			Assert.True(bed.gameObject.activeInHierarchy);
 		}
 
 		[Fact]

@@ -83,9 +83,6 @@ public class ShootController : MonoBehaviour
         {
             return;
         }
-        isShoot = true;
-        arrowPlayer.gameObject.SetActive(true);
-
         bulletObj = PullObjects.Get(quiver.itemInfo.itemName);
 
         if (bulletObj == null)
@@ -97,6 +94,8 @@ public class ShootController : MonoBehaviour
         {
             return;
         }
+        isShoot = true;
+        arrowPlayer.gameObject.SetActive(true);
     }
 
     public void ShootEvent()

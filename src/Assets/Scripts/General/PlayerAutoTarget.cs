@@ -84,7 +84,7 @@ public class PlayerAutoTarget : MonoBehaviour
         }
         
         var minDistance = float.MaxValue;
-        var index = 0;
+        var index = -1;
         for (var i = 0; i < Resources.Count; i++)
         {
             if (Resources[i] == null || !Resources[i].gameObject.activeSelf)
@@ -103,7 +103,7 @@ public class PlayerAutoTarget : MonoBehaviour
             }
         }
 
-        return Resources.Count > 0 ? Resources[index] : null;
+        return index >= 0 ? Resources[index] : null;
     }
 
     public void RemoveResource(Transform resource)

@@ -90,6 +90,13 @@ public class TargetUI : MonoBehaviour
 
         if (Behind(targetPosition))
         {
+            if (_lastRoutine != null)
+            {
+                StopCoroutine(_lastRoutine);
+                _lastRoutine = null;
+            }
+            _axeTarget.gameObject.SetActive(false);
+            marker.gameObject.SetActive(true);
             textParentAngle = -90;
             screenPos = -screenPos;
             if (_camera.transform.position.y > targetPosition.y)

@@ -21,6 +21,7 @@ public class UniqueObject : MonoBehaviour
     public virtual void SpawnObject()
     {
         gameObject.SetActive(true);
+        SetCollider(true);
     }
 
     public virtual void DespawnObject()

@@ -212,7 +212,7 @@ public class PlayerStats
     {
         if (!dict.ContainsKey(name))
         {
-            dict.Add(name, 0);
+            dict.Add(name, Mathf.Abs(value) <= 1 ? 1 : 0);
         }
         dict[name] = Mathf.Abs(value) <= 1 ? 
             dict[name] * value 

@@ -31,7 +31,7 @@ public class MyPlayer {
     public PlayerStatistic statistic;
 
     List<int> pullItemId = new List<int>();
-    bool _inMenu = true;
+    bool _inMenu = false;
 
     public EnumInteractionAction actionType;
 
@@ -66,7 +66,7 @@ public class MyPlayer {
 
     public bool inMenu {
         get {
-            return false;
+            return _inMenu;
         }
         set {
             _inMenu = value;

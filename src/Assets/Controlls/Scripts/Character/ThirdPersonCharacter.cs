@@ -79,6 +79,7 @@ using UnityStandardAssets.ImageEffects;
      private float swimAngle;
      private bool _toWaterLineAnimation;
      private bool _weaponDisabled;
+     private bool _defaultFog;
      private Color _defaultFogColor;
      private float _defaultFogDensity;
      private float _defaultFogStartDistance;
@@ -269,12 +270,13 @@ using UnityStandardAssets.ImageEffects;
      public void AddUnderwaterEffect() {
          if (isFog == false) {
              SceneController.instance.UnderwaterPanel.SetUnderwaterEffect(true);
+             _defaultFog = RenderSettings.fog;
+             _defaultFogColor = RenderSettings.fogColor;
+             _defaultFogDensity = RenderSettings.fogDensity;
+             _defaultFogStartDistance = RenderSettings.fogStartDistance;
+             _defaultFogMode = RenderSettings.fogMode;
              if(MyGameManager.qualityLevel > 1)
              {
-                 _defaultFogColor = RenderSettings.fogColor;
-                 _defaultFogDensity = RenderSettings.fogDensity;
-                 _defaultFogStartDistance = RenderSettings.fogStartDistance;
-                 _defaultFogMode = RenderSettings.fogMode;
                  RenderSettings.fog = true;
                  RenderSettings.fogColor = new Color(0f, 0.4f, 0.5f, 0.2f);
                  RenderSettings.fogDensity = 0.005f;
@@ -293,6 +295,7 @@ using UnityStandardAssets.ImageEffects;
              }
              SceneIsland.instance.averageFPS.cameraClipLayer.DefaultClipLayer();
              
+             RenderSettings.fog = _defaultFog;
              RenderSettings.fogColor = _defaultFogColor;
              RenderSettings.fogDensity = _defaultFogDensity;
              RenderSettings.fogStartDistance = _defaultFogStartDistance;

@@ -239,6 +239,7 @@ public class PanelInteraction : MonoBehaviour
 		{
 			return false;
 		}
+		dropboxController = null;
 		switch (_selectResource.type)
 		{
 		default:
