@@ -17,8 +17,8 @@ public class MyMusic : MonoBehaviour
 			if (_instance == null || _instance.gameObject == null)
 			{
 			
-				musics = new Hashtable();
-				musicsResume = new List<MyMusic>();
+				musics = musics ?? new Hashtable();
+				musicsResume = musicsResume ?? new List<MyMusic>();
 				_instance = FindObjectOfType<MyMusic>();
 			}
 	

@@ -71,7 +71,10 @@ public class MySound : MonoBehaviour
 		{
 			audio.clip = value;
 			
-			multipleSounds[multipleSounds.Count-1] = audio.clip;
+			if (multipleSounds.Count > 0)
+				multipleSounds[multipleSounds.Count-1] = audio.clip;
+			else
+				multipleSounds.Add(audio.clip);
 		}
 	}
 	
@@ -119,6 +122,8 @@ public class MySound : MonoBehaviour
 	public void playArray(int index, float delay = 0.0f)
 	{
 		audio.volume = _volume * localVolume;
+		if (multipleSounds.Count <= 0)
+			return;
 		if (index < 0 || index > multipleSounds.Count-1)
 			index = multipleSounds.Count-1;
 		audio.clip = multipleSounds[index];

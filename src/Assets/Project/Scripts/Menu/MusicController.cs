@@ -34,7 +34,7 @@ public class MusicController : MonoBehaviour
 	{
 		foreach (var item in musics)
 		{
-			if (inTime (0, item.start, item.end))
+			if (inTime (TOD_Sky.Instance.Cycle.Hour, item.start, item.end))
 			{
 				item.Play ();
 			}
@@ -68,7 +68,7 @@ public class MusicController : MonoBehaviour
 		}
 		else
 		{ //если есть пересечение , начал до
-			return (time <= timeStart && time >= timeEnd);
+			return (time >= timeStart || time <= timeEnd);
 		}
 	}
 }
@@ -155,6 +155,7 @@ public class BackMusic
 
 		MyMusic clip = clips [selectTrack];
 
+		clip.audio.DOKill ();
 		clip.play ();
 
 		clip
@@ -170,9 +171,10 @@ public class BackMusic
 		}
 
 		isPlaying = false;
-		clips [selectTrack].audio.DOFade (0, 1).OnComplete (() =>
+		MyMusic clip = clips [selectTrack];
+		clip.audio.DOFade (0, 1).OnComplete (() =>
 		{
-			clips [selectTrack].stop ();
+			clip.stop ();
 		});
 	}
 }
