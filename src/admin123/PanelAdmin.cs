@@ -309,7 +309,7 @@ public class PanelAdmin : MonoBehaviour
 	{
 		string time = timeInputField.text;
 		time = time.Replace(",", ".");
-		float count = float.Parse(time);
+		float count = float.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
 		TOD_Sky.Instance.Cycle.Hour = count;
 	}
 	#endregion
@@ -407,7 +407,7 @@ public class PanelAdmin : MonoBehaviour
 
 	public void BtnAddPet()
 	{
-		NPCTemplate npc = ParseObjects.instance.npcs.NPCs[petDropDown.value];
+		NPCTemplate npc = ParseObjects.instance.npcs.GetTame()[petDropDown.value];
 		if (npc == null)
 		{
 			return;

@@ -67,9 +67,10 @@ namespace Survival
             bool success = false;
             try
             {
-                XmlReader xmlReader = XmlReader.Create(path);
-                serializer.Deserialize(xmlReader);
-                xmlReader.Close();
+                using (XmlReader xmlReader = XmlReader.Create(path))
+                {
+                    serializer.Deserialize(xmlReader);
+                }
                 success = true;
             }
             catch 

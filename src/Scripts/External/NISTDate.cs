@@ -77,7 +77,7 @@ public class NISTDate : MonoBehaviour
 			//**UTC** time
 			DateTime networkDateTime = (new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc)).AddMilliseconds((long)milliseconds);
 
-			return networkDateTime.ToLocalTime();
+			return networkDateTime;
 		}
 		catch
 		{

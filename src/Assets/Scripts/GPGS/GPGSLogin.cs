@@ -764,12 +764,12 @@ public class GPGSLogin : MonoBehaviour {
 							TameAnimals = 1;
 						break;
 					case "ACHIEVEMENT_COLLECTOR_ID":
-						Progress = (int)(item.percentCompleted/100)*5;
+						Progress = Mathf.RoundToInt((float)item.percentCompleted/100*5);
 						if (TameAnimals < Progress)
 							TameAnimals = Progress;
 						break;
 					case "ACHIEVEMENT_DINOSAURS_LIKE_ME_ID":
-						Progress = (int)(item.percentCompleted/100)*15;
+						Progress = Mathf.RoundToInt((float)item.percentCompleted/100*15);
 						if (TameAnimalsId < Progress)
 							TameAnimalsId = Progress;
 						break;
