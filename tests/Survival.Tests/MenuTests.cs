@@ -131,6 +131,22 @@ namespace Survival.Tests
 			Assert.Equal(Localization.GetText("#FileLoadErrorMessage"), Player.Find("PanelBigSystemMsg").GetComponent<PanelBigSystemMsg>().textMsg.text);
 		}
 
+		// a truncated timers file: the game falls back to a new one and leaves the file closed, so that a save may replace it
+		[Fact]
+		public void AnUnreadableDataFileIsLeftClosedAfterTheCheck()
+		{
+			var timers = Path.Combine(dataFolder, "data", "timers.xml");
+			Directory.CreateDirectory(Path.GetDirectoryName(timers));
+			File.WriteAllText(timers, "<timer_collection><timers>");
+
+			Boot();
+
+			Assert.Empty(ParseObjects.instance.TimerCollection.Timers);
+			using (File.Open(timers, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+			{
+			}
+		}
+
 		[Fact]
 		public void PixelModeOpensItsOfferAndOnlyAPaidPurchaseUnlocksIt()
 		{

@@ -9,7 +9,25 @@ namespace Survival.Tests
 		public void NetworkTimeComesFromTheServer()
 		{
 			Assert.True(MyNetworkTime.Instance.isNetworkTime);
-			Assert.InRange((MyNetworkTime.Instance.GetTimeUTC() - DateTime.Now).Duration().TotalSeconds, 0, 5);
+			Assert.InRange((MyNetworkTime.Instance.GetTimeUTC() - DateTime.UtcNow).Duration().TotalSeconds, 0, 5);
+		}
+
+		[Fact]
+		public void NetworkTimeIsUtcInAnyTimeZone()
+		{
+			var zone = Environment.GetEnvironmentVariable("TZ");
+			Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+			TimeZoneInfo.ClearCachedData();
+			try
+			{
+				var time = new MyNetworkTime();
+				Assert.InRange((time.GetTimeUTC() - DateTime.UtcNow).Duration().TotalSeconds, 0, 5);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TZ", zone);
+				TimeZoneInfo.ClearCachedData();
+			}
 		}
 
 		[Fact]

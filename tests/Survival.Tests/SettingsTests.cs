@@ -1,6 +1,7 @@
-// The settings tab and the app's outside services, as a player reaches them: settings that last, the view distance, share,
+// The settings tab and the app's outside services, as a player reaches them: settings that last, music and sounds, the view distance, share,
 // other apps, Google Play Games, notifications, analytics, and the debug build's admin panels behind their gate.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
@@ -211,6 +212,97 @@ namespace Survival.Tests
 
 			Assert.Equal(7, MyPlayer.instance.items.GetItemCountByTemplateId("Rope"));
 			Assert.Contains(ParseObjects.instance.CurrentUserObritras.Completed[0], quest => quest.Name == rowQuest);
+		}
+
+		[Fact]
+		public void TheAdminHourWithADecimalCommaIsReadAsTyped()
+		{
+			BuildSettings.isDebug = true;
+			StartIsland(0, true);
+			var culture = CultureInfo.CurrentCulture;
+			var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			CultureInfo.CurrentCulture = comma;
+			try
+			{
+				Tap("BtnSettings", "BtnAdmin");
+				Player.Do("set", "timeInputField 12,5");
+				Tap("BtnSetTime");
+
+				Assert.Equal(12.5f, TOD_Sky.Instance.Cycle.Hour, 1);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void ThePartProgressOfTheTamingAchievementsComesBackAtTheFirstSignIn()
+		{
+			Directory.CreateDirectory(Path.Combine(dataFolder, "gpgs"));
+			File.WriteAllLines(Path.Combine(dataFolder, "gpgs", "achievements.txt"), new[] { "ACHIEVEMENT_COLLECTOR_ID\t40", "ACHIEVEMENT_DINOSAURS_LIKE_ME_ID\t20" });
+
+			Boot();
+
+			Assert.Equal(2, GPGSLogin.TameAnimals);
+			Assert.Equal(3, GPGSLogin.TameAnimalsId);
+		}
+
+		// an interval's music on the island: the hour of the day is 23
+		[Fact]
+		public void IntervalMusicPlaysInItsHoursAndAnOvernightIntervalAcrossMidnight()
+		{
+			StartIsland(0, true);
+			TOD_Sky.Instance.Cycle.Hour = 23f;
+			MyMusic Music(float start, float end)
+			{
+				var music = new GameObject("Music", typeof(AudioSource), typeof(MyMusic)).GetComponent<MyMusic>();
+				music.clip = new AudioClip { length = 60f };
+				MusicController.instance.musics.Add(new MusicEnterval { clip = music, start = start, end = end });
+				return music;
+			}
+			var evening = Music(20f, 23.5f);
+			var overnight = Music(22f, 2f);
+			var day = Music(8f, 18f);
+			var lateNight = Music(23.5f, 5f);
+
+			EngineLoop.Run(1.5f);
+
+			Assert.True(evening.audio.isPlaying);
+			Assert.True(overnight.audio.isPlaying);
+			Assert.False(day.audio.isPlaying);
+			Assert.False(lateNight.audio.isPlaying);
+		}
+
+		[Fact]
+		public void TheMusicSliderReachesTheMusicAfterItsInstanceIsAskedFor()
+		{
+			StartIsland(0, true);
+			var music = new GameObject("Music", typeof(AudioSource), typeof(MyMusic)).GetComponent<MyMusic>();
+			Assert.Same(music, MyMusic.instance);
+
+			Tap("BtnSettings");
+			Player.Do("set", "sliderMusic 0.3");
+
+			Assert.Equal(0.3f, music.audio.volume, 3);
+		}
+
+		[Fact]
+		public void ASoundWithoutClipsStaysSilentUntilItIsGivenOne()
+		{
+			var sound = new GameObject("Sound", typeof(AudioSource), typeof(MySound)).GetComponent<MySound>();
+			SceneManager.Fill(sound.gameObject);
+
+			sound.play();
+			Assert.False(sound.isPlaying);
+
+			var clip = new AudioClip { name = "Click" };
+			sound.clip = clip;
+			sound.play();
+			Assert.True(sound.isPlaying);
+			Assert.Same(clip, sound.audio.clip);
 		}
 	}
 }
