@@ -41,7 +41,8 @@ public class PanelAdminQuestPrefab : MonoBehaviour
 							cAction.Check = true;
 						}
 					}
-					ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Add(Obritra);
+					if (!ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Contains(Obritra, new ObritraNameComparer()))
+						ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Add(Obritra);
 					ParseObjects.instance.CurrentUserObritras.Completed[SaveController.CurrentSlot].Add(Obritra);
 				}
 			}

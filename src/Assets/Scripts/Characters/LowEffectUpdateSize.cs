@@ -2,12 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // Put by SwapMaterial on the UI images that use the low (pixel) effect material: the image gets its own copy
-// of the material, and the material is told the image's size whenever that size changes.
+// of the material (destroyed with it), and the material is told the image's size whenever that size changes.
 public class LowEffectUpdateSize : MonoBehaviour
 {
     private Graphic graphic;
     private RectTransform rectTransform;
     private Vector2 size;
+    private Material material;
 
     void Start()
     {
@@ -15,9 +16,14 @@ public class LowEffectUpdateSize : MonoBehaviour
         rectTransform = GetComponent<RectTransform>();
         if (graphic != null && graphic.material != null)
         {
-            graphic.material = Instantiate(graphic.material);
+            graphic.material = material = Instantiate(graphic.material);
         }
         UpdateSize();
+    }
+
+    void OnDestroy()
+    {
+        Destroy(material);
     }
 
     void LateUpdate()

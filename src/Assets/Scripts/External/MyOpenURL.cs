@@ -40,6 +40,7 @@ public class MyOpenURL
 	{
 		if (instance.isWaiting)
 		{
+			instance.isWaiting = false;
 			DoOnMainThread.AddAction(() =>
 			{
 				lastAction(false);

@@ -65,6 +65,8 @@ public class PanelNewsTemplate : MonoBehaviour
                 .SetUpdate(true)
                 .SetEase(Ease.OutExpo)
                 .Play();
+        } else {
+            BackTransform.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, 0f, 0f);
         }
         BackTransform.GetComponent<Image>().sprite = NormalSprite;
     }

@@ -93,7 +93,7 @@ public class OtherAppManager : MonoBehaviour
 
     bool DontDestroyOnLoad()
     {
-        BannerManager[] objs = FindObjectsOfType<BannerManager>();
+        OtherAppManager[] objs = FindObjectsOfType<OtherAppManager>();
         if (objs.Length > 1)
         {
             Destroy(gameObject);

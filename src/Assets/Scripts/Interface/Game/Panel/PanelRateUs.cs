@@ -28,7 +28,7 @@ public class PanelRateUs : MonoBehaviour
         Events.instance.AddListener<EventShowRateUs>(ShowRateUsListener);
     }
 
-    private void OnDestory()
+    private void OnDestroy()
     {
         Events.instance.RemoveListener<EventShowRateUs>(ShowRateUsListener);
     }
