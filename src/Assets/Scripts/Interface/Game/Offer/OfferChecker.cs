@@ -341,6 +341,10 @@ namespace Survival.Interface.Game.Offer
                     offer.AdsProperty.DelayStop = now;
                     offer.AdsProperty.ResetTime = now.AddSeconds(offer.AdsProperty.Period);
                 }
+                if (offer.TimeParams != null)
+                {
+                    offer.TimeParams.ActualStartTime = now;
+                }
                 active.Add(offer);
                 changed = true;
             }

@@ -78,6 +78,8 @@ namespace Survival.Interface.Game.Offer
                 AdsProperty.ResetTime = offer.AdsProperty.ResetTime;
                 AdsProperty.DelayStop = offer.AdsProperty.DelayStop;
             }
+            if (offer.AdsProperty == null)
+                AdsProperty = null;
             if (AdsProperty != null)
             {
                 AdsProperty.Count = offer.AdsProperty.Count;//always right
@@ -91,6 +93,8 @@ namespace Survival.Interface.Game.Offer
                 TimeParams = new OfferTimeParams();
                 TimeParams.ActualStartTime = offer.TimeParams.ActualStartTime;
             }
+            if (offer.TimeParams == null)
+                TimeParams = null;
             if (TimeParams != null)
             {
                 TimeParams.AfterStart = offer.TimeParams.AfterStart;
@@ -117,6 +121,8 @@ namespace Survival.Interface.Game.Offer
                 ChainParams.CurrentChainTime = offer.ChainParams.CurrentChainTime;
             }
 
+            if (offer.ChainParams == null)
+                ChainParams = null;
             if (ChainParams != null)
             {
                 ChainParams.TimeMax = offer.ChainParams.TimeMax;
@@ -146,6 +152,8 @@ namespace Survival.Interface.Game.Offer
                 ChainParams.CurrentChainTime = offer.ChainParams.CurrentChainTime;
             }
 
+            if (offer.ChainParams == null)
+                ChainParams = null;
             if (ChainParams != null)
             {
                 ChainParams.TimeMax = offer.ChainParams.TimeMax;
