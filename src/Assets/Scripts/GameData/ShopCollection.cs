@@ -86,7 +86,7 @@ public class ShopCollection
 
             for (int j = 0; j < itemCount; j++)
             {
-                if (buyableTemplates[i].items[j].name.CompareTo(item_name) == 0)
+                if (buyableTemplates[i].items[j].name.CompareTo(item_name) == 0 && buyableTemplates[i].items[j].amount >= minCount)
                 {
                     return buyableTemplates[i];
                 }
