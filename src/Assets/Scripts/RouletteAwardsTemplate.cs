@@ -199,7 +199,7 @@ public class ResourcesAddItemList
 	public RouletteAwards GetReward()
 	{
 		int weight = this.GetWeight();
-		int num = UnityEngine.Random.Range(1, weight);
+		int num = UnityEngine.Random.Range(1, weight + 1);
 		RouletteAwards rouletteAward = new RouletteAwards();
 		if (num > 0 && this.moneys != null)
 		{

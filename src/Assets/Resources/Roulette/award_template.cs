@@ -33,7 +33,7 @@ public class RouletteAwardsTemplate
 		int weight = this.GetWeight();
 		for (int i = 0; i < count; i++)
 		{
-			int num = UnityEngine.Random.Range(1, weight);
+			int num = UnityEngine.Random.Range(1, weight + 1);
 			if (num > 0 && this.money != null)
 			{
 				RouletteAwardsMoney[] rouletteAwardsMoneyArray = this.money;

@@ -20,7 +20,7 @@ namespace Survival.Interface.Game.Roulette
 			{
 				if (!moneys.ContainsKey(awards.money[i].currency))
 				{
-					moneys.Add(awards.money[i].currency, awards.money[i]);
+					moneys.Add(awards.money[i].currency, new RouletteAwardsMoney { currency = awards.money[i].currency, special = awards.money[i].special });
 				}
 				else
 				{
@@ -34,7 +34,7 @@ namespace Survival.Interface.Game.Roulette
 			{
 				if (!items.ContainsKey(awards.items[i].name))
 				{
-					items.Add(awards.items[i].name, awards.items[i]);
+					items.Add(awards.items[i].name, new RouletteAwardsItems { name = awards.items[i].name, special = awards.items[i].special });
 				}
 				else
 				{

@@ -11,10 +11,7 @@ namespace Survival.Interface.Game.Roulette
 		public void Set(RouletteAwardsItems item)
 		{
 			ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(item.name);
-			if (itemTemplate != null)
-			{
-				imgIcon.sprite = itemTemplate.GetIcon();
-			}
+			imgIcon.sprite = itemTemplate != null ? itemTemplate.GetIcon() : null;
 			Special.SetActive(item.special);
 			gameObject.SetActive(true);
 		}
@@ -36,10 +33,7 @@ namespace Survival.Interface.Game.Roulette
 		public void Set(ShopTemplateActionsItems item)
 		{
 			ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(item.name);
-			if (itemTemplate != null)
-			{
-				imgIcon.sprite = itemTemplate.GetIcon();
-			}
+			imgIcon.sprite = itemTemplate != null ? itemTemplate.GetIcon() : null;
 			Special.SetActive(false);
 			gameObject.SetActive(true);
 		}
