@@ -289,7 +289,7 @@ namespace Survival.Interface.Game.Sales
             Observable.Interval(TimeSpan.FromSeconds(3))
                 .Subscribe(x => { CheckSales(); })
                 .AddTo(_disposables);
-            SalesButtonShow(false);
+            SalesButtonShow(HasSales.Value);
         }
 
         public void SaveAllSales()

@@ -71,6 +71,7 @@ namespace Survival.Interface.Game.Sales
         {
             var currentSaleCoef = (1 - discParams.SaleCostCoef) * 100;
             PricePercentCoefText.text = "-" + currentSaleCoef.ToString("G7") + "%";
+            PricePercentCoefRibbon.SetActive(true);
 
             SetNewItemPrice(shopItem, Mathf.FloorToInt(shopItem.cost * discParams.SaleCostCoef));
         }
@@ -79,7 +80,6 @@ namespace Survival.Interface.Game.Sales
         {
             NewPricePlank.SetActive(true);
             NewPriceText.text = newPrice.ToString();
-            PricePercentCoefRibbon.SetActive(true);
         }
         
         private void SetOffItemSaleElements()
@@ -141,7 +141,7 @@ namespace Survival.Interface.Game.Sales
                     if (newAmountFloat - shopItem.items[0].amount < 1)
                         newAmountFloat = shopItem.items[0].amount + 1;
 
-                    newAmount = Mathf.FloorToInt(newAmountFloat);
+                    newAmount = Mathf.FloorToInt(newAmountFloat) - shopItem.items[0].amount;
                 }
                 else
                     newAmount = (int) bonusParams.SaleQuantityCoef;
