@@ -92,8 +92,8 @@ public class EssencesBonusManager
         {
             ShopTemplateActionsMoney money2 =
                         moneys.FirstOrDefault
-                        (itm => {itm.name = itm.currency.ToString();
-                            if (itm.name == name)
+                        (itm => {
+                            if (itm.currency.ToString() == name)
                             {
                                 return true;
                             }
