@@ -295,5 +295,111 @@ namespace Survival.Tests
 			Assert.Equal(2, Balance.crystalEgg);
 			Assert.Equal(2, Count("StoneAxe"));
 		}
+
+		[Fact]
+		public void AnOfferVersionWithoutItsAdsPeriodTimesOrChainDropsThem()
+		{
+			NewGame(0);
+			var state = ParseObjects.instance.CurrentUserOffers;
+			var old = OffersCollections.LoadFromTextAsset("data/offer");
+			var eggs = old.AutoOfferLists[0].IndividualAutoOffers[0];
+			eggs.AdsProperty = new AdsProperty();
+			eggs.TimeParams = new OfferTimeParams();
+			old.CommonDateOffers[0].ChainParams = new ChainParams { ChainName = "starter" };
+			old.Subscriptions[0].ChainParams = new ChainParams { ChainName = "week" };
+			state.CachedAutoOfferLists = old.AutoOfferLists;
+			state.CachedTimedOffers = old.CommonDateOffers;
+			state.CachedSubscriptions = old.Subscriptions;
+			state.Version = 0;
+
+			Player.Do("wait", "6");
+
+			Assert.Equal(1, state.Version);
+			Assert.Null(eggs.AdsProperty);
+			Assert.Null(eggs.TimeParams);
+			Assert.Null(old.CommonDateOffers[0].ChainParams);
+			Assert.Null(old.Subscriptions[0].ChainParams);
+		}
+
+		[Fact]
+		public void AnAutoOfferWithADurationStaysForItsDuration()
+		{
+			NewGame(0);
+			var state = ParseObjects.instance.CurrentUserOffers;
+			var list = state.CachedAutoOfferLists.First(x => x.Name == "auto_eggs");
+			var eggs = list.IndividualAutoOffers[0];
+			eggs.TimeParams = new OfferTimeParams { Duration = 3600 };
+			state.ActiveAutoOffers = state.ActiveAutoOffers.Where(x => x != eggs).ToArray();
+			list.NextStart = System.DateTime.MinValue;
+
+			Player.Do("wait", "11");
+
+			Assert.Contains(eggs, OfferChecker.Instance.GetCurrentOffers());
+		}
+
+		[Fact]
+		public void TheShopTemplateAskedWithACountHoldsAtLeastThatCount()
+		{
+			Assert.Equal("shop_rope", ParseObjects.instance.shop.GetTemplateWithItemCount("Rope", 5).name);
+			Assert.Null(ParseObjects.instance.shop.GetTemplateWithItemCount("Rope", 6));
+		}
+
+		[Fact]
+		public void EachEggsDailyCountStartsAgainWhenItsDayIsOver()
+		{
+			NewGame(0);
+			PlayerPrefs.SetInt("RouletteCountCRYSTAL_EGG", 3); // the crystal eggs cracked on a day that is over
+
+			Player.Do("tap", "BtnRoulette");
+			Player.Do("tap", "TabCrystalEgg");
+
+			Assert.Equal("0/5", Text("CrystalEgg/DayAward/textCount"));
+		}
+
+		[Fact]
+		public void AWeightedDrawCanGiveItsLastEntry()
+		{
+			var eggs = new RouletteAwardsTemplate
+			{
+				items = new[] { new RouletteAwardsItems { name = "Rope", amount = 1, weight = 1 }, new RouletteAwardsItems { name = "Stick", amount = 1, weight = 1 } }
+			};
+			var loot = new ResourcesAddItemList
+			{
+				items = new[] { new ResourcesActionAddItem { item_name = "Rope", amount = 1, weight = 1 }, new ResourcesActionAddItem { item_name = "Stick", amount = 1, weight = 1 } }
+			};
+
+			Assert.Contains(eggs.GetAwards(50).items, x => x.name == "Stick");
+			Assert.Contains(Enumerable.Range(0, 50).SelectMany(i => loot.GetReward().items), x => x.name == "Stick");
+		}
+
+		[Fact]
+		public void ACategoryBonusSaleShowsTheAmountItAdds()
+		{
+			NewGame(10);
+			var current = SalesChecker.Instance.CurrentSale;
+			current.ActiveSale = new CategoryBonusSale
+			{
+				Name = "sale_resources_bonus", Duration = 3600, StartTime = MyNetworkTime.Instance.GetTimeUTC().AddSeconds(-1),
+				CategoriesSale = new[] { new CategoryBonusSaleParams { SaleCategory = ShopCategory.Resources, SaleQuantityCoef = 2 } }
+			};
+			SalesChecker.Instance.CheckSales();
+
+			Tap("BtnShop", "Resources");
+			Assert.Equal("+5", Text("AddedItemCountText"));
+			Player.Do("tap", "btnBuy");
+
+			Assert.Equal(10, Count("Rope"));
+		}
+
+		[Fact]
+		public void TheSalesButtonStaysWhenTheCheckerStartsDuringASale()
+		{
+			NewGame(0, "sale_weapons");
+			Assert.True(Shown("SalesButton"));
+
+			SalesChecker.Instance.Init(); // as the island's UI, once loaded, starts it
+
+			Assert.True(Shown("SalesButton"));
+		}
 	}
 }
