@@ -2,7 +2,9 @@
 // from the player's taps to what changes in the game.
 using System.Linq;
 using Host;
+using Survival.Interface.Game.Inventory;
 using Survival.Interface.Game.NewItem;
+using Survival.Interface.Game.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -69,6 +71,59 @@ namespace Survival.Tests
 			Assert.True(Item("StoneAxe").isEquipped);
 		}
 
+		[Fact]
+		public void WithAnAncillaryCellTheFirstPageHoldsOneItemLessAndTheNextGoesOnFromThere()
+		{
+			StartIsland(0, true);
+			MyPlayer.instance.AddItem("Rock", 50 * 14);
+			Survival.Balance.Add(Currency.ANCILLARY, 1);
+
+			Tap("BtnInventory");
+			var lastOnFirst = Shown<PanelInventoySlotTemplate>("Item_2_4").myItem;
+			Tap("btnNextPage");
+
+			Assert.Null(lastOnFirst);
+			Assert.Same(MyPlayer.instance.items.Items[14], Shown<PanelInventoySlotTemplate>("Item_0_0").myItem);
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void TheBagOpensInTheAppleStepWhileTheApplesLieOnTheNextPageOrInAChest(bool nextPage)
+		{
+			StartIsland(0, true);
+			if (nextPage)
+			{
+				MyPlayer.instance.AddItem("Rock", 50 * 13);
+			}
+			SceneTutorial.instance.tutorialController.SetEnergyStep(EnergyQuestTutorialStep.Progress);
+			if (!nextPage)
+			{
+				MyPlayer.instance.BuildingSpawn(ParseObjects.instance.items.GetTemplate("Chest").itemId, 0, UserControlPerson.instance.position + Vector3.forward, 0);
+				Object.FindObjectOfType<PlayerChest>().Open();
+				EngineLoop.Run(1.5f);
+				Tap("left/Items/Item_2", "BtnClose");
+			}
+
+			Tap("BtnInventory", "Item_0_0", "btnUse");
+
+			Assert.Equal(nextPage ? 5 : 0, Count("Apple"));
+			Assert.Equal("9", Shown<Text>("Item_0_0/imgCount/textCount").text);
+		}
+
+		[Fact]
+		public void ItemsSortEquippedFirstThenByCount()
+		{
+			var few = new PlayerItemsTemplate { itemCount = 1 };
+			var many = new PlayerItemsTemplate { itemCount = 5 };
+			var worn = new PlayerItemsTemplate { itemCount = 9, isEquipped = true };
+			var items = new[] { many, worn, few }.ToList();
+
+			items.Sort((a, b) => a.CompareTo(b));
+
+			Assert.Equal(new[] { 9, 1, 5 }, items.Select(item => item.itemCount));
+		}
+
 		[Theory]
 		[InlineData(100, 90, 31)]
 		[InlineData(5, 5, 30)]
@@ -131,6 +186,19 @@ namespace Survival.Tests
 			Tap("BtnCraft", "Weapon", "CloseButton", "BtnCraft", "Weapon");
 
 			Assert.Equal("Stone axe", Text("RecipeInfo/textName"));
+		}
+
+		[Fact]
+		public void AnIngredientsRecipeOnTheSecondPageOfItsKindIsShownThere()
+		{
+			StartIsland(0, true);
+			var recipes = ParseObjects.instance.recipes;
+			var filler = new RecipeTemplate { recipe_name = "Stick", type = "Resources", ingredient = recipes.GetRecipe("Rope").ingredient };
+			recipes.Recipes = Enumerable.Repeat(filler, 20).Concat(recipes.Recipes).ToArray();
+
+			Tap("BtnCraft", "Weapon", "Ingredients/List/Item_2");
+
+			Assert.Equal("Rope", Text("RecipeInfo/textName"));
 		}
 
 		[Theory]
@@ -212,6 +280,21 @@ namespace Survival.Tests
 			Assert.Equal(10, Count("Berries"));
 			Assert.True(box == null);
 			Assert.Empty(MyPlayer.instance.dropBox.boxs);
+		}
+
+		[Fact]
+		public void MarkingLootOfAKindTheBagLacksTakesAFreeSlot()
+		{
+			StartIsland(0, true);
+
+			Tap("BtnInventory", "Item_0_0", "btnDrop", "CloseButton");
+			SceneController.instance.panelInteraction.BtnActionClick();
+			Tap("Content/ItemTemplate(Clone)");
+			var marked = Text("FreeSlotsCount");
+			Tap("Content/ItemTemplate(Clone)");
+
+			Assert.Equal(Localization.GetText("#FreeSlots") + "28", marked);
+			Assert.Equal(Localization.GetText("#FreeSlots") + "29", Text("FreeSlotsCount"));
 		}
 
 		[Fact]

@@ -55,6 +55,14 @@ namespace Survival.Tests
 		}
 
 		[Fact]
+		public void AnExtraStatOnNamedItemsNamesThem()
+		{
+			var bow = new ItemTemplate { stats_modify = new[] { new ItemStatModify { name = StatEnum.ATTACK, modify = "Arrow", value = 5 } } };
+
+			Assert.Equal(Localization.GetText("#Stat_ATTACK") + " 5 (" + d.items.GetTemplate("Arrow").GetNameLocalization() + ")\n", bow.GetExtraLocalization());
+		}
+
+		[Fact]
 		public void AMissingNameFindsNull()
 		{
 			Assert.Null(d.items.GetTemplate("Nothing"));

@@ -132,7 +132,7 @@ public class ItemTemplate
                         if (i != 0)
                             str += ", ";
                         var item = ParseObjects.instance.items.GetTemplate(items[i]).GetNameLocalization();
-                        str += Localization.GetText("#ItemType_" + item.ToString());
+                        str += item;
                     }
                 }
 

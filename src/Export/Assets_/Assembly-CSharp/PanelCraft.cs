@@ -98,8 +98,8 @@ namespace Survival.Interface.Game.Craft
                 toggleGroup[i].isOn = RecipeCollection.types[i].CompareTo(selectType) == 0;
             }
             UseToggle = true;
-            page = p;
             ToogleOnValueChanged();
+            page = p;
             ShowPage();
         }
 

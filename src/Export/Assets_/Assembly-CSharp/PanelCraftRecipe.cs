@@ -47,7 +47,7 @@ namespace Survival.Interface.Game.Craft
 
         public bool FindOnPage(string craft_place, string selectType, byte page, string recipe_name)
         {
-            string key = selectType + page;
+            string key = craft_place + selectType + page;
 
             if (!dict.ContainsKey(key))
             {

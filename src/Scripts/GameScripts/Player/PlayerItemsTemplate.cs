@@ -124,10 +124,8 @@ public class PlayerItemsTemplate
 
     public int CompareTo(PlayerItemsTemplate other)
     {
-        if (this.isEquipped == other.isEquipped)
-            return 0;
-        if (this.isEquipped)
-            return -1;
+        if (this.isEquipped != other.isEquipped)
+            return this.isEquipped ? -1 : 1;
 
         return this.itemCount.CompareTo(other.itemCount);
     }

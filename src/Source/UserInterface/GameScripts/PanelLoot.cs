@@ -107,7 +107,7 @@ public class PanelLoot : MonoBehaviour {
             int equalIdCount = MyPlayer.instance.items.GetItemCountByTemplateId(item.itemTemplateId);
             if (equalIdCount - cTemplate.max_stack <= 0)
             {
-                if (cTemplate.max_stack - (item.itemCount + equalIdCount) > 0)
+                if (equalIdCount > 0 && cTemplate.max_stack - (item.itemCount + equalIdCount) > 0)
                 {
                     takeSlots = 0;
                 }
@@ -146,7 +146,7 @@ public class PanelLoot : MonoBehaviour {
             int equalIdCount = MyPlayer.instance.items.GetItemCountByTemplateId(item.itemTemplateId);
             if (equalIdCount - cTemplate.max_stack <= 0)
             {
-                if (cTemplate.max_stack - (item.itemCount + equalIdCount) > 0)
+                if (equalIdCount > 0 && cTemplate.max_stack - (item.itemCount + equalIdCount) > 0)
                 {
                     takeSlots = 0;
                 }

@@ -164,7 +164,6 @@ namespace Survival.Interface.Game.Inventory
                 if (currentFilter == ItemInventoryType.All || currentFilter == ItemInventoryType.Other)
                 {
                     itemCountAll = MyPlayer.instance.bag.size - allItems + filteredItemsCount + 1;
-                    itemsSelect = MyPlayer.instance.items.Items.Where(itm => ItemTemplate.ItemInventoryCategory[currentFilter].Contains(itm.itemInfo.type)).Skip(currentPage * itemsToPage - 1).Take(itemsPerPage).ToList();
                     if (currentPage == 0)
                     {
                         itemsPerPage -= 1;
@@ -174,6 +173,7 @@ namespace Survival.Interface.Game.Inventory
                     {
                         ancillaryItem.gameObject.SetActive(false);
                     }
+                    itemsSelect = MyPlayer.instance.items.Items.Where(itm => ItemTemplate.ItemInventoryCategory[currentFilter].Contains(itm.itemInfo.type)).Skip(currentPage * itemsToPage - 1).Take(itemsPerPage).ToList();
                 }
                 else
                 {
@@ -465,8 +465,8 @@ namespace Survival.Interface.Game.Inventory
 
         public Transform GetSelectedTutorialImage()
         {
-            var item = childObject.Find(itm => MyPlayer.instance.tutorial.SelectItemId == itm.GetComponent<PanelInventoySlotTemplate>().myItem.itemInfo.itemId);
-            return item.GetComponent<PanelInventoySlotTemplate>().imgIcon.transform;
+            var item = childObject.Find(itm => MyPlayer.instance.tutorial.SelectItemId == itm.GetComponent<PanelInventoySlotTemplate>().myItem?.itemInfo.itemId);
+            return item != null ? item.GetComponent<PanelInventoySlotTemplate>().imgIcon.transform : null;
         }
 
         public Transform GetFastSlotImage()
@@ -481,7 +481,8 @@ namespace Survival.Interface.Game.Inventory
                 if (currentFilter == ItemInventoryType.All || currentFilter == ItemInventoryType.Other)
                 {
                     SceneTutorial.instance.tutorialController.ResetStepValues();
-                    SceneTutorial.instance.tutorialController.GlowEffect(GetSelectedTutorialImage(), GlowTarget.Apple);
+                    if (GetSelectedTutorialImage() != null)
+                        SceneTutorial.instance.tutorialController.GlowEffect(GetSelectedTutorialImage(), GlowTarget.Apple);
                 }
                 else
                 {

@@ -34,7 +34,7 @@ public class RecipeCollection
 
         foreach (RecipeTemplate rt in Recipes)
         {
-            if (rt.type == type)
+            if (rt.type == type && (onlyType || rt.craft_place == craft_place))
                 data.Add(rt);
         }
 
