@@ -90,11 +90,11 @@ public class PlayerStatistic
         }
         if (!CreateDict.ContainsKey(name))
         {
-            CreateDict.Add(name, 1);
+            CreateDict.Add(name, count);
         }
         else
         {
-            CreateDict[name]++;
+            CreateDict[name] += count;
         }
         GPGSLogin.UpdateAchivmentCreateItem(CreateDict);
     }

@@ -79,7 +79,8 @@ namespace Survival.Interface.Game.Craft
 
                             if (_canCraft)
                             {
-                                StartCoroutine(SceneOption.instance.panelCraft.craftIngredients.CraftAnimation(1, true));
+                                StopCraftAnimation();
+                                _lastRoutine = StartCoroutine(SceneOption.instance.panelCraft.craftIngredients.CraftAnimation(1, true));
                             }
                         }
                     }
@@ -109,7 +110,8 @@ namespace Survival.Interface.Game.Craft
 
                             if (_canCraft)
                             {
-                                StartCoroutine(SceneOption.instance.panelCraft.craftIngredients.CraftAnimation(1, true));
+                                StopCraftAnimation();
+                                _lastRoutine = StartCoroutine(SceneOption.instance.panelCraft.craftIngredients.CraftAnimation(1, true));
                             }
                         }
                     }

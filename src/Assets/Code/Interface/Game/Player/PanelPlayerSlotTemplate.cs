@@ -9,7 +9,7 @@ namespace Survival.Interface.Game.Player
 
         public void SetTemplate(PlayerItemsTemplate val)
         {
-            if (val == null || (myItem != null && myItem.itemInfo == null))
+            if (val == null || val.itemInfo == null)
             {
                 HideIcon();
                 return;

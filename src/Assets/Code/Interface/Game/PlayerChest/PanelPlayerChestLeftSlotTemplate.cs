@@ -10,7 +10,7 @@ namespace Survival.Interface.Game.PlayerChest
 
         public void SetTemplate(PlayerItemsTemplate val)
         {
-            if (val == null || (myItem != null && myItem.itemInfo == null))
+            if (val == null || val.itemInfo == null)
             {
                 HideIcon();
                 return;
