@@ -4,6 +4,7 @@ using System.Linq;
 using Host;
 using Survival.Interface.Game.Tutorial;
 using Survival.Obritra;
+using Survival.Timer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -103,6 +104,16 @@ namespace Survival.Tests
 				UserControlPerson.instance.SetPosition(litopterna.position + new Vector3(0f, 0f, -1.5f), Quaternion.identity);
 				Player.Do("hold", "btnAction 0 0 1");
 			}
+			Player.Do("wait", "2");
+		}
+
+		// a quest of the given actions added to the quests' config in a group of its own: the next check starts it
+		private static void AddQuest(string name, params Action[] actions)
+		{
+			var quest = new Survival.Obritra.Obritra { Name = name };
+			quest.Completes.Add(new Condition { Actions = actions.ToList() });
+			var config = ParseObjects.instance.obritra;
+			config.Incindents = config.Incindents.Append(new ObritraConfigGroup { Incindents = new[] { quest } }).ToArray();
 			Player.Do("wait", "2");
 		}
 
@@ -451,6 +462,52 @@ namespace Survival.Tests
 
 			Assert.Equal(DinoQuestTutorialStep.End, MyPlayer.instance.tutorial.DinoQuestTutorialStep);
 			Assert.True(MyPlayer.instance.pet.isRiding);
+		}
+
+		[Fact]
+		public void AQuestWithAButtonNotYetPressedShowsItsProgressInTheScroll()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			AddQuest("quest_button", new ButtonAction { Whats = new ActionEntityWhat[] { new ActionEntityWhatButton { Name = "BtnJump" } } });
+
+			Player.Do("tap", "OpenScroll");
+
+			Assert.Equal("quest_button 0%", Text("QuestScroll/Quest_quest_button"));
+		}
+
+		[Fact]
+		public void ADeathInATimersZoneFailsItsQuestAndKeepsTheOthersStarted()
+		{
+			StartIsland(0, true);
+			Player.Do("wait", "2");
+			AddQuest("quest_zone", new Survival.Obritra.Time { Amount = 300f, Accumulate = true });
+			AddQuest("quest_later", new Survival.Obritra.Time { Amount = 300f });
+
+			AtomicActionChecker.AddAction(new AtomicDeath { Time = MyNetworkTime.Instance.GetTimeUTC() });
+			Player.Do("wait", "2");
+
+			Assert.Equal(new[] { "quest_001", "quest_later" }, Names(Quests.Started));
+			Assert.Equal(new[] { "quest_zone" }, Names(Quests.Failed));
+		}
+
+		[Fact]
+		public void AResetTimerIsKeptAcrossARestart()
+		{
+			StartIsland(0, true);
+			var timers = Object.FindObjectOfType<TimerChecker>();
+			var id = timers.AddTimer();
+			Player.Do("wait", "5");
+			var reset = MyNetworkTime.Instance.GetTimeUTC();
+			timers.ZeroTimer(id);
+			Player.Do("wait", "2");
+
+			EngineLoop.Quit();
+			Player.WaitForSaves();
+			NewStart();
+			StartIsland(0, false);
+
+			Assert.Equal(reset, ParseObjects.instance.TimerCollection.Timers.Find(t => t.Id == id).Start);
 		}
 	}
 }

@@ -1090,6 +1090,9 @@ namespace Survival.Obritra
 			if (action.Cast(out CallPet pet))
 				return PercentGenericEntities(pet, obritra, out sum);
 
+			if (action.Cast(out ButtonAction buttonAction))
+				return PercentGenericEntities(buttonAction, obritra, out sum);
+
 			return PercentTimer(time, out sum);
 		}
 
@@ -1522,9 +1525,15 @@ namespace Survival.Obritra
 			{
 				var start = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i];
 
-				if (CheckObritraComplete(
+				bool complete = CheckObritraComplete(
 					_atomicChecker.Log.AtomicActionsSlot[SaveController.CurrentSlot],
-					ref start))
+					ref start);
+				// a death in an accumulate timer's zone fails the quest during its check: it has left the started list
+				if (i >= ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Count ||
+				    ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i] != start)
+					continue;
+
+				if (complete)
 				{
 					CompleteObritra(i);
 				}

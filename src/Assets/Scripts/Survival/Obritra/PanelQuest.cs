@@ -15,7 +15,7 @@ namespace Survival.Obritra
 		private const string AppleQuest = "quest_001";
 
 		public MenuQuestContainer MenuQuestContainer;
-		// The row of the apple quest, which its tutorial points at
+		// The row of the apple quest, which its tutorial points at; the other rows are its copies
 		public Transform AppleQuestBoxTransfom;
 
 		private readonly List<GameObject> _rows = new List<GameObject>();
@@ -63,8 +63,8 @@ namespace Survival.Obritra
 				}
 				else
 				{
-					row = new GameObject("Quest_" + obritra.Name).transform;
-					row.SetParent(transform, false);
+					row = Instantiate(AppleQuestBoxTransfom, transform);
+					row.name = "Quest_" + obritra.Name;
 					var rowObritra = obritra;
 					Tap(row).Subscribe(x => ShowQuest(rowObritra));
 					_rows.Add(row.gameObject);

@@ -59,7 +59,10 @@ namespace Survival.Timer
 		{
 			var timer = Find(id);
 			if (timer != null)
+			{
 				timer.Start = MyNetworkTime.Instance.GetTimeUTC();
+				_changed = true;
+			}
 		}
 
 		public void RemoveTimer(Guid id)
