@@ -143,6 +143,7 @@ namespace Survival.Obritra
         {
             base.UpdateVersion(dest);
             Whats = dest.Whats;
+            Withs = dest.Withs;
             
         }
     }
@@ -163,6 +164,7 @@ namespace Survival.Obritra
             base.UpdateVersion(accustom);
             TakeAway = accustom.TakeAway;
             Whats = accustom.Whats;
+            Withs = accustom.Withs;
             
         }
     }

@@ -697,9 +697,9 @@ namespace Survival.Interface.Game.Tutorial
             {
                 List<Vector3> _objects = SceneIsland.instance.spawnResourceController.GetObject(typeId);
                 targetPosition = MyUtils.GetNear(SceneIsland.instance.player.position, _objects);
-                targetPosition = new Vector3(targetPosition.x, targetPosition.y + 10, targetPosition.z);
                 if (targetPosition != Vector3.zero)
                 {
+                    targetPosition = new Vector3(targetPosition.x, targetPosition.y + 10, targetPosition.z);
                     SceneController.instance.targetUI.SetTargetPosition(targetPosition, animationType);
                 }
                 yield return new WaitForSeconds(1.0f);
@@ -715,9 +715,9 @@ namespace Survival.Interface.Game.Tutorial
             {
                 List<Vector3> _objects = SceneIsland.instance.spawnAnimalController.GetObject(typeId);
                 targetPosition = MyUtils.GetNear(SceneIsland.instance.player.position, _objects);
-                targetPosition = new Vector3(targetPosition.x, targetPosition.y + 10, targetPosition.z);
                 if (targetPosition != Vector3.zero)
                 {
+                    targetPosition = new Vector3(targetPosition.x, targetPosition.y + 10, targetPosition.z);
                     SceneController.instance.targetUI.SetTargetPosition(targetPosition, TargetUI.TargetAnimationType.Spear);
                 }
                 yield return new WaitForEndOfFrame();
