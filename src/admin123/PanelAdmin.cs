@@ -392,7 +392,7 @@ public class PanelAdmin : MonoBehaviour
 		petDropDown.ClearOptions();
 		foreach (var npc in ParseObjects.instance.npcs.NPCs)
 		{
-			if (npc.tame == null)
+			if (npc.tame.item == null)
 			{
 				continue;
 			}
