@@ -390,12 +390,8 @@ public class PanelAdmin : MonoBehaviour
 		}
 		FillPetDropDownIsinit = true;
 		petDropDown.ClearOptions();
-		foreach (var npc in ParseObjects.instance.npcs.NPCs)
+		foreach (var npc in ParseObjects.instance.npcs.GetTame())
 		{
-			if (npc.tame.item == null)
-			{
-				continue;
-			}
 			Dropdown.OptionData od = new Dropdown.OptionData();
 			od.text = npc.GetNameLocalization();
 			od.image = npc.GetIcon();

@@ -481,8 +481,9 @@ namespace Survival.Interface.Game.Inventory
                 if (currentFilter == ItemInventoryType.All || currentFilter == ItemInventoryType.Other)
                 {
                     SceneTutorial.instance.tutorialController.ResetStepValues();
-                    if (GetSelectedTutorialImage() != null)
-                        SceneTutorial.instance.tutorialController.GlowEffect(GetSelectedTutorialImage(), GlowTarget.Apple);
+                    var image = GetSelectedTutorialImage();
+                    if (image != null)
+                        SceneTutorial.instance.tutorialController.GlowEffect(image, GlowTarget.Apple);
                 }
                 else
                 {
