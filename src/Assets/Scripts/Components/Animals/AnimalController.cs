@@ -179,8 +179,8 @@ public class AnimalController : MonoBehaviour
 
     public void AttackTarget()
     {
-        float num = BelnoFen.Utility.MyUtils.AngleAroundAxisZ(base.transform.forward, this.TargetObject.transform.position - base.transform.position);
-        num = Mathf.Abs(num);
+        float angle = BelnoFen.Utility.MyUtils.AngleAroundAxisZ(base.transform.forward, this.TargetObject.transform.position - base.transform.position);
+        angle = Mathf.Abs(angle);
 
         if (_template.tame.canUnderwater)
         {
@@ -191,7 +191,7 @@ public class AnimalController : MonoBehaviour
             _attackAngle = 30;
         }
         
-        if (num < this._attackAngle)
+        if (angle < this._attackAngle)
         {
             if (this.actionTime < 0f)
             {
@@ -203,7 +203,7 @@ public class AnimalController : MonoBehaviour
             Vector3 targetPos = this.TargetObject.transform.position;
             targetPos.y = base.transform.position.y;
             base.transform.DOPause();
-            base.transform.DOLookAt(targetPos, num / 30f);
+            base.transform.DOLookAt(targetPos, angle / 30f);
             
         }
     }
@@ -323,12 +323,12 @@ public class AnimalController : MonoBehaviour
             return true;
         }
 
-        Vector3 vector = base.transform.position + base.transform.up * this.STOPPING_DISTANCE / 2f;
-        Vector3 vector2 = this.TargetObject.transform.position + this.TargetObject.transform.up * this.STOPPING_DISTANCE / 2f;
-        float maxDistance = Vector3.Distance(vector, vector2);
-        vector2 -= vector;
-        RaycastHit[] array = Physics.RaycastAll(vector, vector2, maxDistance);
-        foreach (var raycastHit in array)
+        Vector3 origin = base.transform.position + base.transform.up * this.STOPPING_DISTANCE / 2f;
+        Vector3 target = this.TargetObject.transform.position + this.TargetObject.transform.up * this.STOPPING_DISTANCE / 2f;
+        float maxDistance = Vector3.Distance(origin, target);
+        target -= origin;
+        RaycastHit[] hits = Physics.RaycastAll(origin, target, maxDistance);
+        foreach (var raycastHit in hits)
         {
             if (!raycastHit.collider.CompareTag("Player") && !raycastHit.collider.CompareTag(this.TargetObject.tag) && !raycastHit.collider.CompareTag("Water"))
             {
@@ -482,9 +482,9 @@ public class AnimalController : MonoBehaviour
 
     public float GetAttackDelay()
     {
-        float num = this.ATTACK_SPEED + (float)ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY / 1000f;
-        num = Mathf.Ceil(num);
-        return num;
+        float delay = this.ATTACK_SPEED + (float)ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY / 1000f;
+        delay = Mathf.Ceil(delay);
+        return delay;
     }
 
     public NavMeshPath GetRandomDestination(Vector3 SpawnPoint, int uniqueId)

@@ -10,7 +10,7 @@ public class AnimalFlying : MonoBehaviour
 	private Animator anim;
     
 	private Transform[] path;
-	private int p = 1;
+	private int pathIndex = 1;
     
 	private Vector3 currentPosition;
 	private Vector3 targetPosition;
@@ -33,14 +33,14 @@ public class AnimalFlying : MonoBehaviour
 		anim.SetBool("Fly", true);
 		flying = true;
 		start = true;
-		p = 1;
+		pathIndex = 1;
 		flyingTime = 0;
 		Invoke("StopFly", Random.Range(40f, 80f));
 	}
 
 	void StopFly()
 	{
-		p = 1;
+		pathIndex = 1;
 		currentPosition = tform.position;
 		targetPosition = GetComponent<NPCFlyAnimalController>().SpawnPoint;
 		landing = true;
@@ -75,7 +75,7 @@ public class AnimalFlying : MonoBehaviour
 	        targetPosition = tform.position+Vector3.up * 20;
         else if (start)
         {
-	        targetPosition = path[p].position;
+	        targetPosition = path[pathIndex].position;
 	        start = false;
         }
 	        
@@ -91,28 +91,28 @@ public class AnimalFlying : MonoBehaviour
 	        }	        
 	        else if (flying)
 	        {
-		        p++;
-		        if (p >= path.Length)
-			        p = 1;
-		        targetPosition = path[p].position;		        
+		        pathIndex++;
+		        if (pathIndex >= path.Length)
+			        pathIndex = 1;
+		        targetPosition = path[pathIndex].position;		        
 	        }
         }
 	}
     
 	Transform[] GetPath()
 	{
-		GameObject[] mas = GameObject.FindGameObjectsWithTag("Path");
-		float dis = float.MaxValue;
+		GameObject[] paths = GameObject.FindGameObjectsWithTag("Path");
+		float minDistance = float.MaxValue;
 		int index = 0;
-		for (int i = 0; i < mas.Length; i++)
+		for (int i = 0; i < paths.Length; i++)
 		{
-			float magnitude = Vector3.Distance(mas[i].transform.position, tform.position);
-			if (magnitude < dis)
+			float distance = Vector3.Distance(paths[i].transform.position, tform.position);
+			if (distance < minDistance)
 			{
-				dis = magnitude;
+				minDistance = distance;
 				index = i;
 			}
 		}
-		return mas[index].GetComponentsInChildren<Transform>();
+		return paths[index].GetComponentsInChildren<Transform>();
 	}
 }

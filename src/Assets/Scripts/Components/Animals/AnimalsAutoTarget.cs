@@ -73,7 +73,7 @@ public class AnimalsAutoTarget : MonoBehaviour
         {
             return null;
         }
-        float num = float.MaxValue;
+        float minSqrDistance = float.MaxValue;
         int index = 0;
         for (int i = 0; i < this.Resources.Count; i++)
         {
@@ -93,10 +93,10 @@ public class AnimalsAutoTarget : MonoBehaviour
             }
             Vector3 position = this.Resources[i].position;
             float sqrMagnitude = (this.thisTransform.position - position).sqrMagnitude;
-            if (sqrMagnitude < num)
+            if (sqrMagnitude < minSqrDistance)
             {
                 index = i;
-                num = sqrMagnitude;
+                minSqrDistance = sqrMagnitude;
             }
         }
         if (Resources.Count <= 0)

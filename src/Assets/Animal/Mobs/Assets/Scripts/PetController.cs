@@ -30,7 +30,7 @@ public class PetController : AnimalController
     private float flyAngle;
     private UniqueObject _uniqueObject;
     public CharacterController cc;
-    private Rigidbody r;
+    private Rigidbody body;
     private Vector3 vel;
     private bool _warpped = false;
 
@@ -68,7 +68,7 @@ public class PetController : AnimalController
         Events.instance.AddListener<EventAnimalDespawn>(ActionAnimalDespawnListener);
 
         cc = GetComponent<CharacterController>();
-        r = GetComponent<Rigidbody>();
+        body = GetComponent<Rigidbody>();
 
         CheckWaterStatus();
     }

@@ -3,18 +3,18 @@ using DG.Tweening;
 
 public class Skeleton : MonoBehaviour
 {
-    private AnimalAnimator aa;
+    private AnimalAnimator animalAnimator;
     public GameObject bones;
 
     // Use this for initialization
     private void Start ()
     {
-        aa = GetComponent<AnimalAnimator>();
+        animalAnimator = GetComponent<AnimalAnimator>();
     }
 	
     private void OnDisable()
     {
-    	if (aa!=null && aa.animState == AnimalAnimator.AnimState.DIE)
+    	if (animalAnimator!=null && animalAnimator.animState == AnimalAnimator.AnimState.DIE)
         {
             var bone = GameObject.Instantiate(bones, transform.position, transform.rotation);
             bone.SetActive (true);	
