@@ -12,8 +12,8 @@ public class NPCCollection
     public static NPCCollection LoadFromTextAsset(string path)
     {
         var asset = Resources.Load<TextAsset>(path);
-        var s = new XmlSerializer(typeof(NPCCollection), new XmlRootAttribute("npc_templates"));
-        return s.Deserialize(new System.IO.StringReader(asset.text)) as NPCCollection;
+        var serializer = new XmlSerializer(typeof(NPCCollection), new XmlRootAttribute("npc_templates"));
+        return serializer.Deserialize(new System.IO.StringReader(asset.text)) as NPCCollection;
     }
 
     public NPCTemplate GetTemplateById(int id)
@@ -158,14 +158,14 @@ public class NPCTemplateDropItemList
     public RouletteAwards GetReward()
     {
         int weightSumm = GetWeight();
-        int val = UnityEngine.Random.Range(1, weightSumm + 1);
+        int roll = UnityEngine.Random.Range(1, weightSumm + 1);
         RouletteAwards res = new RouletteAwards();
         if (items != null)
         {
             foreach (var d in items)
             {
-                val -= d.weight;
-                if (val <= 0)
+                roll -= d.weight;
+                if (roll <= 0)
                 {
                     res.AddItem(d.name, d.amount);
                     break;

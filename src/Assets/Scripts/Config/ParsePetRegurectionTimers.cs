@@ -28,11 +28,11 @@ public class PetResurrectionTimersCollection
 
     private static void NewTestCollections(string path)
     {
-        var c = new PetResurrectionTimersCollection();
-        var s = new XmlSerializer(typeof(PetResurrectionTimersCollection), new XmlRootAttribute("pet_resurrection_timers_collection"));
+        var collection = new PetResurrectionTimersCollection();
+        var serializer = new XmlSerializer(typeof(PetResurrectionTimersCollection), new XmlRootAttribute("pet_resurrection_timers_collection"));
         var newFile = new StreamWriter(path + "/petResTimers.xml", false);
 
-        s.Serialize(newFile, c);
+        serializer.Serialize(newFile, collection);
         newFile.Close();
     }
 
@@ -60,11 +60,11 @@ public class PetResurrectionTimersCollection
 
     }
 
-    public static void SaveTimers(PetResurrectionTimersCollection offers)
+    public static void SaveTimers(PetResurrectionTimersCollection timers)
     {
-        var s = new XmlSerializer(typeof(PetResurrectionTimersCollection), new XmlRootAttribute("pet_resurrection_timers_collection"));
+        var serializer = new XmlSerializer(typeof(PetResurrectionTimersCollection), new XmlRootAttribute("pet_resurrection_timers_collection"));
         var newFile = new StreamWriter(UnityEngine.Application.persistentDataPath + "/data/petResTimers.xml");
-        s.Serialize(newFile, offers);
+        serializer.Serialize(newFile, timers);
         newFile.Close();
     }
 

@@ -167,13 +167,13 @@ public class PlayerPet
         }
     }
 
-    public void Attacked(UniqueObject obj, float damage)
+    public void Attacked(UniqueObject attacker, float damage)
     {
         if (damage <= 0)
             damage = 1;
 
         AddHP(-damage);
-        WorldEvents.PetAttacked(obj);
+        WorldEvents.PetAttacked(attacker);
 
     }
 

@@ -61,9 +61,9 @@ public class PanelInteractionTame : MonoBehaviour
 
     public void BtnSwithPetTypeClick()
     {
-        int pt = (int)MyPlayer.instance.pet.type;
-        pt = (pt + 1)%3;
-        MyPlayer.instance.pet.type = (PlayerPetType)pt;
+        int petType = (int)MyPlayer.instance.pet.type;
+        petType = (petType + 1)%3;
+        MyPlayer.instance.pet.type = (PlayerPetType)petType;
 
         UpdateImgSwichPetType();
         PlayerSound.SwitchPlayerPetType(MyPlayer.instance.pet.type);

@@ -14,10 +14,10 @@ namespace Survival.Interface.Game.Pet
         private bool isBuy;
         private NPCColorEnum color;
 
-        public void Set(NPCTemplate npc, int seletColor, NPCColorEnum petColor)
+        public void Set(NPCTemplate npc, int colorIndex, NPCColorEnum petColor)
         {
             gameObject.SetActive(true);
-            NPCTemplateTameColor tamecolor = npc.tame.colors[seletColor];
+            NPCTemplateTameColor tamecolor = npc.tame.colors[colorIndex];
             color = tamecolor.color;
             isBuy = MyPlayer.instance.petCollection.isBuyColor(npc.name, color);
             imgIcon.sprite = npc.GetColorSkin(tamecolor.color);
