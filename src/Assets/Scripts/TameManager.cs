@@ -38,9 +38,7 @@ public class TameManager : MonoBehaviour
         Pet.transform.position = MyPlayer.instance.pet.position;
         Pet.transform.rotation = MyPlayer.instance.pet.rotation;
         Pet.transform.parent = transform;
-        var componentManager = Pet.GetComponent<AnimalComponentManager>();
-        petController =
-            componentManager.SetPet();
+        petController = Pet.GetComponent<AnimalComponentManager>().SetPet();
 
 
 

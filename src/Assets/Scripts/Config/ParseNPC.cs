@@ -18,14 +18,12 @@ public class NPCCollection
 
     public NPCTemplate GetTemplateById(int id)
     {
-        NPCTemplate val = Array.Find(NPCs, (r) => r.npc_id == id);
-        return val;
+        return Array.Find(NPCs, (r) => r.npc_id == id);
     }
 
     public NPCTemplate GetTemplateByName(string name)
     {
-        NPCTemplate val = Array.Find(NPCs, (r) => r.name.CompareTo(name) == 0);
-        return val;
+        return Array.Find(NPCs, (r) => r.name.CompareTo(name) == 0);
     }
 
     public List<NPCTemplate> GetTame()
@@ -90,20 +88,17 @@ public class NPCTemplate
 
     public Sprite GetIcon()
     {
-        string nameIcon = string.Format("UI/Dinosaurs/icon/{0}_icon", name);
-        return MyLoad.sprite(nameIcon);
+        return MyLoad.sprite(string.Format("UI/Dinosaurs/icon/{0}_icon", name));
     }
 
     public Sprite GetColorSprite(NPCColorEnum color)
     {
-        string nameIcon = string.Format("UI/Dinosaurs/{0}_{1}", name, color.ToString());
-        return MyLoad.sprite(nameIcon);
+        return MyLoad.sprite(string.Format("UI/Dinosaurs/{0}_{1}", name, color.ToString()));
     }
 
     public Sprite GetColorSkin(NPCColorEnum color)
     {
-        string nameIcon = string.Format("UI/Dinosaurs/Color/{0}_{1}", tame.skin, color.ToString());
-        return MyLoad.sprite(nameIcon);
+        return MyLoad.sprite(string.Format("UI/Dinosaurs/Color/{0}_{1}", tame.skin, color.ToString()));
     }
 
     public override string ToString()

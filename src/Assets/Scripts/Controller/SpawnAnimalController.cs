@@ -53,7 +53,6 @@ public class SpawnAnimalController : SpawnController
 
     private void ActionDespawnStatickObject(EventAnimalDespawn res)
     {
-        var animalObject = GetObjectsById(res.objectUniqueId);
-        DespawnStatickObject(animalObject);
+        DespawnStatickObject(GetObjectsById(res.objectUniqueId));
     }
 }

@@ -57,9 +57,7 @@ public class PlayerPet
         Vector3 forvard = UserControlPerson.instance.transform.forward;
         Ray ray = new Ray(position, forvard);
 
-        bool raycast = Physics.Raycast(ray, out hit, template.properties.stopping_distance, mask);
-
-        if (raycast)
+        if (Physics.Raycast(ray, out hit, template.properties.stopping_distance, mask))
         {
             if (template.tame.canUnderwater || template.tame.canSwim)
             {
@@ -115,12 +113,11 @@ public class PlayerPet
         {
             Vector3 pos = a == 0 ? this.position : position + MyUtils.GetRandomPoint(sq, (sq) * 4);
 
-            var nav = NavMesh.SamplePosition(
+            if (NavMesh.SamplePosition(
                 pos,
                 out hitnav,
                 template.properties.spawn_radius,
-                -1);
-            if (nav)
+                -1))
             {
                 this.position = hitnav.position;
                 break;

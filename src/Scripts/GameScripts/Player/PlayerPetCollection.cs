@@ -24,8 +24,7 @@ public class PlayerPetCollection
         if (!isTame(name))
             return false;
 
-        var pet = pets[name];
-        return pet.HP <= 0;
+        return pets[name].HP <= 0;
     }
 
 
@@ -39,9 +38,7 @@ public class PlayerPetCollection
 
         foreach (ShopTemplateActionsPet pet in newPets)
         {
-            NPCTemplate template = ParseObjects.instance.npcs.GetTemplateByName(pet.name);
-
-            BuyPet(template, pet.color);
+            BuyPet(ParseObjects.instance.npcs.GetTemplateByName(pet.name), pet.color);
         }
     }
 
@@ -82,8 +79,7 @@ public class PlayerPetCollection
     {
         if (!isTame(name))
             return false;
-        var pet = pets[name];
-        return pet.buyColor.Contains(color);
+        return pets[name].buyColor.Contains(color);
     }
 
     public void BuyColor(string name, NPCColorEnum color)
@@ -93,8 +89,7 @@ public class PlayerPetCollection
 
         Analytics.DinoColor(name, color);
 
-        var pet = pets[name];
-        pet.buyColor.Add(color);
+        pets[name].buyColor.Add(color);
     }
 
     public void CallPet(string name, NPCColorEnum color)

@@ -211,15 +211,13 @@ public class AnimalController : MonoBehaviour
     public void MoveToRandomPoint(Vector3 SpawnPoint, int uniqueId)
     {
         this.navAget.stoppingDistance = this.stopDist = 0f;
-        NavMeshPath randomDestination = this.GetRandomDestination(SpawnPoint, uniqueId);
-        this.SetDestination(randomDestination);
+        this.SetDestination(this.GetRandomDestination(SpawnPoint, uniqueId));
     }
 
     public void MoveToPoint(Vector3 targetPos)
     {
         this.navAget.stoppingDistance = this.stopDist = this.STOPPING_DISTANCE + this.TARGET_RADIUS;
-        NavMeshPath destination = this.GetDestination(targetPos);
-        this.SetDestination(destination);
+        this.SetDestination(this.GetDestination(targetPos));
     }
 
     public void SetDestination(NavMeshPath newPath)

@@ -25,8 +25,7 @@ public class AnimalsAutoTarget : MonoBehaviour
 
     private void ActionPlayerTP(EventPlayerTeleport res)
     {
-        int count = Resources.Count;
-        for (int i = count; i > 0; i--)
+        for (int i = Resources.Count; i > 0; i--)
         {
             float dist = Resources[i - 1] != null ? (this.transform.position - Resources[i - 1].position).sqrMagnitude : 100000f;
             if (dist > 10000f)

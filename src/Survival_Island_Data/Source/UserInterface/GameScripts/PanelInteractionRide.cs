@@ -80,9 +80,7 @@ public class PanelInteractionRide : MonoBehaviour
         RaycastHit hit = new RaycastHit();
 
         Ray ray = Camera.main.ScreenPointToRay(eventData.position);
-        bool hitted = Physics.Raycast(ray, out hit);
-
-        if (!hitted)
+        if (!Physics.Raycast(ray, out hit))
             return;
 
         if (!InRange(hit.transform))

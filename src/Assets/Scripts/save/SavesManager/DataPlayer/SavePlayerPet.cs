@@ -29,7 +29,7 @@ public class SavePlayerPet
 
     public PlayerPet GetPet()
     {
-        PlayerPet playerPet = new PlayerPet
+        return new PlayerPet
         {
             position = position,
             rotation = UnityEngine.Quaternion.identity,
@@ -42,7 +42,5 @@ public class SavePlayerPet
                 ? ParseObjects.instance.npcs.GetTemplateById(id)
                 : null
         };
-
-        return playerPet;
     }
 }
