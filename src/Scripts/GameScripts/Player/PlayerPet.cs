@@ -117,7 +117,7 @@ public class PlayerPet
                 pos,
                 out hitnav,
                 template.properties.spawn_radius,
-                -1))
+                NavMesh.AllAreas))
             {
                 this.position = hitnav.position;
                 break;

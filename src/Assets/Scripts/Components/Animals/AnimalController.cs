@@ -454,7 +454,7 @@ public class AnimalController : MonoBehaviour
             return null;
         }
         NavMeshPath navMeshPath = new NavMeshPath();
-        int areaMask = -1;
+        int areaMask = NavMesh.AllAreas;
         if (template.tame.canUnderwater)
         {
             areaMask = (1 << NavMesh.GetAreaFromName("Water"));

@@ -286,7 +286,7 @@ public class NPCAnimalController : AnimalController
         {
             return;
         }
-        if (UnityEngine.AI.NavMesh.SamplePosition(thisTrans.position, out var navMeshHit,(float) template.properties.spawn_radius,-1 ))
+        if (UnityEngine.AI.NavMesh.SamplePosition(thisTrans.position, out var navMeshHit,(float) template.properties.spawn_radius,UnityEngine.AI.NavMesh.AllAreas ))
         {
             SpawnPoint = navMeshHit.position;
         }
