@@ -12,20 +12,18 @@ public class NPCCollection
     public static NPCCollection LoadFromTextAsset(string path)
     {
         var asset = Resources.Load<TextAsset>(path);
-        var s = new XmlSerializer(typeof(NPCCollection), new XmlRootAttribute("npc_templates"));
-        return s.Deserialize(new System.IO.StringReader(asset.text)) as NPCCollection;
+        var serializer = new XmlSerializer(typeof(NPCCollection), new XmlRootAttribute("npc_templates"));
+        return serializer.Deserialize(new System.IO.StringReader(asset.text)) as NPCCollection;
     }
 
     public NPCTemplate GetTemplateById(int id)
     {
-        NPCTemplate val = Array.Find(NPCs, (r) => r.npc_id == id);
-        return val;
+        return Array.Find(NPCs, (r) => r.npc_id == id);
     }
 
     public NPCTemplate GetTemplateByName(string name)
     {
-        NPCTemplate val = Array.Find(NPCs, (r) => r.name.CompareTo(name) == 0);
-        return val;
+        return Array.Find(NPCs, (r) => r.name.CompareTo(name) == 0);
     }
 
     public List<NPCTemplate> GetTame()
@@ -90,20 +88,17 @@ public class NPCTemplate
 
     public Sprite GetIcon()
     {
-        string nameIcon = string.Format("UI/Dinosaurs/icon/{0}_icon", name);
-        return MyLoad.sprite(nameIcon);
+        return MyLoad.sprite(string.Format("UI/Dinosaurs/icon/{0}_icon", name));
     }
 
     public Sprite GetColorSprite(NPCColorEnum color)
     {
-        string nameIcon = string.Format("UI/Dinosaurs/{0}_{1}", name, color.ToString());
-        return MyLoad.sprite(nameIcon);
+        return MyLoad.sprite(string.Format("UI/Dinosaurs/{0}_{1}", name, color.ToString()));
     }
 
     public Sprite GetColorSkin(NPCColorEnum color)
     {
-        string nameIcon = string.Format("UI/Dinosaurs/Color/{0}_{1}", tame.skin, color.ToString());
-        return MyLoad.sprite(nameIcon);
+        return MyLoad.sprite(string.Format("UI/Dinosaurs/Color/{0}_{1}", tame.skin, color.ToString()));
     }
 
     public override string ToString()
@@ -158,14 +153,14 @@ public class NPCTemplateDropItemList
     public RouletteAwards GetReward()
     {
         int weightSumm = GetWeight();
-        int val = UnityEngine.Random.Range(1, weightSumm + 1);
+        int roll = UnityEngine.Random.Range(1, weightSumm + 1);
         RouletteAwards res = new RouletteAwards();
         if (items != null)
         {
             foreach (var d in items)
             {
-                val -= d.weight;
-                if (val <= 0)
+                roll -= d.weight;
+                if (roll <= 0)
                 {
                     res.AddItem(d.name, d.amount);
                     break;

@@ -25,8 +25,7 @@ public class AnimalsAutoTarget : MonoBehaviour
 
     private void ActionPlayerTP(EventPlayerTeleport res)
     {
-        int count = Resources.Count;
-        for (int i = count; i > 0; i--)
+        for (int i = Resources.Count; i > 0; i--)
         {
             float dist = Resources[i - 1] != null ? (this.transform.position - Resources[i - 1].position).sqrMagnitude : 100000f;
             if (dist > 10000f)
@@ -73,7 +72,7 @@ public class AnimalsAutoTarget : MonoBehaviour
         {
             return null;
         }
-        float num = float.MaxValue;
+        float minSqrDistance = float.MaxValue;
         int index = 0;
         for (int i = 0; i < this.Resources.Count; i++)
         {
@@ -93,10 +92,10 @@ public class AnimalsAutoTarget : MonoBehaviour
             }
             Vector3 position = this.Resources[i].position;
             float sqrMagnitude = (this.thisTransform.position - position).sqrMagnitude;
-            if (sqrMagnitude < num)
+            if (sqrMagnitude < minSqrDistance)
             {
                 index = i;
-                num = sqrMagnitude;
+                minSqrDistance = sqrMagnitude;
             }
         }
         if (Resources.Count <= 0)
