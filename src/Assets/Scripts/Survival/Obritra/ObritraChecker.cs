@@ -183,15 +183,15 @@ namespace Survival.Obritra
 			return false;
 		}
 
-		public bool CheckWhatAmount<T>(IEnumerable<T> _actionsList, float i) where T : AtomicAction =>
-			CheckWhatAmount(_actionsList, i, out float diffTmp, out float temp);
+		public bool CheckWhatAmount<T>(IEnumerable<T> actions, float amount) where T : AtomicAction =>
+			CheckWhatAmount(actions, amount, out float diffTmp, out float temp);
 
-		public bool CheckWhatAmount<T>(IEnumerable<T> _actionsList, float i, out float difference, out float sum)
+		public bool CheckWhatAmount<T>(IEnumerable<T> actions, float amount, out float difference, out float sum)
 			where T : AtomicAction
 		{
 			sum = 0;
 
-			foreach (var act in _actionsList)
+			foreach (var act in actions)
 			{
 				if (act.Cast(out AtomicGet get))
 				{
@@ -273,27 +273,27 @@ namespace Survival.Obritra
 				}
 			}
 
-			difference = i - sum;
+			difference = amount - sum;
 
-			if ((int) sum >= (int) i)
+			if ((int) sum >= (int) amount)
 				return true;
 			return false;
 		}
 
 		public bool CheckWhereWithInstrumentCategory(AtomicAction action, ActionEntityWhereWithInstrument instrument)
 		{
-			if (action.Cast<AtomicGet>(out var get) && get.With.Cast(out ActionEntityWhereWithInstrument get1) &&
-			    get1.Subtype == instrument.Subtype)
+			if (action.Cast<AtomicGet>(out var get) && get.With.Cast(out ActionEntityWhereWithInstrument getInstrument) &&
+			    getInstrument.Subtype == instrument.Subtype)
 				return true;
 
 			if (action.Cast<AtomicDestruction>(out var destruction) &&
-			    destruction.With.Cast(out ActionEntityWhereWithInstrument destruction1) &&
-			    destruction1.Subtype == instrument.Subtype)
+			    destruction.With.Cast(out ActionEntityWhereWithInstrument destructionInstrument) &&
+			    destructionInstrument.Subtype == instrument.Subtype)
 				return true;
 
 			if (action.Cast<AtomicImplement>(out var implement) &&
-			    implement.With.Cast(out ActionEntityWhereWithInstrument implement1) &&
-			    implement1.Subtype == instrument.Subtype)
+			    implement.With.Cast(out ActionEntityWhereWithInstrument implementInstrument) &&
+			    implementInstrument.Subtype == instrument.Subtype)
 				return true;
 
 
@@ -348,23 +348,23 @@ namespace Survival.Obritra
 				}
 				else
 				{
-					if (what.Cast(out ActionEntityWhatItem item1))
+					if (what.Cast(out ActionEntityWhatItem item))
 					{
 						var toAdd = coordCol.AsEnumerable()
-							.Where(q => CheckWhatItemCategory(q, item1));
+							.Where(q => CheckWhatItemCategory(q, item));
 						foreach (var add in toAdd)
 							resCol.Add(add);
 					}
 
-					if (what.Cast(out ActionEntityWhatCurrency item2))
+					if (what.Cast(out ActionEntityWhatCurrency currency))
 					{
 						var toAdd = coordCol.AsEnumerable()
-							.Where(q => CheckWhatCurrencyCategory(q, item2));
+							.Where(q => CheckWhatCurrencyCategory(q, currency));
 						foreach (var add in toAdd)
 							resCol.Add(add);
 					}
 
-					if (what.Cast(out ActionEntityWhatDino item3))
+					if (what.Cast(out ActionEntityWhatDino dino))
 					{
 						foreach (var coordItem in coordCol)
 						{
@@ -450,15 +450,15 @@ namespace Survival.Obritra
 
 				if (whereFrom.Name != string.Empty)
 				{
-					var first = coordCol.AsEnumerable().Where(q => CheckWhereFromName(q, whereFrom)).ToList();
-					var tmp   = first.AsEnumerable().Where(q => CheckWhereFromType(q, whereFrom));
-					foreach (var add in tmp)
+					var named    = coordCol.AsEnumerable().Where(q => CheckWhereFromName(q, whereFrom)).ToList();
+					var matching = named.AsEnumerable().Where(q => CheckWhereFromType(q, whereFrom));
+					foreach (var add in matching)
 						resCol.Add(add);
 				}
 				else
 				{
-					var tmp = coordCol.AsEnumerable().Where(q => CheckWhereFromType(q, whereFrom));
-					foreach (var add in tmp)
+					var matching = coordCol.AsEnumerable().Where(q => CheckWhereFromType(q, whereFrom));
+					foreach (var add in matching)
 						resCol.Add(add);
 				}
 			}
@@ -469,26 +469,26 @@ namespace Survival.Obritra
 		private IEnumerable<T> FillAtomicActionList<T, U>(List<T> list, U act, Obritra obritra)
 			where T : AtomicAction where U : Action, new()
 		{
-			List<T> actList = new List<T>();
+			List<T> typeActions = new List<T>();
 
 			for (int i = 0; i < list.Count; i++)
 			{
 				if (CheckActionType(list[i], typeof(U)))
 				{
-					actList.Add(list[i]);
+					typeActions.Add(list[i]);
 				}
 			}
 
-			var actList1 = new List<T>();
-			foreach (var currAct in actList)
+			var castActions = new List<T>();
+			foreach (var currAct in typeActions)
 			{
-				if (currAct.Cast(out T currAction1))
+				if (currAct.Cast(out T castAction))
 				{
-					actList1.Add(currAction1);
+					castActions.Add(castAction);
 				}
 			}
 
-			var currentGenericAtomicActions = actList1.AsEnumerable();
+			var currentGenericAtomicActions = castActions.AsEnumerable();
 
 			var start = obritra.Properties.StartTime;
 
@@ -499,10 +499,10 @@ namespace Survival.Obritra
 				.Where(q => CheckCoordinates(act.Coords, q.Position.X, q.Position.Z));
 
 			var type            = typeof(U);
-			var whatFieldInfo   = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
-			var whatFieldInfoQ  = whatFieldInfo.AsEnumerable().Where(q => q.Name == "Whats");
-			var fromFieldInfoQ  = whatFieldInfo.AsEnumerable().Where(q => q.Name == "Froms");
-			var whereFieldInfoQ = whatFieldInfo.AsEnumerable().Where(q => q.Name == "Withs");
+			var fieldInfos      = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+			var whatFieldInfoQ  = fieldInfos.AsEnumerable().Where(q => q.Name == "Whats");
+			var fromFieldInfoQ  = fieldInfos.AsEnumerable().Where(q => q.Name == "Froms");
+			var withFieldInfoQ  = fieldInfos.AsEnumerable().Where(q => q.Name == "Withs");
 
 			if (whatFieldInfoQ.Any())
 			{
@@ -510,11 +510,11 @@ namespace Survival.Obritra
 					FillListByWhat(currentGenericAtomicActions, whatFieldInfoQ.First().GetValue(act) as ActionEntityWhat[]);
 			}
 
-			if (whereFieldInfoQ.Any())
+			if (withFieldInfoQ.Any())
 			{
 				currentGenericAtomicActions =
 					FillListByWhereWith(currentGenericAtomicActions,
-						whereFieldInfoQ.First().GetValue(act) as ActionEntityWhereWith[]);
+						withFieldInfoQ.First().GetValue(act) as ActionEntityWhereWith[]);
 			}
 
 			if (fromFieldInfoQ.Any())
@@ -541,13 +541,13 @@ namespace Survival.Obritra
 
 		private bool CheckDeathInZone<T>(List<T> list, Obritra obritra) where T : AtomicAction
 		{
-			var tmpList = list.AsEnumerable().Where(q => q.Cast(out AtomicDeath _));
+			var deathActions = list.AsEnumerable().Where(q => q.Cast(out AtomicDeath _));
 
 			var currentGenericAtomicActions = new List<AtomicDeath>();
-			foreach (var tmp in tmpList)
+			foreach (var deathAction in deathActions)
 			{
-				if (tmp.Cast(out AtomicDeath inOutCurrentGenericAtomicAction))
-					currentGenericAtomicActions.Add(inOutCurrentGenericAtomicAction);
+				if (deathAction.Cast(out AtomicDeath death))
+					currentGenericAtomicActions.Add(death);
 			}
 
 			var start = obritra.Properties.StartTime;
@@ -563,13 +563,13 @@ namespace Survival.Obritra
 
 		private bool CheckTimer<T>(List<T> list, Time time, Obritra obritra) where T : AtomicAction
 		{
-			var tmp = _timerChecker.CheckTimer(time.TimerGuid, time.Amount);
-			if (!tmp.HasValue)
+			var expired = _timerChecker.CheckTimer(time.TimerGuid, time.Amount);
+			if (!expired.HasValue)
 			{
-				tmp = _timerChecker.CheckTimer(_timerChecker.Timers.GamestartTimers[SaveController.CurrentSlot],
+				expired = _timerChecker.CheckTimer(_timerChecker.Timers.GamestartTimers[SaveController.CurrentSlot],
 					time.Amount);
 
-				if (!tmp.HasValue)
+				if (!expired.HasValue)
 					throw new ArgumentOutOfRangeException();
 			}
 
@@ -579,7 +579,7 @@ namespace Survival.Obritra
 				SceneIsland.instance.player.position.z))
 				_timerChecker.ZeroTimer(time.TimerGuid);
 
-			return tmp.Value;
+			return expired.Value;
 		}
 
 		private float PercentInventory(Get get, out float sum)
@@ -781,21 +781,21 @@ namespace Survival.Obritra
 			obritra.Quest.Claimed = false;
 			for (int i = 0; i < obritra.Completes.Count; i++)
 			{
-				var curAction = obritra.Completes[i];
+				var curCondition = obritra.Completes[i];
 
-				SetActionByWeight(ref curAction);
+				SetActionByWeight(ref curCondition);
 
-				obritra.Completes[i] = curAction;
+				obritra.Completes[i] = curCondition;
 
 				for (int j = 0; j < obritra.Completes[i].Actions.Count; j++)
 				{
-					var curActions = obritra.Completes[i].Actions[j];
+					var curAction = obritra.Completes[i].Actions[j];
 
-					curActions.Check = false;
+					curAction.Check = false;
 
-					SetRandomAmount(ref curActions);
+					SetRandomAmount(ref curAction);
 
-					obritra.Completes[i].Actions[j] = curActions;
+					obritra.Completes[i].Actions[j] = curAction;
 				}
 			}
 
@@ -840,21 +840,21 @@ namespace Survival.Obritra
 			for (int i = 0; i < ParseObjects.instance.obritra.Incindents.Length; i++)
 			{
 				List<Obritra>    obritras = new List<Obritra>();
-				IEnumerable<Obritra> incs1 = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot];
-				IEnumerable<Obritra> incs2 = ParseObjects.instance.obritra.Incindents[i].Incindents;
+				IEnumerable<Obritra> started = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot];
+				IEnumerable<Obritra> groupObritras = ParseObjects.instance.obritra.Incindents[i].Incindents;
 				var notMultiStartable =
-					incs1.Intersect(incs2).ToList();
-				bool check = false;
+					started.Intersect(groupObritras).ToList();
+				bool weightedStarted = false;
 				if (notMultiStartable.Any())
 				{
 					foreach (var obritra in notMultiStartable)
 					{
 						if (obritra.Weight is float)
-							check = true;
+							weightedStarted = true;
 					}
 				}
 
-				if (check)
+				if (weightedStarted)
 				{
 					continue;
 				}
@@ -1190,12 +1190,12 @@ namespace Survival.Obritra
 
 		public void FailObritra(Obritra obritra)
 		{
-			var tmp = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].ToList()
+			var startedObritra = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].ToList()
 				.Find(x => x.Name == obritra.Name);
-			if (tmp.Properties.Repeats != null && tmp.Properties.Repeats.Repeats != null)
-				tmp.Properties.Repeats.Repeats -= 1;
-			ParseObjects.instance.CurrentUserObritras.Failed[SaveController.CurrentSlot].Add(tmp);
-			ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Remove(tmp);
+			if (startedObritra.Properties.Repeats != null && startedObritra.Properties.Repeats.Repeats != null)
+				startedObritra.Properties.Repeats.Repeats -= 1;
+			ParseObjects.instance.CurrentUserObritras.Failed[SaveController.CurrentSlot].Add(startedObritra);
+			ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Remove(startedObritra);
 			CheckStarts();
 			WorldEvents.EventCompleteQuest();
 		}
@@ -1255,14 +1255,14 @@ namespace Survival.Obritra
 			StringBuilder withsString) where T : Action
 		{
 			var type          = typeof(T);
-			var whatFieldInfo = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+			var fieldInfos    = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
 
 			var whatFieldInfoQ =
-				whatFieldInfo.AsEnumerable().Where(q => q.Name == "Whats").ToList();
+				fieldInfos.AsEnumerable().Where(q => q.Name == "Whats").ToList();
 			var fromFieldInfoQ =
-				whatFieldInfo.AsEnumerable().Where(q => q.Name == "Froms").ToList();
-			var whereFieldInfoQ =
-				whatFieldInfo.AsEnumerable().Where(q => q.Name == "Withs").ToList();
+				fieldInfos.AsEnumerable().Where(q => q.Name == "Froms").ToList();
+			var withFieldInfoQ =
+				fieldInfos.AsEnumerable().Where(q => q.Name == "Withs").ToList();
 
 			if (whatFieldInfoQ.Any())
 			{
@@ -1296,8 +1296,8 @@ namespace Survival.Obritra
 				}
 			}
 
-			if (!whereFieldInfoQ.Any()) return;
-			if (!(whereFieldInfoQ.First().GetValue(act) is ActionEntityWhereWith[] withs)) return;
+			if (!withFieldInfoQ.Any()) return;
+			if (!(withFieldInfoQ.First().GetValue(act) is ActionEntityWhereWith[] withs)) return;
 			for (int i = 0; i < withs.Length; i++)
 			{
 				if (i > 0)
@@ -1384,12 +1384,12 @@ namespace Survival.Obritra
 				return false;
 			}
 
-			var tmp =
+			var expired =
 				_timerChecker.CheckTimer(obritra.Properties.Timer.TimerGuid, obritra.Properties.Timer.Timer);
-			if (!tmp.HasValue)
+			if (!expired.HasValue)
 				throw new ArgumentOutOfRangeException();
 
-			if (tmp.Value)
+			if (expired.Value)
 				return true;
 			return false;
 		}
@@ -1523,14 +1523,14 @@ namespace Survival.Obritra
 				i > -1;
 				i--)
 			{
-				var start = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i];
+				var obritra = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i];
 
 				bool complete = CheckObritraComplete(
 					_atomicChecker.Log.AtomicActionsSlot[SaveController.CurrentSlot],
-					ref start);
+					ref obritra);
 				// a death in an accumulate timer's zone fails the quest during its check: it has left the started list
 				if (i >= ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Count ||
-				    ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i] != start)
+				    ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i] != obritra)
 					continue;
 
 				if (complete)
@@ -1539,7 +1539,7 @@ namespace Survival.Obritra
 				}
 				else
 				{
-					ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i] = start;
+					ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i] = obritra;
 				}
 			}
 		}
@@ -1634,18 +1634,18 @@ namespace Survival.Obritra
 
 		public bool CheckWhereWithCurrencyCategory(AtomicAction action, ActionEntityWhereWithCurrency currency)
 		{
-			if (action.Cast<AtomicGet>(out var get) && get.With.Cast(out ActionEntityWhereWithCurrency get1) &&
-			    get1.Subtype == currency.Subtype)
+			if (action.Cast<AtomicGet>(out var get) && get.With.Cast(out ActionEntityWhereWithCurrency getCurrency) &&
+			    getCurrency.Subtype == currency.Subtype)
 				return true;
 
 			if (action.Cast<AtomicDestruction>(out var destruction) &&
-			    destruction.With.Cast(out ActionEntityWhereWithCurrency destruction1) &&
-			    destruction1.Subtype == currency.Subtype)
+			    destruction.With.Cast(out ActionEntityWhereWithCurrency destructionCurrency) &&
+			    destructionCurrency.Subtype == currency.Subtype)
 				return true;
 
 			if (action.Cast<AtomicImplement>(out var implement) &&
-			    implement.With.Cast(out ActionEntityWhereWithCurrency implement1) &&
-			    implement1.Subtype == currency.Subtype)
+			    implement.With.Cast(out ActionEntityWhereWithCurrency implementCurrency) &&
+			    implementCurrency.Subtype == currency.Subtype)
 				return true;
 
 
@@ -1665,12 +1665,12 @@ namespace Survival.Obritra
 			return false;
 		}
 
-		public bool CheckCoordinates(RectCoords _coords, float x, float z)
+		public bool CheckCoordinates(RectCoords coords, float x, float z)
 		{
-			if (_coords == null)
+			if (coords == null)
 				return true;
 
-			if (x < _coords.BX && x > _coords.AX && z < _coords.BY && z > _coords.AY)
+			if (x < coords.BX && x > coords.AX && z < coords.BY && z > coords.AY)
 				return true;
 
 			return false;
@@ -1687,19 +1687,19 @@ namespace Survival.Obritra
 		public bool CheckWhereFromType(AtomicAction action, ActionEntityWhereFrom from)
 		{
 			var type          = action.GetType();
-			var whatFieldInfo = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+			var fieldInfos    = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
 			var fromFieldInfo =
-				whatFieldInfo.AsEnumerable().Where(q => q.Name == "From")
+				fieldInfos.AsEnumerable().Where(q => q.Name == "From")
 					.ToList();
 
 			if (fromFieldInfo.Any())
 			{
-				var fromsFromAction =
+				var actionFrom =
 					fromFieldInfo.First().GetValue(action) as
 						ActionEntityWhereFrom;
 				{
-					var type1 = fromsFromAction.GetType();
-					if (type1.Name == from.GetType().Name)
+					var actionFromType = actionFrom.GetType();
+					if (actionFromType.Name == from.GetType().Name)
 						return true;
 				}
 			}
@@ -1709,23 +1709,23 @@ namespace Survival.Obritra
 
 		public bool CheckWhatCurrencyCategory(AtomicAction action, ActionEntityWhatCurrency currency)
 		{
-			if (action.Cast(out AtomicGet get) && get.What.Cast(out ActionEntityWhatCurrency get1) &&
-			    get1.Subtype == currency.Subtype)
+			if (action.Cast(out AtomicGet get) && get.What.Cast(out ActionEntityWhatCurrency getCurrency) &&
+			    getCurrency.Subtype == currency.Subtype)
 				return true;
 			if (action.Cast(out AtomicDestruction destruction) &&
-			    destruction.What.Cast(out ActionEntityWhatCurrency destruction1) &&
-			    destruction1.Subtype ==
+			    destruction.What.Cast(out ActionEntityWhatCurrency destructionCurrency) &&
+			    destructionCurrency.Subtype ==
 			    currency.Subtype)
 				return true;
-			if (action.Cast(out AtomicDrop drop) && drop.What.Cast(out ActionEntityWhatCurrency drop1) &&
-			    drop1.Subtype == currency.Subtype)
+			if (action.Cast(out AtomicDrop drop) && drop.What.Cast(out ActionEntityWhatCurrency dropCurrency) &&
+			    dropCurrency.Subtype == currency.Subtype)
 				return true;
-			if (action.Cast(out AtomicSpend spend) && spend.What.Cast(out ActionEntityWhatCurrency spend1) &&
-			    spend1.Subtype ==
+			if (action.Cast(out AtomicSpend spend) && spend.What.Cast(out ActionEntityWhatCurrency spendCurrency) &&
+			    spendCurrency.Subtype ==
 			    currency.Subtype)
 				return true;
-			if (action.Cast(out AtomicUse use) && use.What.Cast(out ActionEntityWhatCurrency use1) &&
-			    use1.Subtype == currency.Subtype)
+			if (action.Cast(out AtomicUse use) && use.What.Cast(out ActionEntityWhatCurrency useCurrency) &&
+			    useCurrency.Subtype == currency.Subtype)
 				return true;
 
 			return false;
@@ -1733,20 +1733,20 @@ namespace Survival.Obritra
 
 		public bool CheckWhatItemCategory(AtomicAction action, ActionEntityWhatItem item)
 		{
-			if (action.Cast(out AtomicGet get) && get.What.Cast(out ActionEntityWhatItem get1) &&
-			    get1.Subtype == item.Subtype)
+			if (action.Cast(out AtomicGet get) && get.What.Cast(out ActionEntityWhatItem getItem) &&
+			    getItem.Subtype == item.Subtype)
 				return true;
 			if (action.Cast(out AtomicDestruction destruction) &&
-			    destruction.What.Cast(out ActionEntityWhatItem destruction1) && destruction1.Subtype == item.Subtype)
+			    destruction.What.Cast(out ActionEntityWhatItem destructionItem) && destructionItem.Subtype == item.Subtype)
 				return true;
-			if (action.Cast(out AtomicDrop drop) && drop.What.Cast(out ActionEntityWhatItem drop1) &&
-			    drop1.Subtype == item.Subtype)
+			if (action.Cast(out AtomicDrop drop) && drop.What.Cast(out ActionEntityWhatItem dropItem) &&
+			    dropItem.Subtype == item.Subtype)
 				return true;
-			if (action.Cast(out AtomicSpend spend) && spend.What.Cast(out ActionEntityWhatItem spend1) &&
-			    spend1.Subtype == item.Subtype)
+			if (action.Cast(out AtomicSpend spend) && spend.What.Cast(out ActionEntityWhatItem spendItem) &&
+			    spendItem.Subtype == item.Subtype)
 				return true;
-			if (action.Cast(out AtomicUse use) && use.What.Cast(out ActionEntityWhatItem use1) &&
-			    use1.Subtype == item.Subtype)
+			if (action.Cast(out AtomicUse use) && use.What.Cast(out ActionEntityWhatItem useItem) &&
+			    useItem.Subtype == item.Subtype)
 				return true;
 
 			return false;
@@ -1754,13 +1754,13 @@ namespace Survival.Obritra
 
 		public void ClaimReward(Obritra obritra)
 		{
-			List<ShopTemplateActionsItems> itemsCurrency = new List<ShopTemplateActionsItems>();
+			List<ShopTemplateActionsItems> itemRewards   = new List<ShopTemplateActionsItems>();
 			List<ShopTemplateActionsMoney> moneyRewards  = new List<ShopTemplateActionsMoney>();
 			List<ShopTemplateActionsPet>   petRewards    = new List<ShopTemplateActionsPet>();
 
 			foreach (var after in obritra.Aftermaths)
 			{
-				itemsCurrency.AddRange(after.Items);
+				itemRewards.AddRange(after.Items);
 			}
 
 			foreach (var after in obritra.Aftermaths)
@@ -1775,7 +1775,7 @@ namespace Survival.Obritra
 
 			obritra.Quest.Claimed = true;
 
-			_rewardPanel.Show(itemsCurrency.ToArray(), moneyRewards.ToArray(), petRewards.ToArray(), Currency.GOLD,
+			_rewardPanel.Show(itemRewards.ToArray(), moneyRewards.ToArray(), petRewards.ToArray(), Currency.GOLD,
 				new ActionEntityWhereFromObritra {Name = obritra.Name});
 
 			WorldEvents.EventClaimQuest();
