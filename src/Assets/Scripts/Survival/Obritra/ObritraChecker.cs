@@ -73,7 +73,7 @@ namespace Survival.Obritra
 			LoadObritras();
 
 			SceneManager.sceneUnloaded += ClearDisposables;
-			var cancelCheck = Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale).Subscribe(
+			Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale).Subscribe(
 				x =>
 				{
 					if (SaveController.CurrentSlot < 0 || SaveController.CurrentSlot > 2)
@@ -184,7 +184,7 @@ namespace Survival.Obritra
 		}
 
 		public bool CheckWhatAmount<T>(IEnumerable<T> actions, float amount) where T : AtomicAction =>
-			CheckWhatAmount(actions, amount, out float diffTmp, out float temp);
+			CheckWhatAmount(actions, amount, out _, out _);
 
 		public bool CheckWhatAmount<T>(IEnumerable<T> actions, float amount, out float difference, out float sum)
 			where T : AtomicAction
@@ -674,8 +674,7 @@ namespace Survival.Obritra
 			foreach (var act in probActions)
 			{
 				maxValue += act.Weight.Value;
-				var         tmp = maxValue;
-				list.Add(tmp);
+				list.Add(maxValue);
 			}
 
 			var   rnd = Random.Range(0f, maxValue);
@@ -708,8 +707,7 @@ namespace Survival.Obritra
 			}
 			else
 			{
-				var tmp = Random.Range(action.Amount, (float) action.MaxAmount);
-				action.CurrentAmount = tmp;
+				action.CurrentAmount = Random.Range(action.Amount, (float) action.MaxAmount);
 			}
 		}
 
@@ -761,9 +759,7 @@ namespace Survival.Obritra
 			if (obritra.Properties == null)
 				return;
 
-			var dt = MyNetworkTime.Instance.GetTimeUTC();
-
-			obritra.Properties.StartTime = dt;
+			obritra.Properties.StartTime = MyNetworkTime.Instance.GetTimeUTC();
 
 			if (obritra.Properties.Timer == null || Math.Abs(obritra.Properties.Timer.Timer) < float.Epsilon)
 				return;
@@ -914,8 +910,7 @@ namespace Survival.Obritra
 						continue;
 
 					maxValue += inc.Weight.Value;
-					var tmp = maxValue;
-					list.Add(tmp);
+					list.Add(maxValue);
 				}
 
 				var rnd = Random.Range(0f, maxValue);
@@ -939,7 +934,7 @@ namespace Survival.Obritra
 		// the quest panel and the closed scroll show a quest that has just started
 		private void UpdateQuestScrolls()
 		{
-			var dispose = Observable.Timer(TimeSpan.FromTicks(5), Scheduler.MainThreadIgnoreTimeScale)
+			Observable.Timer(TimeSpan.FromTicks(5), Scheduler.MainThreadIgnoreTimeScale)
 				.Subscribe(x =>
 				{
 					Panel.UpdateQuestScroll();
@@ -1054,7 +1049,7 @@ namespace Survival.Obritra
 
 		public float PercentEntities(Action action, Obritra obritra)
 		{
-			return PercentEntities(action, obritra, out var sumTmp);
+			return PercentEntities(action, obritra, out _);
 		}
 
 		public float PercentEntities(Action action, Obritra obritra, out float sum)
@@ -1096,7 +1091,7 @@ namespace Survival.Obritra
 			return PercentTimer(time, out sum);
 		}
 
-		public float PercentTimer(Time time) => PercentTimer(time, out float sumTmp);
+		public float PercentTimer(Time time) => PercentTimer(time, out _);
 
 		public float PercentTimer(Time time, out float sum)
 		{
@@ -1106,7 +1101,7 @@ namespace Survival.Obritra
 
 		public float PercentGenericEntities<T>(T act, Obritra obritra) where T : Action, new()
 		{
-			return PercentGenericEntities(act, obritra, out float sumTmp);
+			return PercentGenericEntities(act, obritra, out _);
 		}
 
 		public float PercentGenericEntities<T>(T act, Obritra obritra, out float sum) where T : Action, new()
@@ -1402,7 +1397,7 @@ namespace Survival.Obritra
 
 		public string ParseTimer(Obritra obritra)
 		{
-			return ParseTimer(obritra, out var timeTmp);
+			return ParseTimer(obritra, out _);
 		}
 
 		public string ParseTimer(Obritra obritra, out float timeRes)
@@ -1549,10 +1544,10 @@ namespace Survival.Obritra
 			if (!_timerChecker.CheckInitStartTimer(SaveController.CurrentSlot))
 				return;
 
-			var cancelObritra = Observable.EveryUpdate().SampleFrame(2).First().Subscribe(x => { CheckStarts(); })
+			Observable.EveryUpdate().SampleFrame(2).First().Subscribe(x => { CheckStarts(); })
 				.AddTo(delayTimers);
 
-			var cancelComplete = Observable.EveryUpdate().SampleFrame(4).First()
+			Observable.EveryUpdate().SampleFrame(4).First()
 				.Subscribe(x =>
 				{
 					CheckCompletes();
