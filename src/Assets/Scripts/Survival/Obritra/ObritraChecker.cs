@@ -1213,35 +1213,35 @@ namespace Survival.Obritra
 			}
 		}
 
-		private void CheckSingleActionWhereWithEntityPlacer<T>(T actEntity, StringBuilder whatsString)
+		private void CheckSingleActionWhereWithEntityPlacer<T>(T actEntity, StringBuilder withsString)
 			where T : ActionEntityWhereWith
 		{
 			var type = actEntity.GetType();
 			switch (type.Name)
 			{
 				case nameof(ActionEntityWhereWithDino):
-					whatsString.Append(Localization.GetText("#" + actEntity.Name));
+					withsString.Append(Localization.GetText("#" + actEntity.Name));
 					break;
 				default:
-					whatsString.Append(Localization.GetText("#GameIcon" + actEntity.Name + "Info"));
+					withsString.Append(Localization.GetText("#GameIcon" + actEntity.Name + "Info"));
 					break;
 			}
 		}
 
-		private void CheckSingleActionWhereFromEntityPlacer<T>(T actEntity, StringBuilder whatsString)
+		private void CheckSingleActionWhereFromEntityPlacer<T>(T actEntity, StringBuilder fromsString)
 			where T : ActionEntityWhereFrom
 		{
 			var type = actEntity.GetType();
 			switch (type.Name)
 			{
 				case nameof(ActionEntityWhereFromObritra):
-					whatsString.Append(Localization.GetText(actEntity.Name));
+					fromsString.Append(Localization.GetText(actEntity.Name));
 					break;
 				case nameof(ActionEntityWhereFromDino):
-					whatsString.Append(Localization.GetText("#" + actEntity.Name));
+					fromsString.Append(Localization.GetText("#" + actEntity.Name));
 					break;
 				default:
-					whatsString.Append(Localization.GetText("#GameIcon" + actEntity.Name + "Info"));
+					fromsString.Append(Localization.GetText("#GameIcon" + actEntity.Name + "Info"));
 					break;
 			}
 		}
