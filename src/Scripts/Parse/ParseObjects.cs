@@ -395,7 +395,7 @@ public class ParseObjects
 			if (value != null)
 			{
 				_atomicActionsLog = value;
-				AtomicActionsLog.SaveCurrentObritras(_atomicActionsLog);
+				AtomicActionsLog.SaveActionsLog(_atomicActionsLog);
 			}
 		}
 	}

@@ -40,7 +40,7 @@ namespace Survival.Obritra
 			return LoadSaveHelper.LoadWithBackup<AtomicActionsLog>(Root, path, FileName);
 		}
 
-		public static void SaveCurrentObritras(AtomicActionsLog log)
+		public static void SaveActionsLog(AtomicActionsLog log)
 		{
 			// The copy of the lists is written on the save thread while the game goes on
 			LoadSaveHelper.SaveWithBackup(Root, new AtomicActionsLog { AtomicActionsSlotXml = log.AtomicActionsSlotXml }, FileName);
