@@ -29,16 +29,16 @@ public class PanelAdminQuestPrefab : MonoBehaviour
 				{
 					foreach (var condition in Obritra.Completes)
 					{
-						foreach (var cAction in condition.Actions)
+						foreach (var action in condition.Actions)
 						{
-							cAction.Check = true;
+							action.Check = true;
 						}
 					}
 					foreach (var condition in Obritra.Starts)
 					{
-						foreach (var cAction in condition.Actions)
+						foreach (var action in condition.Actions)
 						{
-							cAction.Check = true;
+							action.Check = true;
 						}
 					}
 					if (!ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Contains(Obritra, new ObritraNameComparer()))

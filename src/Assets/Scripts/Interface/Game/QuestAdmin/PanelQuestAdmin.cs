@@ -30,9 +30,9 @@ public class PanelQuestAdmin : MonoBehaviour
             if (QuestPagesList.Count < 1)
                 return;
 
-            foreach (var obj in QuestPagesList)
+            foreach (var page in QuestPagesList)
             {
-                obj.gameObject.SetActive(false);
+                page.gameObject.SetActive(false);
             }
 
             QuestPagesList[x].gameObject.SetActive(true);
@@ -69,30 +69,30 @@ public class PanelQuestAdmin : MonoBehaviour
             return;
 
         QuestPagesList.Clear();
-        foreach (var obritra in ParseObjects.instance.obritra.Incindents)
+        foreach (var group in ParseObjects.instance.obritra.Incindents)
         {
-            var incindend =
-                obritra.Incindents.AsEnumerable()
+            var notStarted =
+                group.Incindents.AsEnumerable()
                     .Where(q => !ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].ToList().Contains(q, new ObritraNameComparer())
                     && !(ParseObjects.instance.CurrentUserObritras.Completed[SaveController.CurrentSlot].ToList().Contains(q, new ObritraNameComparer())))
                     .ToList();
 
             var canceledOrAbleToComplete =
-                obritra.Incindents.AsEnumerable()
+                group.Incindents.AsEnumerable()
                     .Where(q => ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].ToList().Contains(q, new ObritraNameComparer())
                          || ParseObjects.instance.CurrentUserObritras.Completed[SaveController.CurrentSlot].ToList().Contains(q, new ObritraNameComparer()))
                     .ToList();
 
-            var unionList = canceledOrAbleToComplete.Union(incindend).ToList();
+            var unionList = canceledOrAbleToComplete.Union(notStarted).ToList();
 
 
             int j = 0;
             do
             {
-                var temps = Instantiate(QuestContainerPrefab);
-                temps.transform.SetParent(PagesContainer, false);
-                QuestPagesList.Add(temps);
-                temps.GetComponent<AdminQuestContainer>().UpdateQuest(QuestAdminPrefab, unionList, j);
+                var page = Instantiate(QuestContainerPrefab);
+                page.transform.SetParent(PagesContainer, false);
+                QuestPagesList.Add(page);
+                page.GetComponent<AdminQuestContainer>().UpdateQuest(QuestAdminPrefab, unionList, j);
                 j++;
             } while (j * 29 < unionList.Count);
         }

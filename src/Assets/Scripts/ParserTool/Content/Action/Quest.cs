@@ -26,9 +26,9 @@ public class QuestCollection
     {
         var data = new List<QuestsTemplate>();
 
-        foreach(var k in QuestsTemplate)
-            if(k.objective.thing == thing)
-                data.Add(k);
+        foreach(var template in QuestsTemplate)
+            if(template.objective.thing == thing)
+                data.Add(template);
         return data;
     }
 
