@@ -541,10 +541,10 @@ namespace Survival.Interface.Game.Tutorial
         private void UpdateHand(Vector3 rotation, Vector2 position, Vector2 offset, bool startTween = true, bool changeSprite = false)
         {
             float _ratio = (_panelSize.x / _panelSize.y);
-            Vector2 _sizeDelta = new Vector2(position.x, position.y * 1.7f / _ratio);
+            Vector2 _anchoredPosition = new Vector2(position.x, position.y * 1.7f / _ratio);
             Hand.gameObject.SetActive(true);
             Hand.SetRotation(rotation);
-            Hand.SetTweener(_sizeDelta, offset, startTween, changeSprite);
+            Hand.SetTweener(_anchoredPosition, offset, startTween, changeSprite);
         }
 
         private void UpdateBack(Vector2 position, Vector2 sizeDelta)
@@ -885,13 +885,13 @@ namespace Survival.Interface.Game.Tutorial
                     TextBackNext.Hide();
                     GlowEffect(SceneController.instance.tutorialObject.btnInventory.transform, GlowTarget.InventoryButton);
                     MyPlayer.instance.tutorial.SelectItemId = 28;
-                    PlayerItemsTemplate _appleQuestItem = MyPlayer.instance.items.Items.Find(itm => itm.itemInfo.itemName == "Apple");
-                    if (_appleQuestItem == null || _appleQuestItem.itemCount < 5)
+                    PlayerItemsTemplate _appleItem = MyPlayer.instance.items.Items.Find(itm => itm.itemInfo.itemName == "Apple");
+                    if (_appleItem == null || _appleItem.itemCount < 5)
                     {
-                        if (_appleQuestItem == null)
+                        if (_appleItem == null)
                             MyPlayer.instance.AddItem("Apple", 5, false);
                         else
-                            MyPlayer.instance.AddItem("Apple", (5 - _appleQuestItem.itemCount), false);
+                            MyPlayer.instance.AddItem("Apple", (5 - _appleItem.itemCount), false);
                     }
                     break;
                 case EnergyQuestTutorialStep.ClaimReward:
@@ -927,8 +927,8 @@ namespace Survival.Interface.Game.Tutorial
             switch (MyPlayer.instance.tutorial.RopeQuestTutorialStep)
             {
                 case RopeQuestTutorialStep.Prepare:
-                    PlayerItemsTemplate _appleQuestItem = MyPlayer.instance.items.Items.Find(itm => itm.itemInfo.itemName == "Leaf");
-                    if (_appleQuestItem != null && _appleQuestItem.itemCount >= 5)
+                    PlayerItemsTemplate _leafItem = MyPlayer.instance.items.Items.Find(itm => itm.itemInfo.itemName == "Leaf");
+                    if (_leafItem != null && _leafItem.itemCount >= 5)
                     {
                         SceneTutorial.instance.tutorialController.NextStepRope();
                     }
