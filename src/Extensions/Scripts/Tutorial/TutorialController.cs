@@ -148,7 +148,7 @@ namespace Survival.Interface.Game.Tutorial
                 Description.text = Localization.GetText("#TutorStep" + ((int)MyPlayer.instance.tutorial.TutorialStep + 1));
             }
 
-            if ((int)step >= 0 && (int)step <= 18) Analytics.StartTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)TutorialSteps.GoodLuck) Analytics.StartTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -777,7 +777,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#AppleTutorStep" + ((int)MyPlayer.instance.tutorial.AppleQuestTutorialStep + 1));
             Description.text = Localization.GetText("#AppleTutorStep" + ((int)MyPlayer.instance.tutorial.AppleQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 9) Analytics.StartAppleTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)AppleQuestTutorialStep.FinalStep) Analytics.StartAppleTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -860,7 +860,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#EnergyTutorStep" + ((int)MyPlayer.instance.tutorial.EnergyQuestTutorialStep + 1));
             Description.text = Localization.GetText("#EnergyTutorStep" + ((int)MyPlayer.instance.tutorial.EnergyQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 4) Analytics.StartEnergyTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)EnergyQuestTutorialStep.ClaimReward) Analytics.StartEnergyTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -920,7 +920,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#RopeTutorStep" + ((int)MyPlayer.instance.tutorial.RopeQuestTutorialStep + 1));
             Description.text = Localization.GetText("#RopeTutorStep" + ((int)MyPlayer.instance.tutorial.RopeQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 1) Analytics.StartRopeTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)RopeQuestTutorialStep.Progress) Analytics.StartRopeTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -969,7 +969,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#BonfireTutorStep" + ((int)MyPlayer.instance.tutorial.BonfireQuestTutorialStep + 1));
             Description.text = Localization.GetText("#BonfireTutorStep" + ((int)MyPlayer.instance.tutorial.BonfireQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 8) Analytics.StartBonfireTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)BonfireQuestTutorialStep.Final) Analytics.StartBonfireTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -1049,7 +1049,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#HuntTutorStep" + ((int)MyPlayer.instance.tutorial.HuntQuestTutorialStep + 1));
             Description.text = Localization.GetText("#HuntTutorStep" + ((int)MyPlayer.instance.tutorial.HuntQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 4) Analytics.StartHuntTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)HuntQuestTutorialStep.CloseMenu) Analytics.StartHuntTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -1103,7 +1103,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#DinoTutorStep" + ((int)MyPlayer.instance.tutorial.DinoQuestTutorialStep + 1));
             Description.text = Localization.GetText("#DinoTutorStep" + ((int)MyPlayer.instance.tutorial.DinoQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 7) Analytics.StartDinoTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)DinoQuestTutorialStep.PetInfo) Analytics.StartDinoTutorialStep((int)step);
 
             StopAllCoroutines();
 
