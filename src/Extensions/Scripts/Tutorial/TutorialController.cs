@@ -148,7 +148,7 @@ namespace Survival.Interface.Game.Tutorial
                 Description.text = Localization.GetText("#TutorStep" + ((int)MyPlayer.instance.tutorial.TutorialStep + 1));
             }
 
-            if ((int)step >= 0 && (int)step <= 18) Analytics.StartTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)TutorialSteps.GoodLuck) Analytics.StartTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -541,10 +541,10 @@ namespace Survival.Interface.Game.Tutorial
         private void UpdateHand(Vector3 rotation, Vector2 position, Vector2 offset, bool startTween = true, bool changeSprite = false)
         {
             float _ratio = (_panelSize.x / _panelSize.y);
-            Vector2 _sizeDelta = new Vector2(position.x, position.y * 1.7f / _ratio);
+            Vector2 _anchoredPosition = new Vector2(position.x, position.y * 1.7f / _ratio);
             Hand.gameObject.SetActive(true);
             Hand.SetRotation(rotation);
-            Hand.SetTweener(_sizeDelta, offset, startTween, changeSprite);
+            Hand.SetTweener(_anchoredPosition, offset, startTween, changeSprite);
         }
 
         private void UpdateBack(Vector2 position, Vector2 sizeDelta)
@@ -777,7 +777,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#AppleTutorStep" + ((int)MyPlayer.instance.tutorial.AppleQuestTutorialStep + 1));
             Description.text = Localization.GetText("#AppleTutorStep" + ((int)MyPlayer.instance.tutorial.AppleQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 9) Analytics.StartAppleTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)AppleQuestTutorialStep.FinalStep) Analytics.StartAppleTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -860,7 +860,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#EnergyTutorStep" + ((int)MyPlayer.instance.tutorial.EnergyQuestTutorialStep + 1));
             Description.text = Localization.GetText("#EnergyTutorStep" + ((int)MyPlayer.instance.tutorial.EnergyQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 4) Analytics.StartEnergyTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)EnergyQuestTutorialStep.ClaimReward) Analytics.StartEnergyTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -885,13 +885,13 @@ namespace Survival.Interface.Game.Tutorial
                     TextBackNext.Hide();
                     GlowEffect(SceneController.instance.tutorialObject.btnInventory.transform, GlowTarget.InventoryButton);
                     MyPlayer.instance.tutorial.SelectItemId = 28;
-                    PlayerItemsTemplate _appleQuestItem = MyPlayer.instance.items.Items.Find(itm => itm.itemInfo.itemName == "Apple");
-                    if (_appleQuestItem == null || _appleQuestItem.itemCount < 5)
+                    PlayerItemsTemplate _appleItem = MyPlayer.instance.items.Items.Find(itm => itm.itemInfo.itemName == "Apple");
+                    if (_appleItem == null || _appleItem.itemCount < 5)
                     {
-                        if (_appleQuestItem == null)
+                        if (_appleItem == null)
                             MyPlayer.instance.AddItem("Apple", 5, false);
                         else
-                            MyPlayer.instance.AddItem("Apple", (5 - _appleQuestItem.itemCount), false);
+                            MyPlayer.instance.AddItem("Apple", (5 - _appleItem.itemCount), false);
                     }
                     break;
                 case EnergyQuestTutorialStep.ClaimReward:
@@ -920,15 +920,15 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#RopeTutorStep" + ((int)MyPlayer.instance.tutorial.RopeQuestTutorialStep + 1));
             Description.text = Localization.GetText("#RopeTutorStep" + ((int)MyPlayer.instance.tutorial.RopeQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 1) Analytics.StartRopeTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)RopeQuestTutorialStep.Progress) Analytics.StartRopeTutorialStep((int)step);
 
             StopAllCoroutines();
 
             switch (MyPlayer.instance.tutorial.RopeQuestTutorialStep)
             {
                 case RopeQuestTutorialStep.Prepare:
-                    PlayerItemsTemplate _appleQuestItem = MyPlayer.instance.items.Items.Find(itm => itm.itemInfo.itemName == "Leaf");
-                    if (_appleQuestItem != null && _appleQuestItem.itemCount >= 5)
+                    PlayerItemsTemplate _leafItem = MyPlayer.instance.items.Items.Find(itm => itm.itemInfo.itemName == "Leaf");
+                    if (_leafItem != null && _leafItem.itemCount >= 5)
                     {
                         SceneTutorial.instance.tutorialController.NextStepRope();
                     }
@@ -969,7 +969,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#BonfireTutorStep" + ((int)MyPlayer.instance.tutorial.BonfireQuestTutorialStep + 1));
             Description.text = Localization.GetText("#BonfireTutorStep" + ((int)MyPlayer.instance.tutorial.BonfireQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 8) Analytics.StartBonfireTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)BonfireQuestTutorialStep.Final) Analytics.StartBonfireTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -1049,7 +1049,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#HuntTutorStep" + ((int)MyPlayer.instance.tutorial.HuntQuestTutorialStep + 1));
             Description.text = Localization.GetText("#HuntTutorStep" + ((int)MyPlayer.instance.tutorial.HuntQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 4) Analytics.StartHuntTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)HuntQuestTutorialStep.CloseMenu) Analytics.StartHuntTutorialStep((int)step);
 
             StopAllCoroutines();
 
@@ -1103,7 +1103,7 @@ namespace Survival.Interface.Game.Tutorial
             DescriptionNext.text = Localization.GetText("#DinoTutorStep" + ((int)MyPlayer.instance.tutorial.DinoQuestTutorialStep + 1));
             Description.text = Localization.GetText("#DinoTutorStep" + ((int)MyPlayer.instance.tutorial.DinoQuestTutorialStep + 1));
 
-            if ((int)step >= 0 && (int)step <= 7) Analytics.StartDinoTutorialStep((int)step);
+            if ((int)step >= 0 && (int)step <= (int)DinoQuestTutorialStep.PetInfo) Analytics.StartDinoTutorialStep((int)step);
 
             StopAllCoroutines();
 
