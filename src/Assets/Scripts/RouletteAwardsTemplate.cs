@@ -58,7 +58,7 @@ public class ResourcesTemplate
 		if (this.list != null)
 		{
 			ResourcesAddItemList[] resourcesAddItemListArray = this.list;
-			for (int i = 0; i < (int)resourcesAddItemListArray.Length; i++)
+			for (int i = 0; i < resourcesAddItemListArray.Length; i++)
 			{
 				ResourcesAddItemList resourcesAddItemList = resourcesAddItemListArray[i];
 				string str1 = str;
@@ -69,7 +69,7 @@ public class ResourcesTemplate
 		{
 			str = string.Concat(str, "\n items: \n");
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int j = 0; j < (int)resourcesActionAddItemArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
 				str = string.Concat(str, resourcesActionAddItem.ToString());
@@ -79,7 +79,7 @@ public class ResourcesTemplate
 		{
 			str = string.Concat(str, "\n moneys: \n");
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int k = 0; k < (int)resourcesActionAddMoneyArray.Length; k++)
+			for (int k = 0; k < resourcesActionAddMoneyArray.Length; k++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[k];
 				str = string.Concat(str, resourcesActionAddMoney.ToString());
@@ -93,7 +93,7 @@ public class ResourcesTemplate
 		if (this.list != null)
 		{
 			ResourcesAddItemList[] resourcesAddItemListArray = this.list;
-			for (int i = 0; i < (int)resourcesAddItemListArray.Length; i++)
+			for (int i = 0; i < resourcesAddItemListArray.Length; i++)
 			{
 				if (resourcesAddItemListArray[i].FindItem(item_name))
 				{
@@ -104,7 +104,7 @@ public class ResourcesTemplate
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int j = 0; j < (int)resourcesActionAddItemArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
 				if (resourcesActionAddItem.item_name.CompareTo(item_name) == 0)
@@ -122,7 +122,7 @@ public class ResourcesTemplate
 		if (this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int i = 0; i < (int)resourcesActionAddMoneyArray.Length; i++)
+			for (int i = 0; i < resourcesActionAddMoneyArray.Length; i++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[i];
 				rouletteAward.AddMoney(resourcesActionAddMoney.currency, resourcesActionAddMoney.amount);
@@ -131,7 +131,7 @@ public class ResourcesTemplate
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int j = 0; j < (int)resourcesActionAddItemArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
 				rouletteAward.AddItem(resourcesActionAddItem.item_name, resourcesActionAddItem.amount);
@@ -160,7 +160,7 @@ public class ResourcesAddItemList
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int i = 0; i < (int)resourcesActionAddItemArray.Length; i++)
+			for (int i = 0; i < resourcesActionAddItemArray.Length; i++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[i];
 				str = string.Concat(str, resourcesActionAddItem.ToString());
@@ -169,7 +169,7 @@ public class ResourcesAddItemList
 		if (this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int j = 0; j < (int)resourcesActionAddMoneyArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddMoneyArray.Length; j++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[j];
 				str = string.Concat(str, resourcesActionAddMoney.ToString());
@@ -185,7 +185,7 @@ public class ResourcesAddItemList
 			return false;
 		}
 		ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-		for (int i = 0; i < (int)resourcesActionAddItemArray.Length; i++)
+		for (int i = 0; i < resourcesActionAddItemArray.Length; i++)
 		{
 			ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[i];
 			if (resourcesActionAddItem.item_name.CompareTo(item_name) == 0)
@@ -204,7 +204,7 @@ public class ResourcesAddItemList
 		if (num > 0 && this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int i = 0; i < (int)resourcesActionAddMoneyArray.Length; i++)
+			for (int i = 0; i < resourcesActionAddMoneyArray.Length; i++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[i];
 				num -= resourcesActionAddMoney.weight;
@@ -218,7 +218,7 @@ public class ResourcesAddItemList
 		if (num > 0 && this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int j = 0; j < (int)resourcesActionAddItemArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
 				num -= resourcesActionAddItem.weight;
@@ -238,7 +238,7 @@ public class ResourcesAddItemList
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int i = 0; i < (int)resourcesActionAddItemArray.Length; i++)
+			for (int i = 0; i < resourcesActionAddItemArray.Length; i++)
 			{
 				num += resourcesActionAddItemArray[i].weight;
 			}
@@ -246,7 +246,7 @@ public class ResourcesAddItemList
 		if (this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int j = 0; j < (int)resourcesActionAddMoneyArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddMoneyArray.Length; j++)
 			{
 				num += resourcesActionAddMoneyArray[j].weight;
 			}

@@ -31,7 +31,7 @@ public class RouletteCollection
 	{
 		string str = string.Empty;
 		RouletteAwardsTemplate[] awards = this.Awards;
-		for (int i = 0; i < (int)awards.Length; i++)
+		for (int i = 0; i < awards.Length; i++)
 		{
 			RouletteAwardsTemplate rouletteAwardsTemplate = awards[i];
 			str = string.Concat(str, rouletteAwardsTemplate.type, " ");

@@ -38,7 +38,7 @@ public class RouletteAwardsTemplate
 			{
 				RouletteAwardsMoney[] rouletteAwardsMoneyArray = this.money;
 				int num1 = 0;
-				while (num1 < (int)rouletteAwardsMoneyArray.Length)
+				while (num1 < rouletteAwardsMoneyArray.Length)
 				{
 					RouletteAwardsMoney rouletteAwardsMoney = rouletteAwardsMoneyArray[num1];
 					num = num - rouletteAwardsMoney.weight;
@@ -57,7 +57,7 @@ public class RouletteAwardsTemplate
 			{
 				RouletteAwardsItems[] rouletteAwardsItemsArray = this.items;
 				int num2 = 0;
-				while (num2 < (int)rouletteAwardsItemsArray.Length)
+				while (num2 < rouletteAwardsItemsArray.Length)
 				{
 					RouletteAwardsItems rouletteAwardsItem = rouletteAwardsItemsArray[num2];
 					num = num - rouletteAwardsItem.weight;
@@ -78,13 +78,13 @@ public class RouletteAwardsTemplate
 
 	public int GetDaylyCountMax()
 	{
-		if (this.daily == null || (int)this.daily.Length == 0)
+		if (this.daily == null || this.daily.Length == 0)
 		{
 			return 0;
 		}
 		int num = 0;
 		RouletteAwardsDaily[] rouletteAwardsDailyArray = this.daily;
-		for (int i = 0; i < (int)rouletteAwardsDailyArray.Length; i++)
+		for (int i = 0; i < rouletteAwardsDailyArray.Length; i++)
 		{
 			RouletteAwardsDaily rouletteAwardsDaily = rouletteAwardsDailyArray[i];
 			if (rouletteAwardsDaily.count > num)
@@ -101,7 +101,7 @@ public class RouletteAwardsTemplate
 		if (this.items != null)
 		{
 			RouletteAwardsItems[] rouletteAwardsItemsArray = this.items;
-			for (int i = 0; i < (int)rouletteAwardsItemsArray.Length; i++)
+			for (int i = 0; i < rouletteAwardsItemsArray.Length; i++)
 			{
 				num = num + rouletteAwardsItemsArray[i].weight;
 			}
@@ -109,7 +109,7 @@ public class RouletteAwardsTemplate
 		if (this.money != null)
 		{
 			RouletteAwardsMoney[] rouletteAwardsMoneyArray = this.money;
-			for (int j = 0; j < (int)rouletteAwardsMoneyArray.Length; j++)
+			for (int j = 0; j < rouletteAwardsMoneyArray.Length; j++)
 			{
 				num = num + rouletteAwardsMoneyArray[j].weight;
 			}
