@@ -61,8 +61,7 @@ public class ResourcesTemplate
 			for (int i = 0; i < resourcesAddItemListArray.Length; i++)
 			{
 				ResourcesAddItemList resourcesAddItemList = resourcesAddItemListArray[i];
-				string str1 = str;
-				str = string.Concat(str1, "\n List: \n", resourcesAddItemList.ToString());
+				str = string.Concat(str, "\n List: \n", resourcesAddItemList.ToString());
 			}
 		}
 		if (this.items != null)

@@ -196,8 +196,7 @@ public class RouletteAwards
 		}
 		else
 		{
-			ShopTemplateActionsItems amount1 = shopTemplateActionsItem;
-			amount1.amount = amount1.amount + amount;
+			shopTemplateActionsItem.amount = shopTemplateActionsItem.amount + amount;
 		}
 	}
 
@@ -212,8 +211,7 @@ public class RouletteAwards
 		}
 		else
 		{
-			ShopTemplateActionsMoney amount1 = shopTemplateActionsMoney;
-			amount1.amount = amount1.amount + amount;
+			shopTemplateActionsMoney.amount = shopTemplateActionsMoney.amount + amount;
 		}
 	}
 
@@ -234,13 +232,11 @@ public class RouletteAwards
 		string str = string.Empty;
 		foreach (ShopTemplateActionsItems item in this.items)
 		{
-			string str1 = str;
-			str = str1 + item.name + " - " + item.amount + "\n";
+			str = str + item.name + " - " + item.amount + "\n";
 		}
 		foreach (ShopTemplateActionsMoney shopTemplateActionsMoney in this.moneys)
 		{
-			string str2 = str;
-			str = str2 + shopTemplateActionsMoney.currency + " " + shopTemplateActionsMoney.amount + "\n";
+			str = str + shopTemplateActionsMoney.currency + " " + shopTemplateActionsMoney.amount + "\n";
 		}
 		return str;
 	}
