@@ -22,7 +22,6 @@ public class TestCollection
     
     public override string ToString()
     {
-        string s = "TestCollection: ";
-        return s;
+        return "TestCollection: ";
     }
 }

@@ -155,8 +155,7 @@ namespace Survival.Interface.Game.Shop
 
         private void SetChild()
         {
-            var _list = ParseObjects.instance.shop.GetTemplatesType(ShopItemType.ITEM, _category);
-            panelSelectItem.Set(_list);
+            panelSelectItem.Set(ParseObjects.instance.shop.GetTemplatesType(ShopItemType.ITEM, _category));
         }
 
         private int GetActiveToggle()

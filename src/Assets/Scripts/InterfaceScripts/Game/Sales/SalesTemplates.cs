@@ -230,8 +230,7 @@ namespace Survival.Interface.Game.Sales
 		{
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(SalesCollection), new XmlRootAttribute("Actions_Collections"));
 			TextAsset textAsset = Resources.Load<TextAsset>(path);
-			SalesCollection salesCollection = xmlSerializer.Deserialize(new StringReader(textAsset.text)) as SalesCollection;
-			return salesCollection;
+			return xmlSerializer.Deserialize(new StringReader(textAsset.text)) as SalesCollection;
 		}
 	}
 }

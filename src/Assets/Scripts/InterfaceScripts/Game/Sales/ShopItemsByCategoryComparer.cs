@@ -20,8 +20,7 @@ namespace Survival.Interface.Game.Sales
 			{
 				return 0;
 			}
-			int shopItemNameHashCode = saleParams.SaleCategory.GetHashCode();
-			return shopItemNameHashCode;
+			return saleParams.SaleCategory.GetHashCode();
 		}
 	}
 }

@@ -37,8 +37,7 @@ namespace Survival.Interface.Game.Offer
             //Check whether the object is null
             if (object.ReferenceEquals(coll, null)) return 0;
             //Get hash code for the Name field.
-            int hashCollName = coll.Name == null ? 0 : coll.Name.GetHashCode();
-            return hashCollName;
+            return coll.Name == null ? 0 : coll.Name.GetHashCode();
         }
 
         #endregion
