@@ -198,30 +198,30 @@ public class ResourcesAddItemList
 	public RouletteAwards GetReward()
 	{
 		int weight = this.GetWeight();
-		int num = UnityEngine.Random.Range(1, weight + 1);
+		int roll = UnityEngine.Random.Range(1, weight + 1);
 		RouletteAwards rouletteAward = new RouletteAwards();
-		if (num > 0 && this.moneys != null)
+		if (roll > 0 && this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
 			for (int i = 0; i < resourcesActionAddMoneyArray.Length; i++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[i];
-				num -= resourcesActionAddMoney.weight;
-				if (num <= 0)
+				roll -= resourcesActionAddMoney.weight;
+				if (roll <= 0)
 				{
 					rouletteAward.AddMoney(resourcesActionAddMoney.currency, resourcesActionAddMoney.amount);
 					break;
 				}
 			}
 		}
-		if (num > 0 && this.items != null)
+		if (roll > 0 && this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
 			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
-				num -= resourcesActionAddItem.weight;
-				if (num <= 0)
+				roll -= resourcesActionAddItem.weight;
+				if (roll <= 0)
 				{
 					rouletteAward.AddItem(resourcesActionAddItem.item_name, resourcesActionAddItem.amount);
 					break;
@@ -233,13 +233,13 @@ public class ResourcesAddItemList
 
 	private int GetWeight()
 	{
-		int num = 0;
+		int total = 0;
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
 			for (int i = 0; i < resourcesActionAddItemArray.Length; i++)
 			{
-				num += resourcesActionAddItemArray[i].weight;
+				total += resourcesActionAddItemArray[i].weight;
 			}
 		}
 		if (this.moneys != null)
@@ -247,10 +247,10 @@ public class ResourcesAddItemList
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
 			for (int j = 0; j < resourcesActionAddMoneyArray.Length; j++)
 			{
-				num += resourcesActionAddMoneyArray[j].weight;
+				total += resourcesActionAddMoneyArray[j].weight;
 			}
 		}
-		return num;
+		return total;
 	}
 }
 

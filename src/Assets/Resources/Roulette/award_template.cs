@@ -33,18 +33,18 @@ public class RouletteAwardsTemplate
 		int weight = this.GetWeight();
 		for (int i = 0; i < count; i++)
 		{
-			int num = UnityEngine.Random.Range(1, weight + 1);
-			if (num > 0 && this.money != null)
+			int roll = UnityEngine.Random.Range(1, weight + 1);
+			if (roll > 0 && this.money != null)
 			{
 				RouletteAwardsMoney[] rouletteAwardsMoneyArray = this.money;
-				int num1 = 0;
-				while (num1 < rouletteAwardsMoneyArray.Length)
+				int moneyIndex = 0;
+				while (moneyIndex < rouletteAwardsMoneyArray.Length)
 				{
-					RouletteAwardsMoney rouletteAwardsMoney = rouletteAwardsMoneyArray[num1];
-					num = num - rouletteAwardsMoney.weight;
-					if (num > 0)
+					RouletteAwardsMoney rouletteAwardsMoney = rouletteAwardsMoneyArray[moneyIndex];
+					roll = roll - rouletteAwardsMoney.weight;
+					if (roll > 0)
 					{
-						num1++;
+						moneyIndex++;
 					}
 					else
 					{
@@ -53,17 +53,17 @@ public class RouletteAwardsTemplate
 					}
 				}
 			}
-			if (num > 0 && this.items != null)
+			if (roll > 0 && this.items != null)
 			{
 				RouletteAwardsItems[] rouletteAwardsItemsArray = this.items;
-				int num2 = 0;
-				while (num2 < rouletteAwardsItemsArray.Length)
+				int itemIndex = 0;
+				while (itemIndex < rouletteAwardsItemsArray.Length)
 				{
-					RouletteAwardsItems rouletteAwardsItem = rouletteAwardsItemsArray[num2];
-					num = num - rouletteAwardsItem.weight;
-					if (num > 0)
+					RouletteAwardsItems rouletteAwardsItem = rouletteAwardsItemsArray[itemIndex];
+					roll = roll - rouletteAwardsItem.weight;
+					if (roll > 0)
 					{
-						num2++;
+						itemIndex++;
 					}
 					else
 					{
@@ -82,28 +82,28 @@ public class RouletteAwardsTemplate
 		{
 			return 0;
 		}
-		int num = 0;
+		int max = 0;
 		RouletteAwardsDaily[] rouletteAwardsDailyArray = this.daily;
 		for (int i = 0; i < rouletteAwardsDailyArray.Length; i++)
 		{
 			RouletteAwardsDaily rouletteAwardsDaily = rouletteAwardsDailyArray[i];
-			if (rouletteAwardsDaily.count > num)
+			if (rouletteAwardsDaily.count > max)
 			{
-				num = rouletteAwardsDaily.count;
+				max = rouletteAwardsDaily.count;
 			}
 		}
-		return num;
+		return max;
 	}
 
 	public int GetWeight()
 	{
-		int num = 0;
+		int total = 0;
 		if (this.items != null)
 		{
 			RouletteAwardsItems[] rouletteAwardsItemsArray = this.items;
 			for (int i = 0; i < rouletteAwardsItemsArray.Length; i++)
 			{
-				num = num + rouletteAwardsItemsArray[i].weight;
+				total = total + rouletteAwardsItemsArray[i].weight;
 			}
 		}
 		if (this.money != null)
@@ -111,10 +111,10 @@ public class RouletteAwardsTemplate
 			RouletteAwardsMoney[] rouletteAwardsMoneyArray = this.money;
 			for (int j = 0; j < rouletteAwardsMoneyArray.Length; j++)
 			{
-				num = num + rouletteAwardsMoneyArray[j].weight;
+				total = total + rouletteAwardsMoneyArray[j].weight;
 			}
 		}
-		return num;
+		return total;
 	}
 }
 [XmlType("roulette_add_item")]

@@ -45,12 +45,12 @@ namespace Survival.Interface.Game.Roulette
 			moneysCount = 0;
 			itemsCount = 0;
 
-			foreach (var item in moneys.Keys)
+			foreach (var currency in moneys.Keys)
 			{
-				if (!moneys[item].special)
+				if (!moneys[currency].special)
 					continue;
 				PanelRouletteEggInfoTemplate itemInfo = GetChild(itemsCount + moneysCount);
-				itemInfo.Set(moneys[item]);
+				itemInfo.Set(moneys[currency]);
 				moneysCount++;
 			}
 
@@ -63,12 +63,12 @@ namespace Survival.Interface.Game.Roulette
 				itemsCount++;
 			}
 
-			foreach (var item in moneys.Keys)
+			foreach (var currency in moneys.Keys)
 			{
-				if (moneys[item].special)
+				if (moneys[currency].special)
 					continue;
 				PanelRouletteEggInfoTemplate itemInfo = GetChild(itemsCount + moneysCount);
-				itemInfo.Set(moneys[item]);
+				itemInfo.Set(moneys[currency]);
 				moneysCount++;
 			}
 
@@ -115,10 +115,10 @@ namespace Survival.Interface.Game.Roulette
 			moneysCount = 0;
 			itemsCount = 0;
 
-			foreach (var item in moneys.Keys)
+			foreach (var currency in moneys.Keys)
 			{
 				PanelRouletteEggInfoTemplate itemInfo = GetChild(itemsCount + moneysCount);
-				itemInfo.Set(moneys[item]);
+				itemInfo.Set(moneys[currency]);
 				moneysCount++;
 			}
 
