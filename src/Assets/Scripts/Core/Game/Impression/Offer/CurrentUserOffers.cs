@@ -78,9 +78,9 @@ namespace Survival.Interface.Game.Offer
                 return (CurrentUserOffers)ser.Deserialize(xr);
             }
         }
-        public static bool CheckVersion(CurrentUserOffers crof, OffersCollections of)
+        public static bool CheckVersion(CurrentUserOffers userOffers, OffersCollections offers)
         {
-            if (crof.Version < of.Version)
+            if (userOffers.Version < offers.Version)
                 return true;
             return false;
         }
@@ -90,12 +90,12 @@ namespace Survival.Interface.Game.Offer
         }
         public static void DeleteCurrentOffers()
         {
-            FileInfo droid = new FileInfo(Application.persistentDataPath + "/data/currentOffers.xml");
-            if (droid.Exists)
-                droid.Delete();
-            droid = new FileInfo(Application.persistentDataPath + "/data/currentOffersOld.xml");
-            if (droid.Exists)
-                droid.Delete();
+            FileInfo file = new FileInfo(Application.persistentDataPath + "/data/currentOffers.xml");
+            if (file.Exists)
+                file.Delete();
+            file = new FileInfo(Application.persistentDataPath + "/data/currentOffersOld.xml");
+            if (file.Exists)
+                file.Delete();
         }
 
         public Offer GetOffer(string name)
@@ -105,23 +105,23 @@ namespace Survival.Interface.Game.Offer
             foreach (var offer in CachedTimedOffers)
                 offerList.Add(offer);
 
-            List<Offer> value = offerList;
+            List<Offer> offers = offerList;
 
             foreach (var offer in CachedSubscriptions)
-                value.Add(offer);
+                offers.Add(offer);
 
-            value =value.Union(value).ToList();
+            offers =offers.Union(offers).ToList();
 
             foreach (var autoOfferCollection in CachedAutoOfferLists)
             {
-                List<Offer> valueTwo = new List<Offer>();
+                List<Offer> autoOffers = new List<Offer>();
                 foreach (var autoOffer in autoOfferCollection.IndividualAutoOffers)
-                    valueTwo.Add(autoOffer);
+                    autoOffers.Add(autoOffer);
 
-                value = value.Union(valueTwo).ToList();
+                offers = offers.Union(autoOffers).ToList();
             }
 
-            return value.Find(item => item.Name == name);
+            return offers.Find(item => item.Name == name);
         }
     }
 }
