@@ -18,10 +18,10 @@ using System.Xml.Serialization;
         {
             return none.Awards;
         }
-        EssencesSource notOpenShop = Source.FirstOrDefault(source => source.Name == essenceSource);
-        if (notOpenShop != null)
+        EssencesSource forSource = Source.FirstOrDefault(source => source.Name == essenceSource);
+        if (forSource != null)
         {
-            return notOpenShop.Awards;            
+            return forSource.Awards;            
         }
         return null;
     }

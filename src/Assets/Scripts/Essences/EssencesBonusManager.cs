@@ -90,7 +90,7 @@ public class EssencesBonusManager
 
         if (moneys != null)
         {
-            ShopTemplateActionsMoney money2 =
+            ShopTemplateActionsMoney money =
                         moneys.FirstOrDefault
                         (itm => {
                             if (itm.currency.ToString() == name)
@@ -99,9 +99,9 @@ public class EssencesBonusManager
                             }
                             return false;
                         });
-            if (money2 != null)
+            if (money != null)
             {
-                return money2.amount;
+                return money.amount;
             }
         }
         
