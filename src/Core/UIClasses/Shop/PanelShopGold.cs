@@ -87,11 +87,11 @@ namespace Survival.Interface.Game.Shop
             CategoryBonusSale bonusSale;
             if (CastHelper.Cast(SalesChecker.Instance.CurrentSale.ActiveSale, out bonusSale))
             {
-                List<CategoryBonusSaleParams> l =
+                List<CategoryBonusSaleParams> matching =
                     bonusSale.CategoriesSale.AsEnumerable().Where(q => q.SaleCategory == cat).ToList();
-                if (l.Any())
+                if (matching.Any())
                 {
-                    pars = l.ToList()[0];
+                    pars = matching.ToList()[0];
                     return true;
                 }
             }

@@ -30,10 +30,10 @@ namespace Survival.Interface.Game.Shop
 			CategoryBonusSale bonusSale;
 			if (CastHelper.Cast(SalesChecker.Instance.CurrentSale.ActiveSale, out bonusSale))
 			{
-				var check = bonusSale.CategoriesSale.AsEnumerable().Where(q => q.SaleCategory == cat);
-				if (check.Any())
+				var matching = bonusSale.CategoriesSale.AsEnumerable().Where(q => q.SaleCategory == cat);
+				if (matching.Any())
 				{
-					pars = check.ToList()[0];
+					pars = matching.ToList()[0];
 					return true;
 				}
 			}
