@@ -151,11 +151,11 @@ namespace Survival.Interface.Game.Roulette
 				actionSpend.From = new Obritra.ActionEntityWhereFromCrystalGacha();
 				actionSpend.What = new Obritra.ActionEntityWhatCrystalGacha
 				{
-					Amount = 1
+					Amount = COUNT_1
 				};
 				actionImplement.What = new Obritra.ActionEntityWhatCrystalGacha
 				{
-					Amount = 1
+					Amount = COUNT_1
 				};
 			}
 			else if (currency == Currency.GOLD)
@@ -163,11 +163,11 @@ namespace Survival.Interface.Game.Roulette
 				actionSpend.From = new Obritra.ActionEntityWhereFromGoldGacha();
 				actionSpend.What = new Obritra.ActionEntityWhatGoldGacha
 				{
-					Amount = 1
+					Amount = COUNT_1
 				};
 				actionImplement.What = new Obritra.ActionEntityWhatGoldGacha
 				{
-					Amount = 1
+					Amount = COUNT_1
 				};
 			}
 
@@ -236,11 +236,11 @@ namespace Survival.Interface.Game.Roulette
 				actionSpend.From = new Obritra.ActionEntityWhereFromCrystalGacha();
 				actionSpend.What = new Obritra.ActionEntityWhatCrystalGacha
 				{
-					Amount = 10
+					Amount = COUNT_2
 				};
 				actionImplement.What = new Obritra.ActionEntityWhatCrystalGacha
 				{
-					Amount = 10
+					Amount = COUNT_2
 				};
 			}
 			else if (currency == Currency.GOLD)
@@ -248,11 +248,11 @@ namespace Survival.Interface.Game.Roulette
 				actionSpend.From = new Obritra.ActionEntityWhereFromGoldGacha();
 				actionSpend.What = new Obritra.ActionEntityWhatGoldGacha
 				{
-					Amount = 10
+					Amount = COUNT_2
 				};
 				actionImplement.What = new Obritra.ActionEntityWhatGoldGacha
 				{
-					Amount = 10
+					Amount = COUNT_2
 				};
 			}
 
