@@ -110,7 +110,7 @@ namespace Survival.Interface.Game.Shop
         public void AddGold()
         {
             shopItem.AddCoin();
-            SceneOption.instance.panelOption.ToogleActive(4);
+            SceneOption.instance.panelOption.ToogleActive((int)OptionTabs.Shop);
         }
     }
 }
