@@ -58,18 +58,17 @@ public class ResourcesTemplate
 		if (this.list != null)
 		{
 			ResourcesAddItemList[] resourcesAddItemListArray = this.list;
-			for (int i = 0; i < (int)resourcesAddItemListArray.Length; i++)
+			for (int i = 0; i < resourcesAddItemListArray.Length; i++)
 			{
 				ResourcesAddItemList resourcesAddItemList = resourcesAddItemListArray[i];
-				string str1 = str;
-				str = string.Concat(str1, "\n List: \n", resourcesAddItemList.ToString());
+				str = string.Concat(str, "\n List: \n", resourcesAddItemList.ToString());
 			}
 		}
 		if (this.items != null)
 		{
 			str = string.Concat(str, "\n items: \n");
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int j = 0; j < (int)resourcesActionAddItemArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
 				str = string.Concat(str, resourcesActionAddItem.ToString());
@@ -79,7 +78,7 @@ public class ResourcesTemplate
 		{
 			str = string.Concat(str, "\n moneys: \n");
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int k = 0; k < (int)resourcesActionAddMoneyArray.Length; k++)
+			for (int k = 0; k < resourcesActionAddMoneyArray.Length; k++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[k];
 				str = string.Concat(str, resourcesActionAddMoney.ToString());
@@ -93,7 +92,7 @@ public class ResourcesTemplate
 		if (this.list != null)
 		{
 			ResourcesAddItemList[] resourcesAddItemListArray = this.list;
-			for (int i = 0; i < (int)resourcesAddItemListArray.Length; i++)
+			for (int i = 0; i < resourcesAddItemListArray.Length; i++)
 			{
 				if (resourcesAddItemListArray[i].FindItem(item_name))
 				{
@@ -104,7 +103,7 @@ public class ResourcesTemplate
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int j = 0; j < (int)resourcesActionAddItemArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
 				if (resourcesActionAddItem.item_name.CompareTo(item_name) == 0)
@@ -122,7 +121,7 @@ public class ResourcesTemplate
 		if (this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int i = 0; i < (int)resourcesActionAddMoneyArray.Length; i++)
+			for (int i = 0; i < resourcesActionAddMoneyArray.Length; i++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[i];
 				rouletteAward.AddMoney(resourcesActionAddMoney.currency, resourcesActionAddMoney.amount);
@@ -131,7 +130,7 @@ public class ResourcesTemplate
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int j = 0; j < (int)resourcesActionAddItemArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
 				rouletteAward.AddItem(resourcesActionAddItem.item_name, resourcesActionAddItem.amount);
@@ -160,7 +159,7 @@ public class ResourcesAddItemList
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int i = 0; i < (int)resourcesActionAddItemArray.Length; i++)
+			for (int i = 0; i < resourcesActionAddItemArray.Length; i++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[i];
 				str = string.Concat(str, resourcesActionAddItem.ToString());
@@ -169,7 +168,7 @@ public class ResourcesAddItemList
 		if (this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int j = 0; j < (int)resourcesActionAddMoneyArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddMoneyArray.Length; j++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[j];
 				str = string.Concat(str, resourcesActionAddMoney.ToString());
@@ -185,7 +184,7 @@ public class ResourcesAddItemList
 			return false;
 		}
 		ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-		for (int i = 0; i < (int)resourcesActionAddItemArray.Length; i++)
+		for (int i = 0; i < resourcesActionAddItemArray.Length; i++)
 		{
 			ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[i];
 			if (resourcesActionAddItem.item_name.CompareTo(item_name) == 0)
@@ -199,30 +198,30 @@ public class ResourcesAddItemList
 	public RouletteAwards GetReward()
 	{
 		int weight = this.GetWeight();
-		int num = UnityEngine.Random.Range(1, weight + 1);
+		int roll = UnityEngine.Random.Range(1, weight + 1);
 		RouletteAwards rouletteAward = new RouletteAwards();
-		if (num > 0 && this.moneys != null)
+		if (roll > 0 && this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int i = 0; i < (int)resourcesActionAddMoneyArray.Length; i++)
+			for (int i = 0; i < resourcesActionAddMoneyArray.Length; i++)
 			{
 				ResourcesActionAddMoney resourcesActionAddMoney = resourcesActionAddMoneyArray[i];
-				num -= resourcesActionAddMoney.weight;
-				if (num <= 0)
+				roll -= resourcesActionAddMoney.weight;
+				if (roll <= 0)
 				{
 					rouletteAward.AddMoney(resourcesActionAddMoney.currency, resourcesActionAddMoney.amount);
 					break;
 				}
 			}
 		}
-		if (num > 0 && this.items != null)
+		if (roll > 0 && this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int j = 0; j < (int)resourcesActionAddItemArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddItemArray.Length; j++)
 			{
 				ResourcesActionAddItem resourcesActionAddItem = resourcesActionAddItemArray[j];
-				num -= resourcesActionAddItem.weight;
-				if (num <= 0)
+				roll -= resourcesActionAddItem.weight;
+				if (roll <= 0)
 				{
 					rouletteAward.AddItem(resourcesActionAddItem.item_name, resourcesActionAddItem.amount);
 					break;
@@ -234,24 +233,24 @@ public class ResourcesAddItemList
 
 	private int GetWeight()
 	{
-		int num = 0;
+		int total = 0;
 		if (this.items != null)
 		{
 			ResourcesActionAddItem[] resourcesActionAddItemArray = this.items;
-			for (int i = 0; i < (int)resourcesActionAddItemArray.Length; i++)
+			for (int i = 0; i < resourcesActionAddItemArray.Length; i++)
 			{
-				num += resourcesActionAddItemArray[i].weight;
+				total += resourcesActionAddItemArray[i].weight;
 			}
 		}
 		if (this.moneys != null)
 		{
 			ResourcesActionAddMoney[] resourcesActionAddMoneyArray = this.moneys;
-			for (int j = 0; j < (int)resourcesActionAddMoneyArray.Length; j++)
+			for (int j = 0; j < resourcesActionAddMoneyArray.Length; j++)
 			{
-				num += resourcesActionAddMoneyArray[j].weight;
+				total += resourcesActionAddMoneyArray[j].weight;
 			}
 		}
-		return num;
+		return total;
 	}
 }
 
