@@ -103,7 +103,7 @@ namespace Survival.Interface.Game.Player
         private void SetValueInItems()
         {
             isFilling = true;
-            bool link = true;
+            bool noneEquipped = true;
             for (int i = 0; i < itemCountAll; i++)
             {
                 PanelPlayerSlotTemplate child = GetChildObject(i);
@@ -117,34 +117,34 @@ namespace Survival.Interface.Game.Player
                     {
                         child.HideIcon();
                     }
-                    if (link && itemsSelect[i].isEquipped)
+                    if (noneEquipped && itemsSelect[i].isEquipped)
                     {
-                        link = false;
+                        noneEquipped = false;
                     }
 
                 }
             }
-            if (link)
+            if (noneEquipped)
             {
-                emptySlot._thisToogle.isOn = link;
+                emptySlot._thisToogle.isOn = noneEquipped;
             }
             isFilling = false;
         }
 
         private void SetInfo()
         {
-            string val = string.Empty;
+            string info = string.Empty;
 
-            val += string.Format("{0} {1}/{2}\n", Localization.GetText("#Stat_HP"), (int)MyPlayer.instance.stats.GetStatValue(StatEnum.HP), (int)MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_HP));
-            val += string.Format("{0} {1}\n", Localization.GetText("#Stat_DEFENSE"),MyPlayer.instance.stats.GetStatValue(StatEnum.DEFENSE));
-            val += string.Format("{0} {1}\n", Localization.GetText("#Stat_ATTACK"),MyPlayer.instance.stats.GetStatValue(StatEnum.ATTACK));
+            info += string.Format("{0} {1}/{2}\n", Localization.GetText("#Stat_HP"), (int)MyPlayer.instance.stats.GetStatValue(StatEnum.HP), (int)MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_HP));
+            info += string.Format("{0} {1}\n", Localization.GetText("#Stat_DEFENSE"),MyPlayer.instance.stats.GetStatValue(StatEnum.DEFENSE));
+            info += string.Format("{0} {1}\n", Localization.GetText("#Stat_ATTACK"),MyPlayer.instance.stats.GetStatValue(StatEnum.ATTACK));
 
-            val += string.Format("{0} {1}\n", Localization.GetText("#DaysOnTheIsland"),MyPlayer.instance.statistic.daysCount);
-            val += string.Format("{0} {1}\n", Localization.GetText("#Kills"),MyPlayer.instance.statistic.Kills); 
-            val += string.Format("{0} {1}\n", Localization.GetText("#Dies"),MyPlayer.instance.statistic.Deads);
-            val += string.Format("{0} {1}\n", Localization.GetText("#CreateBuildings"),MyPlayer.instance.statistic.Builds);
+            info += string.Format("{0} {1}\n", Localization.GetText("#DaysOnTheIsland"),MyPlayer.instance.statistic.daysCount);
+            info += string.Format("{0} {1}\n", Localization.GetText("#Kills"),MyPlayer.instance.statistic.Kills); 
+            info += string.Format("{0} {1}\n", Localization.GetText("#Dies"),MyPlayer.instance.statistic.Deads);
+            info += string.Format("{0} {1}\n", Localization.GetText("#CreateBuildings"),MyPlayer.instance.statistic.Builds);
 
-            textInfo.text = val;
+            textInfo.text = info;
         }
 
         public void SelectItem(PlayerItemsTemplate clickItem)

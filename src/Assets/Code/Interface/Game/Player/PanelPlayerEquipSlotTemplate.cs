@@ -10,14 +10,14 @@ namespace Survival.Interface.Game.Player
         public bool showCount;
         private PlayerItemsTemplate myItem;
 
-        public void SetTemplate(PlayerItemsTemplate val)
+        public void SetTemplate(PlayerItemsTemplate item)
         {
-            if (val == null || val.itemInfo == null)
+            if (item == null || item.itemInfo == null)
             {
                 HideIcon();
                 return;
             }
-            myItem = val;
+            myItem = item;
 
             backImage.SetActive(true);
             SetSprite(myItem.itemInfo.GetIcon());

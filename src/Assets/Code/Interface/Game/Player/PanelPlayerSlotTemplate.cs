@@ -7,14 +7,14 @@ namespace Survival.Interface.Game.Player
         public PanelPlayer panelPlayer;
         private PlayerItemsTemplate myItem;
 
-        public void SetTemplate(PlayerItemsTemplate val)
+        public void SetTemplate(PlayerItemsTemplate item)
         {
-            if (val == null || val.itemInfo == null)
+            if (item == null || item.itemInfo == null)
             {
                 HideIcon();
                 return;
             }
-            myItem = val;
+            myItem = item;
 
             SetToogleInteractable(true);
             _thisToogle.isOn = myItem.isEquipped;

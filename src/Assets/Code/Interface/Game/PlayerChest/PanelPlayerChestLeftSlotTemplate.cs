@@ -8,14 +8,14 @@ namespace Survival.Interface.Game.PlayerChest
         public PanelPlayerChest panelPlayerChest;
         private PlayerItemsTemplate myItem;
 
-        public void SetTemplate(PlayerItemsTemplate val)
+        public void SetTemplate(PlayerItemsTemplate item)
         {
-            if (val == null || val.itemInfo == null)
+            if (item == null || item.itemInfo == null)
             {
                 HideIcon();
                 return;
             }
-            myItem = val;
+            myItem = item;
 
             SetBtnInteractable(true);
             SetSprite(myItem.itemInfo.GetIcon());

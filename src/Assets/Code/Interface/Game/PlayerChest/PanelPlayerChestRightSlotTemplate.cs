@@ -7,14 +7,14 @@ namespace Survival.Interface.Game.PlayerChest
         public PanelPlayerChest panelPlayerChest;
         private SavePlayerItems myItem;
 
-        public void SetTemplate(SavePlayerItems val)
+        public void SetTemplate(SavePlayerItems item)
         {
-            if (val == null || val.itemInfo == null)
+            if (item == null || item.itemInfo == null)
             {
                 HideIcon();
                 return;
             }
-            myItem = val;
+            myItem = item;
 
             SetBtnInteractable(true);
             SetSprite(myItem.itemInfo.GetIcon());

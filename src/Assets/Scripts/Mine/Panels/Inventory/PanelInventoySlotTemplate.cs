@@ -12,14 +12,14 @@ namespace Survival.Interface.Game.Inventory
         public PlayerItemsTemplate myItem;
         public RectTransform fakeItem;
 
-        public void SetTemplate(PlayerItemsTemplate val)
+        public void SetTemplate(PlayerItemsTemplate item)
         {
-            if (val == null)
+            if (item == null)
             {
                 HideIcon();
                 return;
             }
-            myItem = val;
+            myItem = item;
             itemObjectId = myItem.itemObjectId;
             SetToogleInteractable(true);
             SetSprite(myItem.itemInfo.GetIcon());
