@@ -54,12 +54,12 @@ namespace Survival.Interface.Game.Craft
 
         public void UpdateCount()
         {
-            int to = MyPlayer.instance.items.GetItemCountByTemplateId(selectItem.itemName);
+            int count = MyPlayer.instance.items.GetItemCountByTemplateId(selectItem.itemName);
 
-            if (to > 0)
+            if (count > 0)
             {
                 imgCount.gameObject.SetActive(true);
-                textCount.text = to.ToString();
+                textCount.text = count.ToString();
             }
             else
                 imgCount.gameObject.SetActive(false);

@@ -11,14 +11,14 @@ namespace Survival.Interface.Game.Craft
         public PanelCraft panelcraft;
         public RecipeTemplate myItem;
 
-        public void SetTemplate(RecipeTemplate val)
+        public void SetTemplate(RecipeTemplate recipe)
         {
-            if (val == null)
+            if (recipe == null)
             {
                 HideIcon();
                 return;
             }
-            myItem = val;
+            myItem = recipe;
             SetToogleInteractable(true);
         }
 
@@ -41,11 +41,11 @@ namespace Survival.Interface.Game.Craft
 
             LoadImage();
 
-            int from = MyPlayer.instance.items.GetItemCountByTemplateId(myItem.recipe_name);
+            int count = MyPlayer.instance.items.GetItemCountByTemplateId(myItem.recipe_name);
 
-            if (from > 0)
+            if (count > 0)
             {
-                SetCount(from);
+                SetCount(count);
             }
             else
             {
