@@ -89,7 +89,7 @@ namespace Survival.Interface.Game.Craft
             SetSelectType(RecipeCollection.types[0]);
         }
 
-        public void SetSelectType(string type, byte p = 0)
+        public void SetSelectType(string type, byte page = 0)
         {
             selectType = type;
             UseToggle = false;
@@ -99,7 +99,7 @@ namespace Survival.Interface.Game.Craft
             }
             UseToggle = true;
             ToogleOnValueChanged();
-            page = p;
+            this.page = page;
             ShowPage();
         }
 

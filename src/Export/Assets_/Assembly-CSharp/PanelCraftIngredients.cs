@@ -146,16 +146,16 @@ namespace Survival.Interface.Game.Craft
 
         void UpdateValue()
         {
-            bool canCraft1 = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply);
-            bool canCraft2 = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply + 1);
+            bool canCraft = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply);
+            bool canCraftMore = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply + 1);
 
             textMultiplyCount.text = selectRecipe != null ? (selectRecipe.product_item_count * multiply).ToString() : "0";
 
-            btnCraft.interactable = canCraft1;
+            btnCraft.interactable = canCraft;
 
             btnMultiplyDec.interactable = multiply > 1;
-            btnMultiplyAdd.interactable = canCraft2;
-            btnMultiplyMax.interactable = canCraft2;
+            btnMultiplyAdd.interactable = canCraftMore;
+            btnMultiplyMax.interactable = canCraftMore;
         }
 
         PanelCraftIngredientTemplate GetChild(byte i)
