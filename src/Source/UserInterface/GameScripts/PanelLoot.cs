@@ -85,13 +85,13 @@ public class PanelLoot : MonoBehaviour {
         for (int i = 0; i < items.Count; i++)
         {
             CurrentLootItems.Add(items[i]);
-            GameObject obj = (GameObject)Instantiate(template);
-            obj.transform.SetParent(Content);
-            obj.transform.localScale = Vector3.one;
-            obj.SetActive(true);
+            GameObject iconObject = (GameObject)Instantiate(template);
+            iconObject.transform.SetParent(Content);
+            iconObject.transform.localScale = Vector3.one;
+            iconObject.SetActive(true);
             ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(items[i].itemTemplateId);
             Sprite sprite = itemTemplate.GetIcon();
-            LootItemIconTemplate lootTemplate = obj.GetComponent<LootItemIconTemplate>();
+            LootItemIconTemplate lootTemplate = iconObject.GetComponent<LootItemIconTemplate>();
             lootTemplate.SetItem(sprite, items[i].itemDurability, itemTemplate.durability, items[i].itemCount, i);
             CurrentLootIcons.Add(lootTemplate);
         }

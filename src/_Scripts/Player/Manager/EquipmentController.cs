@@ -93,14 +93,14 @@ public class EquipmentController : MonoBehaviour
             return;
         }
 
-        GameObject obj = PullObjects.Get(itemName);
-        if (obj == null)
+        GameObject itemModel = PullObjects.Get(itemName);
+        if (itemModel == null)
         {
             return;
         }
-        obj.transform.parent = slot;
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localRotation = Quaternion.identity;
-        obj.SetActive(true);
+        itemModel.transform.parent = slot;
+        itemModel.transform.localPosition = Vector3.zero;
+        itemModel.transform.localRotation = Quaternion.identity;
+        itemModel.SetActive(true);
     }
 }

@@ -23,14 +23,14 @@ public class EquipmentManager : MonoBehaviour
 
     // MARK: - Actions
 
-    void ActionEqipItem(EventItemEqip obj)
+    void ActionEqipItem(EventItemEqip arg)
     {
-        EqipItem(obj.item);
+        EqipItem(arg.item);
     }
 
-    void ActionEqipItemNoAnimation(EventItemEqipNoAniamtion obj)
+    void ActionEqipItemNoAnimation(EventItemEqipNoAniamtion arg)
     {
-        EquipWeaponNoAnimation(obj.item);
+        EquipWeaponNoAnimation(arg.item);
     }
 
     public void SwitchWeaponEvent()

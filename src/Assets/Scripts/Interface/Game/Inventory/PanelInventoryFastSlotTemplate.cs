@@ -53,30 +53,30 @@ namespace Survival.Interface.Game.Inventory
             bool eqiped = itemTemplate != null && itemTemplate.isEquipped;
             SetIsEqiped(eqiped);
         }
-        private void ActionItemUpdateCount(EventItemUpdateCount res)
+        private void ActionItemUpdateCount(EventItemUpdateCount arg)
         {
-            if (itemTemplate != null && itemTemplate.itemObjectId == res.item.itemObjectId)
+            if (itemTemplate != null && itemTemplate.itemObjectId == arg.item.itemObjectId)
             {
                 UpdateValue();
             }
         }
-        private void ActionItemUpdateDurability(EventItemUpdateDurability res)
+        private void ActionItemUpdateDurability(EventItemUpdateDurability arg)
         {
-            if (itemTemplate != null && itemTemplate.itemObjectId == res.item.itemObjectId)
+            if (itemTemplate != null && itemTemplate.itemObjectId == arg.item.itemObjectId)
             {
                 UpdateValue();
             }
         }
-        private void ActionItemDelete(EventItemDelete res)
+        private void ActionItemDelete(EventItemDelete arg)
         {
-            if (itemTemplate != null && itemTemplate.itemObjectId == res.item.itemObjectId)
+            if (itemTemplate != null && itemTemplate.itemObjectId == arg.item.itemObjectId)
             {
                 HideIcon();
             }
         }
-        private void ActionItemEqip(EventItemEqip res)
+        private void ActionItemEqip(EventItemEqip arg)
         {
-            if (itemTemplate != null && itemTemplate.itemObjectId == res.item.itemObjectId)
+            if (itemTemplate != null && itemTemplate.itemObjectId == arg.item.itemObjectId)
             {
                 UpdateIsEqiped();
             }

@@ -73,10 +73,10 @@ namespace Survival.Interface.Game.NewItem
                 }
             }
 
-            GameObject val = Instantiate(template.gameObject);
-            val.transform.SetParent(template.transform.parent);
-            val.transform.localScale = template.transform.localScale;
-            PanelNewItemSlotTemplate result = val.GetComponent<PanelNewItemSlotTemplate>();
+            GameObject slotObject = Instantiate(template.gameObject);
+            slotObject.transform.SetParent(template.transform.parent);
+            slotObject.transform.localScale = template.transform.localScale;
+            PanelNewItemSlotTemplate result = slotObject.GetComponent<PanelNewItemSlotTemplate>();
             pullList.Add(result);
             return result;
         }
