@@ -52,10 +52,10 @@ public class ItemTemplate
 
     public float getStatValue(StatEnum name)
     {
-        ItemStat val = Array.Find(stats,
+        ItemStat stat = Array.Find(stats,
             (r) => r.name == name);
 
-        return val != null ? val.value : 0;
+        return stat != null ? stat.value : 0;
     }
 
 
@@ -91,8 +91,8 @@ public class ItemTemplate
         {
             if (stat.value > 0 && skipStats.Contains(stat.name) == false)
             {
-                string val = stat.value <= 1 ? string.Format("{0}%", stat.value * 100) : string.Format("{0}", stat.value);
-                res += Localization.GetText("#Stat_" + stat.name.ToString()) + " " + val + "\n";
+                string value = stat.value <= 1 ? string.Format("{0}%", stat.value * 100) : string.Format("{0}", stat.value);
+                res += Localization.GetText("#Stat_" + stat.name.ToString()) + " " + value + "\n";
             }
         }
 
@@ -108,18 +108,18 @@ public class ItemTemplate
         {
             if (stat.value > 0 && skipStats.Contains(stat.name) == false)
             {
-                string val = stat.value <= 1 ? string.Format("{0}%", stat.value * 100) : string.Format("{0}", stat.value);
-                res += Localization.GetText("#Stat_" + stat.name.ToString()) + " " + val;
+                string value = stat.value <= 1 ? string.Format("{0}%", stat.value * 100) : string.Format("{0}", stat.value);
+                res += Localization.GetText("#Stat_" + stat.name.ToString()) + " " + value;
 
                 string str = string.Empty;
-                List<WeaponType> cl = ItemStatModify.PaseToWeaponTypeList(stat.modify);
-                if (cl.Count > 0)
+                List<WeaponType> weaponTypes = ItemStatModify.PaseToWeaponTypeList(stat.modify);
+                if (weaponTypes.Count > 0)
                 {
-                    for (int i = 0; i < cl.Count; i++)
+                    for (int i = 0; i < weaponTypes.Count; i++)
                     {
                         if (i != 0)
                             str += ", ";
-                        WeaponType type = cl[i];
+                        WeaponType type = weaponTypes[i];
                         str += Localization.GetText("#ItemType_" + type.ToString());
                     }
                 }

@@ -17,9 +17,9 @@ public class PlayerChestManager
 
     public void Load()
     {
-        foreach (var it in boxs.Keys)
+        foreach (var id in boxs.Keys)
         {
-            var dropBox = boxs[it];
+            var dropBox = boxs[id];
             WorldEvents.DropItem(dropBox);
         }
     }

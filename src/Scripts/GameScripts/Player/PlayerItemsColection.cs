@@ -359,10 +359,10 @@ public class PlayerItemsColection
             if (item.itemInfo.type != type)
                 continue;
 
-            var result = fitItems.FindIndex(r => r.itemInfo.itemId == item.itemInfo.itemId);
-            if (result != -1)
+            var index = fitItems.FindIndex(r => r.itemInfo.itemId == item.itemInfo.itemId);
+            if (index != -1)
             {
-                fitItems[result].itemCount += item.itemCount;
+                fitItems[index].itemCount += item.itemCount;
 
             }
             else

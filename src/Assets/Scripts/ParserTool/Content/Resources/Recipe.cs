@@ -50,9 +50,9 @@ public class RecipeCollection
     {
         foreach (RecipeTemplate rt in Recipes)
         {
-            foreach (Ingredients i in rt.ingredient)
+            foreach (Ingredients ingredient in rt.ingredient)
             {
-                if (i.item_name.CompareTo(name) == 0)
+                if (ingredient.item_name.CompareTo(name) == 0)
                 {
                     return rt;
                 }
@@ -76,12 +76,12 @@ public class RecipeCollection
     public void PrintArray()
     {
         Debug.Log("ItemCollection Count:" + Recipes.Length);
-        foreach (var i in Recipes)
+        foreach (var recipe in Recipes)
         {
             string str = string.Empty;
-            str += " recipe_name " + i.recipe_name;
-            str += " product_item_count " + i.product_item_count;
-            str += " ingredient " + i.ingredient.Length;
+            str += " recipe_name " + recipe.recipe_name;
+            str += " product_item_count " + recipe.product_item_count;
+            str += " ingredient " + recipe.ingredient.Length;
             Debug.Log(str);
         }
     }

@@ -37,9 +37,9 @@ public class ResourcesCollection
     public override string ToString()
     {
         string result = string.Empty;
-        foreach (var i in Resources)
+        foreach (var resource in Resources)
         {
-            result += i.ToString() + "\n";
+            result += resource.ToString() + "\n";
         }
 
         return result;
