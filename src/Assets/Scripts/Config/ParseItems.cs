@@ -160,7 +160,7 @@ public class ItemTemplate
     {
         if (m_durability > 0)
         {
-            return string.Format("{0} {1}/{2}", Localization.GetText("#GameDurability"), (int)((int)itemDurability / durabilityMultiK), m_durability); ;
+            return string.Format("{0} {1}/{2}", Localization.GetText("#GameDurability"), (int)(itemDurability / durabilityMultiK), m_durability); ;
         }
         else
         {

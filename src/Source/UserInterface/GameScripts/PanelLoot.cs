@@ -85,7 +85,7 @@ public class PanelLoot : MonoBehaviour {
         for (int i = 0; i < items.Count; i++)
         {
             CurrentLootItems.Add(items[i]);
-            GameObject iconObject = (GameObject)Instantiate(template);
+            GameObject iconObject = Instantiate(template);
             iconObject.transform.SetParent(Content);
             iconObject.transform.localScale = Vector3.one;
             iconObject.SetActive(true);
