@@ -41,8 +41,7 @@ namespace Survival.Interface.Game.Player
         {
             for (int i = 0; i < childDict.Keys.Count; i++)
             {
-                PanelPlayerSlotTemplate child = childDict[i];
-                child.HideIcon();
+                childDict[i].HideIcon();
             }
         }
 
@@ -168,8 +167,7 @@ namespace Survival.Interface.Game.Player
         {
             if (!childDict.ContainsKey(i))
             {
-                PanelPlayerSlotTemplate child = childObject[i].GetComponent<PanelPlayerSlotTemplate>();
-                childDict.Add(i, child);
+                childDict.Add(i, childObject[i].GetComponent<PanelPlayerSlotTemplate>());
             }
             return childDict[i];
         }

@@ -23,8 +23,7 @@ namespace Survival.Interface.Game.PlayerChest
             itemsSelect = new List<PlayerItemsTemplate>();
             for (int i = 0; i < childDict.Keys.Count; i++)
             {
-                PanelPlayerChestLeftSlotTemplate child = childDict[i];
-                child.HideIcon();
+                childDict[i].HideIcon();
             }
         }
 
@@ -52,8 +51,7 @@ namespace Survival.Interface.Game.PlayerChest
         {
             if (!childDict.ContainsKey(i))
             {
-                PanelPlayerChestLeftSlotTemplate child = childObject[i].GetComponent<PanelPlayerChestLeftSlotTemplate>();
-                childDict.Add(i, child);
+                childDict.Add(i, childObject[i].GetComponent<PanelPlayerChestLeftSlotTemplate>());
             }
             return childDict[i];
         }

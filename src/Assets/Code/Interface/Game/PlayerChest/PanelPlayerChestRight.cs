@@ -22,8 +22,7 @@ namespace Survival.Interface.Game.PlayerChest
             itemsSelect = new List<SavePlayerItems>();
             for (int i = 0; i < childDict.Keys.Count; i++)
             {
-                PanelPlayerChestRightSlotTemplate child = childDict[i];
-                child.HideIcon();
+                childDict[i].HideIcon();
             }
         }
 
@@ -51,8 +50,7 @@ namespace Survival.Interface.Game.PlayerChest
         {
             if (!childDict.ContainsKey(i))
             {
-                PanelPlayerChestRightSlotTemplate child = childObject[i].GetComponent<PanelPlayerChestRightSlotTemplate>();
-                childDict.Add(i, child);
+                childDict.Add(i, childObject[i].GetComponent<PanelPlayerChestRightSlotTemplate>());
             }
             return childDict[i];
         }

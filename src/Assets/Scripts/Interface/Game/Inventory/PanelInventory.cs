@@ -121,8 +121,7 @@ namespace Survival.Interface.Game.Inventory
         {
             for (int i = 0; i < childDict.Keys.Count; i++)
             {
-                var slot = childDict[i];
-                slot.HideIcon();
+                childDict[i].HideIcon();
             }
         }
         private void ActionItemUpdateCount(EventItemUpdateCount arg)
@@ -250,8 +249,7 @@ namespace Survival.Interface.Game.Inventory
         }
         public void UnSelectItem(PlayerItemsTemplate clickItem)
         {
-            var clear = panelInfo.Clear(clickItem);
-            if (clear)
+            if (panelInfo.Clear(clickItem))
             {
                 selectItem = null;
                 UpdateAllBtn();
@@ -398,8 +396,7 @@ namespace Survival.Interface.Game.Inventory
         {
             if (!childDict.ContainsKey(i))
             {
-                var item = childObject[i].GetComponent<PanelInventoySlotTemplate>();
-                childDict.Add(i, item);
+                childDict.Add(i, childObject[i].GetComponent<PanelInventoySlotTemplate>());
             }
             return childDict[i];
         }

@@ -50,8 +50,7 @@ namespace Survival.Interface.Game.Inventory
 
         private void UpdateIsEqiped()
         {
-            bool eqiped = itemTemplate != null && itemTemplate.isEquipped;
-            SetIsEqiped(eqiped);
+            SetIsEqiped(itemTemplate != null && itemTemplate.isEquipped);
         }
         private void ActionItemUpdateCount(EventItemUpdateCount arg)
         {

@@ -36,8 +36,7 @@ namespace Survival.Interface.Game.NewItem
                 return;
             }
 
-            PanelNewItemSlotTemplate val = GetTemplate();
-            val.SetUpdateCount(arg.item, arg.delta);
+            GetTemplate().SetUpdateCount(arg.item, arg.delta);
         }
 
         private void ActionItemDelete(EventItemDelete arg)
@@ -47,8 +46,7 @@ namespace Survival.Interface.Game.NewItem
                 return;
             }
 
-            PanelNewItemSlotTemplate val = GetTemplate();
-            val.SetDelete(arg.item);
+            GetTemplate().SetDelete(arg.item);
         }
 
         private void UpdateBalanceListener(EventUpdateBalance arg)
@@ -59,8 +57,7 @@ namespace Survival.Interface.Game.NewItem
                 return;
             }
 
-            PanelNewItemSlotTemplate val = GetTemplate();
-            val.SetCurrency(arg.currency, arg.delta);
+            GetTemplate().SetCurrency(arg.currency, arg.delta);
         }
 
         private PanelNewItemSlotTemplate GetTemplate()
