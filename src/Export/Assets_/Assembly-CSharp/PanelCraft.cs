@@ -120,8 +120,7 @@ namespace Survival.Interface.Game.Craft
         {
             if (recipe.craft_place != string.Empty && craft_place != recipe.craft_place)
             {
-                ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(recipe.recipe_name);
-                craftRecipeInfo.Show(itemTemplate);
+                craftRecipeInfo.Show(ParseObjects.instance.items.GetTemplate(recipe.recipe_name));
                 craftRecipeInfo.ShowNeedType();
                 craftIngredients.SetTemplate(null);
             }

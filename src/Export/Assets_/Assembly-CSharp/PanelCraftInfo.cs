@@ -43,9 +43,8 @@ namespace Survival.Interface.Game.Craft
             selectItem = item;
 
             RecipeTemplate _recipe = ParseObjects.instance.recipes.GetRecipe(item.itemName);
-            string text = Localization.GetText("#ForCraftingNeeds" + _recipe.craft_place);
 
-            textInfo.text = text;
+            textInfo.text = Localization.GetText("#ForCraftingNeeds" + _recipe.craft_place);
             gameObject.SetActive(true);
         }
 

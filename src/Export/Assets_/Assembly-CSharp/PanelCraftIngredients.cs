@@ -35,8 +35,7 @@ namespace Survival.Interface.Game.Craft
         {
             for (byte i = 0; i < childObject.Count; i++)
             {
-                PanelCraftIngredientTemplate _ingredient = GetChild(i);
-                _ingredient.Hide();
+                GetChild(i).Hide();
             }
         }
 
@@ -57,8 +56,7 @@ namespace Survival.Interface.Game.Craft
 
             for (byte i = 0; i < _ingredientCount; i++)
             {
-                PanelCraftIngredientTemplate _ingredient = GetChild(i);
-                _ingredient.SetIngredient(selectRecipe.ingredient[i], multiply);
+                GetChild(i).SetIngredient(selectRecipe.ingredient[i], multiply);
 
                 if (MyPlayer.instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress)
                 {
@@ -75,9 +73,7 @@ namespace Survival.Interface.Game.Craft
                         }
                         else
                         {
-                            bool _canCraft = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply);
-
-                            if (_canCraft)
+                            if (MyPlayer.instance.items.CheckCraft(selectRecipe, multiply))
                             {
                                 StopCraftAnimation();
                                 _lastRoutine = StartCoroutine(SceneOption.instance.panelCraft.craftIngredients.CraftAnimation(1, true));
@@ -106,9 +102,7 @@ namespace Survival.Interface.Game.Craft
                         }
                         else
                         {
-                            bool _canCraft = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply);
-
-                            if (_canCraft)
+                            if (MyPlayer.instance.items.CheckCraft(selectRecipe, multiply))
                             {
                                 StopCraftAnimation();
                                 _lastRoutine = StartCoroutine(SceneOption.instance.panelCraft.craftIngredients.CraftAnimation(1, true));
@@ -124,8 +118,7 @@ namespace Survival.Interface.Game.Craft
 
             for (byte i = _ingredientCount; i < childObject.Count; i++)
             {
-                PanelCraftIngredientTemplate _ingredient = GetChild(i);
-                _ingredient.Hide();
+                GetChild(i).Hide();
             }
 
             UpdateValue();
@@ -137,8 +130,7 @@ namespace Survival.Interface.Game.Craft
 
             for (byte i = 0; i < _ingredientCount; i++)
             {
-                PanelCraftIngredientTemplate _ingredient = GetChild(i);
-                _ingredient.SetIngredient(selectRecipe.ingredient[i], multiply);
+                GetChild(i).SetIngredient(selectRecipe.ingredient[i], multiply);
             }
 
             UpdateValue();
@@ -168,8 +160,7 @@ namespace Survival.Interface.Game.Craft
                 _go.name = "Item_" + i;
                 _rectTransform.SetParent(panelContentRectTransform);
                 _go.transform.localScale = Vector3.one;
-                PanelCraftIngredientTemplate _slotInventory = _go.GetComponent<PanelCraftIngredientTemplate>();
-                childObject.Add(_slotInventory);
+                childObject.Add(_go.GetComponent<PanelCraftIngredientTemplate>());
             }
 
             return childObject[i];

@@ -16,8 +16,7 @@ namespace Survival.Interface.Game.Craft
         {
             foreach (byte key in childDict.Keys)
             {
-                PanelCraftSlotTemplate child = childDict[key];
-                child.SetToogleIsOn(false);
+                childDict[key].SetToogleIsOn(false);
             }
 
             childDict[0].SetToogleIsOn(true);
@@ -29,8 +28,7 @@ namespace Survival.Interface.Game.Craft
         {
             foreach (byte key in childDict.Keys)
             {
-                PanelCraftSlotTemplate child = childDict[key];
-                child.HideImage();
+                childDict[key].HideImage();
             }
         }
 
@@ -117,9 +115,7 @@ namespace Survival.Interface.Game.Craft
         {
             if (!childDict.ContainsKey(i))
             {
-                Transform _transform = transform.GetChild(i);
-                PanelCraftSlotTemplate _PCST = _transform.GetComponent<PanelCraftSlotTemplate>();
-                childDict.Add(i, _PCST);
+                childDict.Add(i, transform.GetChild(i).GetComponent<PanelCraftSlotTemplate>());
             }
 
             return childDict[i];

@@ -37,8 +37,7 @@ namespace Survival.Interface.Game.Craft
         {
             foreach (string key in dict.Keys)
             {
-                bool isKey = key.CompareTo(this.key) == 0;
-                dict[key].SetActive(isKey);
+                dict[key].SetActive(key.CompareTo(this.key) == 0);
             }
 
             isFirst = dict[key].isFirst;

@@ -23,8 +23,7 @@ namespace Survival.Interface.Game.Craft
 
         public void Show(RecipeTemplate recipe)
         {
-            ItemTemplate item = ParseObjects.instance.items.GetTemplate(recipe.recipe_name);
-            Show(item);
+            Show(ParseObjects.instance.items.GetTemplate(recipe.recipe_name));
         }
 
         public void Show(ItemTemplate item)
