@@ -181,8 +181,7 @@ public class EquipmentManager : MonoBehaviour
             return false;
         }
 
-        string cur = (item.isEquipped) ? item.itemInfo.itemName : string.Empty;
-        controller.SetQuiver(cur);
+        controller.SetQuiver((item.isEquipped) ? item.itemInfo.itemName : string.Empty);
 
         if (item.isEquipped) {
             PlayerSound.EquipItem(item.itemInfo.type);
@@ -198,11 +197,9 @@ public class EquipmentManager : MonoBehaviour
             return false;
         }
 
-        var checkHead = MyPlayer.instance.items.GetItemInSlot(EquipedSlot.Head2);
-        if (checkHead == null)
+        if (MyPlayer.instance.items.GetItemInSlot(EquipedSlot.Head2) == null)
         {
-            var cur = (item.isEquipped) ? item.itemInfo.itemName : string.Empty;
-            controller.SetHead(cur);
+            controller.SetHead((item.isEquipped) ? item.itemInfo.itemName : string.Empty);
         }
 
         if (item.isEquipped) {
@@ -226,8 +223,7 @@ public class EquipmentManager : MonoBehaviour
         else
         {
             var checkHead = MyPlayer.instance.items.GetItemInSlot(EquipedSlot.Head);
-            var cur = (checkHead != null) ? checkHead.itemInfo.itemName : string.Empty;
-            controller.SetHead(cur);
+            controller.SetHead((checkHead != null) ? checkHead.itemInfo.itemName : string.Empty);
         }
 
         if (item.isEquipped)
@@ -243,8 +239,7 @@ public class EquipmentManager : MonoBehaviour
             return false;
         }
 
-        var cur = (item.isEquipped) ? item.itemInfo.itemName : string.Empty;
-        controller.SetTorso(cur);
+        controller.SetTorso((item.isEquipped) ? item.itemInfo.itemName : string.Empty);
 
         if (item.isEquipped) {
             PlayerSound.EquipItem(item.itemInfo.type);
@@ -259,8 +254,7 @@ public class EquipmentManager : MonoBehaviour
             return false;
         }
 
-        var cur = (item.isEquipped) ? item.itemInfo.itemName : string.Empty;
-        controller.SetLegs(cur);
+        controller.SetLegs((item.isEquipped) ? item.itemInfo.itemName : string.Empty);
 
         if (item.isEquipped) {
             PlayerSound.EquipItem(item.itemInfo.type);
@@ -276,8 +270,7 @@ public class EquipmentManager : MonoBehaviour
             return false;
         }
 
-        var cur = (item.isEquipped) ? item.itemInfo.itemName : string.Empty;
-        controller.SetFoots(cur);
+        controller.SetFoots((item.isEquipped) ? item.itemInfo.itemName : string.Empty);
 
         if (item.isEquipped) {
             PlayerSound.EquipItem(item.itemInfo.type);
