@@ -119,8 +119,7 @@ public class ItemTemplate
                     {
                         if (i != 0)
                             str += ", ";
-                        WeaponType type = weaponTypes[i];
-                        str += Localization.GetText("#ItemType_" + type.ToString());
+                        str += Localization.GetText("#ItemType_" + weaponTypes[i].ToString());
                     }
                 }
 
@@ -131,8 +130,7 @@ public class ItemTemplate
                     {
                         if (i != 0)
                             str += ", ";
-                        var item = ParseObjects.instance.items.GetTemplate(items[i]).GetNameLocalization();
-                        str += item;
+                        str += ParseObjects.instance.items.GetTemplate(items[i]).GetNameLocalization();
                     }
                 }
 
@@ -209,8 +207,7 @@ public class ItemTemplate
     {
         if (_icon == null)
         {
-            string name = itemName;
-            _icon = MyLoad.GetIcon(name);
+            _icon = MyLoad.GetIcon(itemName);
         }
         return _icon;
     }

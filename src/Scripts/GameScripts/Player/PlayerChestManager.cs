@@ -19,8 +19,7 @@ public class PlayerChestManager
     {
         foreach (var id in boxs.Keys)
         {
-            var dropBox = boxs[id];
-            WorldEvents.DropItem(dropBox);
+            WorldEvents.DropItem(boxs[id]);
         }
     }
     /// <summary>

@@ -59,8 +59,7 @@ public class PlayerItemsColection
     {
         for (int a = 0; a < array.Length; a++)
         {
-            PlayerItemsTemplate uiElement = GetItemById(array[a]);
-            if (uiElement == null)
+            if (GetItemById(array[a]) == null)
             {
                 array[a] = 0;
             }
@@ -161,9 +160,7 @@ public class PlayerItemsColection
 
     public int GetItemCountByTemplateId(int id)
     {
-        var template = ParseObjects.instance.items.GetTemplate(id);
-
-        return GetItemCountByTemplateId(template.itemName);
+        return GetItemCountByTemplateId(ParseObjects.instance.items.GetTemplate(id).itemName);
     }
 
     public int GetItemCountByTemplateId(string templateName)
@@ -213,13 +210,11 @@ public class PlayerItemsColection
         var eq = GetItemInSlot(EquipedSlot.RightArm);
         if (eq != null)
             return eq;
-        eq = GetItemInSlot(EquipedSlot.BothArm);
-        return eq;
+        return GetItemInSlot(EquipedSlot.BothArm);
     }
     public PlayerItemsTemplate GetItemInLeftArm()
     {
-        var eq = GetItemInSlot(EquipedSlot.LeftArm);
-        return eq;
+        return GetItemInSlot(EquipedSlot.LeftArm);
     }
 
     /// <summary>
@@ -232,8 +227,7 @@ public class PlayerItemsColection
 
         foreach (var it in this.Items)
         {
-            SavePlayerItems obj = ItemFoSave(it);
-            savePlayerItems.Add(obj);
+            savePlayerItems.Add(ItemFoSave(it));
         }
 
         return savePlayerItems;
@@ -315,9 +309,7 @@ public class PlayerItemsColection
 
     public bool CheckCraft(string recipeName, int mul)
     {
-        RecipeTemplate recipe = ParseObjects.instance.recipes.GetRecipe(recipeName);
-
-        return CheckCraft(recipe, mul);
+        return CheckCraft(ParseObjects.instance.recipes.GetRecipe(recipeName), mul);
     }
 
     public bool CheckCraft(RecipeTemplate recipe, int mul)
@@ -338,14 +330,11 @@ public class PlayerItemsColection
 
     public List<PlayerItemsTemplate> GetItemsWithName(string name)
     {
-        List<PlayerItemsTemplate> itms =
-            Items.FindAll(r => r.itemInfo != null && r.itemInfo.itemName.CompareTo(name) == 0);
-        return itms;
+        return Items.FindAll(r => r.itemInfo != null && r.itemInfo.itemName.CompareTo(name) == 0);
     }
     public PlayerItemsTemplate GetItemWithName(string name)
     {
-        PlayerItemsTemplate item = Items.Find(r => r.itemInfo != null && r.itemInfo.itemName.CompareTo(name) == 0);
-        return item;
+        return Items.Find(r => r.itemInfo != null && r.itemInfo.itemName.CompareTo(name) == 0);
     }
 
     public List<PlayerItemsTemplate> GetItemsTypeWithStack(WeaponType type)
@@ -377,9 +366,7 @@ public class PlayerItemsColection
 
     public List<PlayerItemsTemplate> GetItemsForSlot(EquipedSlot slot)
     {
-        List<PlayerItemsTemplate> itms =
-            Items.FindAll(r => r.itemInfo != null && r.itemInfo.slot == slot);
-        return itms;
+        return Items.FindAll(r => r.itemInfo != null && r.itemInfo.slot == slot);
     }
 
     /// <summary>
@@ -389,17 +376,12 @@ public class PlayerItemsColection
     /// <returns></returns>
     public PlayerItemsTemplate GetItemInSlot(EquipedSlot slot)
     {
-        List<PlayerItemsTemplate> itms =
-            GetItemsEqip();
-        PlayerItemsTemplate item =
-            itms.Find(r => r.itemInfo != null && r.itemInfo.slot == slot);
-        return item;
+        return GetItemsEqip().Find(r => r.itemInfo != null && r.itemInfo.slot == slot);
     }
 
     public bool GetItemInSlotEqiped(EquipedSlot slot)
     {
-        var eq = GetItemInSlot(slot);
-        if (eq == null)
+        if (GetItemInSlot(slot) == null)
             return false;
 
         return true;
@@ -438,25 +420,19 @@ public class PlayerItemsColection
 
     public List<PlayerItemsTemplate> GetItemsEqip()
     {
-        List<PlayerItemsTemplate> itms =
-            this.Items.FindAll(r => r.isEquipped);
-        return itms;
+        return this.Items.FindAll(r => r.isEquipped);
     }
 
     public List<PlayerItemsTemplate> GetItemsUneqip()
     {
-        List<PlayerItemsTemplate> itms =
-            Items.FindAll(r => r.isEquipped==false);
-        return itms;
+        return Items.FindAll(r => r.isEquipped==false);
     }
     
     
 
     public List<PlayerItemsTemplate> GetItemsForFastInventory()
     {
-        List<PlayerItemsTemplate> itms =
-            Items.FindAll(r => r.itemInfo.properties.is_for_use || r.itemInfo.is_for_equip);
-        return itms;
+        return Items.FindAll(r => r.itemInfo.properties.is_for_use || r.itemInfo.is_for_equip);
     }
 
     #endregion

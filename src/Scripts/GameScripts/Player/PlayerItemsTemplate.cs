@@ -71,7 +71,7 @@ public class PlayerItemsTemplate
 
     public SavePlayerItems ItemFoSave()
     {
-        var result = new SavePlayerItems()
+        return new SavePlayerItems()
         {
             itemTemplateId = itemInfo.itemId,
             itemObjectId = itemObjectId,
@@ -79,8 +79,6 @@ public class PlayerItemsTemplate
             itemDurability = itemDurability,
             isEquipped = false,
         };
-
-        return result;
     }
 
 
@@ -110,7 +108,7 @@ public class PlayerItemsTemplate
 
     public PlayerItemsTemplate Clone()
     {
-        var result = new PlayerItemsTemplate()
+        return new PlayerItemsTemplate()
         {
             itemInfo = this.itemInfo,
             itemObjectId = this.itemObjectId,
@@ -118,8 +116,6 @@ public class PlayerItemsTemplate
             itemDurability = this.itemDurability,
             isEquipped = this.isEquipped,
         };
-
-        return result;
     }
 
     public int CompareTo(PlayerItemsTemplate other)

@@ -32,8 +32,7 @@ public class SavePlayerItems
         {
             if (_itemName != string.Empty && _itemName != null)
                 return _itemName;
-            var info = ParseObjects.instance.items.GetTemplate(itemTemplateId);
-            return info.itemName;
+            return ParseObjects.instance.items.GetTemplate(itemTemplateId).itemName;
         }
         set { _itemName = value; }
     }
