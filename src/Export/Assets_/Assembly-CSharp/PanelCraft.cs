@@ -89,7 +89,7 @@ namespace Survival.Interface.Game.Craft
             SetSelectType(RecipeCollection.types[0]);
         }
 
-        public void SetSelectType(string type, byte p = 0)
+        public void SetSelectType(string type, byte page = 0)
         {
             selectType = type;
             UseToggle = false;
@@ -99,7 +99,7 @@ namespace Survival.Interface.Game.Craft
             }
             UseToggle = true;
             ToogleOnValueChanged();
-            page = p;
+            this.page = page;
             ShowPage();
         }
 
@@ -120,8 +120,7 @@ namespace Survival.Interface.Game.Craft
         {
             if (recipe.craft_place != string.Empty && craft_place != recipe.craft_place)
             {
-                ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(recipe.recipe_name);
-                craftRecipeInfo.Show(itemTemplate);
+                craftRecipeInfo.Show(ParseObjects.instance.items.GetTemplate(recipe.recipe_name));
                 craftRecipeInfo.ShowNeedType();
                 craftIngredients.SetTemplate(null);
             }

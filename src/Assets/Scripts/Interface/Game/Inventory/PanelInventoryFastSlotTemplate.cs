@@ -50,33 +50,32 @@ namespace Survival.Interface.Game.Inventory
 
         private void UpdateIsEqiped()
         {
-            bool eqiped = itemTemplate != null && itemTemplate.isEquipped;
-            SetIsEqiped(eqiped);
+            SetIsEqiped(itemTemplate != null && itemTemplate.isEquipped);
         }
-        private void ActionItemUpdateCount(EventItemUpdateCount res)
+        private void ActionItemUpdateCount(EventItemUpdateCount arg)
         {
-            if (itemTemplate != null && itemTemplate.itemObjectId == res.item.itemObjectId)
+            if (itemTemplate != null && itemTemplate.itemObjectId == arg.item.itemObjectId)
             {
                 UpdateValue();
             }
         }
-        private void ActionItemUpdateDurability(EventItemUpdateDurability res)
+        private void ActionItemUpdateDurability(EventItemUpdateDurability arg)
         {
-            if (itemTemplate != null && itemTemplate.itemObjectId == res.item.itemObjectId)
+            if (itemTemplate != null && itemTemplate.itemObjectId == arg.item.itemObjectId)
             {
                 UpdateValue();
             }
         }
-        private void ActionItemDelete(EventItemDelete res)
+        private void ActionItemDelete(EventItemDelete arg)
         {
-            if (itemTemplate != null && itemTemplate.itemObjectId == res.item.itemObjectId)
+            if (itemTemplate != null && itemTemplate.itemObjectId == arg.item.itemObjectId)
             {
                 HideIcon();
             }
         }
-        private void ActionItemEqip(EventItemEqip res)
+        private void ActionItemEqip(EventItemEqip arg)
         {
-            if (itemTemplate != null && itemTemplate.itemObjectId == res.item.itemObjectId)
+            if (itemTemplate != null && itemTemplate.itemObjectId == arg.item.itemObjectId)
             {
                 UpdateIsEqiped();
             }

@@ -36,8 +36,7 @@ namespace Survival.Interface.Game.NewItem
                 return;
             }
 
-            PanelNewItemSlotTemplate val = GetTemplate();
-            val.SetUpdateCount(arg.item, arg.delta);
+            GetTemplate().SetUpdateCount(arg.item, arg.delta);
         }
 
         private void ActionItemDelete(EventItemDelete arg)
@@ -47,8 +46,7 @@ namespace Survival.Interface.Game.NewItem
                 return;
             }
 
-            PanelNewItemSlotTemplate val = GetTemplate();
-            val.SetDelete(arg.item);
+            GetTemplate().SetDelete(arg.item);
         }
 
         private void UpdateBalanceListener(EventUpdateBalance arg)
@@ -59,8 +57,7 @@ namespace Survival.Interface.Game.NewItem
                 return;
             }
 
-            PanelNewItemSlotTemplate val = GetTemplate();
-            val.SetCurrency(arg.currency, arg.delta);
+            GetTemplate().SetCurrency(arg.currency, arg.delta);
         }
 
         private PanelNewItemSlotTemplate GetTemplate()
@@ -73,10 +70,10 @@ namespace Survival.Interface.Game.NewItem
                 }
             }
 
-            GameObject val = Instantiate(template.gameObject);
-            val.transform.SetParent(template.transform.parent);
-            val.transform.localScale = template.transform.localScale;
-            PanelNewItemSlotTemplate result = val.GetComponent<PanelNewItemSlotTemplate>();
+            GameObject slotObject = Instantiate(template.gameObject);
+            slotObject.transform.SetParent(template.transform.parent);
+            slotObject.transform.localScale = template.transform.localScale;
+            PanelNewItemSlotTemplate result = slotObject.GetComponent<PanelNewItemSlotTemplate>();
             pullList.Add(result);
             return result;
         }
