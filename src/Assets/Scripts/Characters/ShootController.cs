@@ -30,11 +30,11 @@ public class ShootController : MonoBehaviour
         {
             Transform[] arrows = arrowsT;
             PlayerItemsTemplate quiver = MyPlayer.instance.items.GetItemInSlot(EquipedSlot.Quiver);
-            foreach (var item in arrows)
+            foreach (var arrow in arrows)
             {
-                if (item.name.CompareTo(quiver.itemInfo.itemName) == 0)
+                if (arrow.name.CompareTo(quiver.itemInfo.itemName) == 0)
                 {
-                    return item;
+                    return arrow;
                 }
             }
             return null;

@@ -10,43 +10,43 @@ public class SwapMaterial : MonoBehaviour
     [ContextMenu("Swap")]
     public void Swap()
     {
-        List<Image> tmp = GetAll<Image>();
-        int i = 0;
-        foreach (var item in tmp)
+        List<Image> images = GetAll<Image>();
+        int swapped = 0;
+        foreach (var image in images)
         {
-            if (item.material == null ||
-                item.material.name.Contains("Default") ||
-                item.material.name.Contains("Fast") ||
-                item.material.name.Contains(mat.name))
+            if (image.material == null ||
+                image.material.name.Contains("Default") ||
+                image.material.name.Contains("Fast") ||
+                image.material.name.Contains(mat.name))
             {
-                if (item.color.a > .5f)
+                if (image.color.a > .5f)
                 {
-                    i++;
-                    item.material = mat;
-                    var comp = item.GetComponent<LowEffectUpdateSize>();
+                    swapped++;
+                    image.material = mat;
+                    var comp = image.GetComponent<LowEffectUpdateSize>();
                     if (comp == null)
-                        item.gameObject.AddComponent<LowEffectUpdateSize>();
+                        image.gameObject.AddComponent<LowEffectUpdateSize>();
                 }
             }
         }
-        Debug.Log(i + "/" + tmp.Count);
+        Debug.Log(swapped + "/" + images.Count);
     }
 
     private List<T> GetAll<T>()
     {
         List<GameObject> gameObjs = new List<GameObject>();
 
-        int rootCount = SceneManager.sceneCount;
-        for (int i = 0; i < rootCount; i++)
+        int sceneCount = SceneManager.sceneCount;
+        for (int i = 0; i < sceneCount; i++)
         {
             var scene = SceneManager.GetSceneAt(i);
             if (!scene.isLoaded)
                 continue;
 
             var rootList = scene.GetRootGameObjects();
-            foreach (GameObject item in rootList)
+            foreach (GameObject root in rootList)
             {
-                gameObjs.AddRange(GetChilds(item));
+                gameObjs.AddRange(GetChilds(root));
             }
         }
 
@@ -62,8 +62,8 @@ public class SwapMaterial : MonoBehaviour
         int count = parent.transform.childCount;
         for (int i = 0; i < count; i++)
         {
-            GameObject tmp = parent.transform.GetChild(i).gameObject;
-            List<GameObject> tmpList = GetChilds(tmp);
+            GameObject child = parent.transform.GetChild(i).gameObject;
+            List<GameObject> tmpList = GetChilds(child);
             gameObjs.AddRange(tmpList);
         }
         return gameObjs;
@@ -72,13 +72,13 @@ public class SwapMaterial : MonoBehaviour
     private List<T> GetType<T>(List<GameObject> listObjs)
     {
         List<T> objs = new List<T>();
-        T objNull;
+        T component;
         foreach (GameObject item in listObjs)
         {
-            objNull = item.GetComponent<T>();
-            if (objNull != null)
+            component = item.GetComponent<T>();
+            if (component != null)
             {
-                objs.Add(objNull);
+                objs.Add(component);
             }
         }
         return objs;

@@ -7,13 +7,13 @@ public class ToucheInputDelta
     public bool isTouch;
     public RectTransform mainCanvas;
     private float mouseSensity;
-    private float divs = 1f;
+    private float heightToWidth = 1f;
     private Vector2 lastPosition;
     private int touchId = -1; // -1 = none
 
     public void Init(float relativeMouseSencity = 200)
     {
-        this.divs = (Screen.height * 1.0f) / (Screen.width * 1.0f);
+        this.heightToWidth = (Screen.height * 1.0f) / (Screen.width * 1.0f);
         this.mouseSensity = relativeMouseSencity / this.mainCanvas.sizeDelta.x;
     }
 
@@ -23,12 +23,12 @@ public class ToucheInputDelta
         isTouch = true;
         touchId = -1;
 
-        foreach (Touch item in Input.touches)
+        foreach (Touch touch in Input.touches)
         {
-            if (item.phase == TouchPhase.Began)
+            if (touch.phase == TouchPhase.Began)
             {
-                touchId = item.fingerId;
-                lastPosition = item.position;
+                touchId = touch.fingerId;
+                lastPosition = touch.position;
                 break;
             }
         }
@@ -43,20 +43,20 @@ public class ToucheInputDelta
     public Vector2 GetTouchDelta()
     {
         if (!isTouch) return Zero;
-        Vector2 position = Zero;
+        Vector2 delta = Zero;
 
-        foreach (Touch item in Input.touches)
+        foreach (Touch touch in Input.touches)
         {
-            if (item.fingerId == touchId)
+            if (touch.fingerId == touchId)
             {
-                if (item.phase == TouchPhase.Moved || item.phase == TouchPhase.Stationary)
+                if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
                 {
-                    position = GetDelta(item.position);
+                    delta = GetDelta(touch.position);
                     break;
                 }
             }
         }
-        return position;
+        return delta;
     }
 
     private Vector2 GetDelta(Vector2 newPos)
@@ -64,7 +64,7 @@ public class ToucheInputDelta
         Vector2 delta = newPos - this.lastPosition;
         delta *= this.mouseSensity;
         lastPosition = newPos;
-        delta.y *= divs;
+        delta.y *= heightToWidth;
         return delta;
     }
 }

@@ -203,8 +203,8 @@ using UnityStandardAssets.ImageEffects;
                  {
                      WaterSplash.gameObject.SetActive(true);
                      WaterTrail.gameObject.SetActive(true);
-                     var emission2 = WaterTrail.emission;
-                     emission2.rate = new ParticleSystem.MinMaxCurve(15f);
+                     var trailEmission = WaterTrail.emission;
+                     trailEmission.rate = new ParticleSystem.MinMaxCurve(15f);
                  }
                  if (!inButtle && !_weaponDisabled) {
                      EquipmentController.ClearWeapons();
@@ -215,8 +215,8 @@ using UnityStandardAssets.ImageEffects;
                  if(MyGameManager.qualityLevel > 1)
                  {
                      WaterSplash.gameObject.SetActive(false);
-                     var emission2 = WaterTrail.emission;
-                     emission2.rate = new ParticleSystem.MinMaxCurve(5f);
+                     var trailEmission = WaterTrail.emission;
+                     trailEmission.rate = new ParticleSystem.MinMaxCurve(5f);
                  }
                  if (_weaponDisabled) {
                      EquipmentController.ReEquipWeapons();
@@ -375,12 +375,12 @@ using UnityStandardAssets.ImageEffects;
          if(toNextWaterCheck < 0) {
              RaycastHit hitInfo;
              Ray checkRay = new Ray(transform.position + Vector3.up * 15f, Vector3.up);
-             bool notWater = Physics.Raycast(checkRay, out hitInfo, m_waterCheckDistance, _waterlayer);
+             bool underWater = Physics.Raycast(checkRay, out hitInfo, m_waterCheckDistance, _waterlayer);
              Ray checkWater = new Ray(transform.position + Vector3.up * 12f, Vector3.up);
              bool isWater = Physics.Raycast(checkWater, out hitInfo, m_waterCheckDistance, _waterlayer);
              if (isWater) {
                  _waterLine = hitInfo.transform.position.y;
-                 if (notWater) {
+                 if (underWater) {
                      CapsuleCollider.gameObject.SetActive(false);
                      BoxCollider.gameObject.SetActive(true);
                      SceneController.instance.panelInteraction.UnderWaterSwimming();
@@ -403,7 +403,7 @@ using UnityStandardAssets.ImageEffects;
                  }
              }
              else if(onWater || inWater) {
-                 if (!notWater) {
+                 if (!underWater) {
                      Ray checkBelowWater = new Ray(transform.position + Vector3.up * 11f, Vector3.up);
                      bool belowWater = Physics.Raycast(checkBelowWater, out hitInfo, m_waterCheckDistance, _waterlayer);
                      if (!belowWater) {

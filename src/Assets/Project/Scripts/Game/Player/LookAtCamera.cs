@@ -23,19 +23,19 @@ public class LookAtCamera : MonoBehaviour
 		Vector3 pos = _cameraTransform.position;
 		pos.y = transform.position.y;
 
-		Vector3 res = Vector3.zero;
+		Vector3 forward = Vector3.zero;
 
 		if (FollowY)
 		{
-			res = _cameraTransform.forward;
+			forward = _cameraTransform.forward;
 
 		}
 		else
 		{
-			res = new Vector3(_cameraTransform.forward.x, this.transform.forward.y, _cameraTransform.forward.z);
+			forward = new Vector3(_cameraTransform.forward.x, this.transform.forward.y, _cameraTransform.forward.z);
 		}
 
-		transform.forward = res;
+		transform.forward = forward;
 	}
 
 	private void OnBecameVisible()
