@@ -29,21 +29,21 @@ public class BuildScript : MonoBehaviour
         if (itemTemplate == null)
             return null;
 
-        GameObject obj = PullObjects.Get(itemTemplate.itemName);
-        if (obj == null)
+        GameObject buildingObject = PullObjects.Get(itemTemplate.itemName);
+        if (buildingObject == null)
             return null;
 
-        obj.transform.parent = parent;
-        obj.transform.position = template.pos;
-        obj.transform.rotation = Quaternion.Euler(0f, template.heading, 0f);
+        buildingObject.transform.parent = parent;
+        buildingObject.transform.position = template.pos;
+        buildingObject.transform.rotation = Quaternion.Euler(0f, template.heading, 0f);
 
-        BuildBlock block = obj.GetComponent<BuildBlock>();
+        BuildBlock block = buildingObject.GetComponent<BuildBlock>();
         if (block == null)
-            block = obj.AddComponent<BuildBlock>();
+            block = buildingObject.AddComponent<BuildBlock>();
         block.uniqueId = template.buildingUniqueId;
         block.typeId = template.buildingId;
 
-        obj.SetActive(true);
+        buildingObject.SetActive(true);
         return block;
     }
 

@@ -43,16 +43,16 @@ public class SpawnController : MonoBehaviour
 
     protected void HideStatickObject(int id)
     {
-        var res = GetObjectsById(id);
-        if (res)
-            res.Hide();
+        var uniqueObject = GetObjectsById(id);
+        if (uniqueObject)
+            uniqueObject.Hide();
     }
 
     protected void ShowStatickObject(int id)
     {
-        var res = GetObjectsById(id);
-        if (res)
-            res.Show();
+        var uniqueObject = GetObjectsById(id);
+        if (uniqueObject)
+            uniqueObject.Show();
     }
 
     protected void DespawnStatickObject(UniqueObject findObject)
