@@ -29,17 +29,17 @@ namespace BelnoFen.Game.Utility.WorldCell
             staticIsLoad = true;
             foreach (var worldObj in info.staticObjectListTemplate)
             {
-                var _obj = PullObjects.Get(worldObj.name);
-                if (_obj == null) 
+                var pooled = PullObjects.Get(worldObj.name);
+                if (pooled == null) 
                     continue;
 
-                _obj.transform.position = worldObj.position;
-                _obj.transform.rotation = worldObj.rotation;
-                _obj.transform.localScale = worldObj.scale;
-                _obj.transform.parent = parent;
-                _obj.SetActive(true);
+                pooled.transform.position = worldObj.position;
+                pooled.transform.rotation = worldObj.rotation;
+                pooled.transform.localScale = worldObj.scale;
+                pooled.transform.parent = parent;
+                pooled.SetActive(true);
 
-                staticObjectChild.Add(_obj);
+                staticObjectChild.Add(pooled);
             }
             yield return null;
         }
@@ -53,16 +53,16 @@ namespace BelnoFen.Game.Utility.WorldCell
             uniqueIsLoad = true;
             foreach (var worldObj in info.uniqueObjectListTemplate)
             {
-                var _obj = PullObjects.Get(worldObj.name);
-                if (_obj == null) 
+                var pooled = PullObjects.Get(worldObj.name);
+                if (pooled == null) 
                     continue;
 
-                _obj.transform.position = worldObj.position;
-                _obj.transform.rotation = worldObj.rotation;
-                _obj.transform.localScale = worldObj.scale;
-                _obj.transform.parent = parent;
+                pooled.transform.position = worldObj.position;
+                pooled.transform.rotation = worldObj.rotation;
+                pooled.transform.localScale = worldObj.scale;
+                pooled.transform.parent = parent;
 
-                UniqueObject _uniqueObj = _obj.GetComponent<UniqueObject>();
+                UniqueObject _uniqueObj = pooled.GetComponent<UniqueObject>();
                 _uniqueObj.uniqueId = worldObj.uniqueId;
                 _uniqueObj.Show();
 
@@ -82,18 +82,18 @@ namespace BelnoFen.Game.Utility.WorldCell
             animalIsLoad = true;
             foreach (var worldObj in info.animalObjectListTemplate)
             {
-                var _obj = PullObjects.Get(worldObj.name);
-                if (_obj == null)
+                var pooled = PullObjects.Get(worldObj.name);
+                if (pooled == null)
                     continue;
 
-                _obj.transform.position = worldObj.position;
-                _obj.transform.rotation = worldObj.rotation;
-                _obj.transform.localScale = worldObj.scale;
-                _obj.transform.parent = parent;
+                pooled.transform.position = worldObj.position;
+                pooled.transform.rotation = worldObj.rotation;
+                pooled.transform.localScale = worldObj.scale;
+                pooled.transform.parent = parent;
 
-                AnimalComponentManager ac = _obj.GetComponent<AnimalComponentManager>();
+                AnimalComponentManager ac = pooled.GetComponent<AnimalComponentManager>();
                 ac.SetNPC();
-                UniqueObject _uniqueObj = _obj.GetComponent<UniqueObject>();
+                UniqueObject _uniqueObj = pooled.GetComponent<UniqueObject>();
                 _uniqueObj.uniqueId = worldObj.uniqueId;
                 _uniqueObj.Show();
 

@@ -15,119 +15,119 @@ namespace BelnoFen.Game.Utility.WorldCell
             string path = WorldToCellPointCollection.GetPath();
             Debug.Log("Save Start");
 
-            WorldToCellPointCollection wp = new WorldToCellPointCollection();
+            WorldToCellPointCollection collection = new WorldToCellPointCollection();
 
-            var static_temp = GetStaticObjectTemplate();
-            var unique_temp = GetUniqueObjectsTemplate();
-            var animal_temp = GetAnimalObjectsTemplate();
+            var staticTemplates = GetStaticObjectTemplate();
+            var uniqueTemplates = GetUniqueObjectsTemplate();
+            var animalTemplates = GetAnimalObjectsTemplate();
 
-            Debug.Log("StaticObjects " + static_temp.Count);
-            Debug.Log("UniqueObjects " + unique_temp.Count);
-            Debug.Log("AnimalObjects " + animal_temp.Count);
+            Debug.Log("StaticObjects " + staticTemplates.Count);
+            Debug.Log("UniqueObjects " + uniqueTemplates.Count);
+            Debug.Log("AnimalObjects " + animalTemplates.Count);
 
             WorldToCellPointCollection.CELL_SIZE = CELL_SIZE;
-            wp.InitSize(vPointLD.position, vPointRU.position);
-            wp.AddStaticObjects(static_temp);
-            wp.AddUniqueObjects(unique_temp);
-            wp.AddAnimalObjects(animal_temp);
+            collection.InitSize(vPointLD.position, vPointRU.position);
+            collection.AddStaticObjects(staticTemplates);
+            collection.AddUniqueObjects(uniqueTemplates);
+            collection.AddAnimalObjects(animalTemplates);
 
-            Debug.Log(wp.cellInfo.Count);
-            wp.Save(path);
+            Debug.Log(collection.cellInfo.Count);
+            collection.Save(path);
             Debug.Log("Save End");
         }
 
         private List<WorldStaticObjectTemplate> GetStaticObjectTemplate()
         {
-            List<WorldStaticObjectTemplate> lst = new List<WorldStaticObjectTemplate>();
+            List<WorldStaticObjectTemplate> templates = new List<WorldStaticObjectTemplate>();
 
-            WorldGroupeStaticObject[] v = GameObject.FindObjectsOfType<WorldGroupeStaticObject>();
-            foreach (var wGroup in v)
+            WorldGroupeStaticObject[] groups = GameObject.FindObjectsOfType<WorldGroupeStaticObject>();
+            foreach (var wGroup in groups)
             {
                 Transform _parent = wGroup.transform;
                 int c = _parent.childCount;
                 for (int i = c - 1; i >= 0; --i)
                 {
-                    Transform _obj = _parent.GetChild(i);
-                    if (!_obj.gameObject.activeSelf)
+                    Transform child = _parent.GetChild(i);
+                    if (!child.gameObject.activeSelf)
                         continue;
 
-                    string _name = _obj.name;
-                    Vector3 _pos = _obj.position;
-                    Vector3 _scale = _obj.lossyScale;
-                    Quaternion _rot = _obj.rotation;
+                    string _name = child.name;
+                    Vector3 _pos = child.position;
+                    Vector3 _scale = child.lossyScale;
+                    Quaternion _rot = child.rotation;
 
-                    lst.Add(new WorldStaticObjectTemplate(
+                    templates.Add(new WorldStaticObjectTemplate(
                         _name,
                         _pos, _rot, _scale));
                 }
             }
-            return lst;
+            return templates;
         }
 
         private List<WorldUniqueObjectTemplate> GetUniqueObjectsTemplate()
         {
-            List<WorldUniqueObjectTemplate> lst = new List<WorldUniqueObjectTemplate>();
+            List<WorldUniqueObjectTemplate> templates = new List<WorldUniqueObjectTemplate>();
 
-            WorldGroupeUniqueObject[] v = GameObject.FindObjectsOfType<WorldGroupeUniqueObject>();
-            foreach (var wGroup in v)
+            WorldGroupeUniqueObject[] groups = GameObject.FindObjectsOfType<WorldGroupeUniqueObject>();
+            foreach (var wGroup in groups)
             {
                 Transform _parent = wGroup.transform;
                 int c = _parent.childCount;
                 for (int i = c - 1; i >= 0; --i)
                 {
-                    Transform _obj = _parent.GetChild(i);
-                    if (!_obj.gameObject.activeSelf)
+                    Transform child = _parent.GetChild(i);
+                    if (!child.gameObject.activeSelf)
                         continue;
 
-                    UniqueObject _unique = _obj.GetComponent<UniqueObject>();
+                    UniqueObject _unique = child.GetComponent<UniqueObject>();
                     if (_unique == null)
                         continue;
 
 
-                    string _name = _obj.name;
-                    Vector3 _pos = _obj.position;
-                    Vector3 _scale = _obj.lossyScale;
-                    Quaternion _rot = _obj.rotation;
+                    string _name = child.name;
+                    Vector3 _pos = child.position;
+                    Vector3 _scale = child.lossyScale;
+                    Quaternion _rot = child.rotation;
 
-                    lst.Add(new WorldUniqueObjectTemplate(_unique.uniqueId,
+                    templates.Add(new WorldUniqueObjectTemplate(_unique.uniqueId,
                         _name,
                         _pos, _rot, _scale));
                 }
             }
-            return lst;
+            return templates;
         }
 
         private List<WorldUniqueObjectTemplate> GetAnimalObjectsTemplate()
         {
-            List<WorldUniqueObjectTemplate> lst = new List<WorldUniqueObjectTemplate>();
+            List<WorldUniqueObjectTemplate> templates = new List<WorldUniqueObjectTemplate>();
 
-            WorldGroupeAnimalObject[] v = GameObject.FindObjectsOfType<WorldGroupeAnimalObject>();
-            foreach (var wGroup in v)
+            WorldGroupeAnimalObject[] groups = GameObject.FindObjectsOfType<WorldGroupeAnimalObject>();
+            foreach (var wGroup in groups)
             {
                 Transform _parent = wGroup.transform;
                 int c = _parent.childCount;
                 for (int i = c - 1; i >= 0; --i)
                 {
-                    Transform _obj = _parent.GetChild(i);
-                    if (!_obj.gameObject.activeSelf)
+                    Transform child = _parent.GetChild(i);
+                    if (!child.gameObject.activeSelf)
                         continue;
 
-                    UniqueObject _unique = _obj.GetComponent<UniqueObject>();
+                    UniqueObject _unique = child.GetComponent<UniqueObject>();
                     if (_unique == null)
                         continue;
 
 
-                    string _name = _obj.name;
-                    Vector3 _pos = _obj.position;
-                    Vector3 _scale = _obj.lossyScale;
-                    Quaternion _rot = _obj.rotation;
+                    string _name = child.name;
+                    Vector3 _pos = child.position;
+                    Vector3 _scale = child.lossyScale;
+                    Quaternion _rot = child.rotation;
 
-                    lst.Add(new WorldUniqueObjectTemplate(_unique.uniqueId,
+                    templates.Add(new WorldUniqueObjectTemplate(_unique.uniqueId,
                         _name,
                         _pos, _rot, _scale));
                 }
             }
-            return lst;
+            return templates;
         }
     }
 }

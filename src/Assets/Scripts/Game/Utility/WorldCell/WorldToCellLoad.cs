@@ -60,12 +60,12 @@ namespace BelnoFen.Game.Utility.WorldCell
 
         private void PointLoadObjects()
         {
-            WorldCell tmpWorld;
-            int c = worldPoint.cellInfo.Count;
-            for (int i = 0; i < c; ++i)
+            WorldCell cell;
+            int count = worldPoint.cellInfo.Count;
+            for (int i = 0; i < count; ++i)
             {
-                tmpWorld = GetWorldObject(i);
-                tmpWorld.info = worldPoint.cellInfo[i];
+                cell = GetWorldObject(i);
+                cell.info = worldPoint.cellInfo[i];
             }
         }
 

@@ -87,9 +87,9 @@ namespace BelnoFen.Game.Utility.WorldCell
 
         private WorldCellInfo GetWorldCellInfo(Vector3 itemPos)
         {
-            var targetGetCell = GetCell(itemPos);
+            var cellPos = GetCell(itemPos);
             WorldCellInfo result = cellInfo.Find(match => (
-            (Vector3)match.CellPos - targetGetCell).magnitude < 1
+            (Vector3)match.CellPos - cellPos).magnitude < 1
             );
 
             if (result != null)
@@ -98,8 +98,8 @@ namespace BelnoFen.Game.Utility.WorldCell
             // else
             result = new WorldCellInfo();
 
-            result.CellPos = targetGetCell;
-            result.RealPos = GetPosition(targetGetCell);
+            result.CellPos = cellPos;
+            result.RealPos = GetPosition(cellPos);
             cellInfo.Add(result);
 
             return result;
@@ -118,13 +118,13 @@ namespace BelnoFen.Game.Utility.WorldCell
 
         public UnityEngine.Vector3 GetPosition(Vector3 targetCell)
         {
-            Vector3 ans;
+            Vector3 position;
 
-            ans.x = vPointLD.x + vDelta.x * targetCell.x;
-            ans.y = 0;
-            ans.z = vPointLD.z + vDelta.z * targetCell.z;
+            position.x = vPointLD.x + vDelta.x * targetCell.x;
+            position.y = 0;
+            position.z = vPointLD.z + vDelta.z * targetCell.z;
 
-            return ans;
+            return position;
         }
 
         public List<WorldUniqueObjectTemplate> GetUniqueObject(string tag)
