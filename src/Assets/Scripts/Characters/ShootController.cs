@@ -28,9 +28,8 @@ public class ShootController : MonoBehaviour
     {
         get
         {
-            Transform[] arrows = arrowsT;
             PlayerItemsTemplate quiver = MyPlayer.instance.items.GetItemInSlot(EquipedSlot.Quiver);
-            foreach (var arrow in arrows)
+            foreach (var arrow in arrowsT)
             {
                 if (arrow.name.CompareTo(quiver.itemInfo.itemName) == 0)
                 {

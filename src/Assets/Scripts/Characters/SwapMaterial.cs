@@ -50,9 +50,7 @@ public class SwapMaterial : MonoBehaviour
             }
         }
 
-        List<T> objs = GetType<T>(gameObjs);
-
-        return objs;
+        return GetType<T>(gameObjs);
     }
 
     private List<GameObject> GetChilds(GameObject parent)
@@ -63,8 +61,7 @@ public class SwapMaterial : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             GameObject child = parent.transform.GetChild(i).gameObject;
-            List<GameObject> tmpList = GetChilds(child);
-            gameObjs.AddRange(tmpList);
+            gameObjs.AddRange(GetChilds(child));
         }
         return gameObjs;
     }

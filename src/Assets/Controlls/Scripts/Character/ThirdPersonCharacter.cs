@@ -504,12 +504,10 @@ using UnityStandardAssets.ImageEffects;
      }
      private Vector3 GetDesiredMove(Vector2 InputAxis) {
          if (isStrafing) {
-             Vector3 desiredMove = transform.forward * InputAxis.y + transform.right * InputAxis.x;
-             return desiredMove;
+             return transform.forward * InputAxis.y + transform.right * InputAxis.x;
          }
          else {
-             Vector3 desiredMove = m_Cam.forward * InputAxis.y + m_Cam.right * InputAxis.x;
-             return desiredMove;
+             return m_Cam.forward * InputAxis.y + m_Cam.right * InputAxis.x;
          }
      }
      private float GetTurnAmount(Vector3 desiredMove) {

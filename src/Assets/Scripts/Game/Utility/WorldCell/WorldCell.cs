@@ -91,8 +91,7 @@ namespace BelnoFen.Game.Utility.WorldCell
                 pooled.transform.localScale = worldObj.scale;
                 pooled.transform.parent = parent;
 
-                AnimalComponentManager ac = pooled.GetComponent<AnimalComponentManager>();
-                ac.SetNPC();
+                pooled.GetComponent<AnimalComponentManager>().SetNPC();
                 UniqueObject _uniqueObj = pooled.GetComponent<UniqueObject>();
                 _uniqueObj.uniqueId = worldObj.uniqueId;
                 _uniqueObj.Show();
@@ -107,8 +106,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         public void DestroyPrefabStatic()
         {
             staticIsLoad = false;
-            int c = staticObjectChild.Count;
-            for (int i = c; i > 0; --i)
+            for (int i = staticObjectChild.Count; i > 0; --i)
             {
                 PullObjects.Return(staticObjectChild[i - 1]);
                 staticObjectChild.RemoveAt(i - 1);
@@ -120,8 +118,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             uniqueIsLoad = false;
             WorldEvents.UpdateWorldCell(uniqueObjectChild, UniqueObjectType.Unique, false);
-            int c = uniqueObjectChild.Count;
-            for (int i = c; i > 0; --i)
+            for (int i = uniqueObjectChild.Count; i > 0; --i)
             {
                 uniqueObjectChild[i - 1].Hide();
                 PullObjects.Return(uniqueObjectChild[i - 1].gameObject);
@@ -134,8 +131,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             animalIsLoad = false;
             WorldEvents.UpdateWorldCell(animalObjectChild, UniqueObjectType.Animal, false);
-            int c = animalObjectChild.Count;
-            for (int i = c; i > 0; --i)
+            for (int i = animalObjectChild.Count; i > 0; --i)
             {
                 if (animalObjectChild[i - 1] != null && animalObjectChild[i - 1].gameObject != null)
                 {

@@ -44,8 +44,7 @@ namespace BelnoFen.Game.Utility.WorldCell
             foreach (var wGroup in groups)
             {
                 Transform _parent = wGroup.transform;
-                int c = _parent.childCount;
-                for (int i = c - 1; i >= 0; --i)
+                for (int i = _parent.childCount - 1; i >= 0; --i)
                 {
                     Transform child = _parent.GetChild(i);
                     if (!child.gameObject.activeSelf)
@@ -72,8 +71,7 @@ namespace BelnoFen.Game.Utility.WorldCell
             foreach (var wGroup in groups)
             {
                 Transform _parent = wGroup.transform;
-                int c = _parent.childCount;
-                for (int i = c - 1; i >= 0; --i)
+                for (int i = _parent.childCount - 1; i >= 0; --i)
                 {
                     Transform child = _parent.GetChild(i);
                     if (!child.gameObject.activeSelf)
@@ -105,8 +103,7 @@ namespace BelnoFen.Game.Utility.WorldCell
             foreach (var wGroup in groups)
             {
                 Transform _parent = wGroup.transform;
-                int c = _parent.childCount;
-                for (int i = c - 1; i >= 0; --i)
+                for (int i = _parent.childCount - 1; i >= 0; --i)
                 {
                     Transform child = _parent.GetChild(i);
                     if (!child.gameObject.activeSelf)

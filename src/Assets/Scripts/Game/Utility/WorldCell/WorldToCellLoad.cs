@@ -60,12 +60,10 @@ namespace BelnoFen.Game.Utility.WorldCell
 
         private void PointLoadObjects()
         {
-            WorldCell cell;
             int count = worldPoint.cellInfo.Count;
             for (int i = 0; i < count; ++i)
             {
-                cell = GetWorldObject(i);
-                cell.info = worldPoint.cellInfo[i];
+                GetWorldObject(i).info = worldPoint.cellInfo[i];
             }
         }
 

@@ -62,8 +62,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             foreach (var item in objs)
             {
-                var ci = GetWorldCellInfo(item.position);
-                ci.staticObjectListTemplate.Add(item);
+                GetWorldCellInfo(item.position).staticObjectListTemplate.Add(item);
             }
         }
 
@@ -71,8 +70,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             foreach (var item in objs)
             {
-                var ci = GetWorldCellInfo(item.position);
-                ci.uniqueObjectListTemplate.Add(item);
+                GetWorldCellInfo(item.position).uniqueObjectListTemplate.Add(item);
             }
         }
 
@@ -80,8 +78,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             foreach (var item in objs)
             {
-                var ci = GetWorldCellInfo(item.position);
-                ci.animalObjectListTemplate.Add(item);
+                GetWorldCellInfo(item.position).animalObjectListTemplate.Add(item);
             }
         }
 
