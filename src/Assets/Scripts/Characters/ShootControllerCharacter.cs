@@ -115,15 +115,15 @@ public class ShootControllerCharacter : MonoBehaviour
 
     private EnumAnimationLayer GetAnimationAction()
     {
-        if(this.thirdPersonCharacter.m_Animator.GetNextAnimatorStateInfo(1).IsName("Attack"))
+        if(this.thirdPersonCharacter.m_Animator.GetNextAnimatorStateInfo((int)EnumAnimationLayer.ATTACK).IsName("Attack"))
         {
             return EnumAnimationLayer.ATTACK;
         }
-        else if(this.thirdPersonCharacter.m_Animator.GetNextAnimatorStateInfo(2).IsName("Action"))
+        else if(this.thirdPersonCharacter.m_Animator.GetNextAnimatorStateInfo((int)EnumAnimationLayer.TAKE_RESOURCE).IsName("Action"))
         {
             return EnumAnimationLayer.TAKE_RESOURCE;
         }
-        else if(this.thirdPersonCharacter.m_Animator.GetNextAnimatorStateInfo(3).IsName("Attack"))
+        else if(this.thirdPersonCharacter.m_Animator.GetNextAnimatorStateInfo((int)EnumAnimationLayer.SHOOT).IsName("Attack"))
         {
             return EnumAnimationLayer.SHOOT;
         }
