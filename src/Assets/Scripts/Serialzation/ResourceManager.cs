@@ -99,10 +99,10 @@ public class ResourceManager
             }
             else
             {
-                ResourceDespawed nrand = new ResourceDespawed(objectUniqueId, 0);
-                despawnResource.Add(nrand);
+                ResourceDespawed despawned = new ResourceDespawed(objectUniqueId, 0);
+                despawnResource.Add(despawned);
                 DespawnedResCollection res = ParseObjects.instance.DespawnedResources;
-                res.DespawnResource.Add(nrand);
+                res.DespawnResource.Add(despawned);
                 ParseObjects.instance.DespawnedResources = res;
             }
             return true;
@@ -169,15 +169,15 @@ public class ResourceManager
 
     private static int GetItemCount(float baseValue, float attack)
     {
-        int pita = (int)Mathf.Floor(attack / baseValue);
-        float zira = Mathf.Max(0, (attack % baseValue) / baseValue * 100);
-        int pitaZira = GetCountWithChance(1, zira);
-        int sasa = (int)Mathf.Floor(attack / 100);
-        float gera = Mathf.Max(0, attack % 100 - baseValue);
-        int sasaGera = GetCountWithChance(1, gera);
-        float tata = Mathf.Max(0, baseValue / 10 * (attack / 10));
-        int tataVasa = GetCountWithChance(1, tata);
-        int total = pita + pitaZira + sasa + sasaGera + tataVasa;
+        int baseCount = (int)Mathf.Floor(attack / baseValue);
+        float baseRestChance = Mathf.Max(0, (attack % baseValue) / baseValue * 100);
+        int baseRestCount = GetCountWithChance(1, baseRestChance);
+        int hundredCount = (int)Mathf.Floor(attack / 100);
+        float hundredRestChance = Mathf.Max(0, attack % 100 - baseValue);
+        int hundredRestCount = GetCountWithChance(1, hundredRestChance);
+        float bonusChance = Mathf.Max(0, baseValue / 10 * (attack / 10));
+        int bonusCount = GetCountWithChance(1, bonusChance);
+        int total = baseCount + baseRestCount + hundredCount + hundredRestCount + bonusCount;
         return total;
     }
 
