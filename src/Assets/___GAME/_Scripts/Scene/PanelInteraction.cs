@@ -531,12 +531,12 @@ public class PanelInteraction : MonoBehaviour
 	private RaycastHit[] RayToTarget(Transform targetObj, Transform selectTransform, int mult)
 	{
 		Vector3 origin = player.position + player.up * 10f;
-		Vector3 vector = targetObj.position + selectTransform.transform.up * mult;
-		float maxDistance = Mathf.Min(Vector3.Distance(origin, vector), MyPlayer.instance.stats.GetStatValue(StatEnum.ATTACK_RANGE));
-		vector -= origin;
-		Debug.DrawRay(origin, vector, Color.red);
+		Vector3 toTarget = targetObj.position + selectTransform.transform.up * mult;
+		float maxDistance = Mathf.Min(Vector3.Distance(origin, toTarget), MyPlayer.instance.stats.GetStatValue(StatEnum.ATTACK_RANGE));
+		toTarget -= origin;
+		Debug.DrawRay(origin, toTarget, Color.red);
 		int mask = LayerMask.GetMask("Terrain", "NPC", "Buildings", "Resources", "StaticBig", "StaticSmall", "Default");
-		Ray ray = new Ray(origin, vector);
+		Ray ray = new Ray(origin, toTarget);
 		return Physics.RaycastAll(ray, maxDistance, mask);
 	}
 
@@ -546,18 +546,18 @@ public class PanelInteraction : MonoBehaviour
 		{
 			return false;
 		}
-		Transform transform = selectTransform.Find("TargetObject");
-		if (transform == null)
+		Transform target = selectTransform.Find("TargetObject");
+		if (target == null)
 		{
-			transform = selectTransform;
+			target = selectTransform;
 		}
-		RaycastHit[] array = RayToTarget(transform, selectTransform, 0);
-		RaycastHit[] array2 = RayToTarget(transform, selectTransform, 10);
-		if (!array.AsEnumerable().Where(q => q.collider.CompareTag(selectTransform.tag)).Any() && !array2.AsEnumerable().Where(q => q.collider.CompareTag(selectTransform.tag)).Any())
+		RaycastHit[] hitsAtTarget = RayToTarget(target, selectTransform, 0);
+		RaycastHit[] hitsAboveTarget = RayToTarget(target, selectTransform, 10);
+		if (!hitsAtTarget.AsEnumerable().Where(q => q.collider.CompareTag(selectTransform.tag)).Any() && !hitsAboveTarget.AsEnumerable().Where(q => q.collider.CompareTag(selectTransform.tag)).Any())
 		{
 			return false;
 		}
-		RaycastHit[] array3 = array2;
+		RaycastHit[] array3 = hitsAboveTarget;
 		for (int i = 0; i < array3.Length; i++)
 		{
 			RaycastHit raycastHit = array3[i];
@@ -585,7 +585,7 @@ public class PanelInteraction : MonoBehaviour
 		{
 			return;
 		}
-		Transform transform = null;
+		Transform target = null;
 		if (selectObject != null || (_uniqueObject != null && _selectResource != null))
 		{
 			List<Transform> list = new List<Transform>();
@@ -604,18 +604,18 @@ public class PanelInteraction : MonoBehaviour
 			{
 				if (item.CompareTag("Animals"))
 				{
-					transform = item;
+					target = item;
 					break;
 				}
 			}
 		}
 		else
 		{
-			transform = SceneIsland.instance.playerAutoTarget.GetResource();
+			target = SceneIsland.instance.playerAutoTarget.GetResource();
 		}
-		if (transform != null)
+		if (target != null)
 		{
-			selectObject = transform;
+			selectObject = target;
 			CheckAll();
 		}
 	}
@@ -623,28 +623,28 @@ public class PanelInteraction : MonoBehaviour
 	public void OnWaterEnter()
 	{
 		GameObject[] swimmingActive = SwimmingActive;
-		foreach (GameObject swimmgButtonsObject in swimmingActive)
+		foreach (GameObject swimmingObject in swimmingActive)
 		{
-			swimmgButtonsObject.SetActive(true);
+			swimmingObject.SetActive(true);
 		}
 		swimmingActive = GroundAvtive;
-		foreach (GameObject objectToDeactivate in swimmingActive)
+		foreach (GameObject groundObject in swimmingActive)
 		{
-			objectToDeactivate.SetActive(false);
+			groundObject.SetActive(false);
 		}
 	}
 
 	public void OnGroundEnter()
 	{
 		GameObject[] swimmingActive = SwimmingActive;
-		foreach (GameObject gameObject in swimmingActive)
+		foreach (GameObject swimmingObject in swimmingActive)
 		{
-			gameObject.SetActive(false);
+			swimmingObject.SetActive(false);
 		}
 		swimmingActive = GroundAvtive;
-		foreach (GameObject gameObject2 in swimmingActive)
+		foreach (GameObject groundObject in swimmingActive)
 		{
-			gameObject2.SetActive(true);
+			groundObject.SetActive(true);
 		}
 	}
 
