@@ -132,25 +132,25 @@ public class PullObjects : MonoBehaviour
 
     private GameObject GetPrefab(string name)
     {
-        GameObject obj = null;
-        if (!loadPrefab.TryGetValue(name, out obj))
+        GameObject prefab = null;
+        if (!loadPrefab.TryGetValue(name, out prefab))
         {
             for (int i = 0; i < prefabPaths.Length; i++)
             {
-                obj = QualityManager.GetObject(prefabPaths[i] + name);
-                if (obj != null)
+                prefab = QualityManager.GetObject(prefabPaths[i] + name);
+                if (prefab != null)
                     break;
             }
 
-            if (obj == null)
+            if (prefab == null)
             {
                 Debug.Log("Can't load " + name);
                 return null;
             }
-            loadPrefab.Add(name, obj);
+            loadPrefab.Add(name, prefab);
         }
 
-        return obj;
+        return prefab;
     }
 
     private Transform GetParent(string name)
@@ -158,10 +158,10 @@ public class PullObjects : MonoBehaviour
         Transform _resultObj;
         if (!parents.TryGetValue(name, out _resultObj))
         {
-            GameObject obj = new GameObject();
-            obj.transform.parent = transform;
-            obj.name = string.Format("_{0}", name);
-            _resultObj = obj.transform;
+            GameObject parentObject = new GameObject();
+            parentObject.transform.parent = transform;
+            parentObject.name = string.Format("_{0}", name);
+            _resultObj = parentObject.transform;
             parents.Add(name, _resultObj);
         }
         return _resultObj;

@@ -72,7 +72,7 @@ public class ResourceObject : UniqueObject
         SetMaterials(staticMat,dissolvingMat);
     }
 
-    void SetMaterials(Material[] arrayMats1, Material[] arrayMats2)
+    void SetMaterials(Material[] fromMats, Material[] toMats)
     {
         FindRenderers();
         foreach (var rend in rendsList)
@@ -80,10 +80,10 @@ public class ResourceObject : UniqueObject
             var mats = rend.sharedMaterials;
             for (int i = 0; i < mats.Length; i++)
             {
-                var index = MaterialInArray(mats[i], arrayMats1);
+                var index = MaterialInArray(mats[i], fromMats);
                 if (index >= 0)
                 {
-                    mats[i] = arrayMats2[index];
+                    mats[i] = toMats[index];
                 }
             }
 
@@ -95,9 +95,9 @@ public class ResourceObject : UniqueObject
 
     void SetSliceAmount(float value)
     {
-        foreach (var VARIABLE in dissolvingMat)
+        foreach (var material in dissolvingMat)
         {
-            VARIABLE.SetFloat("_SliceAmount",value);
+            material.SetFloat("_SliceAmount",value);
         }
     }
 

@@ -156,9 +156,9 @@ public class TargetUI : MonoBehaviour
         newPos.x = Mathf.Clamp(newPos.x, size * down_scale, width - size * down_scale);
         newPos.y = Mathf.Clamp(newPos.y, size * down_scale, height - size * down_scale);
         float dist = Vector3.Distance(_camera.transform.position, targetPosition);
-        float _size = maxSize - dist / 4;
-        _size = Mathf.Clamp(_size, minSize, maxSize);
-        transform.sizeDelta = new Vector2(_size, _size);
+        float newSize = maxSize - dist / 4;
+        newSize = Mathf.Clamp(newSize, minSize, maxSize);
+        transform.sizeDelta = new Vector2(newSize, newSize);
 
         Vector3 offset = screenPos - newPos;
         float angle = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg;
@@ -202,9 +202,9 @@ public class TargetUI : MonoBehaviour
 
         while (true)
         {
-            foreach (var VARIABLE in AxeAnimationSprites)
+            foreach (var sprite in AxeAnimationSprites)
             {
-                _axeSpriteRenderer.sprite = VARIABLE;
+                _axeSpriteRenderer.sprite = sprite;
                 yield return new WaitForSecondsRealtime(0.03f);
             }
 
@@ -220,9 +220,9 @@ public class TargetUI : MonoBehaviour
 
         while (true)
         {
-            foreach (var VARIABLE in LeafAnimationSprites)
+            foreach (var sprite in LeafAnimationSprites)
             {
-                _axeSpriteRenderer.sprite = VARIABLE;
+                _axeSpriteRenderer.sprite = sprite;
                 yield return new WaitForSecondsRealtime(0.03f);
             }
 
@@ -239,9 +239,9 @@ public class TargetUI : MonoBehaviour
         
         while (true)
         {
-            foreach (var VARIABLE in SpearAnimationSprites)
+            foreach (var sprite in SpearAnimationSprites)
             {
-                _axeSpriteRenderer.sprite = VARIABLE;
+                _axeSpriteRenderer.sprite = sprite;
                 yield return new WaitForSecondsRealtime(0.03f);
             }
 
