@@ -33,8 +33,8 @@ public class StatsCounter : MonoBehaviour
             //Для туториала с едой
             if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep < Survival.Interface.Game.Tutorial.EnergyQuestTutorialStep.STEP4)
             {
-                var foodValueSec = MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_FOOD);
-                if (foodValueSec > 0.25)
+                var foodLevel = MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_FOOD);
+                if (foodLevel > 0.25)
                     MyPlayer.instance.AddFood(FoodPerSec * WAIT_TIME);
             }
             else {

@@ -92,12 +92,12 @@ public class DespawnResourcesNameComparer : IEqualityComparer<ResourceDespawed>
     /// <summary>
     /// HashCode by id
     /// </summary>
-    public int GetHashCode(ResourceDespawed coll)
+    public int GetHashCode(ResourceDespawed resource)
     {
-        if (Object.ReferenceEquals(coll, null))
+        if (Object.ReferenceEquals(resource, null))
             return 0;
 
-        int hash = coll.id.GetHashCode();
+        int hash = resource.id.GetHashCode();
 
         return hash;
     }

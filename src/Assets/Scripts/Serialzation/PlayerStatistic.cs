@@ -116,11 +116,11 @@ public class PlayerStatistic
     public void AddTime(long delta)
     {
         time += delta;
-        float f = time / 60.0f;
-        var res = (f - GPGSLogin.TimeM);
-        if (res >= 1)
+        float minutes = time / 60.0f;
+        var newMinutes = (minutes - GPGSLogin.TimeM);
+        if (newMinutes >= 1)
         {
-            GPGSLogin.TimeM += (int)res;
+            GPGSLogin.TimeM += (int)newMinutes;
         }
     }
     public void AddDamage(float dmg)

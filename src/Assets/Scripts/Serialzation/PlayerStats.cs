@@ -166,13 +166,13 @@ public class PlayerStats
     /// </summary>
     public float GetStatFromItem(List<PlayerItemsTemplate> eqipItems, PlayerItemsTemplate curItem, StatEnum stat)
     {
-        float val = 0;
+        float value = 0;
         var stats = CalculateStatsFromItem(eqipItems, curItem);
-        if(stats.TryGetValue(stat, out val))
+        if(stats.TryGetValue(stat, out value))
         {
-            return val;
+            return value;
         }
-        return val;
+        return value;
     }
     /// <summary>
     /// Характеристики для конкретного предмета с учетом модификаторов одетых в данный момент 
