@@ -97,9 +97,7 @@ public class DespawnResourcesNameComparer : IEqualityComparer<ResourceDespawed>
         if (Object.ReferenceEquals(resource, null))
             return 0;
 
-        int hash = resource.id.GetHashCode();
-
-        return hash;
+        return resource.id.GetHashCode();
     }
 }
 /// <summary>

@@ -177,8 +177,7 @@ public class ResourceManager
         int hundredRestCount = GetCountWithChance(1, hundredRestChance);
         float bonusChance = Mathf.Max(0, baseValue / 10 * (attack / 10));
         int bonusCount = GetCountWithChance(1, bonusChance);
-        int total = baseCount + baseRestCount + hundredCount + hundredRestCount + bonusCount;
-        return total;
+        return baseCount + baseRestCount + hundredCount + hundredRestCount + bonusCount;
     }
 
     /// <summary>

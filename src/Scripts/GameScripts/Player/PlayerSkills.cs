@@ -35,8 +35,7 @@ public class PlayerSkills
     #region Set Get
     public PlayerSkill GetSkill(SkillsEnum skill)
     {
-        int index = ((int)skill);
-        return skills[index];
+        return skills[(int)skill];
     }
 
     public bool GetSkillActive(SkillsEnum skill)

@@ -557,10 +557,9 @@ public class PanelInteraction : MonoBehaviour
 		{
 			return false;
 		}
-		RaycastHit[] array3 = hitsAboveTarget;
-		for (int i = 0; i < array3.Length; i++)
+		for (int i = 0; i < hitsAboveTarget.Length; i++)
 		{
-			RaycastHit raycastHit = array3[i];
+			RaycastHit raycastHit = hitsAboveTarget[i];
 			if (!raycastHit.collider.CompareTag("Player") && !raycastHit.collider.CompareTag(selectTransform.tag))
 			{
 				return false;
@@ -622,13 +621,11 @@ public class PanelInteraction : MonoBehaviour
 
 	public void OnWaterEnter()
 	{
-		GameObject[] swimmingActive = SwimmingActive;
-		foreach (GameObject swimmingObject in swimmingActive)
+		foreach (GameObject swimmingObject in SwimmingActive)
 		{
 			swimmingObject.SetActive(true);
 		}
-		swimmingActive = GroundAvtive;
-		foreach (GameObject groundObject in swimmingActive)
+		foreach (GameObject groundObject in GroundAvtive)
 		{
 			groundObject.SetActive(false);
 		}
@@ -636,13 +633,11 @@ public class PanelInteraction : MonoBehaviour
 
 	public void OnGroundEnter()
 	{
-		GameObject[] swimmingActive = SwimmingActive;
-		foreach (GameObject swimmingObject in swimmingActive)
+		foreach (GameObject swimmingObject in SwimmingActive)
 		{
 			swimmingObject.SetActive(false);
 		}
-		swimmingActive = GroundAvtive;
-		foreach (GameObject groundObject in swimmingActive)
+		foreach (GameObject groundObject in GroundAvtive)
 		{
 			groundObject.SetActive(true);
 		}
