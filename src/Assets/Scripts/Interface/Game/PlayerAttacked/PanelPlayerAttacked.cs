@@ -69,7 +69,7 @@ namespace Survival.Interface.Game.PlayerAttacked
                     return item;
                 }
             }
-            var newInstance = Instantiate(template.gameObject) as GameObject;
+            var newInstance = Instantiate(template.gameObject);
             newInstance.transform.position = template.transform.position;
             newInstance.transform.SetParent(template.transform.parent);
             newInstance.transform.localScale = template.transform.localScale;
