@@ -657,32 +657,32 @@ public class PanelInteraction : MonoBehaviour
 
 	private void CreateVirtualAxes()
 	{
-		m_swimmingVirtualAxis = new CrossPlatformInputManager.VirtualAxis("SwimmingVirtualAxis");
+		m_swimmingVirtualAxis = new CrossPlatformInputManager.VirtualAxis(SWIMMING_AXIS_NAME);
 		CrossPlatformInputManager.RegisterVirtualAxis(m_swimmingVirtualAxis);
 	}
 
 	private void DestroyVirtualAxes()
 	{
-		CrossPlatformInputManager.UnRegisterVirtualAxis("SwimmingVirtualAxis");
+		CrossPlatformInputManager.UnRegisterVirtualAxis(SWIMMING_AXIS_NAME);
 		m_swimmingVirtualAxis.Remove();
 	}
 
 	public void BtnMoveUpPointerDown()
 	{
 		m_swimmingVirtualAxis.Update(1f);
-		CrossPlatformInputManager.SetAxis("SwimmingVirtualAxis", m_swimmingVirtualAxis.GetValue);
+		CrossPlatformInputManager.SetAxis(SWIMMING_AXIS_NAME, m_swimmingVirtualAxis.GetValue);
 	}
 
 	public void BtnMoveDownPointerDown()
 	{
 		m_swimmingVirtualAxis.Update(-1f);
-		CrossPlatformInputManager.SetAxis("SwimmingVirtualAxis", m_swimmingVirtualAxis.GetValue);
+		CrossPlatformInputManager.SetAxis(SWIMMING_AXIS_NAME, m_swimmingVirtualAxis.GetValue);
 	}
 
 	public void BtnMovePointerUp()
 	{
 		m_swimmingVirtualAxis.Update(0f);
-		CrossPlatformInputManager.SetAxis("SwimmingVirtualAxis", m_swimmingVirtualAxis.GetValue);
+		CrossPlatformInputManager.SetAxis(SWIMMING_AXIS_NAME, m_swimmingVirtualAxis.GetValue);
 	}
 
 	private void OnApplicationFocus(bool focusStatus)
