@@ -28,13 +28,12 @@ public class ShootController : MonoBehaviour
     {
         get
         {
-            Transform[] arrows = arrowsT;
             PlayerItemsTemplate quiver = MyPlayer.instance.items.GetItemInSlot(EquipedSlot.Quiver);
-            foreach (var item in arrows)
+            foreach (var arrow in arrowsT)
             {
-                if (item.name.CompareTo(quiver.itemInfo.itemName) == 0)
+                if (arrow.name.CompareTo(quiver.itemInfo.itemName) == 0)
                 {
-                    return item;
+                    return arrow;
                 }
             }
             return null;

@@ -29,17 +29,17 @@ namespace BelnoFen.Game.Utility.WorldCell
             staticIsLoad = true;
             foreach (var worldObj in info.staticObjectListTemplate)
             {
-                var _obj = PullObjects.Get(worldObj.name);
-                if (_obj == null) 
+                var pooled = PullObjects.Get(worldObj.name);
+                if (pooled == null) 
                     continue;
 
-                _obj.transform.position = worldObj.position;
-                _obj.transform.rotation = worldObj.rotation;
-                _obj.transform.localScale = worldObj.scale;
-                _obj.transform.parent = parent;
-                _obj.SetActive(true);
+                pooled.transform.position = worldObj.position;
+                pooled.transform.rotation = worldObj.rotation;
+                pooled.transform.localScale = worldObj.scale;
+                pooled.transform.parent = parent;
+                pooled.SetActive(true);
 
-                staticObjectChild.Add(_obj);
+                staticObjectChild.Add(pooled);
             }
             yield return null;
         }
@@ -53,16 +53,16 @@ namespace BelnoFen.Game.Utility.WorldCell
             uniqueIsLoad = true;
             foreach (var worldObj in info.uniqueObjectListTemplate)
             {
-                var _obj = PullObjects.Get(worldObj.name);
-                if (_obj == null) 
+                var pooled = PullObjects.Get(worldObj.name);
+                if (pooled == null) 
                     continue;
 
-                _obj.transform.position = worldObj.position;
-                _obj.transform.rotation = worldObj.rotation;
-                _obj.transform.localScale = worldObj.scale;
-                _obj.transform.parent = parent;
+                pooled.transform.position = worldObj.position;
+                pooled.transform.rotation = worldObj.rotation;
+                pooled.transform.localScale = worldObj.scale;
+                pooled.transform.parent = parent;
 
-                UniqueObject _uniqueObj = _obj.GetComponent<UniqueObject>();
+                UniqueObject _uniqueObj = pooled.GetComponent<UniqueObject>();
                 _uniqueObj.uniqueId = worldObj.uniqueId;
                 _uniqueObj.Show();
 
@@ -82,18 +82,17 @@ namespace BelnoFen.Game.Utility.WorldCell
             animalIsLoad = true;
             foreach (var worldObj in info.animalObjectListTemplate)
             {
-                var _obj = PullObjects.Get(worldObj.name);
-                if (_obj == null)
+                var pooled = PullObjects.Get(worldObj.name);
+                if (pooled == null)
                     continue;
 
-                _obj.transform.position = worldObj.position;
-                _obj.transform.rotation = worldObj.rotation;
-                _obj.transform.localScale = worldObj.scale;
-                _obj.transform.parent = parent;
+                pooled.transform.position = worldObj.position;
+                pooled.transform.rotation = worldObj.rotation;
+                pooled.transform.localScale = worldObj.scale;
+                pooled.transform.parent = parent;
 
-                AnimalComponentManager ac = _obj.GetComponent<AnimalComponentManager>();
-                ac.SetNPC();
-                UniqueObject _uniqueObj = _obj.GetComponent<UniqueObject>();
+                pooled.GetComponent<AnimalComponentManager>().SetNPC();
+                UniqueObject _uniqueObj = pooled.GetComponent<UniqueObject>();
                 _uniqueObj.uniqueId = worldObj.uniqueId;
                 _uniqueObj.Show();
 
@@ -107,8 +106,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         public void DestroyPrefabStatic()
         {
             staticIsLoad = false;
-            int c = staticObjectChild.Count;
-            for (int i = c; i > 0; --i)
+            for (int i = staticObjectChild.Count; i > 0; --i)
             {
                 PullObjects.Return(staticObjectChild[i - 1]);
                 staticObjectChild.RemoveAt(i - 1);
@@ -120,8 +118,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             uniqueIsLoad = false;
             WorldEvents.UpdateWorldCell(uniqueObjectChild, UniqueObjectType.Unique, false);
-            int c = uniqueObjectChild.Count;
-            for (int i = c; i > 0; --i)
+            for (int i = uniqueObjectChild.Count; i > 0; --i)
             {
                 uniqueObjectChild[i - 1].Hide();
                 PullObjects.Return(uniqueObjectChild[i - 1].gameObject);
@@ -134,8 +131,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             animalIsLoad = false;
             WorldEvents.UpdateWorldCell(animalObjectChild, UniqueObjectType.Animal, false);
-            int c = animalObjectChild.Count;
-            for (int i = c; i > 0; --i)
+            for (int i = animalObjectChild.Count; i > 0; --i)
             {
                 if (animalObjectChild[i - 1] != null && animalObjectChild[i - 1].gameObject != null)
                 {

@@ -62,8 +62,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             foreach (var item in objs)
             {
-                var ci = GetWorldCellInfo(item.position);
-                ci.staticObjectListTemplate.Add(item);
+                GetWorldCellInfo(item.position).staticObjectListTemplate.Add(item);
             }
         }
 
@@ -71,8 +70,7 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             foreach (var item in objs)
             {
-                var ci = GetWorldCellInfo(item.position);
-                ci.uniqueObjectListTemplate.Add(item);
+                GetWorldCellInfo(item.position).uniqueObjectListTemplate.Add(item);
             }
         }
 
@@ -80,16 +78,15 @@ namespace BelnoFen.Game.Utility.WorldCell
         {
             foreach (var item in objs)
             {
-                var ci = GetWorldCellInfo(item.position);
-                ci.animalObjectListTemplate.Add(item);
+                GetWorldCellInfo(item.position).animalObjectListTemplate.Add(item);
             }
         }
 
         private WorldCellInfo GetWorldCellInfo(Vector3 itemPos)
         {
-            var targetGetCell = GetCell(itemPos);
+            var cellPos = GetCell(itemPos);
             WorldCellInfo result = cellInfo.Find(match => (
-            (Vector3)match.CellPos - targetGetCell).magnitude < 1
+            (Vector3)match.CellPos - cellPos).magnitude < 1
             );
 
             if (result != null)
@@ -98,8 +95,8 @@ namespace BelnoFen.Game.Utility.WorldCell
             // else
             result = new WorldCellInfo();
 
-            result.CellPos = targetGetCell;
-            result.RealPos = GetPosition(targetGetCell);
+            result.CellPos = cellPos;
+            result.RealPos = GetPosition(cellPos);
             cellInfo.Add(result);
 
             return result;
@@ -118,13 +115,13 @@ namespace BelnoFen.Game.Utility.WorldCell
 
         public UnityEngine.Vector3 GetPosition(Vector3 targetCell)
         {
-            Vector3 ans;
+            Vector3 position;
 
-            ans.x = vPointLD.x + vDelta.x * targetCell.x;
-            ans.y = 0;
-            ans.z = vPointLD.z + vDelta.z * targetCell.z;
+            position.x = vPointLD.x + vDelta.x * targetCell.x;
+            position.y = 0;
+            position.z = vPointLD.z + vDelta.z * targetCell.z;
 
-            return ans;
+            return position;
         }
 
         public List<WorldUniqueObjectTemplate> GetUniqueObject(string tag)
