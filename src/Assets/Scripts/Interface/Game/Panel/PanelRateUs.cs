@@ -64,9 +64,9 @@ public class PanelRateUs : MonoBehaviour
         Resources.UnloadUnusedAssets();
     }
 
-    public void StarButtonClick(int num)
+    public void StarButtonClick(int star)
     {
-        count = num;
+        count = star;
         for (int i = 0; i < 5; i++)
         {
             stars[i].SetActive(i <= count);

@@ -178,10 +178,10 @@ namespace Survival.Interface.Menu
             StartGame();
         }
 
-        public void Load(int i, ref SaveLoad data)
+        public void Load(int slot, ref SaveLoad data)
         {
             QualityManager.isLow = data.IsPixelMod;
-            SaveController.CurrentSlot = i;
+            SaveController.CurrentSlot = slot;
             StartGame();
         }
 

@@ -102,7 +102,7 @@ namespace Survival.Interface.Menu
         {
             if (use)
             {
-                SaveController.SelectSlotToSave(СallbackFileName);      // показать слоты сохранения
+                SaveController.SelectSlotToSave(CallbackFileName);      // показать слоты сохранения
             }
             else
             {
@@ -111,7 +111,7 @@ namespace Survival.Interface.Menu
             }
         }
 
-        private void СallbackFileName(string fileName)
+        private void CallbackFileName(string fileName)
         {
             if (fileName != null && fileName.Length > 0)
             {
