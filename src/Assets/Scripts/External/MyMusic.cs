@@ -57,9 +57,9 @@ public class MyMusic : MonoBehaviour
 			_volume = value;
 			if (musics != null)
 			{
-				foreach (MyMusic tmpMusic in musics.Values)
+				foreach (MyMusic music in musics.Values)
 				{
-					tmpMusic.audio.volume = _volume * tmpMusic.localVolume;
+					music.audio.volume = _volume * music.localVolume;
 				}
 			}
 		}
@@ -114,11 +114,11 @@ public class MyMusic : MonoBehaviour
 		if (musics == null)
 			return;
 		
-		foreach (MyMusic tmpMusic in musics.Values)
+		foreach (MyMusic music in musics.Values)
 		{
-			if (tmpMusic.gameObject.name == name)
+			if (music.gameObject.name == name)
 			{
-				tmpMusic.audio.Stop();
+				music.audio.Stop();
 				return;
 			}
 		}
@@ -129,9 +129,9 @@ public class MyMusic : MonoBehaviour
 		if (musics == null)
 			return;
 		
-		foreach (MyMusic tmpMusic in musics.Values)
+		foreach (MyMusic music in musics.Values)
 		{
-			tmpMusic.audio.Stop();
+			music.audio.Stop();
 		}
 	}
 	
@@ -140,13 +140,13 @@ public class MyMusic : MonoBehaviour
 		if (musics == null)
 			return;
 		
-		foreach (MyMusic tmpMusic in musics.Values)
+		foreach (MyMusic music in musics.Values)
 		{
-			if (tmpMusic.audio.isPlaying)
+			if (music.audio.isPlaying)
 			{
-				tmpMusic.audio.Pause();
+				music.audio.Pause();
 				
-				musicsResume.Add(tmpMusic);
+				musicsResume.Add(music);
 			}
 		}
 	}
@@ -155,9 +155,9 @@ public class MyMusic : MonoBehaviour
 		if (musicsResume == null)
 		return;
 		
-		foreach (MyMusic tmpMusic in musicsResume)
+		foreach (MyMusic music in musicsResume)
 		{
-			tmpMusic.play();
+			music.play();
 		}
 		musicsResume.Clear();
 	}

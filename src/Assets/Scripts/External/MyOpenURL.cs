@@ -68,10 +68,10 @@ public class MyOpenURL
 	public static void OpenUrlMoreApps()
 	{
 		OpenUrl(
-			(val) =>
+			(appLink) =>
 			{
-				Debug.Log(GameURL.urlMoreApps(val));
-				Application.OpenURL(GameURL.urlMoreApps(val));
+				Debug.Log(GameURL.urlMoreApps(appLink));
+				Application.OpenURL(GameURL.urlMoreApps(appLink));
 			}
 		);
 	}
@@ -79,10 +79,10 @@ public class MyOpenURL
 	public static void OpenUrlReview()
 	{
 		OpenUrl(
-			(val) =>
+			(appLink) =>
 			{
-				Debug.Log(GameURL.urlReview(val));
-				Application.OpenURL(GameURL.urlReview(val));
+				Debug.Log(GameURL.urlReview(appLink));
+				Application.OpenURL(GameURL.urlReview(appLink));
 			}
 		);
 	}
@@ -90,10 +90,10 @@ public class MyOpenURL
 	public static void OpenUrlHelp()
 	{
 		OpenUrl(
-			(val) =>
+			(appLink) =>
 			{
-				Debug.Log(GameURL.urlHelp(val));
-				Application.OpenURL(GameURL.urlHelp(val));
+				Debug.Log(GameURL.urlHelp(appLink));
+				Application.OpenURL(GameURL.urlHelp(appLink));
 			}
 		);
 	}
@@ -101,10 +101,10 @@ public class MyOpenURL
 	public static void OpenUrlVKontakte()
 	{
 		OpenUrl(
-			(val) =>
+			(appLink) =>
 			{
-				Debug.Log(GameURL.urlVK(val));
-				Application.OpenURL(GameURL.urlVK(val));
+				Debug.Log(GameURL.urlVK(appLink));
+				Application.OpenURL(GameURL.urlVK(appLink));
 			}
 		);
 	}
@@ -112,10 +112,10 @@ public class MyOpenURL
 	public static void OpenUrlFacebook()
 	{
 		OpenUrl(
-			(val) =>
+			(appLink) =>
 			{
-				Debug.Log(GameURL.urlFB(val));
-				Application.OpenURL(GameURL.urlFB(val));
+				Debug.Log(GameURL.urlFB(appLink));
+				Application.OpenURL(GameURL.urlFB(appLink));
 			}
 		);
 	}

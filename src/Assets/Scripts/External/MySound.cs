@@ -41,9 +41,9 @@ public class MySound : MonoBehaviour
 			_volume = value;
 			if (sounds != null)
 			{
-				foreach (MySound tmpSound in sounds)
+				foreach (MySound sound in sounds)
 				{
-					tmpSound.audio.volume = _volume * tmpSound.localVolume;
+					sound.audio.volume = _volume * sound.localVolume;
 				}
 			}
 		}
@@ -175,11 +175,11 @@ public class MySound : MonoBehaviour
 		if (sounds == null)
 			return;
 
-		foreach (MySound tmpSound in sounds)
+		foreach (MySound sound in sounds)
 		{
-			if (tmpSound.gameObject.name == name)
+			if (sound.gameObject.name == name)
 			{
-				tmpSound.audio.Stop();
+				sound.audio.Stop();
 				return;
 			}
 		}
@@ -190,9 +190,9 @@ public class MySound : MonoBehaviour
 		if (sounds == null)
 			return;
 
-		foreach (MySound tmpSound in sounds)
+		foreach (MySound sound in sounds)
 		{
-			tmpSound.audio.Stop();
+			sound.audio.Stop();
 		}
 	}
 	
@@ -201,18 +201,18 @@ public class MySound : MonoBehaviour
 		if (sounds == null)
 			return;
 
-		foreach (MySound tmpSound in sounds)
+		foreach (MySound sound in sounds)
 		{
-			if (ignoreSounds != null && ignoreSounds.Contains(tmpSound))
+			if (ignoreSounds != null && ignoreSounds.Contains(sound))
 			{
 				continue;
 			}
 
-			if (tmpSound.audio.isPlaying && !tmpSound.isGuiSound)
+			if (sound.audio.isPlaying && !sound.isGuiSound)
 			{
-				tmpSound.audio.Pause();
+				sound.audio.Pause();
 
-				soundsResume.Add(tmpSound);
+				soundsResume.Add(sound);
 			}
 		}
 	}
@@ -221,12 +221,12 @@ public class MySound : MonoBehaviour
 		if (soundsResume == null)
 			return;
 		
-		foreach (MySound tmpSound in soundsResume)
+		foreach (MySound sound in soundsResume)
 		{
-			if (tmpSound != null)
+			if (sound != null)
 			{
-				tmpSound.audio.volume = volume * tmpSound.localVolume;
-				tmpSound.play();
+				sound.audio.volume = volume * sound.localVolume;
+				sound.play();
 			}
 		}
 		soundsResume.Clear();
