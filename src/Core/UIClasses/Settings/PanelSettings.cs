@@ -52,20 +52,20 @@ namespace Survival.Interface.Game.Settings
             Events.instance.RemoveListener<EventSetLang>(UpdateLang);
         }
 
-        private void UpdateLang(EventSetLang res)
+        private void UpdateLang(EventSetLang arg)
         {
             DropdownQualityUpdateLang();
         }
 
         private void DropdownQualityUpdateLang()
         {
-            var _lable = QualitySettings.names;
+            var qualityNames = QualitySettings.names;
             dropdownQuality.ClearOptions();
-            foreach (var _lvl in _lable)
+            foreach (var qualityName in qualityNames)
             {
-                var _text = Localization.GetText("#Quality" + _lvl);
-                var data = new Dropdown.OptionData(_text);
-                dropdownQuality.options.Add(data);
+                var text = Localization.GetText("#Quality" + qualityName);
+                var option = new Dropdown.OptionData(text);
+                dropdownQuality.options.Add(option);
             }
             dropdownQualityInit = true;
             DropdownQualityUpdate();
@@ -114,18 +114,18 @@ namespace Survival.Interface.Game.Settings
         public void SliderSensitivity()
         {
             var range = MyGameManager.MaxCameraSesitivity - MyGameManager.MinCameraSesitivity;
-            var res = (int)(range * sliderSensitivity.value);
-            res += MyGameManager.MinCameraSesitivity;
-            MyGameManager.cameraSesitivity = res;
+            var sensitivity = (int)(range * sliderSensitivity.value);
+            sensitivity += MyGameManager.MinCameraSesitivity;
+            MyGameManager.cameraSesitivity = sensitivity;
             WorldEvents.SetCameraSesitivity(MyGameManager.cameraSesitivity);
         }
 
         public void SliderSensitivityUpdate()
         {
-            float res = MyGameManager.cameraSesitivity - MyGameManager.MinCameraSesitivity;
-            res /= MyGameManager.MaxCameraSesitivity - MyGameManager.MinCameraSesitivity;
-            if (sliderSensitivity.value != res)
-                sliderSensitivity.value = res;
+            float sliderValue = MyGameManager.cameraSesitivity - MyGameManager.MinCameraSesitivity;
+            sliderValue /= MyGameManager.MaxCameraSesitivity - MyGameManager.MinCameraSesitivity;
+            if (sliderSensitivity.value != sliderValue)
+                sliderSensitivity.value = sliderValue;
             WorldEvents.SetCameraSesitivity(MyGameManager.cameraSesitivity);
         }
 
@@ -146,9 +146,9 @@ namespace Survival.Interface.Game.Settings
         {
             if (toggleNotClick)
                 return;
-            var _fileName = SaveController.GetCloudFileName(SaveController.CurrentSlot);
-            if (_fileName == string.Empty)
-                SaveController.SelectSlotToSave(SelectSlotToLoad);
+            var fileName = SaveController.GetCloudFileName(SaveController.CurrentSlot);
+            if (fileName == string.Empty)
+                SaveController.SelectSlotToSave(SelectSlotToSaveCallBack);
             else
             {
                 SaveController.SetCloudFileName(SaveController.CurrentSlot, string.Empty);
@@ -161,16 +161,16 @@ namespace Survival.Interface.Game.Settings
             if (BuildSettings.Market == TargetMarket.GOOGLE)
             {
                 panelCloud.SetActive(true);
-                var _fileName = SaveController.GetCloudFileName(SaveController.CurrentSlot);
+                var fileName = SaveController.GetCloudFileName(SaveController.CurrentSlot);
                 toggleNotClick = true;
-                toggleCloud.isOn = (_fileName != string.Empty);
+                toggleCloud.isOn = (fileName != string.Empty);
                 toggleNotClick = false;
             }
             else
                 panelCloud.SetActive(false);
         }
 
-        private void SelectSlotToLoad(string fileName)
+        private void SelectSlotToSaveCallBack(string fileName)
         {
             if (fileName == null)
                 fileName = string.Empty;
@@ -197,26 +197,26 @@ namespace Survival.Interface.Game.Settings
 
         public void ToggleAutoDistanceUpdate()
         {
-            var res = !MyGameManager.autoDistance;
-            if (toggleAutoDistance.isOn != res)
-                toggleAutoDistance.isOn = res;
-            sliderAutoDistance.interactable = res;
+            var manualDistance = !MyGameManager.autoDistance;
+            if (toggleAutoDistance.isOn != manualDistance)
+                toggleAutoDistance.isOn = manualDistance;
+            sliderAutoDistance.interactable = manualDistance;
         }
 
         public void SliderAutoDistance()
         {
             var range = MyGameManager.MaxCameraDistance - MyGameManager.MinCameraDistance;
-            var res = (int)(range * sliderAutoDistance.value);
-            res += MyGameManager.MinCameraDistance;
-            SceneIsland.instance.averageFPS.SetCameraDistance(res);
+            var distance = (int)(range * sliderAutoDistance.value);
+            distance += MyGameManager.MinCameraDistance;
+            SceneIsland.instance.averageFPS.SetCameraDistance(distance);
         }
 
         public void SliderAutoDistanceUpdate()
         {
-            float res = MyGameManager.cameraDistance - MyGameManager.MinCameraDistance;
-            res /= MyGameManager.MaxCameraDistance - MyGameManager.MinCameraDistance;
-            if (sliderAutoDistance.value != res)
-                sliderAutoDistance.value = res;
+            float sliderValue = MyGameManager.cameraDistance - MyGameManager.MinCameraDistance;
+            sliderValue /= MyGameManager.MaxCameraDistance - MyGameManager.MinCameraDistance;
+            if (sliderAutoDistance.value != sliderValue)
+                sliderAutoDistance.value = sliderValue;
         }
 
         public void DropdownQuality()
@@ -227,8 +227,8 @@ namespace Survival.Interface.Game.Settings
 
         public void DropdownQualityUpdate()
         {
-            int _level = QualitySettings.GetQualityLevel();
-            if (_level != MyGameManager.qualityLevel)
+            int level = QualitySettings.GetQualityLevel();
+            if (level != MyGameManager.qualityLevel)
                 QualitySettings.SetQualityLevel(MyGameManager.qualityLevel);
             if (dropdownQualityInit)
             {
