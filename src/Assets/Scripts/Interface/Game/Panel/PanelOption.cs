@@ -121,7 +121,7 @@ namespace Survival.Interface.Game
             ToogleOnValueChanged();
             if (MyPlayer.instance.tutorial.tutorialQuest)
             {
-                toggleGroup[3].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Task].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -156,21 +156,21 @@ namespace Survival.Interface.Game
                 if (toggleGroup[i].isOn)
                 {
                     num = i;
-                    if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep == EnergyQuestTutorialStep.Progress && i != 1) // Инвентарь
+                    if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep == EnergyQuestTutorialStep.Progress && i != (int)OptionTabs.Bag) // Инвентарь
                     {
                         SceneTutorial.instance.tutorialController.ResetStepValues();
-                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[1].transform, GlowTarget.TabOptionSlot);
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[(int)OptionTabs.Bag].transform, GlowTarget.TabOptionSlot);
 
                     }
-                    else if (MyPlayer.instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress && i != 2) // Крафт
+                    else if (MyPlayer.instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress && i != (int)OptionTabs.Craft) // Крафт
                     {
                         SceneTutorial.instance.tutorialController.ResetStepValues();
-                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[2].transform, GlowTarget.TabOptionSlot);
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[(int)OptionTabs.Craft].transform, GlowTarget.TabOptionSlot);
                     }
-                    else if (MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.StartTask && i != 2) // Крафт
+                    else if (MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.StartTask && i != (int)OptionTabs.Craft) // Крафт
                     {
                         SceneTutorial.instance.tutorialController.ResetStepValues();
-                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[2].transform, GlowTarget.TabOptionSlot);
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[(int)OptionTabs.Craft].transform, GlowTarget.TabOptionSlot);
                     }
 
                     break;
@@ -211,7 +211,7 @@ namespace Survival.Interface.Game
             if (!MyPlayer.instance.tutorial.tutorialQuest)
             {
                 SceneTutorial.instance.tutorialController.NextStep();
-                toggleGroup[3].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Task].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -220,7 +220,7 @@ namespace Survival.Interface.Game
             if (!MyPlayer.instance.tutorial.tutorialQuest)
             {
                 SceneTutorial.instance.tutorialController.NextStep();
-                toggleGroup[2].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Craft].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -229,7 +229,7 @@ namespace Survival.Interface.Game
             if (!MyPlayer.instance.tutorial.tutorialQuest)
             {
                 SceneTutorial.instance.tutorialController.NextStep();
-                toggleGroup[7].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Pet].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -238,7 +238,7 @@ namespace Survival.Interface.Game
             if (!MyPlayer.instance.tutorial.tutorialQuest)
             {
                 SceneTutorial.instance.tutorialController.NextStep();
-                toggleGroup[1].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Bag].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
