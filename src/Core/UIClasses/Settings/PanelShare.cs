@@ -22,7 +22,7 @@ public class PanelShare : MonoBehaviour
         Events.instance.RemoveListener<EventShowShare>(ShowShareListener);
     }
 
-    private void ShowShareListener(EventShowShare res)
+    private void ShowShareListener(EventShowShare arg)
     {
         Show();
     }

@@ -150,12 +150,12 @@ namespace Survival.Interface.Game
 
             }
 
-            int num = 0;
+            int selected = 0;
             for (int i = 0; i < toggleGroup.Length; i++)
             {
                 if (toggleGroup[i].isOn)
                 {
-                    num = i;
+                    selected = i;
                     if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep == EnergyQuestTutorialStep.Progress && i != (int)OptionTabs.Bag) // Инвентарь
                     {
                         SceneTutorial.instance.tutorialController.ResetStepValues();
@@ -177,7 +177,7 @@ namespace Survival.Interface.Game
                 }
             }
 
-            switch ((OptionTabs)num)
+            switch ((OptionTabs)selected)
             {
                 case OptionTabs.Player:
                     MenuSound.InventoryOpen();
@@ -265,12 +265,12 @@ namespace Survival.Interface.Game
         {
             for (int i = 0; i < toggleGroup.Length; i++)
             {
-                bool action = i == id;
-                toggleGroup[i].interactable = action;
+                bool isEnabled = i == id;
+                toggleGroup[i].interactable = isEnabled;
                 var eventTrigger = toggleGroup[i].GetComponent<UnityEngine.EventSystems.EventTrigger>();
                 if (eventTrigger != null)
                 {
-                    eventTrigger.enabled = action;
+                    eventTrigger.enabled = isEnabled;
                 }
             }
         }
@@ -279,12 +279,12 @@ namespace Survival.Interface.Game
         {
             for (int i = 0; i < toggleGroup.Length; i++)
             {
-                bool action = enable;
-                toggleGroup[i].interactable = action;
+                bool isEnabled = enable;
+                toggleGroup[i].interactable = isEnabled;
                 var eventTrigger = toggleGroup[i].GetComponent<UnityEngine.EventSystems.EventTrigger>();
                 if (eventTrigger != null)
                 {
-                    eventTrigger.enabled = action;
+                    eventTrigger.enabled = isEnabled;
                 }
             }
         }
