@@ -122,10 +122,10 @@ public class PanelAdmin : MonoBehaviour
 		itemDropDown.ClearOptions();
 		foreach (var item in ParseObjects.instance.items.Items)
 		{
-			Dropdown.OptionData od = new Dropdown.OptionData();
-			od.text = item.GetNameLocalization();
-			od.image = item.GetIcon();
-			itemDropDown.options.Add(od);
+			Dropdown.OptionData option = new Dropdown.OptionData();
+			option.text = item.GetNameLocalization();
+			option.image = item.GetIcon();
+			itemDropDown.options.Add(option);
 		}
 		itemDropDown.value = 0;
 		itemDropDown.RefreshShownValue();
@@ -218,14 +218,14 @@ public class PanelAdmin : MonoBehaviour
 	#region Stat
 	void UpdateSliderStat()
 	{
-		float count = MyPlayer.instance.stats.GetStatValue(StatEnum.HP) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_HP);
-		sliderHP.value = count;
-		count = MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_FOOD);
-		sliderFood.value = count;
+		float fraction = MyPlayer.instance.stats.GetStatValue(StatEnum.HP) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_HP);
+		sliderHP.value = fraction;
+		fraction = MyPlayer.instance.stats.GetStatValue(StatEnum.FOOD) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_FOOD);
+		sliderFood.value = fraction;
 		if (MyPlayer.instance.pet.id != 0)
 		{
-			count = MyPlayer.instance.pet.HP / MyPlayer.instance.pet.MAX_HP;
-			sliderEnergy.value = count;
+			fraction = MyPlayer.instance.pet.HP / MyPlayer.instance.pet.MAX_HP;
+			sliderEnergy.value = fraction;
 		}
 	}
 
@@ -241,15 +241,15 @@ public class PanelAdmin : MonoBehaviour
 
 	public void SliderHPOnValueChanged()
 	{
-		float count = sliderHP.value * MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_HP);
-		MyPlayer.instance.stats.SetStatValue(StatEnum.HP, count);
+		float hp = sliderHP.value * MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_HP);
+		MyPlayer.instance.stats.SetStatValue(StatEnum.HP, hp);
 		MyPlayer.instance.AddHP(0);
 	}
 
 	public void SliderFoodOnValueChanged()
 	{
-		float count = sliderFood.value * MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_FOOD);
-		MyPlayer.instance.stats.SetStatValue(StatEnum.FOOD, count);
+		float food = sliderFood.value * MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_FOOD);
+		MyPlayer.instance.stats.SetStatValue(StatEnum.FOOD, food);
 		MyPlayer.instance.AddFood(0);
 	}
 
@@ -257,8 +257,8 @@ public class PanelAdmin : MonoBehaviour
 	{
 		if (MyPlayer.instance.pet.id != 0)
 		{
-			float count = sliderEnergy.value * MyPlayer.instance.pet.MAX_HP;
-			MyPlayer.instance.pet.HP = count;
+			float hp = sliderEnergy.value * MyPlayer.instance.pet.MAX_HP;
+			MyPlayer.instance.pet.HP = hp;
 			MyPlayer.instance.pet.AddHP(0);
 		}
 	}
@@ -309,8 +309,8 @@ public class PanelAdmin : MonoBehaviour
 	{
 		string time = timeInputField.text;
 		time = time.Replace(",", ".");
-		float count = float.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
-		TOD_Sky.Instance.Cycle.Hour = count;
+		float hour = float.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
+		TOD_Sky.Instance.Cycle.Hour = hour;
 	}
 	#endregion
 
@@ -392,10 +392,10 @@ public class PanelAdmin : MonoBehaviour
 		petDropDown.ClearOptions();
 		foreach (var npc in ParseObjects.instance.npcs.GetTame())
 		{
-			Dropdown.OptionData od = new Dropdown.OptionData();
-			od.text = npc.GetNameLocalization();
-			od.image = npc.GetIcon();
-			petDropDown.options.Add(od);
+			Dropdown.OptionData option = new Dropdown.OptionData();
+			option.text = npc.GetNameLocalization();
+			option.image = npc.GetIcon();
+			petDropDown.options.Add(option);
 		}
 		petDropDown.value = 0;
 		petDropDown.RefreshShownValue();
@@ -427,18 +427,18 @@ public class PanelAdmin : MonoBehaviour
 		positionDropDown.ClearOptions();
 		foreach (var point in points)
 		{
-			Dropdown.OptionData od = new Dropdown.OptionData();
-			od.text = point.position.ToString();
-			positionDropDown.options.Add(od);
+			Dropdown.OptionData option = new Dropdown.OptionData();
+			option.text = point.position.ToString();
+			positionDropDown.options.Add(option);
 		}
 
-		Vector3[] points2 = PlayerPrefsX.GetVector3Array(ARRAY_NAME);
-		var list = new System.Collections.Generic.List<Vector3>(points2);
+		Vector3[] savedPoints = PlayerPrefsX.GetVector3Array(ARRAY_NAME);
+		var list = new System.Collections.Generic.List<Vector3>(savedPoints);
 		foreach (var point in list)
 		{
-			Dropdown.OptionData od = new Dropdown.OptionData();
-			od.text = point.ToString();
-			positionDropDown.options.Add(od);
+			Dropdown.OptionData option = new Dropdown.OptionData();
+			option.text = point.ToString();
+			positionDropDown.options.Add(option);
 		}
 
 		positionDropDown.value = 0;
@@ -447,8 +447,8 @@ public class PanelAdmin : MonoBehaviour
 
 	public void BtnAddPosition()
 	{
-		Vector3[] points2 = PlayerPrefsX.GetVector3Array(ARRAY_NAME);
-		var list = new System.Collections.Generic.List<Vector3>(points2);
+		Vector3[] savedPoints = PlayerPrefsX.GetVector3Array(ARRAY_NAME);
+		var list = new System.Collections.Generic.List<Vector3>(savedPoints);
 		list.Add(UserControlPerson.instance.transform.position);
 		PlayerPrefsX.SetVector3Array(ARRAY_NAME, list.ToArray());
 		FillPositionDropDown();
@@ -460,8 +460,8 @@ public class PanelAdmin : MonoBehaviour
 		if (index >= points.Length)
 		{
 			index -= points.Length;
-			Vector3[] points2 = PlayerPrefsX.GetVector3Array(ARRAY_NAME);
-			var list = new System.Collections.Generic.List<Vector3>(points2);
+			Vector3[] savedPoints = PlayerPrefsX.GetVector3Array(ARRAY_NAME);
+			var list = new System.Collections.Generic.List<Vector3>(savedPoints);
 			list.RemoveAt(index);
 			PlayerPrefsX.SetVector3Array(ARRAY_NAME, list.ToArray());
 		}
@@ -480,8 +480,8 @@ public class PanelAdmin : MonoBehaviour
 		{
 			index -= points.Length;
 
-			Vector3[] points2 = PlayerPrefsX.GetVector3Array(ARRAY_NAME);
-			pos = points2[index];
+			Vector3[] savedPoints = PlayerPrefsX.GetVector3Array(ARRAY_NAME);
+			pos = savedPoints[index];
 		}
 		UserControlPerson.instance.position = pos;
 		WorldEvents.PlayerTP();
