@@ -242,14 +242,14 @@ public class SaveController
     }
 
     // Convert an object to a byte array
-    private static byte[] ObjectToByteArray(SaveLoad obj)
+    private static byte[] ObjectToByteArray(SaveLoad data)
     {
-        if (obj == null)
+        if (data == null)
             return null;
         BinaryFormatter bf = new BinaryFormatter();
         using (var ms = new MemoryStream())
         {
-            bf.Serialize(ms, obj);
+            bf.Serialize(ms, data);
             return ms.ToArray();
         }
     }
@@ -277,17 +277,17 @@ public class SaveController
         BinaryFormatter binForm = new BinaryFormatter();
         memStream.Write(arrBytes, 0, arrBytes.Length);
         memStream.Seek(0, SeekOrigin.Begin);
-        SaveLoad obj = null;
+        SaveLoad data = null;
         try
         {
-            obj = (SaveLoad) binForm.Deserialize(memStream);
+            data = (SaveLoad) binForm.Deserialize(memStream);
         }
         catch (SerializationException e)
         {
             UnityEngine.Debug.Log(e.ToString());
         }
 
-        return obj;
+        return data;
     }
 
     public static Sprite ByteToSprite(byte[] data)

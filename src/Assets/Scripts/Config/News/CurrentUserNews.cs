@@ -41,11 +41,11 @@ public class CurrentUserNews
         return res;
     }
 
-    public static void SaveCurrentUserNews(CurrentUserNews offers)
+    public static void SaveCurrentUserNews(CurrentUserNews news)
     {
         var s = new XmlSerializer(typeof(CurrentUserNews), new XmlRootAttribute("current_user_news"));
         var newFile = new StreamWriter(UnityEngine.Application.persistentDataPath + "/data/currentNews.xml");
-        s.Serialize(newFile, offers);
+        s.Serialize(newFile, news);
         newFile.Close();
     }
 

@@ -71,15 +71,15 @@ public class SaveLoad
     public void SetPlayerItems(List<PlayerItemsTemplate> Items)
     {
         PlayerItems = new List<SavePlayerItems>();
-        foreach (var itemInfo in Items)
+        foreach (var item in Items)
         {
-            var pit = new SavePlayerItems();
-            pit.itemTemplateId = itemInfo.itemInfo.itemId;
-            pit.itemObjectId = itemInfo.itemObjectId;
-            pit.itemCount = itemInfo.itemCount;
-            pit.itemDurability = itemInfo.itemDurability;
-            pit.isEquipped = itemInfo.isEquipped;
-            PlayerItems.Add(pit);
+            var savedItem = new SavePlayerItems();
+            savedItem.itemTemplateId = item.itemInfo.itemId;
+            savedItem.itemObjectId = item.itemObjectId;
+            savedItem.itemCount = item.itemCount;
+            savedItem.itemDurability = item.itemDurability;
+            savedItem.isEquipped = item.isEquipped;
+            PlayerItems.Add(savedItem);
         }
     }
 
