@@ -134,15 +134,15 @@ public class MyPlayer {
             }
         }
 
-        int tmpCount = 0;
-        ItemTemplate tmpBase = ParseObjects.instance.items.GetTemplate(itemName);
+        int newStacks = 0;
+        ItemTemplate template = ParseObjects.instance.items.GetTemplate(itemName);
         while (itemCount > 0) {
-            var del = Mathf.Min(itemCount, tmpBase.max_stack);
-            itemCount -= del;
-            tmpCount++;
+            var stack = Mathf.Min(itemCount, template.max_stack);
+            itemCount -= stack;
+            newStacks++;
         }
 
-        if (items.Items.Count + tmpCount <= bag.size) {
+        if (items.Items.Count + newStacks <= bag.size) {
             return true;
         }
 
@@ -174,17 +174,17 @@ public class MyPlayer {
             }
         }
 
-        ItemTemplate tmpBase = ParseObjects.instance.items.GetTemplate(itemName);
-        if (tmpBase == null) {
+        ItemTemplate template = ParseObjects.instance.items.GetTemplate(itemName);
+        if (template == null) {
             return resultItemList;
         }
 
         while (itemCount > 0) {
-            var del = Mathf.Min(itemCount, tmpBase.max_stack);
-            itemCount -= del;
+            var stack = Mathf.Min(itemCount, template.max_stack);
+            itemCount -= stack;
 
             int id = GetNewObjectId();
-            var item = items.AddItem(id, tmpBase.itemId, del);
+            var item = items.AddItem(id, template.itemId, stack);
             resultItemList.Add(item);
         }
 
@@ -206,10 +206,10 @@ public class MyPlayer {
         AddItem(tmpList, ignoreProgress);
     }
 
-    public void AddItem(SavePlayerItems listItems, bool ignoreProgress = false) {
-        var tmpList = new List<SavePlayerItems>();
-        tmpList.Add(listItems);
-        AddItem(tmpList, ignoreProgress);
+    public void AddItem(SavePlayerItems item, bool ignoreProgress = false) {
+        var list = new List<SavePlayerItems>();
+        list.Add(item);
+        AddItem(list, ignoreProgress);
     }
 
     public void AddItem(List<SavePlayerItems> listItems, bool ignoreProgress = false) {
@@ -624,15 +624,15 @@ public class MyPlayer {
     /// <summary>
     /// Одеть предмет
     /// </summary>
-    public void EquipItem(PlayerItemsTemplate item, bool idEqip) {
+    public void EquipItem(PlayerItemsTemplate item, bool equip) {
         //снять все предметы с этого слота
         UnEquipItem(item.itemInfo.slot, false);
-        if (idEqip && item.itemInfo.slot == EquipedSlot.BothArm) {
+        if (equip && item.itemInfo.slot == EquipedSlot.BothArm) {
             //и если это предмет для двух рук, то снять все в правой руке и левой руке
             UnEquipItem(EquipedSlot.RightArm, false);
             UnEquipItem(EquipedSlot.LeftArm, false);
         }
-        if (idEqip) {
+        if (equip) {
             if ((item.itemInfo.slot == EquipedSlot.RightArm) || (item.itemInfo.slot == EquipedSlot.LeftArm)) {
                 if (items.GetItemInSlotEqiped(EquipedSlot.BothArm)) {
                     UnEquipItem(EquipedSlot.BothArm, false);
@@ -640,7 +640,7 @@ public class MyPlayer {
             }
         }
 
-        items.UpdateItemEquipped(item, idEqip);
+        items.UpdateItemEquipped(item, equip);
         UpdateStats();
     }
 
@@ -689,8 +689,8 @@ public class MyPlayer {
     /// иначе горит всю ночь;)
     /// </summary>
     public void UnEquipTorch() {
-        var trc = items.GetItemsEqip().Find(itm => itm.itemInfo.itemName == "Torch");
-        if (trc != null) {
+        var torch = items.GetItemsEqip().Find(itm => itm.itemInfo.itemName == "Torch");
+        if (torch != null) {
             UnEquipItem(EquipedSlot.LeftArm);
         }
     }
@@ -723,10 +723,10 @@ public class MyPlayer {
         float food = stats.GetStatValue(StatEnum.FOOD) / stats.GetStatValue(StatEnum.MAX_FOOD);
         float oxygen = stats.GetStatValue(StatEnum.OXYGEN) / stats.GetStatValue(StatEnum.MAX_OXYGEN);
 
-        List<PlayerItemsTemplate> eq = items.GetItemsEqip(inSlots);
-        Dictionary<StatEnum, float> tmp = stats.CalculateStats(eq);
+        List<PlayerItemsTemplate> equipped = items.GetItemsEqip(inSlots);
+        Dictionary<StatEnum, float> equippedStats = stats.CalculateStats(equipped);
 
-        stats.SetStats(tmp);
+        stats.SetStats(equippedStats);
         stats.SetStatValue(StatEnum.HP, stats.GetStatValue(StatEnum.MAX_HP) * hp);
         stats.SetStatValue(StatEnum.FOOD, stats.GetStatValue(StatEnum.MAX_FOOD) * food);
         stats.SetStatValue(StatEnum.OXYGEN, stats.GetStatValue(StatEnum.MAX_OXYGEN) * oxygen);
@@ -739,11 +739,11 @@ public class MyPlayer {
 
     public float GetStatsInEquipedSlot(EquipedSlot slot, StatEnum stat) {
         EquipedSlot[] inSlots = new EquipedSlot[] { slot };
-        List<PlayerItemsTemplate> eq = items.GetItemsEqip(inSlots);
-        Dictionary<StatEnum, float> tmp = stats.CalculateStats(eq);
+        List<PlayerItemsTemplate> equipped = items.GetItemsEqip(inSlots);
+        Dictionary<StatEnum, float> equippedStats = stats.CalculateStats(equipped);
 
-        if (tmp.ContainsKey(stat)) {
-            return tmp[stat];
+        if (equippedStats.ContainsKey(stat)) {
+            return equippedStats[stat];
         }
         return 0.0f;
     }
@@ -785,12 +785,12 @@ public class MyPlayer {
     /// <param name="damage"></param>
     /// <param name="inSlots"></param>
     public void UpdateDurabilityWeapon(float damage, EquipedSlot[] inSlots) {
-        float playerDefence = damage;
+        float playerAttack = damage;
         var inSlotsList = items.GetItemsEqip(inSlots);
         foreach (var inSlot in inSlotsList) {
-            float itemDefence = inSlot.itemInfo.getStatValue(StatEnum.ATTACK);
+            float itemAttack = inSlot.itemInfo.getStatValue(StatEnum.ATTACK);
             int itemDur = inSlot.itemDurability;
-            float itemDamage = damage * (itemDefence / playerDefence);
+            float itemDamage = damage * (itemAttack / playerAttack);
             if (itemDamage < 1.0f) {
                 itemDamage = 1.0f;
             }
@@ -1144,10 +1144,10 @@ public class MyPlayer {
             RouletteAwards awards = AnimalsManager.AddItem(attackedAnimal.template);
             awards.AddAward(animals.AddItem(attackedAnimal));
             
-            var shop = EssencesBonusManager.Instance.CheckForBonus(awards.items.ToArray(), awards.moneys.ToArray(), null, EssenceSourceEnum.dino);
+            var bonus = EssencesBonusManager.Instance.CheckForBonus(awards.items.ToArray(), awards.moneys.ToArray(), null, EssenceSourceEnum.dino);
             RouletteAwards bonusAwards = new RouletteAwards();
-            bonusAwards.items = shop.items.ToList();
-            bonusAwards.moneys = shop.money.ToList();
+            bonusAwards.items = bonus.items.ToList();
+            bonusAwards.moneys = bonus.money.ToList();
             AddItem(bonusAwards);
 
             foreach (var itemAward in awards.items) {
@@ -1196,7 +1196,7 @@ public class MyPlayer {
     /// <summary>
     /// Play атакуют анимал
     /// </summary>
-    public void PlayerAttacked(UniqueObject obj, float inDamage) {
+    public void PlayerAttacked(UniqueObject attacker, float inDamage) {
         MusicController.instance.SetMusicTypeBATTLE();
 
         if (!pet.isRiding) {
@@ -1208,7 +1208,7 @@ public class MyPlayer {
             AddHP(-damage);
 
             UpdateDurability(damage);
-            WorldEvents.PlayerAttacked(obj);
+            WorldEvents.PlayerAttacked(attacker);
         }
         else {
             float damage = inDamage;
@@ -1216,7 +1216,7 @@ public class MyPlayer {
                 damage = 1.0f;
             }
             pet.AddHP(-(damage));
-            WorldEvents.PetAttacked(obj);
+            WorldEvents.PetAttacked(attacker);
         }
     }
     #endregion
@@ -1257,10 +1257,10 @@ public class MyPlayer {
 
         int itemTemplateId = buildings.GetTemplate(buildingId);
         buildings.BuildingDespawn(buildingId);
-        var item = PlayerItemsColection.ItemFoSave(itemTemplateId, 1);
-        AddItem(item, true);
+        var savedItems = PlayerItemsColection.ItemFoSave(itemTemplateId, 1);
+        AddItem(savedItems, true);
 
-        foreach (var ispi in item) {
+        foreach (var savedItem in savedItems) {
             AtomicActionChecker.AddAction(new AtomicGet() {
                 Position = new Coordinate() {
                     X = SceneIsland.instance.player.position.x,
@@ -1268,9 +1268,9 @@ public class MyPlayer {
                 },
                 Time = MyNetworkTime.Instance.GetTimeUTC(),
                 What = new ActionEntityWhatItem() {
-                    Name = ispi.itemName,
-                    Subtype = ispi.itemInfo.type,
-                    Amount = ispi.itemCount
+                    Name = savedItem.itemName,
+                    Subtype = savedItem.itemInfo.type,
+                    Amount = savedItem.itemCount
                 },
                 From = new ActionEntityWhereFromTake() {
                     Name = "BuildingDespawn"
@@ -1347,14 +1347,14 @@ public class MyPlayer {
     /// Получить статистику оружия в обеих руках
     /// </summary>
     public int GetShootingWeaponStat(StatEnum stat) {
-        PlayerItemsTemplate whichOne = items.GetItemInSlot(EquipedSlot.BothArm);
-        if (whichOne != null && whichOne.itemInfo.forShooting) {
+        PlayerItemsTemplate weapon = items.GetItemInSlot(EquipedSlot.BothArm);
+        if (weapon != null && weapon.itemInfo.forShooting) {
             //Если игрок в руках держит лук...
             PlayerItemsTemplate arrow = items.GetItemInSlot(EquipedSlot.Quiver);
             if (arrow != null) {
                 //и колчан с соответствующим вооружением...
                 //считаем вместе весь урон, полученный от лука и колчана...
-                List<PlayerItemsTemplate> statItemsList = new List<PlayerItemsTemplate> { whichOne, arrow };
+                List<PlayerItemsTemplate> statItemsList = new List<PlayerItemsTemplate> { weapon, arrow };
                 Dictionary<StatEnum, float> allStat = stats.CalculateStats(statItemsList);
 
                 return allStat.ContainsKey(stat) ? (int)allStat[stat] : 0;
@@ -1373,12 +1373,12 @@ public class MyPlayer {
     public void Resurrect() {
         UserControlPerson.instance.m_Character.SetDeathAnim(0f);
 
-        float hp = stats.GetStatValue(StatEnum.MAX_HP);
-        stats.SetStatValue(StatEnum.HP, hp);
-        hp = stats.GetStatValue(StatEnum.MAX_FOOD);
-        stats.SetStatValue(StatEnum.FOOD, hp);
-        hp = stats.GetStatValue(StatEnum.MAX_OXYGEN);
-        stats.SetStatValue(StatEnum.OXYGEN, hp);
+        float max = stats.GetStatValue(StatEnum.MAX_HP);
+        stats.SetStatValue(StatEnum.HP, max);
+        max = stats.GetStatValue(StatEnum.MAX_FOOD);
+        stats.SetStatValue(StatEnum.FOOD, max);
+        max = stats.GetStatValue(StatEnum.MAX_OXYGEN);
+        stats.SetStatValue(StatEnum.OXYGEN, max);
         SceneController.instance.panelInteraction.OnGroundEnter();
         SceneController.instance.panelDie.Hide();
 
