@@ -97,7 +97,7 @@ public class PanelNews : MonoBehaviour
 
     private void UpdateNews()
     {
-        var user = ParseObjects.instance.CurrentUserNews.GetNews();
+        var userNews = ParseObjects.instance.CurrentUserNews.GetNews();
         var currentNewsList = ParseObjects.instance.News.GetNews();
         ShelfLife = ParseObjects.instance.News.Shelf_life;
         _currentNews = new List<News>();
@@ -108,11 +108,11 @@ public class PanelNews : MonoBehaviour
                 _currentNews.Last().IsNew = false;
                 continue;
             }
-            var checkItem = user.FirstOrDefault(itm => itm.Name == news.Name);
+            var checkItem = userNews.FirstOrDefault(itm => itm.Name == news.Name);
             if (checkItem == null) {
                 _currentNews.Last().IsNew = true;
             } else {
-                _currentNews.Last().IsNew = user.FirstOrDefault(itm => itm.Name == news.Name).IsNew;
+                _currentNews.Last().IsNew = userNews.FirstOrDefault(itm => itm.Name == news.Name).IsNew;
             }
         }
     }
@@ -176,9 +176,9 @@ public class PanelNews : MonoBehaviour
 
     public void SaveNews()
     {
-        var user = new CurrentUserNews();
-        user.CurrentNews = _currentNews.ToArray();
-        ParseObjects.instance.CurrentUserNews = user;
+        var userNews = new CurrentUserNews();
+        userNews.CurrentNews = _currentNews.ToArray();
+        ParseObjects.instance.CurrentUserNews = userNews;
     }
 
     private void ActivateChilds()

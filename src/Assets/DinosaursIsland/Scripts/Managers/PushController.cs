@@ -15,7 +15,7 @@ public class PushController : MonoBehaviour
 
     void Init()
     {
-        var a = UTNotifications.Manager.Instance.Initialize(false, 0, false);
+        var initialized = UTNotifications.Manager.Instance.Initialize(false, 0, false);
 
 
         CancelAllLocalNotifications();
