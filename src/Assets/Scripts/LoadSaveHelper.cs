@@ -98,8 +98,8 @@ namespace Survival
 
         public static bool CheckCurrentAndOld(string path, out string actualPath, XmlSerializer serializer)
         {
-            string oldSavePath = string.Format("{0}/{1}Old.xml", (object)Application.persistentDataPath, (object)path);
-            path = string.Format("{0}/{1}.xml", (object) Application.persistentDataPath, (object) path);
+            string oldSavePath = string.Format("{0}/{1}Old.xml", Application.persistentDataPath, path);
+            path = string.Format("{0}/{1}.xml", Application.persistentDataPath, path);
             FileInfo fileInfo = new FileInfo(path);
             actualPath = path;
             if (!fileInfo.Exists || !CheckData(path, serializer))
