@@ -202,8 +202,7 @@ public class MyPlayer {
             return;
         }
 
-        var tmpList = PlayerItemsColection.ItemFoSave(listItems);
-        AddItem(tmpList, ignoreProgress);
+        AddItem(PlayerItemsColection.ItemFoSave(listItems), ignoreProgress);
     }
 
     public void AddItem(SavePlayerItems item, bool ignoreProgress = false) {
@@ -1396,8 +1395,7 @@ public class MyPlayer {
         SaveLoad saveFile = new SaveLoad();
         saveFile.IsPixelMod = QualityManager.isLow;
 
-        TOD_Weather tod = GameObject.FindObjectOfType<TOD_Weather>();
-        saveFile.SetWeather(tod);
+        saveFile.SetWeather(GameObject.FindObjectOfType<TOD_Weather>());
         saveFile.TutorialQuest = tutorial.tutorialQuest;
         saveFile.TutorialStep = tutorial.tutorialStep;
         saveFile.EnergyQuestTutorialStep = tutorial.EnergyQuestTutorialStep;

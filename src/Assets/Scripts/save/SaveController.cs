@@ -188,9 +188,7 @@ public class SaveController
     {
         lock (_lock)
         {
-            var data = LoadByte(tempSavePath);
-
-            var slotData = ByteArrayObjectTo(data);
+            var slotData = ByteArrayObjectTo(LoadByte(tempSavePath));
             if (slotData != null)
             {
                 if (File.Exists(pathData))
@@ -296,8 +294,7 @@ public class SaveController
             return null;
         Texture2D tex = new Texture2D(Screen.width, Screen.height);
         tex.LoadImage(data);
-        Sprite icon = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-        return icon;
+        return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
     }
 
     public static string GetSlotName(int selectSlot)

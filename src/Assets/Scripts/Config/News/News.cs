@@ -22,7 +22,6 @@ public class News
 
     public Sprite GetIcon()
     {
-        string name = string.Format(ImagePath);
-        return MyLoad.sprite("UI/News/" + name);
+        return MyLoad.sprite("UI/News/" + string.Format(ImagePath));
     }
 }

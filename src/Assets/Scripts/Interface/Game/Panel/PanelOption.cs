@@ -79,8 +79,7 @@ namespace Survival.Interface.Game
                 hideCounter += 1;
                 if (hideCounter>=5)
                 {
-                    bool showResult = MyAppodeal.showInterstitial("Hide_Inventory");
-                    if (showResult)
+                    if (MyAppodeal.showInterstitial("Hide_Inventory"))
                     {
                         hideCounter = 0;
                     }

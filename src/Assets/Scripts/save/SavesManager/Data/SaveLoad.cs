@@ -125,7 +125,6 @@ public class SaveLoad
 
     public long GetStatisticTime()
     {
-        var st = GetStatistic();
-        return st.time;
+        return GetStatistic().time;
     }
 }
