@@ -34,9 +34,9 @@ public class CurrentUserNews
     public List<News> GetNews()
     {
         var res = new List<News>();
-        foreach (var _news in CurrentNews)
+        foreach (var news in CurrentNews)
         {
-            res.Add(_news);
+            res.Add(news);
         }
         return res;
     }

@@ -22,9 +22,9 @@ namespace Assets.Scripts.Parse.NewsCollection
         public List<News> GetNews()
         {
             var res = new List<News>();
-            foreach (var _news in News)
+            foreach (var news in News)
             {
-                res.Add(_news);
+                res.Add(news);
             }
             return res;
         }
