@@ -78,16 +78,16 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+				Component clone = (Component)Activator.CreateInstance(c.GetType(), true);
 				if (c is Behaviour b)
 				{
-					((Behaviour)n).enabledValue = b.enabledValue;
+					((Behaviour)clone).enabledValue = b.enabledValue;
 				}
-				dst.Attach(n);
-				EngineLoop.ComponentAdded(n);
-				map[c] = n;
+				dst.Attach(clone);
+				EngineLoop.ComponentAdded(clone);
+				map[c] = clone;
 				pairs.Add(c);
-				pairs.Add(n);
+				pairs.Add(clone);
 			}
 			foreach (Transform child in src.tr.children)
 			{

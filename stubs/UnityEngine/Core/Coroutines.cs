@@ -148,29 +148,29 @@ namespace UnityEngine
 					}
 					continue;
 				}
-				object y = top.Current;
+				object yielded = top.Current;
 				co.frame = Time.frameCount;
 				co.late = inEndOfFrame;
-				co.waitingFor = y;
+				co.waitingFor = yielded;
 				co.wait = Coroutine.Wait.Frame;
-				if (y is WaitForSeconds w)
+				if (yielded is WaitForSeconds w)
 				{
 					co.wait = Coroutine.Wait.Seconds;
 					co.until = Time.scaled + w.seconds;
 				}
-				else if (y is WaitForEndOfFrame)
+				else if (yielded is WaitForEndOfFrame)
 				{
 					co.wait = Coroutine.Wait.EndOfFrame;
 				}
-				else if (y is WaitForFixedUpdate)
+				else if (yielded is WaitForFixedUpdate)
 				{
 					co.wait = Coroutine.Wait.FixedUpdate;
 				}
-				else if (y is Coroutine || y is AsyncOperation)
+				else if (yielded is Coroutine || yielded is AsyncOperation)
 				{
 					co.wait = Coroutine.Wait.Other;
 				}
-				else if (y is IEnumerator nested)
+				else if (yielded is IEnumerator nested)
 				{
 					co.stack.Push(nested);
 					continue;
