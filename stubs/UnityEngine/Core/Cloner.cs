@@ -148,8 +148,7 @@ namespace UnityEngine
 			Type e = Element(t);
 			if (e != null)
 			{
-				Kind k = KindOf(e);
-				return k == Kind.None || Element(e) != null ? Kind.None : t.IsArray ? Kind.Array : Kind.List;
+				return KindOf(e) == Kind.None || Element(e) != null ? Kind.None : t.IsArray ? Kind.Array : Kind.List;
 			}
 			return Plain(t) ? Kind.Plain : Kind.None;
 		}
