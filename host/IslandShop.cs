@@ -122,10 +122,10 @@ namespace Host
 			taken.textCount = Child<Text>(taken.gameObject, "textCount");
 			Button(take.gameObject, "TakeAwards", take, "Hide");
 
-			roulette.panelGroup = new[] { (Currency.GOLD, "GoldEgg"), (Currency.CRYSTAL_EGG, "CrystalEgg") }.Select(kind =>
+			roulette.panelGroup = new[] { (currency: Currency.GOLD, name: "GoldEgg"), (currency: Currency.CRYSTAL_EGG, name: "CrystalEgg") }.Select(kind =>
 			{
-				var egg = Child(roulette.gameObject, kind.Item2, false, typeof(Animator), typeof(PanelRouletteEgg)).GetComponent<PanelRouletteEgg>();
-				egg.currency = kind.Item1;
+				var egg = Child(roulette.gameObject, kind.name, false, typeof(Animator), typeof(PanelRouletteEgg)).GetComponent<PanelRouletteEgg>();
+				egg.currency = kind.currency;
 				egg.panelRoulette = roulette;
 				egg.panelTake = take;
 				egg.eggInfo = eggInfo;

@@ -92,7 +92,7 @@ namespace UnityEngine
 		static void Triggers()
 		{
 			List<Collider> live = new List<Collider>(Colliders(AllLayers, QueryTriggerInteraction.UseGlobal));
-			List<(Collider, Collider)> now = new List<(Collider, Collider)>();
+			List<(Collider trigger, Collider other)> now = new List<(Collider, Collider)>();
 			for (int i = 0; i < live.Count; i++)
 			{
 				if (!live[i].isTrigger)
@@ -121,7 +121,7 @@ namespace UnityEngine
 			}
 			foreach ((Collider trigger, Collider other) in touching)
 			{
-				if (live.Contains(trigger) && live.Contains(other) && !now.Exists(p => ReferenceEquals(p.Item1, trigger) && ReferenceEquals(p.Item2, other)))
+				if (live.Contains(trigger) && live.Contains(other) && !now.Exists(p => ReferenceEquals(p.trigger, trigger) && ReferenceEquals(p.other, other)))
 				{
 					Tell("OnTriggerExit", trigger, other);
 				}
