@@ -78,16 +78,16 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+				Component clone = (Component)Activator.CreateInstance(c.GetType(), true);
 				if (c is Behaviour b)
 				{
-					((Behaviour)n).enabledValue = b.enabledValue;
+					((Behaviour)clone).enabledValue = b.enabledValue;
 				}
-				dst.Attach(n);
-				EngineLoop.ComponentAdded(n);
-				map[c] = n;
+				dst.Attach(clone);
+				EngineLoop.ComponentAdded(clone);
+				map[c] = clone;
 				pairs.Add(c);
-				pairs.Add(n);
+				pairs.Add(clone);
 			}
 			foreach (Transform child in src.tr.children)
 			{
@@ -148,8 +148,7 @@ namespace UnityEngine
 			Type e = Element(t);
 			if (e != null)
 			{
-				Kind k = KindOf(e);
-				return k == Kind.None || Element(e) != null ? Kind.None : t.IsArray ? Kind.Array : Kind.List;
+				return KindOf(e) == Kind.None || Element(e) != null ? Kind.None : t.IsArray ? Kind.Array : Kind.List;
 			}
 			return Plain(t) ? Kind.Plain : Kind.None;
 		}
