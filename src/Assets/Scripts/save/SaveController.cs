@@ -188,9 +188,7 @@ public class SaveController
     {
         lock (_lock)
         {
-            var data = LoadByte(tempSavePath);
-
-            var slotData = ByteArrayObjectTo(data);
+            var slotData = ByteArrayObjectTo(LoadByte(tempSavePath));
             if (slotData != null)
             {
                 if (File.Exists(pathData))
@@ -242,14 +240,14 @@ public class SaveController
     }
 
     // Convert an object to a byte array
-    private static byte[] ObjectToByteArray(SaveLoad obj)
+    private static byte[] ObjectToByteArray(SaveLoad data)
     {
-        if (obj == null)
+        if (data == null)
             return null;
         BinaryFormatter bf = new BinaryFormatter();
         using (var ms = new MemoryStream())
         {
-            bf.Serialize(ms, obj);
+            bf.Serialize(ms, data);
             return ms.ToArray();
         }
     }
@@ -277,17 +275,17 @@ public class SaveController
         BinaryFormatter binForm = new BinaryFormatter();
         memStream.Write(arrBytes, 0, arrBytes.Length);
         memStream.Seek(0, SeekOrigin.Begin);
-        SaveLoad obj = null;
+        SaveLoad data = null;
         try
         {
-            obj = (SaveLoad) binForm.Deserialize(memStream);
+            data = (SaveLoad) binForm.Deserialize(memStream);
         }
         catch (SerializationException e)
         {
             UnityEngine.Debug.Log(e.ToString());
         }
 
-        return obj;
+        return data;
     }
 
     public static Sprite ByteToSprite(byte[] data)
@@ -296,8 +294,7 @@ public class SaveController
             return null;
         Texture2D tex = new Texture2D(Screen.width, Screen.height);
         tex.LoadImage(data);
-        Sprite icon = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-        return icon;
+        return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
     }
 
     public static string GetSlotName(int selectSlot)

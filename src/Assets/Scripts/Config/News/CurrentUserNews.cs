@@ -34,18 +34,18 @@ public class CurrentUserNews
     public List<News> GetNews()
     {
         var res = new List<News>();
-        foreach (var _news in CurrentNews)
+        foreach (var news in CurrentNews)
         {
-            res.Add(_news);
+            res.Add(news);
         }
         return res;
     }
 
-    public static void SaveCurrentUserNews(CurrentUserNews offers)
+    public static void SaveCurrentUserNews(CurrentUserNews news)
     {
         var s = new XmlSerializer(typeof(CurrentUserNews), new XmlRootAttribute("current_user_news"));
         var newFile = new StreamWriter(UnityEngine.Application.persistentDataPath + "/data/currentNews.xml");
-        s.Serialize(newFile, offers);
+        s.Serialize(newFile, news);
         newFile.Close();
     }
 

@@ -79,8 +79,7 @@ namespace Survival.Interface.Game
                 hideCounter += 1;
                 if (hideCounter>=5)
                 {
-                    bool showResult = MyAppodeal.showInterstitial("Hide_Inventory");
-                    if (showResult)
+                    if (MyAppodeal.showInterstitial("Hide_Inventory"))
                     {
                         hideCounter = 0;
                     }
@@ -121,7 +120,7 @@ namespace Survival.Interface.Game
             ToogleOnValueChanged();
             if (MyPlayer.instance.tutorial.tutorialQuest)
             {
-                toggleGroup[3].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Task].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -150,34 +149,34 @@ namespace Survival.Interface.Game
 
             }
 
-            int num = 0;
+            int selected = 0;
             for (int i = 0; i < toggleGroup.Length; i++)
             {
                 if (toggleGroup[i].isOn)
                 {
-                    num = i;
-                    if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep == EnergyQuestTutorialStep.Progress && i != 1) // Инвентарь
+                    selected = i;
+                    if (MyPlayer.instance.tutorial.EnergyQuestTutorialStep == EnergyQuestTutorialStep.Progress && i != (int)OptionTabs.Bag) // Инвентарь
                     {
                         SceneTutorial.instance.tutorialController.ResetStepValues();
-                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[1].transform, GlowTarget.TabOptionSlot);
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[(int)OptionTabs.Bag].transform, GlowTarget.TabOptionSlot);
 
                     }
-                    else if (MyPlayer.instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress && i != 2) // Крафт
+                    else if (MyPlayer.instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress && i != (int)OptionTabs.Craft) // Крафт
                     {
                         SceneTutorial.instance.tutorialController.ResetStepValues();
-                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[2].transform, GlowTarget.TabOptionSlot);
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[(int)OptionTabs.Craft].transform, GlowTarget.TabOptionSlot);
                     }
-                    else if (MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.StartTask && i != 2) // Крафт
+                    else if (MyPlayer.instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.StartTask && i != (int)OptionTabs.Craft) // Крафт
                     {
                         SceneTutorial.instance.tutorialController.ResetStepValues();
-                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[2].transform, GlowTarget.TabOptionSlot);
+                        SceneTutorial.instance.tutorialController.GlowEffect(toggleGroup[(int)OptionTabs.Craft].transform, GlowTarget.TabOptionSlot);
                     }
 
                     break;
                 }
             }
 
-            switch ((OptionTabs)num)
+            switch ((OptionTabs)selected)
             {
                 case OptionTabs.Player:
                     MenuSound.InventoryOpen();
@@ -211,7 +210,7 @@ namespace Survival.Interface.Game
             if (!MyPlayer.instance.tutorial.tutorialQuest)
             {
                 SceneTutorial.instance.tutorialController.NextStep();
-                toggleGroup[3].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Task].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -220,7 +219,7 @@ namespace Survival.Interface.Game
             if (!MyPlayer.instance.tutorial.tutorialQuest)
             {
                 SceneTutorial.instance.tutorialController.NextStep();
-                toggleGroup[2].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Craft].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -229,7 +228,7 @@ namespace Survival.Interface.Game
             if (!MyPlayer.instance.tutorial.tutorialQuest)
             {
                 SceneTutorial.instance.tutorialController.NextStep();
-                toggleGroup[7].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Pet].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -238,7 +237,7 @@ namespace Survival.Interface.Game
             if (!MyPlayer.instance.tutorial.tutorialQuest)
             {
                 SceneTutorial.instance.tutorialController.NextStep();
-                toggleGroup[1].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
+                toggleGroup[(int)OptionTabs.Bag].GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled = false;
             }
         }
 
@@ -265,12 +264,12 @@ namespace Survival.Interface.Game
         {
             for (int i = 0; i < toggleGroup.Length; i++)
             {
-                bool action = i == id;
-                toggleGroup[i].interactable = action;
+                bool isEnabled = i == id;
+                toggleGroup[i].interactable = isEnabled;
                 var eventTrigger = toggleGroup[i].GetComponent<UnityEngine.EventSystems.EventTrigger>();
                 if (eventTrigger != null)
                 {
-                    eventTrigger.enabled = action;
+                    eventTrigger.enabled = isEnabled;
                 }
             }
         }
@@ -279,12 +278,12 @@ namespace Survival.Interface.Game
         {
             for (int i = 0; i < toggleGroup.Length; i++)
             {
-                bool action = enable;
-                toggleGroup[i].interactable = action;
+                bool isEnabled = enable;
+                toggleGroup[i].interactable = isEnabled;
                 var eventTrigger = toggleGroup[i].GetComponent<UnityEngine.EventSystems.EventTrigger>();
                 if (eventTrigger != null)
                 {
-                    eventTrigger.enabled = action;
+                    eventTrigger.enabled = isEnabled;
                 }
             }
         }
